@@ -143,27 +143,34 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             IQueryable<KnowledgeBasePostEF> q = CreateBaseQueryForAll(userId, userGroupIds, accesslevels);
 
+            if (knowledgeBaseId.HasValue)
+            {
+                q = q.Where(item => item.KnowledgeBasePostRelation.Any(r => r.KnowledgeBaseId == knowledgeBaseId.Value));
+            }
+
             // if we are searching a specific category
             if (knowledgeBaseCategoryId.HasValue)
             {
                 Expression<Func<KnowledgeBasePostEF, bool>> categoryPostsScpec = (item) =>
                        item.KnowledgeBasePostRelation.Any(r => r.KnowledgeBaseCategoryId == knowledgeBaseCategoryId.Value);
-                q = q.Where(categoryPostsScpec);
 
                 if (withSubCategoryPosts)
                 {
                     // Read access is already narrowed by the access levels of the base query.
 
+                    // The posts of the sub-categories are listed besides those of the category.
                     Expression<Func<KnowledgeBasePostEF, bool>> postForSubCategories = (item) =>
-                        item.KnowledgeBasePostRelation
+                        item.KnowledgeBasePostRelation.Any(r => r.KnowledgeBaseCategoryId == knowledgeBaseCategoryId.Value)
+                        || item.KnowledgeBasePostRelation
                             .Where(r => r.KnowledgeBaseCategory.ParentId.HasValue)
                             .Any(r =>
                                 r.KnowledgeBaseCategory.ParentId.Value == knowledgeBaseCategoryId.Value
                         );
 
-                    q = q.Where(postForSubCategories);
+                    categoryPostsScpec = postForSubCategories;
 
                 }
+                q = q.Where(categoryPostsScpec);
             }
 
             if (withNoCategory)

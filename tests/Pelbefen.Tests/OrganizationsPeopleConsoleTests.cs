@@ -155,6 +155,37 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task ContactAttributes_AreCreatedAndRenamed_AndTheContactFormDesignerAddsOne()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Phone" + Guid.NewGuid().ToString("N")[..6];
+        await PostFormAsync(browser, "/ContactAttributes/Create", "/ContactAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+        });
+        var attributeId = (await RowsAsync(browser, "/ContactAttributes/All")).Single(a => a.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        await PostFormAsync(browser, $"/ContactAttributes/Edit/{attributeId}", "/ContactAttributes/Edit", new() { ["Attribute.Label.Entries[0].Text"] = "Desk phone", ["Attribute.Label.Entries[1].Text"] = "Desk phone" });
+        Assert.Equal("Desk phone", (await RowsAsync(browser, "/ContactAttributes/All")).Single(a => a.GetProperty("Id").GetString() == attributeId).GetProperty("LabelTranslated").GetString());
+        var (_, editForm) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/ContactAttributes/Edit/{attributeId}"));
+        var emptyName = JsonDocument.Parse(await PostFormRawAsync(browser, editForm, "/ContactAttributes/Edit", new() { ["Attribute.Name"] = "" })).RootElement;
+        Assert.False(emptyName.GetProperty("success").GetBoolean());
+        Assert.Contains("Name is required!", emptyName.GetProperty("html").GetString());
+
+        var formId = (await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == 6).GetProperty("Id").GetString();
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
+        var dialog = await browser.GetStringAsync($"/ContactAttributes/AssignAttribute?parentId={formId}&controllerName=ContactAttributes");
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        var refused = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/ContactAttributes/AssignAttribute", new() { ["index"] = next.ToString() })).RootElement;
+        Assert.Contains("Attribute is required.", refused.GetProperty("html").GetString());
+        var row = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/ContactAttributes/AssignAttribute", new() { ["index"] = next.ToString(), ["AttributeIds"] = attributeId })).RootElement;
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        foreach (var (field, value) in DashboardsReportsConsoleTests.FormFields(string.Concat(row.GetProperty("html").EnumerateArray().Select(h => h.GetString()))))
+            fields[field] = value;
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/ContactAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+        Attribute(await browser.GetStringAsync("/Contacts/Create"), name);
+    }
+
+    [Fact]
     public async Task OrganizationTypesCostCentersAndContacts_AreCreated()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

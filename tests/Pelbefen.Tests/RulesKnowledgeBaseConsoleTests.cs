@@ -77,6 +77,38 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task KnowledgeBasePostLists_KeepToTheirBaseAndCategory_AndAClientReaderOpensAPublishedPost()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+        var (kb, category) = await CreateBaseAndCategoryAsync(browser, "KB lists A " + suffix);
+        var (otherKb, otherCategory) = await CreateBaseAndCategoryAsync(browser, "KB lists B " + suffix);
+        await SubmitAsync(browser, $"/KnowledgeBaseCategories/Create?knowledgeBaseId={kb}&parentId={category}", "/KnowledgeBaseCategories/Create",
+            new() { ["Name.Entries[0].Text"] = "Sub " + suffix, ["Name.Entries[1].Text"] = "Sub " + suffix });
+        var subCategory = JArray.Parse(await browser.GetStringAsync($"/KnowledgeBaseCategories/GetWritableForPost?baseId={kb}")).Single(x => (string?)x["text"] == "Sub " + suffix)["id"]!.ToString();
+        var published = await StatusIdAsync(browser, (int)Pelbefen.Shared.EKnowledgeBasePostStatus.Published);
+        var direct = (await CreatePostAsync(browser, kb, category, published, "Direct " + suffix))["Id"]!.ToString();
+        var nested = (await CreatePostAsync(browser, kb, subCategory, published, "Nested " + suffix))["Id"]!.ToString();
+        var other = (await CreatePostAsync(browser, otherKb, otherCategory, published, "Other " + suffix))["Id"]!.ToString();
+
+        var ofTheBase = (await RowsAsync(browser, $"/KnowledgeBasePosts/All?knowledgeBaseId={kb}")).Select(x => x["Id"]!.ToString()).ToList();
+        Assert.Contains(direct, ofTheBase);
+        Assert.DoesNotContain(other, ofTheBase);
+        var ofTheCategory = (await RowsAsync(browser, $"/KnowledgeBasePosts/All?knowledgeBaseCategoryId={category}")).Select(x => x["Id"]!.ToString()).Order().ToList();
+        Assert.Equal(new[] { direct, nested }.Order(), ofTheCategory);
+
+        // A person whose login has only the seeded client role reads the published post.
+        using var reader = console.CreateBrowser();
+        var (_, page) = await WebConsoleTests.FollowAsync(reader, await reader.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(reader, await WebConsoleTests.SignInAsync(reader, page, "user", "user"));
+        Assert.Equal(HttpStatusCode.OK, (await reader.GetAsync($"/KnowledgeBasePosts?knowledgeBaseId={kb}")).StatusCode);
+        var (status, article) = await WebConsoleTests.FollowAsync(reader, await reader.GetAsync($"/KnowledgeBasePosts/Article?id={direct}"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains("Direct " + suffix, article);
+        Assert.Equal(HttpStatusCode.OK, (await reader.GetAsync($"/KnowledgeBasePosts/Preview?id={direct}")).StatusCode);
+    }
+
+    [Fact]
     public async Task KnowledgeBaseRule_OnARating_SetsTheRatedPostsStatus()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

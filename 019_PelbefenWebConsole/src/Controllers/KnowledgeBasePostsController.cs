@@ -51,7 +51,7 @@ public class KnowledgeBasePostsController : FileUploadController
         _translationService = translationService;
     }
 
-    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<IActionResult> Index(Guid knowledgeBaseId)
     {
         var knowledgeBase = await _apiContext.KnowledgeBaseClient.GetAsync(knowledgeBaseId);
@@ -241,7 +241,7 @@ public class KnowledgeBasePostsController : FileUploadController
                                                           });
     }
 
-    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<IActionResult> GetArticleObject(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithPostStatus().GetWithResponseAsync(id);
@@ -254,7 +254,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return Json(post.Content);
     }
 
-    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<IActionResult> Article(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithTags().WithAuthor().WithPostStatus()
@@ -288,7 +288,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return PartialView("~/Views/Partial/KnowledgeBasePosts/ArticleView.cshtml", postVM);
     }
 
-    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<IActionResult> Preview(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithTags().WithPostStatus().GetWithAuthorAsync(id);
@@ -306,7 +306,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return PartialView("~/Views/Partial/KnowledgeBasePosts/Preview.cshtml", postVM);
     }
 
-    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<IActionResult> Gallery(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithTags().WithPostStatus().GetWithAuthorAsync(id);
@@ -749,7 +749,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return JsonNotSucced();
     }
 
-    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<JsonResult> AllRelatedPersons(Guid postId)
     {
         var contexts = (await _apiContext.KnowledgeBasePostRelationContextClient.GetAllAsync()).ToList()
