@@ -256,7 +256,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             });
         }
             /// <summary>
-        /// One flat row per issue the user may see, for the user-defined report; the report builder
+        /// One flat row per issue the user may see and the report's filter (the request's filters)
+        /// keeps, for the user-defined report; the report builder
         /// groups the rows by the chosen fields. With options.ForQuestionnaire only issues whose
         /// questionnaire was filled are given.
         /// </summary>
@@ -270,7 +271,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             List<IssueDataAccessLevel>? accessLevels = null,
             UserDefinedReportOptions? options = null)
         {
-            var query = await BasicIssueQuery(dataQuery, userId, myIssues, accessLevels);
+            var query = (await BasicIssueQuery(dataQuery, userId, myIssues, accessLevels)).ApplyFilter(dataQuery.DataSourceRequest?.Filters);
             if (options?.ForQuestionnaire == true)
             {
                 query = query.Where(x => x.IsQuestionnaireFill);

@@ -322,9 +322,9 @@ public class DashboardsReportsConsoleTests
     }
 
     /// <summary>An issue created through the issue form, with its topic and description set; its id.</summary>
-    private static async Task<string> CreateIssueAsync(HttpClient browser, string topic)
+    private static async Task<string> CreateIssueAsync(HttpClient browser, string topic, string query = "")
     {
-        var page = (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Item2;
+        var page = (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm" + query))).Item2;
         var issue = FormFields(page);
         foreach (var label in new[] { "Topic", "Description" })
         {
@@ -428,5 +428,49 @@ public class DashboardsReportsConsoleTests
         var body = await response.Content.ReadAsStringAsync();
         Assert.True(response.StatusCode == HttpStatusCode.OK, $"{url}: {(int)response.StatusCode} {body}");
         return JObject.Parse(body);
+    }
+
+    [Fact]
+    public async Task IssueReport_FilteredToOneCategoryThroughItsDialog_ChartsAndExportsThatCategoryOnly()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Report category " + Guid.NewGuid().ToString("N")[..6];
+        var incident = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Incident)["Id"]!.ToString();
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/IssueCategories/Create", "/IssueCategories/Create", new()
+        {
+            ["IssueCategory.Name.Entries[0].Text"] = name, ["IssueCategory.Name.Entries[1].Text"] = name, ["IssueCategory.IssueTypeId"] = incident,
+        });
+        var category = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => (string?)x["NameTranslated"] == name)["Id"]!.ToString();
+        await CreateIssueAsync(browser, "In the report", $"?issueCategoryId={category}");
+        await CreateIssueAsync(browser, "In the report too", $"?issueCategoryId={category}");
+        await CreateIssueAsync(browser, "Outside the report");
+
+        // The dialog as rendered, grouped by category and filtered to the new one.
+        var page = await browser.GetStringAsync("/Reports/Create?module=0&businessObject=0");
+        var form = FormFields(page);
+        foreach (var (key, value) in TranslationFields(page, "Name", "Issues of " + name))
+        {
+            form[key] = value;
+        }
+        form["ReportDefinitionTypeSystemCode"] = "32542464-0e48-4bce-9242-8ab48ba0d65b"; // user defined
+        form["ChartType"] = "Column";
+        form["Configuration.CategoryField"] = "IssueCategoryId";
+        form["Configuration.Filters"] = $"{{\"logic\":\"and\",\"filters\":[{{\"field\":\"HorizonFilter.IssueCategoryId\",\"operator\":\"eq\",\"value\":\"{category}\"}}]}}";
+        var created = await PostFormAsync(browser, "/Reports/Create", form);
+        Assert.True(created.Value<bool>("succeed"), created.ToString());
+
+        // The chart's data, asked for with the stored aggregate and filter, counts the category's two issues alone.
+        var run = await PostFormAsync(browser, $"/Issues/AllReportData?categoryField=IssueCategoryId&field=IssueCategoryId&metricsItem=Issue&aggregateFunctionType={form["Configuration.Aggregate"]}",
+            new() { ["page"] = "1", ["pageSize"] = "50", ["filter"] = $"HorizonFilter.IssueCategoryId~eq~'{category}'" });
+        Assert.Equal(2, run["Data"]!.Single(x => x.Value<string>("CategoryField") == name).Value<double>("Data"));
+        Assert.Single(run["Data"]!);
+
+        // The export holds that group alone, under a header naming the filter's category.
+        var export = await browser.GetAsync($"/Reports/ExportExcel?id={created.Value<string>("id")}");
+        using var workbook = new ClosedXML.Excel.XLWorkbook(await export.Content.ReadAsStreamAsync());
+        var sheet = workbook.Worksheet(1);
+        Assert.Contains(name, sheet.Cell(2, 1).GetString());
+        var dataColumn = sheet.Row(3).CellsUsed().Single(x => x.GetString() == "Data").Address.ColumnNumber;
+        Assert.Equal(new[] { "2" }, sheet.Column(dataColumn).CellsUsed().Skip(1).Select(x => x.GetString()));
     }
 }

@@ -237,7 +237,7 @@ namespace Pelbefen.BusinessLogic.Helpers
 					case "HorizonFilter.IssueTypeId":
 						return await context.IssueRepository.GetIssueTypeName( guidValue, context.UserLanguage );
 					case "HorizonFilter.IssueCategoryId":
-						return await context.IssueRepository.GetIssueCategoryFullPathName( guidValue, context.UserLanguage );
+						return await context.IssueCategoryRepository.GetCategoryFullPathName( guidValue );
 					case "HorizonFilter.IssueUrgencyId":
 						return await context.IssueRepository.GetIssueUrgencyName( guidValue, context.UserLanguage );
 					case "HorizonFilter.IssueImpactId":
