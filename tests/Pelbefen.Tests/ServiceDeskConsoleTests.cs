@@ -798,6 +798,27 @@ public class ServiceDeskConsoleTests
         }
     }
 
+    [Fact]
+    public async Task ARequesterWithTheClientRole_CreatesAnIssue_OpensItsDetails_AndTheClientDashboardsWidgetsRender()
+    {
+        // The seeded "user" login holds only the client role.
+        using var requester = console.CreateBrowser();
+        var (_, login) = await WebConsoleTests.FollowAsync(requester, await requester.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(requester, await WebConsoleTests.SignInAsync(requester, login, "user", "user"));
+
+        var (id, subject, reporter) = await CreateIssueAsync(requester);
+        Assert.Equal(subject, (await GridRowAsync(requester, id)).GetProperty("Subject").GetString());
+        var details = await requester.GetAsync($"/Issues/Details/{id}");
+        Assert.Equal(HttpStatusCode.OK, details.StatusCode);
+        Assert.Contains(subject, await details.Content.ReadAsStringAsync());
+
+        var dashboard = await DashboardsReportsConsoleTests.GetJsonAsync(requester, "/Dashboards/GetOrCreate?module=HelpDesk");
+        var widgets = dashboard["Widgets"]!.Select(x => x.Value<string>("DefinitionId")).ToList();
+        Assert.NotEmpty(widgets);
+        foreach (var widget in widgets)
+            Assert.Equal((widget, HttpStatusCode.OK), (widget, (await requester.GetAsync($"/Dashboards/WidgetPartial?widgetDefinitionId={widget}")).StatusCode));
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {

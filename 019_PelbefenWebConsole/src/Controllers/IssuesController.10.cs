@@ -38,7 +38,7 @@ namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToPreviewIssueViewList)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToIssueDetails)]
         public async Task<IActionResult> Details(
             Guid id,
             Guid? dashboardId,

@@ -34,7 +34,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// starts the creation workflow for an issue
         /// </summary>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.FullAccessToIssues)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssue)]
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
         [DisableRequestSizeLimit]
         public async Task<IActionResult> Create(IssueFormVM model)

@@ -70,6 +70,21 @@ public class OrganizationAndWidgetDefinitionDataAccessLevelDataSeeder : IDataSee
 				}),
 			}
 		};
+        // The clients' read-only group reads the widget definitions too, so the widgets of their
+        // dashboards (the client template's) can be shown.
+        var clientCondGroup = (await context.UserConditionalDataAccessGroupRepository.GetAllBySystemTypeCodeAsNoTracking(dataQuery,
+            SystemTypeCode.UserConditionalDataAccessGroup_NotAgentReadOnly)).Data.FirstOrDefault();
+        if (clientCondGroup != null)
+        {
+            levels.Add(new()
+            {
+                Name = allName,
+                UserConditionalDataAccessGroupId = clientCondGroup.Id,
+                AccessLevelType = DataAccessLevelType.WidgetDefinitionDataAccessLevel,
+                AccessDenied = "",
+                AccessGranted = JsonConvert.SerializeObject(new WidgetDefinitionDataAccessLevelParams { AnyObject = true }),
+            });
+        }
         // Each level is added in turn and all are saved by the single commit below; nothing checks
         // whether they already exist.
         foreach (var level in levels)
