@@ -562,6 +562,110 @@ public class RulesKnowledgeBaseConsoleTests
         }
     }
 
+    [Fact]
+    public async Task RuleAndSlaConditions_OnAnIssueDictionaryAttribute_AndADocumentRelation_ReopenFromEditWithTheirValues()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // An issue dictionary attribute on no form, as the kind 19 dialog offers it.
+        var (dictionary, value) = await FirstDictionaryValueAsync(browser);
+        var name = "Size" + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/IssueAttributes/Create", "/IssueAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+            ["Attribute.DataTypeId"] = "5", ["Attribute.ControlTypeId"] = "6", ["Attribute.DictionaryDefinitionId"] = dictionary,
+        });
+        var attribute = (await RowsAsync(browser, "/IssueAttributes/GetAllDictionaryAttributes")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+        var ofSize = new Dictionary<string, string> { ["Operator"] = "IN", ["LeftOperandAttributeId"] = attribute, ["DictionaryValues"] = value };
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+            { ["Name"] = "Issue dictionary rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "false" }))["Id"]!.ToString();
+        await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=19&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", "Of the size", ofSize);
+        // Kind 67: the reporter has a document of the type, "Exists" ticked.
+        var documentType = (await RowsAsync(browser, "/DocumentTypes/All")).First()["Id"]!.ToString();
+        var hasDocument = new Dictionary<string, string> { ["Operator"] = "IS", ["PersonAssignToIssueInContext"] = "1", ["DocumentTypeId"] = documentType, ["ResultValue"] = "true" };
+        await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=67&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", "Reporter has the document", hasDocument);
+        var conditions = await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}");
+        foreach (var (condition, fields) in new[] { ("Of the size", ofSize), ("Reporter has the document", hasDocument) })
+        {
+            var id = conditions.Single(x => (string?)x["Name"] == condition)["Id"]!.ToString();
+            var (status, edit) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/RuleConditions/Edit?id={id}&module=HelpDesk"));
+            Assert.Equal(HttpStatusCode.OK, status);
+            foreach (var (field, expected) in fields)
+                Assert.True(FormHolds(edit, field, expected), $"{condition} reopens without {field} = {expected}");
+        }
+        // The document relation is stored with the value its evaluator reads.
+        var stored = await console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
+            .RuleConditionDefinitions.GetAsync(Guid.Parse(conditions.Single(x => (string?)x["Name"] == "Reporter has the document")["Id"]!.ToString()))).RightOperandValue);
+        Assert.True(JObject.Parse(stored)["ResultValue"]!.Value<bool>(), stored);
+
+        var schedule = (await RowsAsync(browser, "/ScheduleDefinitions/All")).First()["Id"]!.ToString();
+        var slaName = "SLA of issue dictionary " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/SLADefinitions/Create", "/SLADefinitions/Create", new()
+            { ["Name.Entries[0].Text"] = slaName, ["Name.Entries[1].Text"] = slaName, ["DurationHours"] = "4", ["ScheduleDefinitionId"] = schedule, ["SLAAction"] = "Resolution", ["IsActive"] = "false" });
+        var sla = (await RowsAsync(browser, "/SLADefinitions/All")).Single(x => (string?)x["NameTranslated"] == slaName)["Id"]!.ToString();
+        await SubmitConditionAsync(browser, $"/SLAConditions/Create?actionTypeId=0&conditionTypeId=19&slaDefinitionId={sla}", "/SLAConditions/Create", "Of the size", ofSize);
+        var slaCondition = Assert.Single(await RowsAsync(browser, $"/SLAConditions/All?slaDefinitionId={sla}&actionType=Start"))["Id"];
+        var (slaStatus, slaEdit) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/SLAConditions/Edit?id={slaCondition}"));
+        Assert.Equal(HttpStatusCode.OK, slaStatus);
+        foreach (var (field, expected) in ofSize)
+            Assert.True(FormHolds(slaEdit, field, expected), $"the SLA condition reopens without {field} = {expected}");
+    }
+
+    [Fact]
+    public async Task RuleCondition_OnAnOrganizationDictionaryAttribute_PostedWithNothingPicked_AnswersItsMessage()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+            { ["Name"] = "Nothing picked rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "false" }))["Id"]!.ToString();
+        // With its lists empty (nothing to pick), the dialog posts its attribute and DictionaryValues empty.
+        var reply = await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=36&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+            "Nothing picked", new() { ["Operator"] = "IN", ["LeftOperandAttributeId"] = "", ["DictionaryValues"] = "" });
+        Assert.Equal(false, reply["Succeed"]?.Value<bool>());
+        Assert.Contains("Dictionary is required!", reply["Html"]!.ToString());
+        Assert.Empty(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"));
+    }
+
+    [Fact]
+    public async Task IssueRule_OnTheTimeSinceTheCreatedDate_OfferedByTheDateDifferenceDialog_RunsOnANewIssue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The issue sort list starts with the created date.
+        var createdDate = await CreatedDateAttributeAsync();
+        Assert.Equal("IssueCreatedDate", (await RowsAsync(browser, "/IssueAttributes/AllForSort")).First()["Name"]!.ToString());
+
+        var category = await CreateIssueCategoryAsync(browser, "Created date rule BL");
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Created date rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        var phrase = "aged" + Guid.NewGuid().ToString("N")[..6];
+        var followUp = "Check the age " + Guid.NewGuid().ToString("N")[..8];
+        try
+        {
+            await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=5&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                "Subject names the phrase", new() { ["Operator"] = "CONTAINS", ["SearchedPhrase"] = phrase });
+            var subject = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+            // The date attributes the dialog's list offers, as its data action answers them.
+            var formUrl = $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=21&ruleId={rule}&conditionId={subject}&checkOnTrue=true";
+            var (_, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
+            var list = Regex.Match(Regex.Match(form, "<input[^>]*name=\"LeftArgument.RightSubstractionAttributeId\"[^>]*>").Value, "&quot;(/IssueAttributes/[^&]*)&quot;").Groups[1].Value;
+            var created = (await RowsAsync(browser, list)).Single(x => x["Id"]!.ToString() == createdDate)["Id"]!.ToString();
+            await SubmitConditionAsync(browser, formUrl, "/RuleConditions/Create", "Created before now", new()
+                { ["Operator"] = ">", ["LeftArgument.LeftSubstractionAttributeDateTimeNow"] = "true", ["LeftArgument.RightSubstractionAttributeId"] = created, ["RightArgument.ThresholdValue"] = "0", ["RightArgument.TimeUnit"] = "day" });
+            var condition = (await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}")).Single(x => (string?)x["Name"] == "Created before now")["Id"]!.ToString();
+            var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=11&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+                "/RuleActionDefinitions/Create", new() { ["Name"] = "Check the age BL", ["IsQueuable"] = "false", ["IssueTypeCode"] = Pelbefen.Shared.IssueTypeCode.Incident.ToString(), ["Subject"] = followUp });
+            Assert.Equal(true, action["Succeed"]?.Value<bool>());
+
+            await CreateIssueAsync(browser, category, $"Printer {phrase} BL");
+            Assert.Single(await RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == followUp);
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
     private Task<string> CreatedDateAttributeAsync() => console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
         .IssueAttributeClient.GetAttributeBySystemCode(Pelbefen.Shared.SystemAttributeCode.IssueCreatedDate)).Content.Id.ToString());
 

@@ -32,7 +32,8 @@ public enum BusinessObjectType
     // The issue's built-in attributes (work log, workflow stage, external key, ...), which Issue reads from its form's attributes.
     BuiltInSchema = Issue,
     AssetCI = 112,
-    Default = 114,
+    // The issue's system attributes (created date, type, planned change date, ...) and relation contexts, under the name their seeders give them.
+    Default = Issue,
     WorkLog = 116,
     Translation = 117,
     WidgetDefinition = 119,

@@ -1245,8 +1245,8 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new DictionaryConditionParamsVM(condition);
 
-                List<FormAttributeDto> formAttributeDtos = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.HelpDesk);
-                AttributeDefinitionDto model = formAttributeDtos.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
+                // The dialog offers every issue dictionary attribute, on a form or not.
+                AttributeDefinitionDto model = await apiContext.AttributeDefinitions.GetAsync((Guid)condition.LeftOperandAttributeId);
 
                 switch (model.DataType)
                 {

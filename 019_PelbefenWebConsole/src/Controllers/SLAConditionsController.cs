@@ -400,8 +400,8 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions.DictionaryConditionParamsVM(condition);
 
-                var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.HelpDesk);
-                var attribute = formAttributes.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
+                // The dialog offers every issue dictionary attribute, on a form or not.
+                var attribute = await apiContext.AttributeDefinitions.GetAsync(condition.LeftOperandAttributeId.Value);
                 if (attribute.DataType == AttributeDataType.DictionaryValue)
                 {
                     var dictionary = await apiContext.CachedDictionaryDefinitions.GetAsync(attribute.DictionaryDefinitionId.Value);

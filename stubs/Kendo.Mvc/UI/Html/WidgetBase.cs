@@ -94,8 +94,9 @@ public abstract class WidgetBase : IHtmlContent
 
     public override string ToString() => this.ToHtmlString();
 
-    private static string FormatValue(object value) => value switch
+    private static string FormatValue(object? value) => value switch
     {
+        null => string.Empty,
         DateTime date => date.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
         DateTimeOffset date => date.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
         bool flag => flag ? "true" : "false",

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     DocumentTypeId = request.DocumentTypeId
                 }),
                 Operator = "IS",
-                RightOperandValue = JsonConvert.SerializeObject(new { Value = request.ResultValue }),
+                RightOperandValue = JsonConvert.SerializeObject(new { request.ResultValue }),
                 RuleId = request.RuleId,
                 ConditionType = 67,
                 LeftOperandAttributeId = request.LeftOperandAttributeId,

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                 Name = request.Name,
                 LeftOperandValue = JsonConvert.SerializeObject(new ExistsDocumentToPersonRelationConditionParams() { PersonAssignToIssueInContext = request.PersonAssignToIssueInContext, DocumentTypeId = request.DocumentTypeId }),
                 Operator = "IS",
-                RightOperandValue = JsonConvert.SerializeObject(new { data = request.ResultValue }),
+                RightOperandValue = JsonConvert.SerializeObject(new { request.ResultValue }),
                 RuleId = request.RuleId,
                 ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueExistsDocumentToPersonRelation,
                 LeftOperandAttributeId = request.LeftOperandAttributeId

@@ -23,7 +23,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     public string? FieldName { get; set; }
     [Display(Name = "Values")]
     [Required(ErrorMessage = "No value has been selected!")]
-    public List<string>? Values { get; set; }
+    // The dialog's boxes left empty post no value.
+    public List<string>? Values { get => values; set => values = value?.Where(x => x != null).ToList(); }
+    private List<string>? values;
 
     public override int ConditionType => 79;
 

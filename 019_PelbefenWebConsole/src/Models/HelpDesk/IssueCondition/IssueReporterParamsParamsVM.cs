@@ -70,11 +70,13 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         public string FieldName { get; set; }
 
         /// <summary>
-        /// Required rejects a null list but accepts an empty one.
+        /// Required rejects a null list but accepts an empty one. The dialog's boxes left empty post
+        /// no value.
         /// </summary>
         [Display(Name = "Values")]
         [Required(ErrorMessage = "No value has been selected!")]
-        public List<string> Values { get; set; }
+        public List<string> Values { get => values; set => values = value?.Where(x => x != null).ToList(); }
+        private List<string> values;
 
         /// <summary>
         /// Gets the type of the condition.
@@ -94,7 +96,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
             // gets a non-null string.
             get { return Values?.FirstOrDefault() ?? ""; }
             // Setting this replaces the whole list with one item, so it discards any other values
-            // already selected. A null input gives a list that holds one null.
+            // already selected. A null input gives an empty list.
             set { Values = [value]; }
         }
 
