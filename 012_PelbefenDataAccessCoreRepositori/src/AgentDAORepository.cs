@@ -311,8 +311,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
             /// <summary>
         /// Windows agents (not removed) the user may see, as grid rows: archived and liquidated
-        /// ones only when the query asks for them, narrowed by configuration group, agent ids and
-        /// organizational structures when given; filtered, sorted and paged by the grid request.
+        /// ones only when the query asks for them, narrowed by configuration group, agent ids,
+        /// organizational structures and conditional groups (their members) when given; filtered, sorted and paged by the grid request.
         /// </summary>
         public async Task<DataAccessResult<AgentGridInlineDto>> GetWindowsAgentListForGrid(GetWindowsAgentGridInlineListQuery dataQuery, List<Pelbefen.Domain.Entities.AccessLevels.Levels.DesktopAgentDataAccessLevel> accessLevels)
         {
@@ -346,6 +346,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (dataQuery.OrganizationalStructureIds?.Any() == true)
             {
                 query = query.Where(x => x.OrganizationalStructureId != null && dataQuery.OrganizationalStructureIds.Contains(x.OrganizationalStructureId.Value));
+            }
+            if (dataQuery.AgentConditionalGroupIds?.Any() == true)
+            {
+                query = query.Where(x => _context.AgentRelation.Any(r => r.AgentId == x.Id && r.AgentConditionalGroupId != null && dataQuery.AgentConditionalGroupIds.Contains(r.AgentConditionalGroupId.Value)));
             }
 
             var rows = query.Select(x => new AgentGridInlineDto
@@ -391,14 +395,22 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 LastLoggedUserLogin = x.LastLoggedUserLogin,
                 TeamViewerId = x.TeamViewerId,
                 DomainControllerName = x.DomainControllerName,
+                DomainControllerId = x.DomainControllerId,
                 ITMAgentId = x.ITMAgentId,
+                OrganizationalStructureId = x.OrganizationalStructureId,
                 OrganizationalStructureName = x.OrganizationalStructure != null ? x.OrganizationalStructure.Name : null,
                 ConfigurationGroupName = x.ConfigurationGroup != null ? x.ConfigurationGroup.Name : null,
+                UsedById = x.UsedById,
                 UsedByFullName = x.UsedBy != null ? x.UsedBy.FirstName + " " + x.UsedBy.LastName : null,
+                LastLoggedPersonId = x.LastLoggedPersonId,
                 LastLoggedPersonFullName = x.LastLoggedPerson != null ? x.LastLoggedPerson.FirstName + " " + x.LastLoggedPerson.LastName : null,
                 ArchivingDate = x.ArchivingDate,
                 ArchivingByFullName = x.ArchivingBy != null ? x.ArchivingBy.FirstName + " " + x.ArchivingBy.LastName : null,
                 LiquidatedDate = x.LiquidatedDate,
+                WarrantyExpired = x.WarrantyExpired,
+                ExternalKey = x.ExternalKey,
+                ChassisType = x.ChassisType,
+                ChassisSerialNumber = x.ChassisSerialNumber,
             });
 
             return await GetAllAsync(rows, dataQuery);

@@ -32,7 +32,9 @@ public class AgentTaskDefinitionTargetRepository(EntityContext context, IMapper 
     }
 
     /// <summary>
-    /// Retrieves the list of agent Ids targeted by a given task definition.
+    /// Retrieves the list of agent Ids targeted by a given task definition: its agent targets and
+    /// the current members of its conditional group targets (a policy keeps its groups as
+    /// targets), each agent once.
     /// </summary>
     /// <param name="id">The GUID of the task definition.</param>
     /// <returns>List of <see cref="Guid"/> values.</returns>
@@ -40,7 +42,8 @@ public class AgentTaskDefinitionTargetRepository(EntityContext context, IMapper 
     {
         // Targets without an agent are skipped, so AgentId!.Value cannot throw; an unknown
         // definition id gives an empty list, not null.
-        return await GetEntityRepository().Where(x => x.AgentTaskDefinitionId == id && x.AgentId != null).Select(x => x.AgentId!.Value).ToListAsync();
+        var members = _context.AgentRelation.Where(r => GetEntityRepository().Any(x => x.AgentTaskDefinitionId == id && x.AgentConditionalGroupId != null && x.AgentConditionalGroupId == r.AgentConditionalGroupId)).Select(r => r.AgentId);
+        return await GetEntityRepository().Where(x => x.AgentTaskDefinitionId == id && x.AgentId != null).Select(x => x.AgentId!.Value).Union(members).ToListAsync();
     }
     #endregion
 }

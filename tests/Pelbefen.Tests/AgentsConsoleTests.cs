@@ -512,6 +512,93 @@ public class AgentsConsoleTests
         Assert.DoesNotContain("\"" + fileName, latest);
     }
 
+    [Fact]
+    public async Task ConditionalGroup_OnAWarrantyAndUsedByFilter_ListsItsMembersInTheAgentsGrid()
+    {
+        var tenantId = await console.Api.GetDefaultTenantIdAsync();
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var expired = await AddPendingAgentAsync(tenantId, tag + "-A");
+        var valid = await AddPendingAgentAsync(tenantId, tag + "-B");
+        var person = await SetWarrantyAndUserAsync(expired, new DateTime(2020, 1, 1), null);
+        await SetWarrantyAndUserAsync(valid, new DateTime(2030, 1, 1), person);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var groupId = await ConditionalGroupAsync(browser, "Group " + tag, $$"""{"logic":"and","filters":[{"field":"WarrantyExpired","operator":"lt","value":"2025-01-01T00:00:00"},{"field":"UsedById","operator":"eq","value":"{{person}}"}]}""");
+
+        var listed = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/WindowsAgents/AllForGrid?agentConditionalGroupIds={groupId}", new() { ["page"] = "1", ["pageSize"] = "500" }))["Data"]!;
+
+        Assert.Equal(tag + "-A", listed.Single().Value<string>("ServiceTag"));
+    }
+
+    [Fact]
+    public async Task Policy_AimedAtAConditionalGroup_IsQueuedForItsMemberOnly()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var (agentId, token) = await RegisterAndSignInAgentAsync(tag);
+        await AddPendingAgentAsync(await console.Api.GetDefaultTenantIdAsync(), tag + "-other");
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var groupId = await ConditionalGroupAsync(browser, "Group " + tag, $$"""{"logic":"and","filters":[{"field":"ServiceTag","operator":"eq","value":"{{tag}}"}]}""");
+        var pathId = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/Create", new() { ["Name"] = "Policy " + tag, ["Description"] = "d" })).Value<string>("Id")!;
+        var policy = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/Create", new()
+        {
+            ["Type"] = "1", ["AgentTaskPathId"] = pathId, ["AgentConditionalGroupIds"] = groupId, ["ScheduledExecutionDate"] = DateTime.Now.AddMinutes(-1).ToString("s"),
+        });
+        Assert.True(policy.Value<bool>("success"), policy.ToString());
+
+        // The fixture starts no background service: the scheduled task invoker is started and signalled here.
+        var invoker = ActivatorUtilities.CreateInstance<AgentTaskScheduledInvokerBackgroundService>(console.Api.Services);
+        await invoker.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(invoker.WorkerType);
+        JToken? task = null;
+        for (var i = 0; i < 30 && task == null; i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            using var fetch = new HttpRequestMessage(HttpMethod.Get, "/api/AgentsInventory/AgentTaskQueue/GetAllForAgent");
+            fetch.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            var queue = JObject.Parse(await (await console.Api.Client.SendAsync(fetch)).Content.ReadAsStringAsync());
+            task = queue["_data"]?.FirstOrDefault(x => x.Value<string>("agentTaskPathId") == pathId);
+        }
+        await invoker.StopAsync(CancellationToken.None);
+        Assert.NotNull(task);
+        // The group's one member, and no other agent, is queued the policy's path.
+        await using var connection = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}");
+        await connection.OpenAsync();
+        await using var queued = new NpgsqlCommand("SELECT array_agg(\"AgentId\") FROM \"AgentTaskQueue\" WHERE \"AgentTaskPathId\" = @path", connection);
+        queued.Parameters.AddWithValue("path", Guid.Parse(pathId));
+        Assert.Equal(new[] { agentId }, (Guid[])(await queued.ExecuteScalarAsync())!);
+    }
+
+    /// <summary>A conditional group made through its dialog, its members taken by the membership run (started and signalled here, as the fixture starts no background service).</summary>
+    private async Task<string> ConditionalGroupAsync(HttpClient browser, string name, string filters)
+    {
+        var created = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentConditionalGroup/Create", new() { ["Id"] = Guid.Empty.ToString(), ["Name"] = name, ["Filters"] = filters });
+        Assert.True(created.Succeeded(), created.ToString());
+        var updater = ActivatorUtilities.CreateInstance<AgentConditionalGroupBackgroundService>(console.Api.Services);
+        await updater.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(updater.WorkerType);
+        JToken? group = null;
+        for (var i = 0; i < 30 && group?.Value<int>("AgentCount") is null or 0; i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            group = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentConditionalGroup/All", new() { ["page"] = "1", ["pageSize"] = "500" }))["Data"]!.Single(x => x.Value<string>("Name") == name);
+        }
+        await updater.StopAsync(CancellationToken.None);
+        Assert.Equal(1, group!.Value<int>("AgentCount"));
+        return group.Value<string>("Id")!;
+    }
+
+    /// <summary>Gives the agent row a warranty date and a user (the first stored person when none is given); returns the user.</summary>
+    private async Task<Guid> SetWarrantyAndUserAsync(Guid agentId, DateTime warrantyExpired, Guid? usedById)
+    {
+        await using var connection = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}");
+        await connection.OpenAsync();
+        await using var command = new NpgsqlCommand(
+            "UPDATE \"Agent\" SET \"WarrantyExpired\" = @warranty, \"UsedById\" = COALESCE(@person, (SELECT min(\"Id\"::text)::uuid FROM \"Person\")) WHERE \"Id\" = @id RETURNING \"UsedById\"", connection);
+        command.Parameters.AddWithValue("warranty", warrantyExpired);
+        command.Parameters.Add(new NpgsqlParameter("person", NpgsqlTypes.NpgsqlDbType.Uuid) { Value = (object?)usedById ?? DBNull.Value });
+        command.Parameters.AddWithValue("id", agentId);
+        return (Guid)(await command.ExecuteScalarAsync())!;
+    }
+
     private const string CmdParams = "Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Parameters.AgentActionTypeInvokeCMDParamsVM";
 
     /// <summary>A command-line action definition made through its form (multipart, as the form posts it).</summary>

@@ -52,10 +52,14 @@ public class AgentGridInlineDto : BaseDto
     public string TeamViewerId { get; set; }
     public string DomainControllerName { get; set; }
     public int ITMAgentId { get; set; }
+    public Guid? OrganizationalStructureId { get; set; }
     public string OrganizationalStructureName { get; set; }
     public string ConfigurationGroupName { get; set; }
+    public Guid? UsedById { get; set; }
     public string UsedByFullName { get; set; }
+    public Guid? LastLoggedPersonId { get; set; }
     public string LastLoggedPersonFullName { get; set; }
+    public Guid? DomainControllerId { get; set; }
     public DateTime? ArchivingDate { get; set; }
     public string ArchivingByFullName { get; set; }
     public DateTime? LiquidatedDate { get; set; }
