@@ -312,7 +312,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             /// <summary>
         /// Windows agents (not removed) the user may see, as grid rows: archived and liquidated
         /// ones only when the query asks for them, narrowed by configuration group, agent ids,
-        /// organizational structures and conditional groups (their members) when given; filtered, sorted and paged by the grid request.
+        /// organizational structures and conditional groups (their members) when given; filtered,
+        /// sorted and paged by the grid request.
         /// </summary>
         public async Task<DataAccessResult<AgentGridInlineDto>> GetWindowsAgentListForGrid(GetWindowsAgentGridInlineListQuery dataQuery, List<Pelbefen.Domain.Entities.AccessLevels.Levels.DesktopAgentDataAccessLevel> accessLevels)
         {
