@@ -26,6 +26,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttributeCondition.CommandHandlers
         {
             FormAttributeCondition entity = new()
             {
+                Id = request.Id,
                 Name = request.Name,
                 ConditionType = (int)RuleConditionType.IssueWorkLogType,
                 // Treats the operand like an expression that will be compared to the right operand

@@ -31,7 +31,7 @@ public class CreateBooleanFormAttributeConditionCommandHandler : CreateFormAttri
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.IsTrue,
+            ConditionType = (Int32)FormAttributeConditionType.AttributeIsTrue,
             LeftOperandAttributeId = request.LeftOperandAttributeId,
             LeftOperandValue = operandAttribute.Name + "(Boolean)",
             Operator = "IS",

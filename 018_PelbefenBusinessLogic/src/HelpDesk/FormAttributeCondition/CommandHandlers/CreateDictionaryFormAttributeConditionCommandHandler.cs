@@ -51,7 +51,7 @@ public class CreateDictionaryFormAttributeConditionCommandHandler : CreateFormAt
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.DictionaryConsistOfValues,
+            ConditionType = (Int32)FormAttributeConditionType.AttributeDictionaryConsistOfValues,
             LeftOperandAttributeId = request.LeftOperandAttributeId,
             LeftOperandValue = operandAttribute.Name + "(Dictionary)",
             Operator = request.Operator,
