@@ -709,4 +709,106 @@ public class FormsDocumentsConsoleTests
         var reply = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
         return reply.GetProperty("Data").EnumerateArray().ToList();
     }
+
+    [Fact]
+    public async Task IncidentFormConditions_OfACategoryAndOfAYesNoAttribute_MadeThroughTheirDialogs_HideTheAttributeOnTheCreateForm()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (formId, description) = await IncidentFormAttributeAsync(browser, "IssueDescription");
+        var conditions = $"/FormAttributeConditions/All?formAttributeId={description}";
+
+        // A yes/no attribute of the administrator's, placed on the incident form in its designer (behind the licence check).
+        var name = "GVip" + Guid.NewGuid().ToString("N")[..6];
+        var attribute = Fields(await Page(browser, "/IssueAttributes/Create"));
+        (attribute["Attribute.Name"], attribute["Attribute.DataTypeId"], attribute["Attribute.ControlTypeId"]) = (name, "0", "9");
+        foreach (var text in attribute.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            attribute[text] = name;
+        await AssertPostSucceedsAsync(browser, "/IssueAttributes/Create", attribute);
+        var placed = ((WebConsole::Pelbefen.Web.Console.Models.Core.FormDefinition.FormDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.HelpdeskFormDefinitionsController, IActionResult>(c => c.Details(formId))).Model!).Attributes;
+        var offered = (WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssueAttributesController, IActionResult>(c => c.AssignAttribute(formId))).Model!;
+        Task<IActionResult> Save(List<WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes) => console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssueAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(formId, null, attributes, "/", null, ""); });
+        await Save(placed.Append(new() { Attribute = offered.Attributes.Single(a => a.Name == name), Label = name, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList());
+        try
+        {
+            // "Category NOT IN [one]", its category picked from the list the dialog reads: Description is left off that category's form only.
+            var dialog = await Page(browser, $"/FormAttributeConditions/Create?conditionTypeId=0&formAttributeId={description}");
+            Assert.Contains("NOT IN", Options(dialog, "Operator").GetProperty("bindTo").EnumerateArray().Select(x => x.GetProperty("Value").GetString()));
+            var categories = new List<string>();
+            foreach (var category in await GridAsync(browser, ReadUrl(dialog, "IssueCategoryIds")))
+                if (categories.Count < 2 && Fields(await Page(browser, $"/Issues/CreateForm?issueCategoryId={category.GetProperty("Id").GetString()}"))["FormId"] == formId.ToString())
+                    categories.Add(category.GetProperty("Id").GetString()!);
+            var condition = Fields(dialog);
+            (condition["Name"], condition["Operator"], condition["IssueCategoryIds"]) = ("Not for one category", "NOT IN", categories[0]);
+            await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Create", condition);
+            Assert.DoesNotContain("value=\"IssueDescription\"", await Page(browser, $"/Issues/CreateForm?issueCategoryId={categories[0]}"));
+            Assert.Contains("value=\"IssueDescription\"", await Page(browser, $"/Issues/CreateForm?issueCategoryId={categories[1]}"));
+            var categoryCondition = Assert.Single(await GridAsync(browser, conditions)).GetProperty("Id").GetString();
+            Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/FormAttributeConditions/Remove?id={categoryCondition}")).StatusCode);
+
+            // "The yes/no attribute IS yes", the attribute picked from the form's yes/no attributes the dialog reads.
+            dialog = await Page(browser, $"/FormAttributeConditions/Create?conditionTypeId=20&formAttributeId={description}");
+            condition = Fields(dialog);
+            condition["Name"] = "For VIPs";
+            condition["LeftOperandAttributeId"] = (await JsonAsync(browser, ReadUrl(dialog, "LeftOperandAttributeId"))).EnumerateArray().Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+            condition["Value"] = "true";
+            await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Create", condition);
+            var page = await Page(browser, "/Issues/CreateForm");
+            Assert.DoesNotContain("value=\"IssueDescription\"", page);
+            // Ticked on the form, the attribute brings Description back.
+            var form = Fields(page);
+            var ticked = Regex.Match(page, $"name=\"(Attributes\\[\\d+\\])\\.Attribute\\.Name\" value=\"{name}\"").Groups[1].Value + ".BitValue";
+            form[ticked] = "true";
+            var shown = await browser.PostAsync($"/Issues/AttributesVisibility?changedField={Uri.EscapeDataString(ticked)}", new FormUrlEncodedContent(form));
+            Assert.Contains("IssueDescription", await shown.Content.ReadAsStringAsync());
+        }
+        finally
+        {
+            foreach (var left in await GridAsync(browser, conditions))
+                await browser.GetAsync($"/FormAttributeConditions/Remove?id={left.GetProperty("Id").GetString()}");
+            await Save(placed);
+        }
+    }
+
+    [Fact]
+    public async Task WorkLogTypeCondition_RenamedInItsEditDialog_IsStoredWithTheNewName()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (_, description) = await IncidentFormAttributeAsync(browser, "IssueDescription");
+        var conditions = $"/FormAttributeConditions/All?formAttributeId={description}";
+        var dialog = await Page(browser, $"/FormAttributeConditions/Create?conditionTypeId=97&formAttributeId={description}");
+        var condition = Fields(dialog);
+        condition["Name"] = "Duty logs";
+        condition["WorkLogTypeIds"] = (await JsonAsync(browser, ReadUrl(dialog, "WorkLogTypeIds")))[0].GetProperty("Id").GetString()!;
+        await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Create", condition);
+        var id = (await GridAsync(browser, conditions)).Single(x => x.GetProperty("Name").GetString() == "Duty logs").GetProperty("Id").GetString();
+        try
+        {
+            var form = Fields(await Page(browser, $"/FormAttributeConditions/Edit?id={id}"));
+            form["Name"] = "Duty work logs";
+            await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Edit", form);
+            var renamed = Assert.Single(await GridAsync(browser, conditions));
+            Assert.Equal(("Duty work logs", $"{{\"WorkLogTypeIds\":[\"{condition["WorkLogTypeIds"]}\"]}}"), (renamed.GetProperty("Name").GetString(), renamed.GetProperty("RightOperandValue").GetString()));
+        }
+        finally
+        {
+            await browser.GetAsync($"/FormAttributeConditions/Remove?id={id}");
+        }
+    }
+
+    /// <summary>The incident form (the new-issue form's) and the id of the named attribute on it, as its designer lists them.</summary>
+    private static async Task<(Guid FormId, string FormAttributeId)> IncidentFormAttributeAsync(HttpClient browser, string attributeName)
+    {
+        var formId = Fields(await Page(browser, "/Issues/CreateForm"))["FormId"];
+        var designer = await Page(browser, $"/FormDefinitions/Details?id={formId}");
+        return (Guid.Parse(formId), Regex.Match(designer, $"data-id=\"([^\"]+)\">[^<]*\\({attributeName}\\)").Groups[1].Value);
+    }
+
+    /// <summary>The options a dialog's widget of that name is rendered with.</summary>
+    private static JsonElement Options(string html, string name)
+        => JsonDocument.Parse(WebUtility.HtmlDecode(Regex.Match(html, $"data-options=\"([^\"]*)\"[^>]*name=\"{Regex.Escape(name)}\"").Groups[1].Value)).RootElement;
+
+    /// <summary>The address a dialog's widget of that name reads its choices from.</summary>
+    private static string ReadUrl(string html, string name)
+        => Options(html, name).GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
 }
