@@ -214,8 +214,8 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
     }
 
     /// <summary>
-    /// Changes only the tracked entity; the caller must save. It always returns 0, whatever
-    /// happens, and the identity and rule arguments are not read.
+    /// Saves the change and returns the number of rows saved; the identity and rule arguments are
+    /// not read.
     /// </summary>
     public async Task<int> EditIssueType(Guid issueId, Guid? issueTypeId, Guid? callingIdentityId, Guid? ruleId)
     {
@@ -223,7 +223,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 
 		entity.IssueTypeId = issueTypeId;
 
-		return 0;
+		return await _context.SaveChangesAsync();
 	}
 
 	/// <summary>
@@ -248,8 +248,8 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 	}
 
 	/// <summary>
-	/// Always returns 0; the identity and rule arguments are not read. Takes effect on the next
-	/// save.
+	/// Saves the change and returns the number of rows saved; the identity and rule arguments are
+	/// not read.
 	/// </summary>
 	public async Task<int> EditIssuePriority(Guid issueId, Guid? issuePriorityId, Guid? identityId, Guid? ruleId)
     {
@@ -257,7 +257,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 
 		entity.IssuePriorityId = issuePriorityId;
 
-		return 0;
+		return await _context.SaveChangesAsync();
 
 	}
 
@@ -267,7 +267,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 
 		entity.IssueImpactId = issueImpactId;
 
-		return 0;
+		return await _context.SaveChangesAsync();
 	}
 
 	/// <summary>
@@ -280,11 +280,11 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 
 		entity.IssueUrgencyId = issueUrgencyId;
 
-		return 0;
+		return await _context.SaveChangesAsync();
 	}
 
 	/// <summary>
-	/// Always returns true; the change waits for the caller's save.
+	/// Saves the change; true when a row was saved.
 	/// </summary>
 	public async Task<bool> EditIssueCategory(Guid issueId, Guid? newIssueCategoryId, Guid? identityId, Guid? ruleId)
     {
@@ -292,7 +292,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 
 		entity.IssueCategoryId = newIssueCategoryId;
 
-		return true;
+		return await _context.SaveChangesAsync() != 0;
 	}
 
 	public async Task<int> EditIssueChangeNumber(Guid issueId, String changeNumber)
@@ -301,7 +301,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 
 		entity.ChangeNumber = changeNumber;
 
-		return 0;
+		return await _context.SaveChangesAsync();
 	}
 
 	public async Task EditIssueAssigneeGroup(Guid issueId, Guid? assigneGroupId)
@@ -338,8 +338,8 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 
 	/// <summary>
 	/// FirstOrDefaultAsync always queries the database, while FindAsync may return an entity that
-	/// is already tracked. An unknown id gives null, and the assignments then throw. It always
-	/// returns true.
+	/// is already tracked. An unknown id gives null, and the assignments then throw. It saves the
+	/// change and returns true when a row was saved.
 	/// </summary>
 	public async Task<bool> EditIssueTypeCategory(Guid issueId, Guid issueTypeId, Guid issueCategoryId, Guid? callingIdentityId, Guid? ruleId = null)
     {
@@ -347,7 +347,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 		var issue = await context.Issue.FirstOrDefaultAsync(x => x.Id == issueId);
 		issue.IssueTypeId = issueTypeId;
 		issue.IssueCategoryId = issueCategoryId;
-		return true;
+		return await _context.SaveChangesAsync() != 0;
 	}
 	/// <summary>
 	/// The WithCommit methods save at once and also flush any other pending changes in the context.

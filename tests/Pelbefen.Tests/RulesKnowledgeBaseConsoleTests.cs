@@ -562,6 +562,39 @@ public class RulesKnowledgeBaseConsoleTests
         }
     }
 
+    [Fact]
+    public async Task SlaDefinition_StoppedByItsStopCondition_IsNoLongerRunning_AndKeepsItsDueDate()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "SLA stop BL");
+        var schedule = (await RowsAsync(browser, "/ScheduleDefinitions/All")).First()["Id"]!.ToString();
+        var name = "SLA stopped " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/SLADefinitions/Create", "/SLADefinitions/Create", new()
+        {
+            ["Name.Entries[0].Text"] = name, ["Name.Entries[1].Text"] = name,
+            ["DurationHours"] = "2", ["ScheduleDefinitionId"] = schedule, ["SLAAction"] = "Response", ["IsActive"] = "true",
+        });
+        var sla = (await RowsAsync(browser, "/SLADefinitions/All")).Single(x => (string?)x["NameTranslated"] == name)["Id"]!.ToString();
+        // It starts on an issue of the category, and its Stop condition holds from the start: the binder stops it in the same pass.
+        foreach (var actionType in new[] { 0, 3 })
+            await SubmitAsync(browser, $"/SLAConditions/Create?actionTypeId={actionType}&conditionTypeId=0&slaDefinitionId={sla}", "/SLAConditions/Create",
+                new() { ["Name"] = "Of the category", ["Operator"] = "IN", ["IssueCategoryIds"] = category });
+
+        var issue = await CreateIssueAsync(browser, category, "SLA stopped BL");
+
+        Task<Pelbefen.Web.DTO.HelpDesk.IssueSLA.IssueSLADto> ReadAsync() => console.CallAsync<IssuesController, Pelbefen.Web.DTO.HelpDesk.IssueSLA.IssueSLADto>(async c =>
+            (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.WithSLA().GetAsync(Guid.Parse(issue))).IssueSLA.Single(x => x.SLADefinitionId.ToString() == sla));
+        var stopped = await ReadAsync();
+        Assert.Equal(Pelbefen.Shared.Helpdesk.IssueSLAStatus.Completed, stopped.SLAStatus);
+        var panel = JObject.Parse(await browser.GetStringAsync($"/Issues/GetWidget?elementId={issue}&panelType=SlaProgress&elementIsActive=true"))["Html"]!.ToString();
+        Assert.DoesNotContain("Paused", panel);
+
+        await Task.Delay(TimeSpan.FromSeconds(2));
+        await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Issues.IssueSLAUpdater>()
+            .DoWorkAsync(CancellationToken.None, new OnePassHost());
+        Assert.Equal(stopped.DueDate, (await ReadAsync()).DueDate);
+    }
+
     private Task<string> CreatedDateAttributeAsync() => console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
         .IssueAttributeClient.GetAttributeBySystemCode(Pelbefen.Shared.SystemAttributeCode.IssueCreatedDate)).Content.Id.ToString());
 

@@ -533,6 +533,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                     issueDto.IssueCategory.NameTranslated = x.IssueCategory?.Name?.GetText(_context.UserLanguage);
                     issueDto.IssueCategory.DescriptionTranslated = x.IssueCategory?.Description?.GetText(_context.UserLanguage);
                     issueDto.IssueCategory.FullPathNameTranslated = x.IssueCategory?.FullPathName?.GetText(_context.UserLanguage);
+                    issueDto.IssueCategory.FullPathName = x.IssueCategory?.FullPathName?.GetText(_context.UserLanguage);
                 }
                 if (issueDto.CommunicationChannel != null)
                 {

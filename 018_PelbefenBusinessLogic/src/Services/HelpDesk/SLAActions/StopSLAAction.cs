@@ -18,13 +18,13 @@ public class StopSLAAction : IssueSLAAction
         // are left untouched.
         var relevantAction = issueSlaActions.OrderBy(x => x.StartDate).LastOrDefault();
         // Returning false when nothing runs keeps a paused or already stopped timer from getting a
-        // new stop date.
-        if (relevantAction == null || relevantAction.SLAStatus == IssueSLAStatus.Paused || relevantAction.SLAStatus == IssueSLAStatus.Paused)
+        // new stop date. A stop ends the timer as Completed does (the enum has no Stopped member).
+        if (relevantAction == null || relevantAction.SLAStatus == IssueSLAStatus.Paused || relevantAction.SLAStatus == IssueSLAStatus.Completed)
         {
             return false;
         }
         relevantAction.StopDate = DateTime.Now;
-        relevantAction.SLAStatus = IssueSLAStatus.Paused;
+        relevantAction.SLAStatus = IssueSLAStatus.Completed;
 
         await context.IssueSLARepository.EditAsync(relevantAction);
 
@@ -32,7 +32,7 @@ public class StopSLAAction : IssueSLAAction
         // row; each later step runs only if the previous one reported success.
         var hasChanges = await context.CommitAsync() != 0;
         if (hasChanges)
-            hasChanges = await AddSLAHistory(relevantAction.Id, DateTime.Now, IssueSLAStatus.Paused);
+            hasChanges = await AddSLAHistory(relevantAction.Id, DateTime.Now, IssueSLAStatus.Completed);
         if (hasChanges)
             hasChanges = await IssueSLAUpdater.UpdateSingleIssue(context, this.issueId);
 
