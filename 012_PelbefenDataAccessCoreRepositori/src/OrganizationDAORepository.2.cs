@@ -182,7 +182,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return GetAsync(query, id, dataQuery);
         }
 
-        public async Task<DataAccessResult<Organization>> GetAsNoTrakckingAsync(Guid id, DataQuery dataQuery = null)
+        public async Task<DataAccessResult<Organization>> GetAsNoTrakckingAsync(Guid id, DataQuery dataQuery)
         {
             IQueryable<OrganizationEF> query = GetEntityRepository();
             query = ApplyWith(query, dataQuery);

@@ -798,6 +798,123 @@ public class ServiceDeskConsoleTests
         }
     }
 
+    [Fact]
+    public async Task Issue_TakesTheUrgencyImpactCategoryAndPriorityChosen_AndAPriorityChangedRuleAndSlaFollow()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        Task<Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto> ReadAsync() => console.CallAsync<IssuesController, Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto>(c =>
+            c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.WithSLA().GetAsync(Guid.Parse(id)));
+        var before = await ReadAsync();
+        async Task<JsonElement> OtherAsync(string list, Guid? current) =>
+            (await PostAsync(browser, list, new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").EnumerateArray().First(x => x.GetProperty("Id").GetString() != current?.ToString());
+        var (priority, urgency, impact) = (await OtherAsync("/IssuePriorities/All", before.IssuePriorityId), await OtherAsync("/IssueUrgencies/All", before.IssueUrgencyId), await OtherAsync("/IssueImpacts/All", before.IssueImpactId));
+
+        var categoryName = "Changed " + Guid.NewGuid().ToString("N")[..6];
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/IssueCategories/Create", "/IssueCategories/Create", new()
+        {
+            ["IssueCategory.Name.Entries[0].Text"] = categoryName, ["IssueCategory.Name.Entries[1].Text"] = categoryName, ["IssueCategory.IssueTypeId"] = before.IssueTypeId.ToString()!,
+        });
+        var category = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => (string?)x["NameTranslated"] == categoryName)["Id"]!.ToString();
+
+        // A resolution SLA that starts on the new category and the chosen priority together, and a rule on "priority changed".
+        var schedule = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/ScheduleDefinitions/All")).First()["Id"]!.ToString();
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/SLADefinitions/Create", "/SLADefinitions/Create", new()
+        {
+            ["Name.Entries[0].Text"] = categoryName, ["Name.Entries[1].Text"] = categoryName,
+            ["DurationHours"] = "8", ["ScheduleDefinitionId"] = schedule, ["SLAAction"] = "Resolution", ["IsActive"] = "true",
+        });
+        var sla = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/SLADefinitions/All")).Single(x => (string?)x["NameTranslated"] == categoryName)["Id"]!.ToString();
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/SLAConditions/Create?actionTypeId=0&conditionTypeId=0&slaDefinitionId={sla}", "/SLAConditions/Create",
+            new() { ["Name"] = "Of the category", ["Operator"] = "IN", ["IssueCategoryIds"] = category });
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/SLAConditions/Create?actionTypeId=0&conditionTypeId=3&slaDefinitionId={sla}", "/SLAConditions/Create",
+            new() { ["Name"] = "Of the priority", ["Operator"] = "IN", ["IssuePriorityIds"] = priority.GetProperty("Id").GetString()! });
+        var events = JsonDocument.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=0", new FormUrlEncodedContent(new Dictionary<string, string>()))).Content.ReadAsStringAsync());
+        var changed = events.RootElement.EnumerateArray().Single(x => x.GetProperty("Code").GetInt32() == (int)Pelbefen.Shared.EventType.UpdatedIssuePriority).GetProperty("Id").GetString()!;
+        var rule = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "On priority changed " + categoryName, ["TriggeringEventId"] = changed, ["IsActive"] = "true" }))["Id"]!.ToString();
+        var followUp = "Priority changed " + categoryName;
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=11&module=0&businessObject=0&runOnTrue=true&ruleId={rule}", "/RuleActionDefinitions/Create",
+            new() { ["Name"] = "Follow-up " + categoryName, ["IsQueuable"] = "false", ["IssueTypeCode"] = Pelbefen.Shared.IssueTypeCode.Incident.ToString(), ["Subject"] = followUp });
+        try
+        {
+            foreach (var change in new[] { $"UpdateUrgency?issueId={id}&urgencyId={urgency.GetProperty("Id")}", $"UpdateImpact?issueId={id}&impactId={impact.GetProperty("Id")}",
+                $"UpdateCategory?issueId={id}&categoryId={category}", $"UpdatePriority?issueId={id}&priorityId={priority.GetProperty("Id")}" })
+                Assert.True((await GetJsonAsync(browser, "/Issues/" + change)).RootElement.GetProperty("success").GetBoolean(), change);
+
+            var after = await ReadAsync();
+            Assert.Equal((priority.GetProperty("Id").GetString(), urgency.GetProperty("Id").GetString(), impact.GetProperty("Id").GetString(), category),
+                (after.IssuePriorityId.ToString(), after.IssueUrgencyId.ToString(), after.IssueImpactId.ToString(), after.IssueCategoryId.ToString()));
+            var panel = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType=GeneralParameters&elementIsActive=true")).RootElement.GetProperty("Html").GetString()!;
+            foreach (var name in new[] { priority.GetProperty("NameTranslated").GetString(), urgency.GetProperty("NameTranslated").GetString(), impact.GetProperty("NameTranslated").GetString(), categoryName })
+                Assert.Contains($"<dd>{WebUtility.HtmlEncode(name)}</dd>", panel);
+            Assert.Contains(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == followUp);
+            Assert.Equal(sla, Assert.Single(after.IssueSLA).SLADefinitionId.ToString());
+        }
+        finally
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
+    public async Task Issue_TypeIsChangedToRequestAndBack_AndOneOfTwoOrganizationsIsRemoved()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        Task<Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto> ReadAsync() => console.CallAsync<IssuesController, Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto>(c =>
+            c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.GetAsync(Guid.Parse(id)));
+        var before = await ReadAsync();
+        var request = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Request)["Id"]!.ToString();
+        // A category of each type: Request, then the issue's own type to change back to.
+        foreach (var type in new[] { request, before.IssueTypeId.ToString()! })
+        {
+            var categoryName = "Type change " + Guid.NewGuid().ToString("N")[..6];
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/IssueCategories/Create", "/IssueCategories/Create", new()
+            {
+                ["IssueCategory.Name.Entries[0].Text"] = categoryName, ["IssueCategory.Name.Entries[1].Text"] = categoryName, ["IssueCategory.IssueTypeId"] = type,
+            });
+            var category = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => (string?)x["NameTranslated"] == categoryName)["Id"]!.ToString();
+            var changed = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/Issues/ChangeIssueType?issueId={id}", "/Issues/ChangeIssueType",
+                new() { ["IssueTypeId"] = type, ["IssueCategoryId"] = category });
+            Assert.True((bool?)changed["Succeed"] == true, changed.ToString());
+            var after = await ReadAsync();
+            Assert.Equal((type, category), (after.IssueTypeId.ToString()!, after.IssueCategoryId.ToString()!));
+        }
+
+        var organizations = new List<string>();
+        for (var i = 0; i < 2; i++)
+        {
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Organizations/Create"));
+            var form = Form(page);
+            var name = "Removed " + Guid.NewGuid().ToString("N")[..6];
+            Set(form, form.Single(f => f.Value == "OrganizationName").Key.Replace("Attribute.Name", "StringValue"), name);
+            // Tax IDs are unique: a Polish NIP of random digits with its check digit.
+            int[] nip;
+            int check;
+            do
+            {
+                nip = Enumerable.Range(0, 9).Select(_ => Random.Shared.Next(10)).ToArray();
+                check = nip.Zip(new[] { 6, 5, 7, 2, 3, 4, 5, 6, 7 }, (d, w) => d * w).Sum() % 11;
+            } while (check == 10);
+            Set(form, form.Single(f => f.Value == "OrganizationNIP").Key.Replace("Attribute.Name", "StringValue"), $"PL{string.Concat(nip)}{check}");
+            Set(form, "OrganizationTypeId", Regex.Match(page, "name=\"OrganizationTypeId\"[^>]*>\\s*<option value=\"\"></option>\\s*<option value=\"([^\"]+)\"").Groups[1].Value);
+            Assert.DoesNotContain("Succeed\":false", (await PostAsync(browser, "/Organizations/Create", form)).RootElement.GetRawText());
+            var organization = (await PostAsync(browser, "/Organizations/All", new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").EnumerateArray()
+                .Single(row => row.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+            (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignOrganization?issueId={id}"));
+            form = Form(page);
+            Set(form, "OrganizationIds", organization);
+            Assert.True((await PostAsync(browser, "/Issues/AssignOrganization", form)).RootElement.GetProperty("result").GetBoolean());
+            organizations.Add(organization);
+        }
+
+        var removed = await browser.PostAsync($"/Issues/RemoveOrganizationAssignment?issueId={id}&organizationId={organizations[0]}", new FormUrlEncodedContent(new Dictionary<string, string>()));
+        Assert.Equal(HttpStatusCode.NoContent, removed.StatusCode);
+        var related = (await PostAsync(browser, $"/Issues/AllRelatedOrganizations?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "10" })).RootElement.GetProperty("Data").EnumerateArray().Select(row => row.GetProperty("Id").GetString()).ToList();
+        Assert.Equal(new[] { organizations[1] }, related);
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {

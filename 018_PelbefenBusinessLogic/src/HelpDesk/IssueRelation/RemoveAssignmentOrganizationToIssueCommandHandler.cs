@@ -14,6 +14,7 @@ using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
+using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using System;
 using System.Linq;
@@ -105,7 +106,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 await GetCRUDDAORepository().RemoveAsync(relationship.Id);
                 // Read without tracking, because the organization is used only for its name in the
                 // history entry.
-                var orgResult = await _context.OrganizationsRepository.GetAsNoTrakckingAsync(request.OrganizationId) ;
+                var orgResult = await _context.OrganizationsRepository.GetAsNoTrakckingAsync(request.OrganizationId, new DataQuery());
                 var org = orgResult.Data.FirstOrDefault();
                 var issueHistoryService = new IssueHistoryService(_context, this.callingUserService, null);
                 
