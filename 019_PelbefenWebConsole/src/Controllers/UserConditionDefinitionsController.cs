@@ -265,9 +265,9 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 else if (model.ConditionType is (int)UserConditionType.UserWithBitAttributeValue)
                 {
-                    // No fields are assigned after mapping, so the command carries only what the
-                    // mapper fills in from the base model.
                     var createCommand = mapper.Map<CreateUserWithBitAttributeValueConditionDefinitionCommand>(model);
+                    createCommand.AttributeDefinitionId = ((UserWithBitAttributeValueConditionParamsVM)model).AttributeDefinitionId;
+                    createCommand.Value = ((UserWithBitAttributeValueConditionParamsVM)model).Value;
                     postResult = await apiContext.UserConditionDefinitionClient.CreateAsync(createCommand);
                 }
                 else if (model.ConditionType is (int)UserConditionType.UserHasSubordinates)
