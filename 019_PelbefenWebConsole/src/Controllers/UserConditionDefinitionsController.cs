@@ -480,12 +480,12 @@ namespace Pelbefen.Web.Console.Controllers
                     var dictionary = dictionaryResult;
 
                     // Each stored value is replaced by the id of the dictionary entry whose Value
-                    // equals it. Values with no matching entry are dropped, and the result follows
-                    // dictionary order rather than stored order. For example, if the stored values
-                    // are ["B","A"] and the dictionary is [A→id1, B→id2], the result is
-                    // ["id1","id2"].
+                    // or id equals it (the editor stores ids, which the condition reads). Values
+                    // with no matching entry are dropped, and the result follows dictionary order
+                    // rather than stored order. For example, if the stored values are ["B","A"]
+                    // and the dictionary is [A→id1, B→id2], the result is ["id1","id2"].
                     converted.DictionaryValues =
-                        dictionary.Values.Where(v => converted.DictionaryValues.Any(d => d == v.Value))
+                        dictionary.Values.Where(v => converted.DictionaryValues.Any(d => d == v.Value || d == v.Id.ToString()))
                             .Select(c => c.Id.ToString()).ToList();
                 }
             }
