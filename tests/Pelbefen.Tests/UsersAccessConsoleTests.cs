@@ -334,4 +334,51 @@ public class UsersAccessConsoleTests
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().ToList();
     }
+
+    [Fact]
+    public async Task DynamicUserGroup_WithARoleConditionMadeThroughItsDialog_HoldsThePersonOfTheRoleAfterSignIn_AndABitAttributeConditionReopens()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var role = await CreateRoleAsync(admin, "FK dynamic group role");
+        Assert.True((await PostJsonAsync(admin, "/UserConditionalGroups/Create", ("Name", "FK dynamic group"), ("CheckMode", "0"), ("Module", "0"))).GetProperty("success").GetBoolean());
+        var group = (await RowsAsync(admin, "/UserConditionalGroups/All")).Single(x => x.GetProperty("Name").GetString() == "FK dynamic group").GetProperty("Id").GetString()!;
+
+        // The role picked from the list that the role condition's dialog reads.
+        var roleDialog = $"/UserConditionDefinitions/Create?conditionTypeId=0&conditionalGroupId={group}";
+        var roles = DialogOptions(await admin.GetStringAsync(roleDialog), "RoleIds").GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
+        var picked = (await RowsAsync(admin, roles)).Single(x => x.GetProperty("Name").GetString() == "FK dynamic group role").GetProperty("Id").GetString()!;
+        var saved = await RulesKnowledgeBaseConsoleTests.SubmitAsync(admin, roleDialog, "/UserConditionDefinitions/Create", new() { ["Name"] = "FK of the role", ["Operator"] = "IN", ["RoleIds"] = picked });
+        Assert.True((bool?)saved["success"] == true, saved.ToString());
+
+        // The seeded "User" person signs in with a login holding the role; the admin, signed in without it, is no member.
+        await CreateLoginAsync(admin, "fkdynamic", role);
+        using (await SignInAsync("fkdynamic", Password)) { }
+        var page = await admin.GetStringAsync("/Announcements/Create");
+        var form = DashboardsReportsConsoleTests.FormFields(page);
+        foreach (var (key, value) in DashboardsReportsConsoleTests.TranslationFields(page, "Title", "FK to the dynamic group").Concat(DashboardsReportsConsoleTests.TranslationFields(page, "Content", "For its members.")))
+            form[key] = value;
+        form["SelectedVisibility"] = "DynamicGroups";
+        form["UserConditionalGroupIds"] = group;
+        Assert.True((await PostJsonAsync(admin, "/Announcements/Create", form.Select(x => (x.Key, x.Value)).ToArray())).GetProperty("Succeed").GetBoolean());
+        var announcement = (await RowsAsync(admin, "/Announcements/All")).Single(x => x.GetProperty("TitleTranslated").GetString() == "FK to the dynamic group").GetProperty("Id").GetString();
+        var members = Regex.Matches(await admin.GetStringAsync($"/Announcements/Details/{announcement}"), "<td>([^<]*)</td>").Select(x => x.Groups[1].Value).Where(x => x is not ("Yes" or "No"));
+        Assert.Equal(new[] { "User User" }, members);
+
+        // A "user with bit attribute value" condition keeps the attribute picked from its dialog's list and its ticked value.
+        var name = "FKFlag" + Guid.NewGuid().ToString("N")[..6];
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(admin, "/PersonAttributes/Create", "/PersonAttributes/Create", new()
+            { ["Attribute.Name"] = name, ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name, ["Attribute.DataTypeId"] = "0", ["Attribute.ControlTypeId"] = "5" });
+        var bitDialog = $"/UserConditionDefinitions/Create?conditionTypeId=11&conditionalGroupId={group}";
+        var attributes = DialogOptions(await admin.GetStringAsync(bitDialog), "AttributeDefinitionId").GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
+        var attribute = JsonDocument.Parse(await admin.GetStringAsync(attributes)).RootElement.EnumerateArray().Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(admin, bitDialog, "/UserConditionDefinitions/Create", new() { ["Name"] = "FK flagged", ["Operator"] = "IS", ["AttributeDefinitionId"] = attribute, ["Value"] = "true" });
+        var condition = (await RowsAsync(admin, $"/UserConditionDefinitions/All?conditionalGroupId={group}")).Single(x => x.GetProperty("Name").GetString() == "FK flagged").GetProperty("Id").GetString();
+        var edit = await admin.GetStringAsync($"/UserConditionDefinitions/Edit/{condition}");
+        Assert.Matches($"<input[^>]*name=\"AttributeDefinitionId\"[^>]*value=\"{attribute}\"", edit);
+        Assert.Matches("<input checked=\"checked\"[^>]*name=\"Value\" type=\"checkbox\"", edit);
+    }
+
+    /// <summary>The options a rendered widget carries (its list or the data action it reads).</summary>
+    private static JsonElement DialogOptions(string page, string name)
+        => JsonDocument.Parse(WebUtility.HtmlDecode(Regex.Match(page, $"<(?:input|select)[^>]*data-options=\"([^\"]*)\"[^>]*name=\"{name}\"").Groups[1].Value)).RootElement;
 }
