@@ -1,3 +1,6 @@
+using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Web.Console.Models.Common;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;
@@ -8,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
     /// <summary>
     /// Parameters for matching users by location name.
     /// </summary>
-    public class UserFromLocationConditionParamsVM : BaseConditionParamsVM
+    public class UserFromLocationConditionParamsVM : BaseConditionParamsVM, IErrorModelApplicable
     {
         [Display(Name = "Locations")]
         [Required]
@@ -26,6 +29,16 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
             // instance.
             var rightOperandValue = JsonConvert.DeserializeObject<UserFromLocationConditionParamsVM>(condition.RightOperandValue);
             Locations = rightOperandValue.Locations;
+        }
+
+        /// <summary>
+        /// The form posts its boxes even when blank (a blank box binds as null), so Required alone
+        /// never refuses the list: at least one value that is not blank is needed.
+        /// </summary>
+        public void ApplyModelErrors(ModelStateDictionary modelState, IStringLocalizer localizer)
+        {
+            if (Locations?.Any(x => !string.IsNullOrWhiteSpace(x)) != true)
+                modelState.AddModelError(nameof(Locations), localizer["This field is required!"].Value);
         }
     }
 }

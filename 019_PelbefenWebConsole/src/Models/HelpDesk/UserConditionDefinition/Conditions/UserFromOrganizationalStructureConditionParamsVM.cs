@@ -1,3 +1,6 @@
+using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Web.Console.Models.Common;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;
@@ -9,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
     /// <summary>
     /// Parameters for matching users by organizational structure identifiers.
     /// </summary>
-    public class UserFromOrganizationalStructureConditionParamsVM : BaseConditionParamsVM
+    public class UserFromOrganizationalStructureConditionParamsVM : BaseConditionParamsVM, IErrorModelApplicable
     {
         [Display(Name = "Organizational structures")]
         [Required]
@@ -27,6 +30,16 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
             // unlike a new instance.
             var rightOperandValue = JsonConvert.DeserializeObject<UserFromOrganizationalStructureConditionParamsVM>(condition.RightOperandValue);
             OrganizationalStructureIds = rightOperandValue.OrganizationalStructureIds;
+        }
+
+        /// <summary>
+        /// The list starts empty rather than null, so Required alone never refuses it: at least one
+        /// structure is needed.
+        /// </summary>
+        public void ApplyModelErrors(ModelStateDictionary modelState, IStringLocalizer localizer)
+        {
+            if (OrganizationalStructureIds?.Any() != true)
+                modelState.AddModelError(nameof(OrganizationalStructureIds), localizer["This field is required!"].Value);
         }
     }
 }

@@ -1,3 +1,6 @@
+using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Web.Console.Models.Common;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;
@@ -9,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
     /// <summary>
     /// Parameters for matching users by job title.
     /// </summary>
-    public class UserHasJobTitleConditionParamsVM : BaseConditionParamsVM
+    public class UserHasJobTitleConditionParamsVM : BaseConditionParamsVM, IErrorModelApplicable
     {
         [Display(Name = "Job titles")]
         [Required]
@@ -32,6 +35,16 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
             {
                 string.Join(";", jobTitles ?? new List<string>())
             };
+        }
+
+        /// <summary>
+        /// The form posts its boxes even when blank (a blank box binds as null), so Required alone
+        /// never refuses the list: at least one value that is not blank is needed.
+        /// </summary>
+        public void ApplyModelErrors(ModelStateDictionary modelState, IStringLocalizer localizer)
+        {
+            if (JobTitles?.Any(x => !string.IsNullOrWhiteSpace(x)) != true)
+                modelState.AddModelError(nameof(JobTitles), localizer["This field is required!"].Value);
         }
     }
 }
