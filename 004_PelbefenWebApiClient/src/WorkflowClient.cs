@@ -255,7 +255,7 @@ namespace Pelbefen.Web.ApiClient
             {
                 return _client.PostAsync<WorkflowConditionDto>($"{_routeUri}/CreateIssueAssetCondition", c);
             }
-            else if (c is CreateJiraIssuePriorityWorkflowConditionCommand cramsjipc3)
+            else if (c is CreateJiraIssueProjectWorkflowConditionCommand cramsjipc3)
             {
                 return _client.PostAsync<WorkflowConditionDto>($"{_routeUri}/CreateJiraIssueProjectCondition", c);
             }
@@ -438,7 +438,7 @@ namespace Pelbefen.Web.ApiClient
             {
                 return _client.PutAsync<WorkflowConditionDto>($"{_routeUri}/UpdateIssueAssetCondition/{id}", c);
             }
-            else if (c is UpdateJiraIssuePriorityWorkflowConditionCommand uramsjipc3)
+            else if (c is UpdateJiraIssueProjectWorkflowConditionCommand uramsjipc3)
             {
                 return _client.PutAsync<WorkflowConditionDto>($"{_routeUri}/UpdateJiraIssueProjectCondition/{id}", c);
             }

@@ -450,7 +450,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueAsset:
                     vm = new IssueAssetConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueConfigurationItem:
+                case (int)RuleConditionType.IssueRelatedConfigurationItems:
                     vm = new IssueRelatedConfigurationItemsParamsVM();
                     break;
                 case (int)RuleConditionType.IssueCustomNumericAttribute:
@@ -655,7 +655,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssetConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueConfigurationItem)
+                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItems)
                 {
                     cmd = ((IssueRelatedConfigurationItemsParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
@@ -909,7 +909,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueAssetConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueConfigurationItem)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItems)
             {
                 vm = new IssueRelatedConfigurationItemsParamsVM(condition);
             }
@@ -1127,7 +1127,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssetConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueConfigurationItem)
+                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItems)
                 {
                     cmd = ((IssueRelatedConfigurationItemsParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }

@@ -42,7 +42,8 @@ public class UpdateWorkflowNodeStageCommandHandler : UpdateCommandHandler<Update
         }
         dao.Data[0].NameId = request.NameId;
         dao.Data[0].NameOld = request.NameOld;
-        dao.Data[0].DescriptionId = request.DescriptionId;
+        // With no description sent, the node keeps the translation it has: the posted id names none stored.
+        dao.Data[0].DescriptionId = request.Description is null ? dao.Data[0].DescriptionId : request.DescriptionId;
         dao.Data[0].DescriptionOld = request.DescriptionOld;
         dao.Data[0].Stage.OrderIndex = request.OrderIndex;
         await GetCRUDDAORepository().EditAsync(dao.Data[0]);

@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 RightOperandValue = JsonConvert.SerializeObject(new IssueUrgencyConditionParams() { IssueUrgencyIds = request.IssueUrgencyIds }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueUrgency,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

@@ -22,7 +22,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 
         /// <summary>
         /// The operator is always "IS" whatever the request holds; the right operand is the JSON
-        /// {"Value": ResultValue}.
+        /// {"ResultValue": ResultValue}, as the create handler writes it and the evaluator reads it.
         /// </summary>
         public override async Task<ICommandResult> Handle(UpdateExistsDocumentToPersonRelationWorkflowConditionCommand request, CancellationToken cancellationToken)
         {
@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                     DocumentTypeId = request.DocumentTypeId,
                 }),
                 Operator = "IS",
-                RightOperandValue = JsonConvert.SerializeObject(new { Value = request.ResultValue }),
+                RightOperandValue = JsonConvert.SerializeObject(new { ResultValue = request.ResultValue }),
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

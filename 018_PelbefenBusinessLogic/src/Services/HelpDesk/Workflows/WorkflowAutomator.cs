@@ -87,9 +87,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
             var workflowStartConditions = (await context.WorkflowConditionRepository.GetAllStartConditions()).Data
                                                         .GroupBy(x => x.WorkflowId)
                                                         .ToDictionary(x => x.Key, x => x.ToList());
-            // This local hides the field of the same name. Only wfLogger receives the chosen id
-            // here; the field keeps the value read in the constructor.
-            Guid? workflowId = null;
+            // The chosen workflow is kept in the field, which the stage updates of the walk write.
+            workflowId = null;
             Guid? stageId = null;
 
             // The first workflow whose start conditions all pass is assigned, and the search

@@ -40,15 +40,17 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         }
 
         /// <summary>
-        /// Workflow conditions keep person and document type in the right operand and do not read
-        /// ResultValue, so it stays false after loading.
+        /// Workflow conditions keep person and document type in the left operand and the expected
+        /// result in the right operand, as the create handler writes them and the evaluator reads them.
         /// </summary>
         public ExistsDocumentToPersonRelationParamsVM(WorkflowConditionDto condition) : base(condition)
         {
+            var leftCondition = JsonConvert.DeserializeObject<ExistsDocumentToPersonRelationParamsVM>(condition.LeftOperandValue);
             var rightCondition = JsonConvert.DeserializeObject<ExistsDocumentToPersonRelationParamsVM>(condition.RightOperandValue);
 
-            this.PersonAssignToIssueInContext = rightCondition.PersonAssignToIssueInContext;
-            this.DocumentTypeId = rightCondition.DocumentTypeId;
+            this.PersonAssignToIssueInContext = leftCondition.PersonAssignToIssueInContext;
+            this.DocumentTypeId = leftCondition.DocumentTypeId;
+            this.ResultValue = rightCondition.ResultValue;
         }
 
 

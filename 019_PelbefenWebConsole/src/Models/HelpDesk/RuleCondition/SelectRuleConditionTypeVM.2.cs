@@ -28,18 +28,39 @@ public class SelectRuleConditionTypeVM : ModalContentVM
         this.Module = module;
         this.BusinessObject = businessObject;
         this.ConditionTypes = Enum.GetValues<RuleConditionType>()
-            .Where(type => (forWorkflow || !NotBuiltByCreate.Contains(type)) && BelongsTo(type, module))
+            .Where(type => (forWorkflow ? BuiltByWorkflowCreate.Contains(type) : !NotBuiltByCreate.Contains(type)) && BelongsTo(type, module))
             .Select(type => new RuleConditionTypeVM(type, localizer))
             .ToList();
     }
 
-    /// <summary>The kinds that RuleConditionsController.Create has no view model for (a workflow's list is built by WorkflowsController).</summary>
+    /// <summary>The kinds that RuleConditionsController.Create has no view model for.</summary>
     private static readonly RuleConditionType[] NotBuiltByCreate =
     {
         RuleConditionType.UserHasRole, RuleConditionType.UserIsAgent, RuleConditionType.CIType, RuleConditionType.CI,
         RuleConditionType.IssueConfigurationItem, RuleConditionType.OrganizationType, RuleConditionType.DocumentCustomBitAttribute,
         RuleConditionType.CMDBCIRelationType, RuleConditionType.UserFromConditionalGroup, RuleConditionType.ServiceCategory,
         RuleConditionType.IssueWorkLogType, RuleConditionType.AssetCIType, RuleConditionType.ProductType,
+    };
+
+    /// <summary>The kinds that WorkflowsController.CreateCondition has a view model for, which a workflow is offered.</summary>
+    private static readonly RuleConditionType[] BuiltByWorkflowCreate =
+    {
+        RuleConditionType.IssueCategory, RuleConditionType.IssueStatus, RuleConditionType.IssueStatusOfRelatedIssues,
+        RuleConditionType.IssueStatusLastChangeDateDifference, RuleConditionType.IssueImpact, RuleConditionType.IssuePriority,
+        RuleConditionType.IssueUrgency, RuleConditionType.IssueSubject, RuleConditionType.IssueDescription, RuleConditionType.IssueAuthor,
+        RuleConditionType.IssueReporter, RuleConditionType.IssueReporterOrganization, RuleConditionType.IssueReporterParams,
+        RuleConditionType.IssueAuthorParams, RuleConditionType.IssueAssignee, RuleConditionType.IssueSLARemainingTime,
+        RuleConditionType.IssueSLARemainingTimePercentage, RuleConditionType.IssueServiceCompany, RuleConditionType.IssueType,
+        RuleConditionType.IssueCommunicationChannel, RuleConditionType.IssueMailBoxConfiguration, RuleConditionType.IssueLastComment,
+        RuleConditionType.IssueCustomBitAttribute, RuleConditionType.IssueCustomDictionaryAttribute,
+        RuleConditionType.IssueRelationCustomDictionaryAttribute, RuleConditionType.IssueDateDifference, RuleConditionType.IssueAssigneeGroup,
+        RuleConditionType.IssueCreateType, RuleConditionType.IssueCostCenter, RuleConditionType.IssueAssigneeIsLoggedUser,
+        RuleConditionType.IssueLastCommentIsInternalEntry, RuleConditionType.IssueAssetType, RuleConditionType.IssueCIType,
+        RuleConditionType.IssueAsset, RuleConditionType.IssueRelatedConfigurationItems, RuleConditionType.IssueCustomNumericAttribute,
+        RuleConditionType.IssueExistsDocumentToPersonRelation, RuleConditionType.IssueHasRelatedIssue, RuleConditionType.JiraIssuePriority,
+        RuleConditionType.JiraIssueStatus, RuleConditionType.JiraIssueProject, RuleConditionType.UserGroupExistsWithMembers,
+        RuleConditionType.IssueCreatedDate, RuleConditionType.IssuePersonHasAnySubordinates, RuleConditionType.IssueAttributeValueExistsInContext,
+        RuleConditionType.IssueHttpRequestHistoryStatusCode, RuleConditionType.IssueAllTaskTemplatesDone,
     };
 
     private static bool BelongsTo(RuleConditionType type, MHModule module)

@@ -17,7 +17,7 @@ public class WorkflowNodeFormVM : WorkflowNodeVM
     [Required]
     public Guid FormDefinitionId { get; set; }
 
-    public WorkflowNodePersonParametersVM PersonParameters { get; set; }
+    public WorkflowNodePersonParametersVM PersonParameters { get; set; } = new();
 
     protected override void AssignFrom(WorkflowNodeDto dto, List<Shared.LanguageCode> avalaibleLanguages)
     {
@@ -31,8 +31,7 @@ public class WorkflowNodeFormVM : WorkflowNodeVM
     }
 
     /// <summary>
-    /// PersonParameters must be set before this is called, either by loading or by model binding,
-    /// or GetDto throws.
+    /// PersonParameters come from loading or model binding, or stay empty (no one selected).
     /// </summary>
     public override CreateWorkflowNodeCommand GetCreateCommand() => AssignCreateTranslationIds(new CreateWorkflowNodeFormCommand
     {

@@ -26,7 +26,7 @@ public class WorkflowNodeStageActionVM : WorkflowNodeVM
     [Display(Name = "Available for closed tickets")]
     public bool AvailableForClosedTicket { get; set; }
 
-    public WorkflowNodePersonParametersVM PersonParameters { get; set; }
+    public WorkflowNodePersonParametersVM PersonParameters { get; set; } = new();
 
     protected override void AssignFrom(WorkflowNodeDto dto, List<Shared.LanguageCode> avalaibleLanguages)
     {
@@ -34,8 +34,7 @@ public class WorkflowNodeStageActionVM : WorkflowNodeVM
         // Stays null when no parameters are stored, so the reads below fall back to null or false.
         WorkflowStageActionParameters parameters = null;
 
-        // With empty parameters PersonParameters is not set here and stays null unless bound
-        // later; GetDto would then throw in the command builders.
+        // With empty parameters PersonParameters keeps its empty default (no one selected).
         if (!string.IsNullOrEmpty(dto.StageAction.Parameters))
         {
             parameters = JsonConvert.DeserializeObject<WorkflowStageActionParameters>(dto.StageAction.Parameters);
@@ -54,8 +53,7 @@ public class WorkflowNodeStageActionVM : WorkflowNodeVM
     }
 
     /// <summary>
-    /// OrderIndex and the stage-action flags are sent as bound; PersonParameters must be non-null
-    /// here.
+    /// OrderIndex, the stage-action flags and PersonParameters are sent as bound.
     /// </summary>
     public override CreateWorkflowNodeCommand GetCreateCommand() => AssignCreateTranslationIds(new CreateWorkflowNodeStageActionCommand
     {
