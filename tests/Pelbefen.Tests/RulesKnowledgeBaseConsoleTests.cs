@@ -562,6 +562,122 @@ public class RulesKnowledgeBaseConsoleTests
         }
     }
 
+    [Fact]
+    public async Task WorkflowCondition_EveryOfferedKindOpensItsDialog_AndAnUrgencyConditionReopensAsUrgency()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Workflow conditions " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/Workflows/Create", "/Workflows/Create", new() { ["Name"] = name, ["IsActive"] = "false" });
+        var workflow = (await RowsAsync(browser, "/Workflows/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+
+        // Each kind the select dialog offers is named and opens its editor (user has role, 30, answered 500).
+        var (_, select) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Workflows/SelectConditionType"));
+        var offered = Regex.Matches(select, "<option value=\"(\\d+)\">([^<]*)</option>");
+        Assert.NotEmpty(offered);
+        foreach (Match kind in offered)
+        {
+            Assert.False(string.IsNullOrEmpty(kind.Groups[2].Value), $"kind {kind.Groups[1].Value} has no label");
+            var dialog = await browser.GetAsync($"/Workflows/CreateCondition?conditionTypeId={kind.Groups[1].Value}&workflowId={workflow}&conditionKind=DiagramCondition");
+            Assert.True(dialog.StatusCode == HttpStatusCode.OK, $"kind {kind.Groups[1].Value} answers {dialog.StatusCode}");
+        }
+
+        var urgency = (await RowsAsync(browser, "/IssueUrgencies/All")).First()["Id"]!.ToString();
+        var created = await SubmitConditionAsync(browser, $"/Workflows/CreateCondition?conditionTypeId=4&workflowId={workflow}&conditionKind=DiagramCondition",
+            "/Workflows/CreateCondition", "Urgent BL", new() { ["Operator"] = "IN", ["IssueUrgencyIds"] = urgency });
+        Assert.Equal(true, created["success"]?.Value<bool>());
+        var id = created["createdId"]!.ToString();
+        Assert.Contains(JArray.Parse(await browser.GetStringAsync("/Workflows/AllConditionsJson?conditionKind=DiagramCondition")), x => x["Id"]!.ToString() == id);
+        var (_, edit) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Workflows/EditCondition?id={id}"));
+        Assert.True(FormHolds(edit, "IssueUrgencyIds", urgency), "the urgency condition reopens without its urgency");
+    }
+
+    [Fact]
+    public async Task WorkflowNodes_StageActionFormAndRuleAction_AreMadeThroughTheirDialogs_AndReopenWithTheirValues()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var name = "Workflow nodes " + tag;
+        await SubmitAsync(browser, "/Workflows/Create", "/Workflows/Create", new() { ["Name"] = name, ["IsActive"] = "false" });
+        var workflow = (await RowsAsync(browser, "/Workflows/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+        await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=Stage&x=10&y=10", "/Workflows/CreateNode",
+            new() { ["Name.Entries[0].Text"] = "Stage BL", ["Name.Entries[1].Text"] = "Stage BL" });
+        async Task<string> NodeAsync(string nodeName) =>
+            (await RowsAsync(browser, $"/WorkflowDiagram/AllNodes?workflowId={workflow}")).Single(n => (string?)n["Name"] == nodeName)["Id"]!.ToString();
+        async Task<string> ReopenAsync(string node) => (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Workflows/EditNode?id={node}"))).Body;
+        var stage = await NodeAsync("Stage BL");
+
+        // The default action made with the stage opens with its name and saves as drawn.
+        var defaultAction = (await RowsAsync(browser, $"/WorkflowDiagram/AllConnections?workflowId={workflow}")).Single(c => c["From"]!.ToString() == stage)["To"]!.ToString();
+        Assert.True(FormHolds(await ReopenAsync(defaultAction), "Name.Entries[0].Text", "Default"));
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/EditNode?id={defaultAction}", "/Workflows/EditNode", new()))["success"]?.Value<bool>());
+
+        var action = await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=StageAction&parentNodeId={stage}&x=200&y=10", "/Workflows/CreateNode", new()
+        {
+            ["Name.Entries[0].Text"] = "Act BL", ["Name.Entries[1].Text"] = "Act BL", ["IssueAction"] = "3",
+            ["PersonParameters.IssueAuthor"] = "true", ["PersonParameters.ManagerParameter"] = "ManagerJobTitles", ["PersonParameters.ManagerJobTitles"] = "Head",
+        });
+        Assert.Equal(true, action["success"]?.Value<bool>());
+        var actionNode = await NodeAsync("Act BL");
+        var reopened = await ReopenAsync(actionNode);
+        Assert.True(FormHolds(reopened, "IssueAction", "3") && FormHolds(reopened, "PersonParameters.IssueAuthor", "true") && FormHolds(reopened, "PersonParameters.ManagerJobTitles", "Head"));
+
+        var formName = "Workflow form " + tag;
+        await SubmitAsync(browser, "/HelpdeskFormDefinitions/Create", "/HelpdeskFormDefinitions/Create", new() { ["FormDefinition.Name"] = formName, ["FormDefinition.IsWorkflowForm"] = "true" });
+        var form = (await RowsAsync(browser, "/HelpdeskFormDefinitions/AllWorkflowForms")).Single(x => (string?)x["Name"] == formName)["Id"]!.ToString();
+        var formNode = await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=Form&parentNodeId={actionNode}&x=200&y=200", "/Workflows/CreateNode", new()
+        {
+            ["Name.Entries[0].Text"] = "Form BL", ["Name.Entries[1].Text"] = "Form BL", ["FormDefinitionId"] = form, ["PersonParameters.IssueReporter"] = "true",
+        });
+        Assert.Equal(true, formNode["success"]?.Value<bool>());
+        var formNodeId = await NodeAsync("Form BL");
+        reopened = await ReopenAsync(formNodeId);
+        Assert.True(FormHolds(reopened, "FormDefinitionId", form) && FormHolds(reopened, "PersonParameters.IssueReporter", "true"));
+
+        // A rule-action node runs one of the service desk's rule actions.
+        var ruleAction = (await RowsAsync(browser, "/RuleActionDefinitions/All?module=HelpDesk")).First()["Id"]!.ToString();
+        var ruleNode = await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=RuleAction&parentNodeId={formNodeId}&x=200&y=400", "/Workflows/CreateNode",
+            new() { ["Name.Entries[0].Text"] = "Rule BL", ["Name.Entries[1].Text"] = "Rule BL", ["RuleActionId"] = ruleAction });
+        Assert.Equal(true, ruleNode["success"]?.Value<bool>());
+        Assert.True(FormHolds(await ReopenAsync(await NodeAsync("Rule BL")), "RuleActionId", ruleAction));
+    }
+
+    [Fact]
+    public async Task Workflow_WhoseFirstStageMovesAnIssueOnByItself_KeepsTheIssueAtTheNextStage_WithItsActions()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var name = "Workflow moving on " + tag;
+        await SubmitAsync(browser, "/Workflows/Create", "/Workflows/Create", new() { ["Name"] = name, ["IsActive"] = "true" });
+        var workflow = (await RowsAsync(browser, "/Workflows/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+        foreach (var (stageName, x) in new[] { ("First " + tag, 10), ("Next " + tag, 300) })
+            await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=Stage&x={x}&y=10", "/Workflows/CreateNode",
+                new() { ["Name.Entries[0].Text"] = stageName, ["Name.Entries[1].Text"] = stageName });
+        var nodes = await RowsAsync(browser, $"/WorkflowDiagram/AllNodes?workflowId={workflow}");
+        var first = nodes.Single(n => (string?)n["Name"] == "First " + tag)["Id"]!.ToString();
+        var next = nodes.Single(n => (string?)n["Name"] == "Next " + tag)["Id"]!.ToString();
+
+        // The first stage's automatic default action leads on to the next stage, where the author has an action to run.
+        var firstDefault = (await RowsAsync(browser, $"/WorkflowDiagram/AllConnections?workflowId={workflow}")).Single(c => c["From"]!.ToString() == first)["To"]!.ToString();
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateConnection?fromId={firstDefault}&toId={next}", "/Workflows/CreateConnection", new()))["success"]?.Value<bool>());
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=StageAction&parentNodeId={next}&x=300&y=200", "/Workflows/CreateNode",
+            new() { ["Name.Entries[0].Text"] = "Handle " + tag, ["Name.Entries[1].Text"] = "Handle " + tag, ["PersonParameters.IssueAuthor"] = "true" }))["success"]?.Value<bool>());
+        var phrase = "moves on " + tag;
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateCondition?conditionTypeId=5&workflowId={workflow}", "/Workflows/CreateCondition",
+            new() { ["Name"] = "Subject BL", ["Operator"] = "CONTAINS", ["SearchedPhrase"] = phrase }))["success"]?.Value<bool>());
+
+        var issue = await CreateIssueAsync(browser, await CreateIssueCategoryAsync(browser, "Workflow moving on"), "Please " + phrase);
+
+        var details = await console.CallAsync<IssuesController, IActionResult>(c => c.Details(Guid.Parse(issue), null,
+            c.HttpContext.RequestServices.GetRequiredService<Microsoft.AspNetCore.Mvc.Localization.IHtmlLocalizer<WebConsole::Pelbefen.Web.Console.Models.SharedResource>>()));
+        var shown = Assert.IsType<IssueDetailsVM>(Assert.IsType<ViewResult>(details).Model).Issue;
+        Assert.Equal(workflow, shown.WorkflowId.ToString());
+        var stages = await console.CallAsync<IssuesController, List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowStageDto>>(async c =>
+            (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().WorkflowClient.AllStages(Guid.Parse(workflow))).Content);
+        Assert.Equal("Next " + tag, stages.Single(x => x.Id == shown.WorkflowStageId).Name);
+        var actions = await RowsAsync(browser, $"/Workflows/GetAllActionsForStage?workflowId={shown.WorkflowId}&stageId={shown.WorkflowStageId}");
+        Assert.Contains(actions, x => (string?)x["Name"] == "Handle " + tag);
+    }
+
     private Task<string> CreatedDateAttributeAsync() => console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
         .IssueAttributeClient.GetAttributeBySystemCode(Pelbefen.Shared.SystemAttributeCode.IssueCreatedDate)).Content.Id.ToString());
 
