@@ -494,6 +494,200 @@ public class MdmDirectoryConsoleTests
         Assert.Contains("graph.microsoft.com", failure.Message);
     }
 
+    [Fact]
+    public async Task DirectorySynchronization_OfTwoUserGroupsWithTwoMembersEach_StoresTheGroupsTheirMembersAndTheWorkstation_AndARepeatAddsNothing()
+    {
+        using var ldap = LdapServer.Start();
+        ldap.Modify(GroupsLdif);
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var (domainController, organization, configuration) = await CreateGroupSynchronizationAsync(admin, ldap, "FK group sync");
+        async Task SynchronizeAsync() => Assert.True((await PostJsonAsync(admin, $"/Organizations/SynchronizeUsers?adSynchronizationConfigurationId={configuration}&organizationUnitId={organization}")).GetBoolean());
+        await SynchronizeAsync();
+
+        // The run ends and is logged with its result: the three persons, the workstation and both groups are stored
+        // (added, or updated where another test's run of this directory stored them first).
+        var run = Assert.Single(await RowsAsync(admin, "/DirectoryServiceSynchronizationLogs/All"), x => x.GetProperty("DirectoryServiceSynchronizationConfigurationName").GetString() == "FK group sync");
+        Assert.NotEqual(JsonValueKind.Null, run.GetProperty("EndDate").ValueKind);
+        var result = run.GetProperty("SynchronizationResult");
+        int Stored(string changes) => result.GetProperty(changes).GetProperty("Added").GetInt32() + result.GetProperty(changes).GetProperty("Updated").GetInt32();
+        Assert.Equal((3, 3, 1, 2), (Stored("PersonChanges"), Stored("UserLoginChanges"), Stored("WorkstationChanges"), Stored("UserGroupChanges")));
+        Assert.Contains(await RowsAsync(admin, "/DirectoryServiceWorkstations/All"), x => x.GetProperty("Name").GetString() == "FK-PC-01");
+
+        async Task<List<(Guid Group, Guid Member, Guid Person)>> MembersAsync()
+        {
+            using var scope = console.Api.Services.CreateScope();
+            using var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+            var members = new List<(Guid, Guid, Guid)>();
+            foreach (var name in new[] { "FK Helpdesk", "FK Admins" })
+            {
+                var group = (await context.UserGroupRepository.GetUserGroupIdByName(name))!.Value;
+                members.AddRange((await context.UserGroupMemberRepository.GetDomainMemberList(group, domainController)).Data.Select(x => (group, x.Id, x.PersonId)));
+            }
+            return members;
+        }
+        // Two groups with distinct ids, each with its two members, every member row with an id of its own.
+        var members = await MembersAsync();
+        Assert.Equal(4, members.Count);
+        Assert.Equal(2, members.Select(x => x.Group).Distinct().Count(x => x != Guid.Empty));
+        Assert.Equal(4, members.Select(x => x.Member).Distinct().Count(x => x != Guid.Empty));
+        Assert.Equal(3, members.Select(x => x.Person).Distinct().Count());
+
+        // A second run updates the groups and adds no group or member twice.
+        await SynchronizeAsync();
+        var second = (await RowsAsync(admin, "/DirectoryServiceSynchronizationLogs/All")).Single(x => x.GetProperty("DirectoryServiceSynchronizationConfigurationName").GetString() == "FK group sync"
+            && x.GetProperty("Id").GetString() != run.GetProperty("Id").GetString()).GetProperty("SynchronizationResult");
+        Assert.Equal((0, 2), (second.GetProperty("UserGroupChanges").GetProperty("Added").GetInt32(), second.GetProperty("UserGroupChanges").GetProperty("Updated").GetInt32()));
+        Assert.Equal(members.Select(x => x.Member).Order(), (await MembersAsync()).Select(x => x.Member).Order());
+    }
+
+    [Fact]
+    public async Task DirectorySynchronization_WithTheITMSwitchesTickedOnItsForm_DeliversItsQueuedItemsToTheITMServer_AndRefusesAFormWithoutOU()
+    {
+        using var ldap = LdapServer.Start();
+        ldap.Modify(GroupsLdif);
+        using var admin = await console.CreateSignedInBrowserAsync();
+        // The form's advanced options: the four ITM switches, ticked, are stored and shown again on Edit.
+        string[] switches = ["Config.AdvancedOptions.ITMAutomaticCreationOrUpdatingOUs", "Config.AdvancedOptions.ITMAutomaticCreationOrUpdatingPersons",
+            "Config.AdvancedOptions.ITMAutomaticCreationOrUpdatingDomainPCs", "Config.AdvancedOptions.ITMAutomaticCreationOrUpdatingUserGroups"];
+        var (_, organization, configuration) = await CreateGroupSynchronizationAsync(admin, ldap, "FK ITM sync", [.. switches.Select(x => (x, "true"))]);
+        var edit = await admin.GetStringAsync($"/ActiveDirectorySynchronizationConfigurations/Edit?id={configuration}");
+        Assert.All(switches, x => Assert.Matches($"<input checked=\"checked\"[^>]*name=\"{Regex.Escape(x)}\"", edit));
+        // Posted without an OU, the form is refused with the controller's message.
+        var noOU = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Edit", FormFields(edit, "Config.", ("Config.IncludedOUs", "")));
+        Assert.False(noOU.GetProperty("success").GetBoolean());
+        Assert.Contains("No filters selected!", noOU.GetProperty("html").GetString());
+
+        // The ITM (Helix) server: a loopback listener that keeps each request body.
+        using var itm = new HttpListener();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        itm.Prefixes.Add($"http://127.0.0.1:{port}/");
+        itm.Start();
+        var bodies = new List<string>();
+        _ = Task.Run(async () =>
+        {
+            while (itm.IsListening)
+            {
+                var request = await itm.GetContextAsync();
+                var body = await new StreamReader(request.Request.InputStream).ReadToEndAsync();
+                lock (bodies) bodies.Add(body);
+                await request.Response.OutputStream.WriteAsync("RE=0;"u8.ToArray());
+                request.Response.Close();
+            }
+        });
+        async Task SetITMAddressAsync(string address) => await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.ConfigurationsController, IActionResult>(async c =>
+        {
+            var form = (WebConsole::Pelbefen.Web.Console.Models.Settings.GeneralConfigurationVM)Assert.IsType<ViewResult>(await c.General()).Model!;
+            form.HelixApiURL = address;
+            return await c.General(form);
+        });
+        await SetITMAddressAsync($"http://127.0.0.1:{port}/");
+        try
+        {
+            Assert.True((await PostJsonAsync(admin, $"/Organizations/SynchronizeUsers?adSynchronizationConfigurationId={configuration}&organizationUnitId={organization}")).GetBoolean());
+            // One pass of the rule-action queue, as its background service runs it, delivers each queued item through its ITM action.
+            await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new OnePassHost());
+            lock (bodies)
+            {
+                Assert.All(bodies, x => Assert.StartsWith("FC=IntegrationAction;", x));
+                Assert.Contains(bodies, x => x.Contains("\"Action\":\"UnitAddOrUpdate\"") && x.Contains("ou=People,dc=fk,dc=test"));
+                Assert.Contains(bodies, x => x.Contains("\"Action\":\"ResourceAddOrUpdate\"") && x.Contains("Mary"));
+                Assert.Contains(bodies, x => x.Contains("\"Action\":\"DomainPCAddOrUpdate\"") && x.Contains("FK-PC-01"));
+                Assert.Contains(bodies, x => x.Contains("\"Action\":\"UserGroupAddOrUpdate\"") && x.Contains("FK Helpdesk") && x.Contains("FK Admins"));
+            }
+        }
+        finally
+        {
+            await SetITMAddressAsync("");
+        }
+    }
+
+    /// <summary>A third person and two groups (objectClass group, a global security groupType as Active Directory gives every group) of two members each, Anna Smith in both.</summary>
+    private static readonly string GroupsLdif = $"""
+        dn: cn=Mary Major,ou=People,{LdapServer.Suffix}
+        changetype: add
+        objectClass: user
+        objectCategory: person
+        objectGUID:: {Convert.ToBase64String(Guid.Parse("55555555-5555-5555-5555-555555555555").ToByteArray())}
+        cn: Mary Major
+        name: Mary Major
+        uid: mmajor
+        sAMAccountName: mmajor
+        givenName: Mary
+        sn: Major
+        mail: mmajor@fk.test
+
+        dn: cn=FK Helpdesk,ou=People,{LdapServer.Suffix}
+        changetype: add
+        objectClass: group
+        objectCategory: group
+        objectGUID:: {Convert.ToBase64String(Guid.Parse("66666666-6666-6666-6666-666666666666").ToByteArray())}
+        cn: FK Helpdesk
+        name: FK Helpdesk
+        description: Front desk staff
+        groupType: -2147483646
+        member: cn=John Doe,ou=People,{LdapServer.Suffix}
+        member: cn=Anna Smith,ou=People,{LdapServer.Suffix}
+
+        dn: cn=FK Admins,ou=People,{LdapServer.Suffix}
+        changetype: add
+        objectClass: group
+        objectCategory: group
+        objectGUID:: {Convert.ToBase64String(Guid.Parse("77777777-7777-7777-7777-777777777777").ToByteArray())}
+        cn: FK Admins
+        name: FK Admins
+        description: Administrators
+        groupType: -2147483646
+        member: cn=Anna Smith,ou=People,{LdapServer.Suffix}
+        member: cn=Mary Major,ou=People,{LdapServer.Suffix}
+
+        """;
+
+    /// <summary>
+    /// A domain controller for the directory, an organization, and a synchronization of ou=People made through its form with user groups ticked
+    /// and the group mappings cn → UserGroup.Name, description → UserGroup.Description (rows added as the grid's "Add new value" does).
+    /// </summary>
+    private async Task<(Guid DomainController, string Organization, string Configuration)> CreateGroupSynchronizationAsync(HttpClient admin, LdapServer ldap, string name, params (string Name, string Value)[] more)
+    {
+        Assert.True((await PostJsonAsync(admin, "/DomainControllers/Create", ("DomainController.Name", name), ("DomainController.DataSource", "0"),
+            ("DomainController.DomainControllerAddress", "127.0.0.1"), ("DomainController.Port", ldap.Port.ToString()), ("DomainController.Username", LdapServer.Admin),
+            ("DomainController.Password", LdapServer.Password), ("DomainController.BaseDN", LdapServer.Suffix))).GetProperty("isValid").GetBoolean());
+        var domainController = (await RowsAsync(admin, "/DomainControllers/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        var tenant = Regex.Match(await console.CreateBrowser().GetStringAsync("/Accounts/Login"), "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+        string organizationType;
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(Guid.Parse(tenant)))
+            organizationType = (await context.OrganizationTypesRepository.GetAllAsync()).Data.First().Id.ToString();
+        var organization = (await PostJsonAsync(admin, "/Organizations/Create", ("Name", name + " organization"), ("OrganizationTypeId", organizationType), ("ImageUpload.DralaDexId", tenant)))
+            .GetProperty("localId").GetString()!;
+
+        var form = await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/Create");
+        var row = Regex.Matches(form, "name=\"Config\\.FieldMapping\\[(\\d+)\\]\\.DomainField\"").Count;
+        (string Name, string Value)[] chosen = [("Config.Name", name), ("Config.IncludedOUs", $"ou=People,{LdapServer.Suffix}"), ("Config.DomainControllerId", domainController),
+            ("Config.OrganizationId", organization), ("Config.ObjectsSynchronize.SynchronizeUserGroups", "true"),
+            ($"Config.FieldMapping[{row}].DirectoryServiceField", "ou"), ($"Config.FieldMapping[{row}].DomainField", "OrganizationalUnit.Name"),
+            ($"Config.FieldMapping[{row + 1}].DirectoryServiceField", "cn"), ($"Config.FieldMapping[{row + 1}].DomainField", "Workstation.Name"),
+            ($"Config.FieldMapping[{row + 2}].DirectoryServiceField", "cn"), ($"Config.FieldMapping[{row + 2}].DomainField", "UserGroup.Name"),
+            ($"Config.FieldMapping[{row + 3}].DirectoryServiceField", "description"), ($"Config.FieldMapping[{row + 3}].DomainField", "UserGroup.Description"),
+            .. Enumerable.Range(row, 4).SelectMany(i => new[] { ($"Config.FieldMapping[{i}].DataType", "0"), ($"Config.FieldMapping[{i}].ObjectType", "0") }), .. more];
+        var saved = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", FormFields(form, "Config.", chosen));
+        Assert.True(saved.GetProperty("success").GetBoolean(), saved.GetRawText());
+        var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        return (Guid.Parse(domainController), organization, configuration);
+    }
+
+    private sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
+    {
+        private int passes;
+        public string LastError { get; set; } = "";
+        public void SetState(Pelbefen.Shared.HostedServiceState state, string? info = null) { }
+        public Task WaitForWork() => passes++ == 0 ? Task.CompletedTask : throw new OperationCanceledException();
+        public Task TryReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
+        public Task ReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
+    }
+
     /// <summary>The fields a form posts back as it stands (checked boxes, selected options), with the chosen ones put in.</summary>
     private static (string Name, string Value)[] FormFields(string form, string prefix, params (string Name, string Value)[] chosen) =>
         Regex.Matches(form, "<input ([^>]*)>").Select(x => x.Groups[1].Value)
@@ -554,6 +748,8 @@ public class MdmDirectoryConsoleTests
                 attributetype ( 1.3.6.1.4.1.55555.1.3 NAME 'sAMAccountName' EQUALITY caseIgnoreMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.15 SINGLE-VALUE )
                 objectclass ( 1.3.6.1.4.1.55555.2.1 NAME 'user' SUP inetOrgPerson STRUCTURAL MAY ( objectCategory $ objectGUID $ sAMAccountName $ name ) )
                 objectclass ( 1.3.6.1.4.1.55555.2.2 NAME 'directoryObject' AUXILIARY MAY ( objectCategory $ objectGUID $ name ) )
+                attributetype ( 1.3.6.1.4.1.55555.1.4 NAME 'groupType' EQUALITY integerMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.27 SINGLE-VALUE )
+                objectclass ( 1.3.6.1.4.1.55555.2.3 NAME 'group' SUP groupOfNames STRUCTURAL MAY ( objectCategory $ objectGUID $ sAMAccountName $ name $ groupType ) )
                 """);
             var config = Path.Combine(directory, "slapd.conf");
             File.WriteAllText(config, $"""

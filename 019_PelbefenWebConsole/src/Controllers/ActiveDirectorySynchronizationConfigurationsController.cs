@@ -106,6 +106,8 @@ namespace Pelbefen.Web.Console.Controllers
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000L, ValueCountLimit = 10000, ValueLengthLimit = 40000000)]
         public async Task<IActionResult> Create(DirectoryServiceSynchronizationConfigurationPageVM model)
         {
+            // The form's blank OU input posts an empty value, which stands for no OU.
+            model.Config.IncludedOUs?.RemoveAll(string.IsNullOrEmpty);
             if (model.Config.IncludedOUs == null || !model.Config.IncludedOUs.Any())
             {
                 ModelState.AddModelError("", _localizer["No filters selected!"]);
@@ -158,6 +160,8 @@ namespace Pelbefen.Web.Console.Controllers
         [RequestFormLimits(MultipartBodyLengthLimit = 400000000L, ValueCountLimit = 100000, ValueLengthLimit = 400000000)]
         public async Task<IActionResult> Edit(DirectoryServiceSynchronizationConfigurationPageVM model)
         {
+            // The form's blank OU input posts an empty value, which stands for no OU.
+            model.Config.IncludedOUs?.RemoveAll(string.IsNullOrEmpty);
             if (model.Config.IncludedOUs == null || !model.Config.IncludedOUs.Any())
             {
                 ModelState.AddModelError("", _localizer["No filters selected!"]);

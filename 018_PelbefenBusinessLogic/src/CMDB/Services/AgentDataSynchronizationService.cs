@@ -78,7 +78,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 {
                     // Each page is queued as its own action, so no single action carries more than
                     // 100 resources.
-                    await  AddToQueue(RuleActionTypeEnum.ResourceAddOrUpdate, MHModule.CMDB, workstationResources.Skip(i * pageSize).Take(pageSize).ToList());
+                    await  AddToQueue(RuleActionTypeEnum.ITMAddOrUpdateWorkstation, MHModule.CMDB, workstationResources.Skip(i * pageSize).Take(pageSize).ToList());
                 }
             }
         }

@@ -144,8 +144,8 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 			await AddOrUpdateVendorModels();
 			// Workstation changes only come from updates to existing assets; newly created assets
 			// never fill these lists.
-			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationResources.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMAddWorkstations, MHModule.CMDB, workstationResources);
-			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationRelations.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMAddResourcesRelations, MHModule.CMDB, workstationRelations);
+			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationResources.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMAddOrUpdateWorkstation, MHModule.CMDB, workstationResources);
+			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationRelations.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMUpdatePersonToWorkstationAssignment, MHModule.CMDB, workstationRelations);
 			await FinishImport(importId, DataFileImportStatus.Completed);
 
 			return true;

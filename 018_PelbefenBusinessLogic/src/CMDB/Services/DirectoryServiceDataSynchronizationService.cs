@@ -69,7 +69,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 int pageNumbers = (int)Math.Ceiling((double)workstationResources.Count / 100);
                 for (int i = 0; i < pageNumbers; ++i)
                 {
-                    await AddToQueue(RuleActionTypeEnum.ResourceAddOrUpdate, Shared.Common.MHModule.CMDB, workstationResources.Skip(i * 100).Take(100).ToList());
+                    await AddToQueue(RuleActionTypeEnum.ITMAddOrUpdateWorkstation, Shared.Common.MHModule.CMDB, workstationResources.Skip(i * 100).Take(100).ToList());
                 }
             }
             if (workstationRelations.Count > 0)
@@ -77,7 +77,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 int pageNumbers = (int)Math.Ceiling((double)workstationRelations.Count / 100);
                 for (int i = 0; i < pageNumbers; ++i)
                 {
-                    await AddToQueue(RuleActionTypeEnum.RelationAddOrUpdate, Shared.Common.MHModule.CMDB, workstationRelations.Skip(i * 100).Take(100).ToList());
+                    await AddToQueue(RuleActionTypeEnum.ITMUpdatePersonToWorkstationAssignment, Shared.Common.MHModule.CMDB, workstationRelations.Skip(i * 100).Take(100).ToList());
                 }
             }
         }

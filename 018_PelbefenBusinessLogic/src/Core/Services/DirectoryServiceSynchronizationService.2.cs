@@ -190,7 +190,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // 1000 and 500, and an empty list queues nothing.
             for (int i = 0; i < pageNumbers; i++)
             {
-                await AddToQueue(RuleActionTypeEnum.AddPCsToDB, MHModule.CMDB, domainPCs
+                await AddToQueue(RuleActionTypeEnum.ITMAddOrUpdateDomainPC, MHModule.CMDB, domainPCs
                 .Skip(i * 1000).Take(1000).ToList());
             }
         }
@@ -202,7 +202,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // 1000 and 1.
             for (int i = 0; i < pageNumbers; i++)
             {
-                await AddToQueue(RuleActionTypeEnum.AddUserGroupsToDB, MHModule.CMDB, userGroups
+                await AddToQueue(RuleActionTypeEnum.ITMAddOrUpdateUserGroup, MHModule.CMDB, userGroups
                 .Skip(i * 1000).Take(1000).ToList());
             }
         }
@@ -340,7 +340,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             }));
             // Nothing is queued when there are no structures.
             if (structures.Count > 0)
-                await AddToQueue(RuleActionTypeEnum.AddUnitAction, MHModule.CMDB, actionParams);
+                await AddToQueue(RuleActionTypeEnum.ITMAddOrUpdateOu, MHModule.CMDB, actionParams);
         }
     }
 }

@@ -422,7 +422,7 @@ public partial class DirectoryServiceSynchronizationService
         var pageNumbers = (int)Math.Ceiling(persons.Count / 100.0);
         for (var i = 0; i < pageNumbers; i++)
         {
-            await AddToQueue(RuleActionTypeEnum.AddOrUpdateResources, MHModule.CMDB,
+            await AddToQueue(RuleActionTypeEnum.ITMAddOrUpdatePerson, MHModule.CMDB,
                 persons.Skip(i * 100).Take(100).ToList());
         }
     }

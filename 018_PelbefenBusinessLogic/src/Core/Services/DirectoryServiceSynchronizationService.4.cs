@@ -308,7 +308,7 @@ public partial class DirectoryServiceSynchronizationService
         var userGroupExists = group != null;
         if (!userGroupExists)
         {
-            group = new Domain.Entities.UserGroups.UserGroup();
+            group = new Domain.Entities.UserGroups.UserGroup { Id = Guid.NewGuid() };
             // A new group gets its type here. An existing group has its type recomputed further
             // down, and only when masks are set.
             group.GroupType = string.IsNullOrEmpty(masks) ? Shared.UserGroupType.Normal : GetUserGroupTypeByMask(group.Name, masks);

@@ -389,7 +389,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 if (!userGroupMembers.Any(x => x.PersonId == personId) &&
                     !context.UserGroupMemberRepository.ExistsMember(g.Id, personId))
                 {
-                    await context.UserGroupMemberRepository.AddAsync(new UserGroupMember() { UserGroupId = g.Id, PersonId = personId });
+                    await context.UserGroupMemberRepository.AddAsync(new UserGroupMember() { Id = Guid.NewGuid(), UserGroupId = g.Id, PersonId = personId });
                 }
             }
 
