@@ -58,8 +58,11 @@ public abstract class WidgetBase : IHtmlContent
         tag.MergeAttribute("data-role", this.Role.ToLowerInvariant(), true);
         if (this.Value != null && this.TagName == "input")
             tag.MergeAttribute("value", FormatValue(this.Value), true);
-        if (this.Options.Count > 0)
-            tag.MergeAttribute("data-options", OptionsSerializer.Serialize(this.Options), true);
+        // A checkbox's state is its "checked" attribute only.
+        var options = this.TagName == "input" && this.Role.Equals("checkbox", StringComparison.OrdinalIgnoreCase)
+            ? this.Options.Where(x => x.Key != "checked").ToDictionary(x => x.Key, x => x.Value) : this.Options;
+        if (options.Count > 0)
+            tag.MergeAttribute("data-options", OptionsSerializer.Serialize(options), true);
 
         if (this.TagName == "input")
         {

@@ -102,12 +102,16 @@ namespace Kendo.Mvc.UI.Fluent
         {
             var builder = new CheckBoxBuilder(this.For("checkbox", "input", expression));
             builder.ToComponent().HtmlAttributes["type"] = "checkbox";
+            // A ticked box posts true; its state is carried by "checked".
+            builder.ToComponent().Value = true;
             return builder.Checked(Evaluate(this.HtmlHelper.ViewData.Model, expression) is true);
         }
         public virtual CheckBoxBuilder CheckBoxFor(Expression<Func<TModel, bool?>> expression)
         {
             var builder = new CheckBoxBuilder(this.For("checkbox", "input", expression));
             builder.ToComponent().HtmlAttributes["type"] = "checkbox";
+            // A ticked box posts true; its state is carried by "checked".
+            builder.ToComponent().Value = true;
             return builder.Checked(Evaluate(this.HtmlHelper.ViewData.Model, expression) is true);
         }
         public virtual ComboBoxBuilder ComboBoxFor<TValue>(Expression<Func<TModel, TValue>> expression) => new(this.For("combobox", "input", expression));

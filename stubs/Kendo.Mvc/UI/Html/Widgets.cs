@@ -697,7 +697,17 @@ public class TabStripBuilder : WidgetBuilderBase<Widget, TabStripBuilder>
     public TabStripBuilder Animation(bool value = true) => this.Set("animation", value);
     public TabStripBuilder Animation(Action<OptionsBag> configurator) => this.Configure("animation", o => new OptionsBag(o), configurator);
     public TabStripBuilder Events(Action<TabStripEventBuilder> configurator) => this.Configure("events", o => new TabStripEventBuilder(o), configurator);
-    public TabStripBuilder Items(Action<TabStripItemFactory> configurator) => this.Configure("items", o => new TabStripItemFactory(o), configurator);
+    public TabStripBuilder Items(Action<TabStripItemFactory> configurator)
+    {
+        this.Configure("items", o => new TabStripItemFactory(o), configurator);
+        // Each tab's content is written in the strip as plain HTML, so the fields it holds post with their form.
+        var tabs = new HtmlContentBuilder();
+        foreach (var item in ListOf(ChildOf(this.Options, "items"), "items").OfType<IDictionary<string, object?>>())
+            if (item.Remove("content", out var content) && content is IHtmlContent html)
+                tabs.AppendHtml("<div>").AppendHtml(html).AppendHtml("</div>");
+        this.Component.Content = tabs;
+        return this;
+    }
     public TabStripBuilder SelectedIndex(int value) => this.Set("selectedIndex", value);
     public TabStripBuilder TabPosition(string value) => this.Set("tabPosition", value);
     public TabStripBuilder Scrollable(bool value = true) => this.Set("scrollable", value);
@@ -726,7 +736,7 @@ public class TabStripItemBuilder : OptionsBuilder<TabStripItemBuilder>
     public TabStripItemBuilder ContentHtmlAttributes(object value) => this.Set("contentHtmlAttributes", value);
     public TabStripItemBuilder Visible(bool value = true) => this.Set("visible", value);
     public TabStripItemBuilder Content(string value) => this.Set("content", value);
-    public TabStripItemBuilder Content(Func<object, object> value) => this.Set("content", value(null!)?.ToString());
+    public TabStripItemBuilder Content(Func<object, object> value) => this.Set("content", value(null!) as IHtmlContent ?? new HtmlString(value(null!)?.ToString()));
     public TabStripItemBuilder LoadContentFrom(string actionName, string controllerName, object? routeValues = null) => this.Set("contentUrl", $"/{controllerName}/{actionName}");
     public TabStripItemBuilder LoadContentFrom(string url) => this.Set("contentUrl", url);
 }
