@@ -1,7 +1,12 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared;
+using Pelbefen.Shared.Cryptography;
+using WebConsole::Pelbefen.Web.Console.Controllers;
 using Xunit;
 
 namespace Pelbefen.Tests;
@@ -70,5 +75,64 @@ public class RuleActionViewsConsoleTests
         Assert.Matches("name=\"To\" value=\"desk@example.test\"", form);
         Assert.Matches(@"name=""SubjectTranslations\.Entries\[0\]\.Text"" value=""Subject RA""", form);
         Assert.Matches(@"name=""ContentsTranslations\.Entries\[0\]\.Text"" value=""Body RA""", form);
+    }
+
+    [Fact]
+    public async Task PortalMessageDescriptionAndMailboxActions_SavedThroughTheirDialogs_KeepTheirValues()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "Description rule RA");
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=0", new FormUrlEncodedContent([]))).Content.ReadAsStringAsync());
+        async Task<string> RuleAsync(string name, bool active) => (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+        {
+            ["Name"] = name, ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = active ? "true" : "false",
+        }))["Id"]!.ToString();
+        var kept = await RuleAsync("Kept actions RA", false);
+        var described = await RuleAsync("Describe new issues RA", true);
+        string Create(RuleActionTypeEnum type, string rule) => $"/RuleActionDefinitions/Create?actionTypeId={(int)type}&module=0&businessObject=0&runOnTrue=true&ruleId={rule}";
+        async Task<(string Id, string Form)> SavedAsync(string rule, string name)
+        {
+            var id = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, $"/RuleDefinitions/AllRelatedActions?ruleId={rule}")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+            return (id, (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/RuleActionDefinitions/Edit?id={id}&module=0&businessObject=0"))).Item2);
+        }
+        try
+        {
+            var (_, portalForm) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(Create(RuleActionTypeEnum.SendPortalMessage, kept)));
+            Assert.Contains("name=\"Destinations\" value=\"1\"", portalForm);
+            var portal = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, Create(RuleActionTypeEnum.SendPortalMessage, kept), "/RuleActionDefinitions/Create",
+                new() { ["Name"] = "Portal RA", ["Title"] = "Title RA", ["Contents"] = "Hello RA", ["Destinations[0]"] = "0", ["Destinations[1]"] = "1" });
+            Assert.Equal(true, portal["Succeed"]?.Value<bool>());
+            var (_, portalEdit) = await SavedAsync(kept, "Portal RA");
+            Assert.Matches("name=\"Destinations\" value=\"0\" checked", portalEdit);
+            Assert.Matches("name=\"Destinations\" value=\"1\" checked", portalEdit);
+
+            var (_, descriptionForm) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(Create(RuleActionTypeEnum.UpdateTicketDescription, described)));
+            Assert.Contains("name=\"Content\"", descriptionForm);
+            var description = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, Create(RuleActionTypeEnum.UpdateTicketDescription, described), "/RuleActionDefinitions/Create", new()
+            {
+                ["Name"] = "Describe RA", ["IsQueuable"] = "false", ["Content"] = "Described by rule RA", ["ReplaceAll"] = "true", ["InsertBefore"] = "false", ["InsertAfter"] = "false", ["InsertBetween"] = "false",
+            });
+            Assert.Equal(true, description["Succeed"]?.Value<bool>());
+            Assert.Contains("Described by rule RA</textarea>", (await SavedAsync(described, "Describe RA")).Form);
+            var issue = await RulesKnowledgeBaseConsoleTests.CreateIssueAsync(browser, category, "Printer offline RA");
+            Assert.Equal("Described by rule RA", await console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.GetAsync(Guid.Parse(issue))).Description));
+
+            var mailbox = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, Create(RuleActionTypeEnum.GrantMailboxPermissionsForUser, kept), "/RuleActionDefinitions/Create", new()
+            {
+                ["Name"] = "Mailbox RA", ["DomainControllerId"] = Guid.NewGuid().ToString(), ["IssuePersonRelationContext"] = "1", ["ConfigurationItemTypeId"] = Guid.NewGuid().ToString(),
+                ["UserCredentialName"] = "exchange-admin", ["UserCredentialPassword"] = "Mailbox secret RA",
+            });
+            Assert.Equal(true, mailbox["Succeed"]?.Value<bool>());
+            var (mailboxId, mailboxEdit) = await SavedAsync(kept, "Mailbox RA");
+            Assert.DoesNotContain("pelbefen:v1:", mailboxEdit);
+            var edited = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Edit?id={mailboxId}&module=0&businessObject=0", "/RuleActionDefinitions/Edit", new() { ["Name"] = "Mailbox RA" });
+            Assert.Equal(true, edited["Succeed"]?.Value<bool>());
+            var stored = await console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().RuleActionDefinitions.GetAsync(Guid.Parse(mailboxId))).Parameters);
+            Assert.Equal("Mailbox secret RA", SecretCryptography.Decrypt(JObject.Parse(stored)["UserCredentialPassword"]!.ToString()));
+        }
+        finally
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={described}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
     }
 }

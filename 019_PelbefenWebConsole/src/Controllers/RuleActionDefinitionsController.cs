@@ -1522,6 +1522,10 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 applicable.ApplyModelErrors(ModelState, localizer);
             }
+            if (model is HelpDesk.GrantMailboxPermissionsForUserParamsVM { UserCredentialPassword: null })
+            {
+                ModelState.Remove(nameof(HelpDesk.GrantMailboxPermissionsForUserParamsVM.UserCredentialPassword));
+            }
 
             if (!ModelState.IsValid)
             {
@@ -1685,7 +1689,9 @@ namespace Pelbefen.Web.Console.Controllers
                 else if (model is HelpDesk.GrantMailboxPermissionsForUserParamsVM grantMailboxPermissionsVM)
                 {
                     string pass = grantMailboxPermissionsVM.UserCredentialPassword;
-                    grantMailboxPermissionsVM.UserCredentialPassword = SecretCryptography.Encrypt(pass);
+                    grantMailboxPermissionsVM.UserCredentialPassword = pass == null
+                        ? JsonConvert.DeserializeObject<HelpDesk.GrantMailboxPermissionsForUserParamsVM>((await apiContext.RuleActionDefinitions.GetAsync(model.Id.Value)).Parameters).UserCredentialPassword
+                        : SecretCryptography.Encrypt(pass);
                     action.Parameters = model.ToJson();
                 }
                 else if (model is UserManagement.ImportUsersFromDeveloperSystemActionParamsVM)

@@ -30,10 +30,11 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         public String? UserCredentialName { get; set; }
 
         /// <summary>
-        /// Unlike the other actions here, this password is stored as entered, not through
-        /// SecretCryptography.
+        /// Stored encrypted through SecretCryptography. A password box, so Edit never shows it; left
+        /// empty on Edit, the stored one is kept.
         /// </summary>
         [Display(Name = "Credentials - password")]
+        [DataType(DataType.Password)]
         [Required(ErrorMessage = "Password is required!")]
         public String? UserCredentialPassword { get; set; }
 
