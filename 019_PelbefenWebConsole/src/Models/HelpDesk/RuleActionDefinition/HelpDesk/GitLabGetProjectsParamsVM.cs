@@ -2,6 +2,7 @@ using Humanizer;
 using Microsoft.AspNetCore.Mvc.ModelBinding.Validation;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
+using Newtonsoft.Json;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Web.Console.Models.Common;
@@ -22,13 +23,18 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         public override int ActionType => 129;
 
         /// <summary>
+        /// Carries the kept token (a hidden field); declared before the plain token, so it is bound
+        /// first and a token typed in the plain box replaces it.
+        /// </summary>
+        public string? PersonalAccessTokenEncrypted { get; set; }
+        /// <summary>
         /// Write-only: the getter always returns empty, so the plain token is never rendered back
         /// or serialized, and the setter stores only the encrypted form.
         /// </summary>
         [ValidateNever]
+        [JsonIgnore]
         [Display(Name = "PersonalAccessToken")]
         public string? PersonalAccessToken { get => string.Empty; set => PersonalAccessTokenEncrypted = SecretCryptography.Encrypt(value); }
-        public string? PersonalAccessTokenEncrypted { get; set; }
 
         [Display(Name = "GroupName")]
         public string? GroupName { get; set; }
@@ -55,13 +61,14 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         [Display(Name = "HostType")]
         public EGitLabHostType HostType { get; set; }
 
+        public string? BearerTokenEncrypted { get; set; }
         /// <summary>
         /// Same write-only pattern as PersonalAccessToken: only BearerTokenEncrypted holds the
         /// value.
         /// </summary>
+        [JsonIgnore]
         [Display(Name = "Bearer Token")]
         public string? BearerToken { get => string.Empty; set => BearerTokenEncrypted = SecretCryptography.Encrypt(value); }
-        public string? BearerTokenEncrypted { get; set; }
 
         [Display(Name = "Disable SSL")]
         public bool DisableSSL { get; set; }
