@@ -87,23 +87,8 @@ public class IntegrationsConsoleTests
     [Fact]
     public async Task ChatGPTAndTheChatbot_AskTheConfiguredLocalModel_AndShowItsAnswer()
     {
-        using var model = new HttpListener();
-        var port = FreePort();
-        model.Prefixes.Add($"http://127.0.0.1:{port}/");
-        model.Start();
-        var prompts = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        _ = Task.Run(async () =>
-        {
-            while (model.IsListening)
-            {
-                var context = await model.GetContextAsync();
-                prompts.Enqueue(context.Request.Url!.AbsolutePath + " " + await new StreamReader(context.Request.InputStream).ReadToEndAsync());
-                var bytes = Encoding.UTF8.GetBytes("{\"id\":\"c1\",\"object\":\"chat.completion\",\"created\":1700000000,\"model\":\"kl-model\",\"choices\":[{\"index\":0,\"message\":{\"role\":\"assistant\",\"content\":\"Restart the print spooler.\"},\"finish_reason\":\"stop\"}],\"usage\":{\"prompt_tokens\":1,\"completion_tokens\":1,\"total_tokens\":2}}");
-                context.Response.ContentType = "application/json";
-                await context.Response.OutputStream.WriteAsync(bytes);
-                context.Response.Close();
-            }
-        });
+        var (model, port, prompts) = StartModel("Restart the print spooler.");
+        using var _ = model;
 
         using var browser = await console.CreateSignedInBrowserAsync();
         // The AI settings form: a local (OpenAI-compatible) model at the listener's address.
@@ -129,24 +114,8 @@ public class IntegrationsConsoleTests
         var categoryA = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "AI A");
         var categoryB = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "AI B");
         var nameB = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => x["Id"]!.ToString() == categoryB)["NameTranslated"]!.ToString();
-        using var model = new HttpListener();
-        var port = FreePort();
-        model.Prefixes.Add($"http://127.0.0.1:{port}/");
-        model.Start();
-        var prompts = new System.Collections.Concurrent.ConcurrentQueue<string>();
-        _ = Task.Run(async () =>
-        {
-            while (model.IsListening)
-            {
-                var context = await model.GetContextAsync();
-                prompts.Enqueue(await new StreamReader(context.Request.InputStream).ReadToEndAsync());
-                var bytes = Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(new { id = "c2", @object = "chat.completion", created = 1700000000, model = "kl-model",
-                    choices = new[] { new { index = 0, message = new { role = "assistant", content = nameB }, finish_reason = "stop" } }, usage = new { prompt_tokens = 1, completion_tokens = 1, total_tokens = 2 } }));
-                context.Response.ContentType = "application/json";
-                await context.Response.OutputStream.WriteAsync(bytes);
-                context.Response.Close();
-            }
-        });
+        var (model, port, prompts) = StartModel(nameB);
+        using var _ = model;
         await browser.PostAsync("/Configurations/ChatGPT_General", new FormUrlEncodedContent(new Dictionary<string, string>
         {
             ["APIEnabled"] = "true", ["ProviderRaw"] = "Local", ["ModelName"] = "kl-model", ["Endpoint"] = $"http://127.0.0.1:{port}/v1",
@@ -420,7 +389,7 @@ public class IntegrationsConsoleTests
         protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) => Task.FromResult(answers.Dequeue());
     }
 
-    private sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
+    internal sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
     {
         private int passes;
         public string LastError { get; set; } = "";
@@ -428,6 +397,30 @@ public class IntegrationsConsoleTests
         public Task WaitForWork() => passes++ == 0 ? Task.CompletedTask : throw new OperationCanceledException();
         public Task TryReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
         public Task ReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
+    }
+
+    /// <summary>A loopback listener that answers like a chat-completion service with the given text and keeps each request's path and body.</summary>
+    private static (HttpListener Model, int Port, System.Collections.Concurrent.ConcurrentQueue<string> Prompts) StartModel(string answer)
+    {
+        var model = new HttpListener();
+        var port = FreePort();
+        model.Prefixes.Add($"http://127.0.0.1:{port}/");
+        model.Start();
+        var prompts = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        _ = Task.Run(async () =>
+        {
+            while (model.IsListening)
+            {
+                var context = await model.GetContextAsync();
+                prompts.Enqueue(context.Request.Url!.AbsolutePath + " " + await new StreamReader(context.Request.InputStream).ReadToEndAsync());
+                var bytes = Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(new { id = "c1", @object = "chat.completion", created = 1700000000, model = "kl-model",
+                    choices = new[] { new { index = 0, message = new { role = "assistant", content = answer }, finish_reason = "stop" } }, usage = new { prompt_tokens = 1, completion_tokens = 1, total_tokens = 2 } }));
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+        return (model, port, prompts);
     }
 
     private static StringContent Json(object value) => new(Newtonsoft.Json.JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");

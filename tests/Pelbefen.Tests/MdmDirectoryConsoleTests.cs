@@ -588,7 +588,7 @@ public class MdmDirectoryConsoleTests
         {
             Assert.True((await PostJsonAsync(admin, $"/Organizations/SynchronizeUsers?adSynchronizationConfigurationId={configuration}&organizationUnitId={organization}")).GetBoolean());
             // One pass of the rule-action queue, as its background service runs it, delivers each queued item through its ITM action.
-            await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new OnePassHost());
+            await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new IntegrationsConsoleTests.OnePassHost());
             lock (bodies)
             {
                 Assert.All(bodies, x => Assert.StartsWith("FC=IntegrationAction;", x));
@@ -676,16 +676,6 @@ public class MdmDirectoryConsoleTests
         Assert.True(saved.GetProperty("success").GetBoolean(), saved.GetRawText());
         var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
         return (Guid.Parse(domainController), organization, configuration);
-    }
-
-    private sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
-    {
-        private int passes;
-        public string LastError { get; set; } = "";
-        public void SetState(Pelbefen.Shared.HostedServiceState state, string? info = null) { }
-        public Task WaitForWork() => passes++ == 0 ? Task.CompletedTask : throw new OperationCanceledException();
-        public Task TryReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
-        public Task ReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
     }
 
     /// <summary>The fields a form posts back as it stands (checked boxes, selected options), with the chosen ones put in.</summary>
