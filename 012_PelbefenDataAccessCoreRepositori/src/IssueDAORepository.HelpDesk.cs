@@ -69,23 +69,24 @@ public partial class IssueDAORepository
     /// <summary>
     /// The reservations (issues with a reservation time) the user may see that overlap the
     /// calendar window (either end may be open), optionally only those holding one of the
-    /// filtered assets, with their reserved assets.
+    /// filtered assets, with their reserved assets. An all-day reservation is taken by its date
+    /// where it has one, and by its From/To range otherwise.
     /// </summary>
     public async Task<DataAccessResult<ReservationDto>> GetAllReservationAsync(DataQuery dataQuery, Guid? userIdentityId, Guid? userId, bool myIssues, List<IssueDataAccessLevel>? accessLevels, DateTime? startDate, DateTime? endDate, List<Guid>? assetFilter)
     {
         var query = (await CreateBaseQueryForGetAll(dataQuery, userId, myIssues, accessLevels))
             .Where(x => (x.IssueAllDayReservation && x.IssueReservationDate != null)
-                     || (!x.IssueAllDayReservation && x.IssueReservationFrom != null && x.IssueReservationTo != null));
+                     || (x.IssueReservationFrom != null && x.IssueReservationTo != null));
 
         if (startDate.HasValue)
         {
             var from = startDate.Value;
-            query = query.Where(x => x.IssueAllDayReservation ? x.IssueReservationDate.Value.Date.AddDays(1) > from : x.IssueReservationTo > from);
+            query = query.Where(x => x.IssueAllDayReservation && x.IssueReservationDate != null ? x.IssueReservationDate.Value.Date.AddDays(1) > from : x.IssueReservationTo > from);
         }
         if (endDate.HasValue)
         {
             var to = endDate.Value;
-            query = query.Where(x => x.IssueAllDayReservation ? x.IssueReservationDate.Value.Date < to : x.IssueReservationFrom < to);
+            query = query.Where(x => x.IssueAllDayReservation && x.IssueReservationDate != null ? x.IssueReservationDate.Value.Date < to : x.IssueReservationFrom < to);
         }
         if (assetFilter != null && assetFilter.Count > 0)
         {
@@ -98,8 +99,8 @@ public partial class IssueDAORepository
                 Id = x.Id,
                 Title = x.Number + " " + x.Subject,
                 Color = x.IssueStatus != null ? x.IssueStatus.Color : null,
-                StartDate = x.IssueAllDayReservation ? x.IssueReservationDate : x.IssueReservationFrom,
-                EndDate = x.IssueAllDayReservation ? x.IssueReservationDate : x.IssueReservationTo,
+                StartDate = x.IssueAllDayReservation && x.IssueReservationDate != null ? x.IssueReservationDate : x.IssueReservationFrom,
+                EndDate = x.IssueAllDayReservation && x.IssueReservationDate != null ? x.IssueReservationDate : x.IssueReservationTo,
                 StatusCode = x.IssueStatus != null ? x.IssueStatus.SystemStatusCode : null,
                 ReservedAssets = x.IssueRelationIssue
                     .Where(r => r.AssetId != null)

@@ -377,7 +377,7 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
     }
 
     /// <summary>
-    /// Hours of the work logs on issues closed between startDate and endDate (both included), per
+    /// Minutes of the work logs on issues closed between startDate and endDate (both included), per
     /// reporter organization; with useUserMultiplier each log counts with its billing rate
     /// multiplier.
     /// </summary>
@@ -398,7 +398,7 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
             .GroupBy(x => x.OrganizationId)
             .ToDictionary(
                 g => g.Key,
-                g => g.Sum(x => x.WorkTime / 60m * (useUserMultiplier ? x.Multiplier ?? 1m : 1m)));
+                g => g.Sum(x => x.WorkTime * (useUserMultiplier ? x.Multiplier ?? 1m : 1m)));
     }
 
     /// <summary>

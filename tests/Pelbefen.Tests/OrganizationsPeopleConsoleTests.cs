@@ -1,3 +1,5 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Text.Json;
 using System.Text.RegularExpressions;
@@ -274,6 +276,78 @@ public class OrganizationsPeopleConsoleTests
 
         var billing = await RowsAsync(browser, $"/OrganizationContractsBillingRate/AllForDataReport?billingKind=4&billingPeriod=0&year={DateTime.Now.Year}&quarter=0&month={DateTime.Now.Month}");
         Assert.Equal(30, billing.Single(r => r.GetProperty("OrganizationName").GetString() == "Klient jednostkowy").GetProperty("UnitBasedUnitDurationInMinutes").GetInt32());
+    }
+
+    [Fact]
+    public async Task UnitBasedBilling_CountsTheMinutesLoggedOnTheOrganizationsClosedIssue_InItsUnits()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var organizationId = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
+            [Attribute(form, "OrganizationName")] = "Klient rozliczany w minutach",
+            [Attribute(form, "OrganizationNIP")] = "PL7771234509",
+        })).GetProperty("localId").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationContractsBillingRate/Create?organizationIds={organizationId}", "/OrganizationContractsBillingRate/Create", new()
+        {
+            ["ContractBillingRate.Name"] = "Pakiet minutowy", ["ContractBillingRate.BillingKind"] = "4", ["ContractBillingRate.UnitDurationInMinutes"] = "30",
+            ["ContractBillingRate.SubscriptionAmount"] = "100", ["ContractBillingRate.SubscriptionHoursLimit"] = "2", ["ContractBillingRate.HourlyAmountOvertime"] = "40",
+        });
+        var person = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Jan", ["LastName"] = "Płatnik", ["OrganizationId"] = organizationId })).GetProperty("id").GetString()!;
+
+        // An issue of the organization's person, 5 + 7 minutes logged through the work-log dialog, then closed.
+        var issueForm = await browser.GetStringAsync("/Issues/CreateForm");
+        string Field(string attribute) => $"Attributes[{Regex.Match(issueForm, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" value=\"{attribute}\"").Groups[1].Value}]";
+        var issue = (await PostFormAsync(browser, "/Issues/CreateForm", "/Issues/Create", new()
+        {
+            [Field("IssueSubject") + ".StringValue"] = "Rozliczenie minut", [Field("IssueReporter") + ".IdValueList"] = person,
+        })).GetProperty("id").GetString()!;
+        await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.ConfigurationsController, Microsoft.AspNetCore.Mvc.IActionResult>(async c =>
+        {
+            var settings = await Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>(c.HttpContext.RequestServices).Configuration.GetIssueGeneralConfiguration();
+            settings.AllowWorkLogEntryExceedingIssueDuration = true;
+            return await c.IssueGeneral(settings);
+        });
+        foreach (var minutes in new[] { "0:05", "0:07" })
+            Assert.Contains("\"Status\":true", await PostFormRawAsync(browser, await browser.GetStringAsync($"/IssueWorkLogs/Create?issueId={issue}"), "/IssueWorkLogs/Create", new() { ["WorkTimeStr"] = minutes }));
+        await browser.GetAsync($"/Issues/AssignToMe?issueId={issue}");
+        await PostFormAsync(browser, $"/Issues/CloseIssueForm?issueId={issue}", "/Issues/CloseIssueForm", new());
+
+        // 12 minutes in 30-minute units are 0.4 units, 1.6 left of the limit of 2.
+        var billing = (await RowsAsync(browser, $"/OrganizationContractsBillingRate/AllForDataReport?billingKind=4&billingPeriod=0&year={DateTime.Now.Year}&quarter=0&month={DateTime.Now.Month}"))
+            .Single(r => r.GetProperty("OrganizationName").GetString() == "Klient rozliczany w minutach");
+        Assert.Equal(0.4m, billing.GetProperty("UnitBasedTotalUnits").GetDecimal());
+        Assert.Equal(1.6m, billing.GetProperty("UnitBasedUnitsRemainingInLimit").GetDecimal());
+    }
+
+    [Fact]
+    public async Task OrganizationalAndLocationTrees_ListTheirRows_WhenTheGridPostsNoFilter()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var organizationId = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
+            [Attribute(form, "OrganizationName")] = "Firma z drzewami",
+            [Attribute(form, "OrganizationNIP")] = "PL8881234505",
+        })).GetProperty("localId").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationalStructures/Create?organizationId={organizationId}", "/OrganizationalStructures/Create", new() { ["Name"] = "Pion drzewa" });
+        var parent = (await RowsAsync(browser, $"/OrganizationalStructures/All?organizationId={organizationId}")).Single(x => x.GetProperty("Name").GetString() == "Pion drzewa").GetProperty("Id").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationalStructures/Create?organizationId={organizationId}", "/OrganizationalStructures/Create", new() { ["Name"] = "Dział drzewa", ["ParentId"] = parent });
+        var locationForm = await browser.GetStringAsync($"/LocationStructures/Create?organizationId={organizationId}");
+        await PostFormAsync(browser, $"/LocationStructures/Create?organizationId={organizationId}", "/LocationStructures/Create", new() { [Attribute(locationForm, "LocationStructureName")] = "Budynek drzewa" });
+
+        // As a Kendo data source posts them: empty sort, group and filter fields.
+        foreach (var (tree, names) in new[] { ("OrganizationalStructures", new[] { "Pion drzewa", "Dział drzewa" }), ("LocationStructures", new[] { "Budynek drzewa" }) })
+        {
+            var response = await browser.PostAsync($"/{tree}/All?organizationId={organizationId}", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "100", ["sort"] = "", ["group"] = "", ["filter"] = "" }));
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            var rows = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().Select(x => x.GetProperty("Name").GetString()).ToList();
+            Assert.All(names, name => Assert.Contains(name, rows));
+        }
+        var child = (await RowsAsync(browser, $"/OrganizationalStructures/All?organizationId={organizationId}")).Single(x => x.GetProperty("Name").GetString() == "Dział drzewa");
+        Assert.Equal(parent, child.GetProperty("ParentId").GetString());
     }
 
     [Fact]

@@ -847,6 +847,47 @@ public class RulesKnowledgeBaseConsoleTests
         Assert.Contains(actions, x => (string?)x["Name"] == "Handle " + tag);
     }
 
+    [Fact]
+    public async Task Workflow_WhoseDefaultActionLeadsThroughARuleActionNode_RunsTheActionAndTakesTheIssueToTheNextStage()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var name = "Workflow rule action " + tag;
+        await SubmitAsync(browser, "/Workflows/Create", "/Workflows/Create", new() { ["Name"] = name, ["IsActive"] = "true" });
+        var workflow = (await RowsAsync(browser, "/Workflows/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+        foreach (var (stageName, x) in new[] { ("First " + tag, 10), ("Next " + tag, 600) })
+            await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=Stage&x={x}&y=10", "/Workflows/CreateNode",
+                new() { ["Name.Entries[0].Text"] = stageName, ["Name.Entries[1].Text"] = stageName });
+        var nodes = await RowsAsync(browser, $"/WorkflowDiagram/AllNodes?workflowId={workflow}");
+        var first = nodes.Single(n => (string?)n["Name"] == "First " + tag)["Id"]!.ToString();
+        var next = nodes.Single(n => (string?)n["Name"] == "Next " + tag)["Id"]!.ToString();
+
+        // First stage -> its automatic default action -> "set priority" rule-action node -> next stage.
+        var priority = (await RowsAsync(browser, "/IssuePriorities/All")).Last()["Id"]!.ToString();
+        var actionName = "Set priority " + tag;
+        await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId={(int)Pelbefen.Shared.RuleActionTypeEnum.SetTicketPriority}&module=HelpDesk&runOnTrue=true",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = actionName, ["IssuePriorityId"] = priority });
+        var ruleAction = (await RowsAsync(browser, "/RuleActionDefinitions/All?module=HelpDesk")).Single(x => (string?)x["Name"] == actionName)["Id"]!.ToString();
+        var firstDefault = (await RowsAsync(browser, $"/WorkflowDiagram/AllConnections?workflowId={workflow}")).Single(c => c["From"]!.ToString() == first)["To"]!.ToString();
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=RuleAction&parentNodeId={firstDefault}&x=300&y=10", "/Workflows/CreateNode",
+            new() { ["Name.Entries[0].Text"] = "Rule " + tag, ["Name.Entries[1].Text"] = "Rule " + tag, ["RuleActionId"] = ruleAction }))["success"]?.Value<bool>());
+        var ruleNode = (await RowsAsync(browser, $"/WorkflowDiagram/AllNodes?workflowId={workflow}")).Single(n => (string?)n["Name"] == "Rule " + tag)["Id"]!.ToString();
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateConnection?fromId={ruleNode}&toId={next}", "/Workflows/CreateConnection", new()))["success"]?.Value<bool>());
+        var phrase = "through the rule " + tag;
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateCondition?conditionTypeId=5&workflowId={workflow}", "/Workflows/CreateCondition",
+            new() { ["Name"] = "Subject BL", ["Operator"] = "CONTAINS", ["SearchedPhrase"] = phrase }))["success"]?.Value<bool>());
+
+        var issue = await CreateIssueAsync(browser, await CreateIssueCategoryAsync(browser, "Workflow rule action"), "Please " + phrase);
+
+        var details = await console.CallAsync<IssuesController, IActionResult>(c => c.Details(Guid.Parse(issue), null,
+            c.HttpContext.RequestServices.GetRequiredService<Microsoft.AspNetCore.Mvc.Localization.IHtmlLocalizer<WebConsole::Pelbefen.Web.Console.Models.SharedResource>>()));
+        var shown = Assert.IsType<IssueDetailsVM>(Assert.IsType<ViewResult>(details).Model).Issue;
+        Assert.Equal(priority, shown.IssuePriorityId.ToString());
+        var stages = await console.CallAsync<IssuesController, List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowStageDto>>(async c =>
+            (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().WorkflowClient.AllStages(Guid.Parse(workflow))).Content);
+        Assert.Equal("Next " + tag, stages.Single(x => x.Id == shown.WorkflowStageId).Name);
+    }
+
     private Task<string> CreatedDateAttributeAsync() => console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
         .IssueAttributeClient.GetAttributeBySystemCode(Pelbefen.Shared.SystemAttributeCode.IssueCreatedDate)).Content.Id.ToString());
 

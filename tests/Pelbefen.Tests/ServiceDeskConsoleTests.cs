@@ -936,6 +936,41 @@ public class ServiceDeskConsoleTests
         Assert.Equal(new[] { organizations[1] }, related);
     }
 
+    [Fact]
+    public async Task ReservationsCalendar_ListsTheTimedAndAllDayReservationsOfItsDay_AndNoOtherDays()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var reservationType = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Reservation)["Id"]!.ToString();
+        var categoryName = "Rooms " + Guid.NewGuid().ToString("N")[..6];
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/IssueCategories/Create", "/IssueCategories/Create", new()
+        {
+            ["IssueCategory.Name.Entries[0].Text"] = categoryName, ["IssueCategory.Name.Entries[1].Text"] = categoryName, ["IssueCategory.IssueTypeId"] = reservationType,
+        });
+        var category = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => (string?)x["NameTranslated"] == categoryName)["Id"]!.ToString();
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateForm?issueCategoryId={category}"));
+        async Task<string> ReserveAsync(string from, string to, bool allDay)
+        {
+            var form = Form(page);
+            SetAttribute(page, form, "Reservation from", "DateTimeValue", from);
+            SetAttribute(page, form, "Reservation to", "DateTimeValue", to);
+            SetAttribute(page, form, "All day", "BitValue", allDay ? "true" : "false");
+            return (await PostAsync(browser, "/Issues/Create", form)).RootElement.GetProperty("id").GetString()!;
+        }
+        var day = new DateTime(2031, 3, 12);
+        var ofTheDay = new[]
+        {
+            await ReserveAsync("2031-03-12T09:00", "2031-03-12T10:00", false), await ReserveAsync("2031-03-12T13:00", "2031-03-12T14:00", false),
+            await ReserveAsync("2031-03-12T00:00", "2031-03-12T00:00", true), await ReserveAsync("2031-03-12T08:00", "2031-03-12T17:00", true),
+        };
+        var otherDays = new[] { await ReserveAsync("2031-03-11T08:00", "2031-03-11T09:00", false), await ReserveAsync("2031-03-13T00:00", "2031-03-13T00:00", true) };
+
+        var rows = (await PostAsync(browser, "/Reservations/All?startDate=2031-03-12&endDate=2031-03-12", new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+        Assert.Equal(ofTheDay.Order(), rows.Select(r => r.GetProperty("Id").GetString()!).Where(id => ofTheDay.Contains(id) || otherDays.Contains(id)).Order());
+        var allDay = rows.Single(r => r.GetProperty("Id").GetString() == ofTheDay[3]);
+        Assert.Equal(day, allDay.GetProperty("Start").GetDateTime().Date);
+        Assert.Equal(day, allDay.GetProperty("End").GetDateTime().Date);
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {

@@ -7,7 +7,7 @@ namespace Kendo.Mvc.UI;
 
 /// <summary>
 /// Reads the grid's parameters from the value providers (query string, form, route). A missing
-/// or unreadable number keeps its default.
+/// or unreadable number keeps its default; a missing sort, filter or group list is empty.
 /// </summary>
 public class DataSourceRequestModelBinder : IModelBinder
 {
@@ -16,7 +16,13 @@ public class DataSourceRequestModelBinder : IModelBinder
         ArgumentNullException.ThrowIfNull(bindingContext);
 
         var valueProvider = bindingContext.ValueProvider;
-        var request = new DataSourceRequest();
+        // Lists with nothing posted for them are bound empty, not null.
+        var request = new DataSourceRequest
+        {
+            Sorts = new List<SortDescriptor>(),
+            Filters = new List<IFilterDescriptor>(),
+            Groups = new List<GroupDescriptor>(),
+        };
 
         var sort = Read(valueProvider, DataSourceRequestUrlParameters.Sort);
         if (!string.IsNullOrEmpty(sort))

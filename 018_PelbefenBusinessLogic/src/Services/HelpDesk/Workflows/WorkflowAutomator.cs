@@ -502,7 +502,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                 //add one more interation
                 await AutomateConditionPath(n.Condition, n.Id);
             }
-            else if (n.NodeType == WorkflowNodeType.StageAction)
+            else if (n.NodeType == WorkflowNodeType.RuleAction)
             {
                 await AutomateActionPath(n.RuleAction, n.Id, n.InvokeMode);
             }
