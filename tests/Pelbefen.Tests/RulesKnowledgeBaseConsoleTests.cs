@@ -109,6 +109,46 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task AReaderWithTheClientRole_MarksAPublishedPostAsFavourite_AndUnmarksIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+        var (kb, category) = await CreateBaseAndCategoryAsync(browser, "KB favourites " + suffix);
+        var post = (await CreatePostAsync(browser, kb, category, await StatusIdAsync(browser, (int)Pelbefen.Shared.EKnowledgeBasePostStatus.Published), "Favourite " + suffix))["Id"]!.ToString();
+
+        using var reader = console.CreateBrowser();
+        var (_, page) = await WebConsoleTests.FollowAsync(reader, await reader.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(reader, await WebConsoleTests.SignInAsync(reader, page, "user", "user"));
+        foreach (var favourite in new[] { true, false })
+        {
+            var (status, marked) = await WebConsoleTests.FollowAsync(reader, await reader.PostAsync($"/KnowledgeBasePosts/Favourite?postId={post}", Empty()));
+            Assert.True(status == HttpStatusCode.OK && marked.TrimStart().StartsWith('{'), $"{status} {marked}");
+            Assert.Equal(favourite, JObject.Parse(marked)["isFavourite"]!.Value<bool>());
+            Assert.Equal(favourite, (await RowsAsync(reader, "/KnowledgeBasePosts/AllFavourite")).Any(x => x["Id"]!.ToString() == post));
+        }
+    }
+
+    [Fact]
+    public async Task RuleDiagram_ReadsTheRulesElementsAndConnections_ThroughTheAddressesItsDetailsPageNames()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var newIssue = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync()).Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString();
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Diagram rule BL", ["TriggeringEventId"] = newIssue, ["IsActive"] = "false" }))["Id"]!.ToString();
+        await SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=5&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+            new() { ["Name"] = "Subject BL", ["Operator"] = "CONTAINS", ["SearchedPhrase"] = "diagram" });
+        var condition = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+        var priority = (await RowsAsync(browser, "/IssuePriorities/All")).First()["Id"]!.ToString();
+        await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId={(int)Pelbefen.Shared.RuleActionTypeEnum.SetTicketPriority}&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Diagram action BL", ["IssuePriorityId"] = priority });
+
+        // The start, the condition and the action, joined by two connections.
+        var (_, details) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/RuleDefinitions/Details?id={rule}"));
+        foreach (var (read, count) in new[] { ("AllElements", 3), ("AllConnections", 2) })
+            Assert.Equal(count, (await RowsAsync(browser, Regex.Match(details, $"/RuleDefinitions/{read}\\?[^&\"]*").Value)).Count);
+    }
+
+    [Fact]
     public async Task KnowledgeBaseRule_OnARating_SetsTheRatedPostsStatus()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

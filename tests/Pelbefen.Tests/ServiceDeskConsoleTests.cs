@@ -820,6 +820,27 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task ARequesterWithTheClientRole_AddsAFileThroughTheAttachmentsPanel_AndReadsTheIssuesHistory()
+    {
+        using var requester = console.CreateBrowser();
+        var (_, login) = await WebConsoleTests.FollowAsync(requester, await requester.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(requester, await WebConsoleTests.SignInAsync(requester, login, "user", "user"));
+        var (id, _, _) = await CreateIssueAsync(requester);
+
+        var (status, dialog) = await WebConsoleTests.FollowAsync(requester, await requester.GetAsync($"/Issues/AssignAttachments?parentDocumentId={id}"));
+        Assert.True(status == HttpStatusCode.OK && dialog.Contains("action=\"/Issues/AssignAttachments\""), $"{status} {dialog[..Math.Min(dialog.Length, 300)]}");
+        using var upload = new MultipartFormDataContent { { new StringContent("client file"), "fileList", "client.txt" } };
+        var file = JsonDocument.Parse(await (await requester.PostAsync("/FileUpload/UploadImage?type=0", upload)).Content.ReadAsStringAsync()).RootElement.GetProperty("fileId").GetString()!;
+        var assigned = await PostAsync(requester, "/Issues/AssignAttachments", new() { ["ParentDocumentId"] = id, ["FileResourceIds"] = file });
+        Assert.True(assigned.RootElement.GetProperty("success").GetBoolean(), assigned.RootElement.ToString());
+        var attachments = await PostAsync(requester, $"/Issues/AllRelatedFileAttachments?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains(attachments.RootElement.GetProperty("Data").EnumerateArray(), x => x.GetProperty("Id").GetString() == file);
+
+        var history = await PostAsync(requester, $"/Issues/GetIssueHistoryForGrid?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.NotEmpty(history.RootElement.GetProperty("Data").EnumerateArray());
+    }
+
+    [Fact]
     public async Task Issue_TakesTheUrgencyImpactCategoryAndPriorityChosen_AndAPriorityChangedRuleAndSlaFollow()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -934,6 +955,21 @@ public class ServiceDeskConsoleTests
         Assert.Equal(HttpStatusCode.NoContent, removed.StatusCode);
         var related = (await PostAsync(browser, $"/Issues/AllRelatedOrganizations?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "10" })).RootElement.GetProperty("Data").EnumerateArray().Select(row => row.GetProperty("Id").GetString()).ToList();
         Assert.Equal(new[] { organizations[1] }, related);
+    }
+
+    [Fact]
+    public async Task IssueHistory_ItsPanelsGridAndTheTimeline_ReadTheChangesOfTheIssue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        await PostAsync(browser, "/Issues/AddComment", new() { ["IssueId"] = id, ["Content"] = "Toner replaced." });
+
+        var panel = JsonDocument.Parse(await browser.GetStringAsync($"/Issues/GetWidget?elementId={id}&panelType=History&elementIsActive=true")).RootElement.GetProperty("Html").GetString()!;
+        var history = await PostAsync(browser, Regex.Match(panel, "/Issues/GetIssueHistoryForGrid\\?[^&\"\\\\]*").Value, new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.NotEmpty(history.RootElement.GetProperty("Data").EnumerateArray());
+        var (status, timeline) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/GetIssueHistoryTimelineView?id={id}"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains($"/Issues/GetIssueHistory?issueId={id}", timeline);
     }
 
     [Fact]

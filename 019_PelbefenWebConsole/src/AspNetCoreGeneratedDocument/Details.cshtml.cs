@@ -179,18 +179,18 @@ ToolBarBuilder.Configure(cfg => {
 #nullable restore
 #line (71,2)-(120,4) "/Views/RuleDefinitions/Details.cshtml"
 // Name("diagram") is the id that every $("#diagram") lookup in the script uses. Both data sources
-// read by parentId = Model.Id. Label is mapped to the connection's text, which the connection
+// read by ruleId = Model.Id. Label is mapped to the connection's text, which the connection
 // templates read as dataItem.text.
 Write(Html.Kendo().Diagram<RuleElementVM, RuleElementConnectionVM>().Name("diagram").HtmlAttributes(new { style = "height: 800px;" })
 	.DataSource(dataSource => dataSource
-		.ShapeDataSource().Read(read => read.Action("AllElements", "RuleDefinitions", new { parentId = Model.Id }))
+		.ShapeDataSource().Read(read => read.Action("AllElements", "RuleDefinitions", new { ruleId = Model.Id }))
 		.Model(shape =>
 		{
 			shape.Id(m => m.Id);
 			shape.Field(m => m.Name);
 		}))
 	.ConnectionsDataSource(dataSource => dataSource
-		.Read(read => read.Action("AllConnections", "RuleDefinitions", new { parentId = Model.Id }))
+		.Read(read => read.Action("AllConnections", "RuleDefinitions", new { ruleId = Model.Id }))
 		.Model(m =>
 		{
 			m.From(m => m.From);

@@ -258,7 +258,7 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(models.ToDataSourceResult(request));
 		}
 
-		[AuthorizePolice(PermissionCode.PossibilityToAssignFileAttachmentToAsset)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddIssueRelatedFileAttachment)]
 		public async Task<IActionResult> AssignAttachments(Guid parentDocumentId)
 		{
 			var model = new SelectIssueChildFileAttachmentsVM(User.GetDralaDexId() !.Value)
@@ -271,7 +271,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.PossibilityToAssignFileAttachmentToAsset)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddIssueRelatedFileAttachment)]
 		public async Task<IActionResult> AssignAttachments(SelectIssueChildFileAttachmentsVM model)
 		{
 			if (!ModelState.IsValid)

@@ -732,7 +732,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return NoContent();
     }
 
-    [AuthorizePolice(PermissionCode.FullAccessToKnowledgeBases)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<IActionResult> Favourite(Guid postId)
     {
         var cmd = new FavouriteKnowledgeBasePostCommand { PostId = postId };

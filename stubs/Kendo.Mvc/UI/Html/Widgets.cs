@@ -963,6 +963,7 @@ public class OptionsBag : OptionsBuilder<OptionsBag>
     public OptionsBag MinLength(int value) => this.Set("minLength", value);
     public OptionsBag SuggestionOperator(object value) => this.Set("suggestionOperator", value);
     public OptionsBag Enabled(bool value = true) => this.Set("enabled", value);
+    public OptionsBag Read(string actionName, string controllerName, object? routeValues = null) => this.Set("read", CrudOperationBuilder.UrlOf(actionName, controllerName, routeValues));
 }
 
 public class DiagramDefaultsBuilder : OptionsBuilder<DiagramDefaultsBuilder>

@@ -748,7 +748,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // user role's changes at the commit after the user role edit.
             await context.Roles.EditAsync(roleAdmin);
 
-            // The fixed set of codes for the ordinary user role, ten entries. Most are children of
+            // The fixed set of codes for the ordinary user role, twelve entries. Most are children of
             // EditIssue. ShadowTask is also under EditIssue, while DefaultShadowLifeCycle and
             // AddShadowTaskAttachment live under Shadow in the project tree. The role gets only
             // these leaves and none of their parents, for example EditIssue or Shadow.
@@ -763,6 +763,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 (int)PermissionCode.AccessToPreviewKnowledgeBaseList,
                 (int)PermissionCode.AccessToPreviewKnowledgeBasePostList,
                 (int)PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList,
+                (int)PermissionCode.PossibilityToAddIssueRelatedFileAttachment,
+                (int)PermissionCode.AccessToPreviewIssueHistory,
                 (int)PermissionCode.AccessToPreviewIssueRelatedIssueList
             ];
 

@@ -24,7 +24,7 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
 
     public OpinionAssessmentOnChangeGridVM(Guid issueId, Guid issueCategorySystemCode, string name, Guid? formId) : base(name)
     {
-        DataSource = new AjaxGridDataSource("AllRelatedIssuesForGrid", "Issues", new { RelatedIssueId = issueId, IssueTypeCode = IssueTypeCode.Task, IssueCategorySystemCode = issueCategorySystemCode, IncludeRelationTypes = true });
+        DataSource = new AjaxGridDataSource("AllRelatedIssuesForGrid", "Issues", new { issueId, IssueTypeCode = IssueTypeCode.Task, IssueCategorySystemCode = issueCategorySystemCode, IncludeRelationTypes = true });
         Maximize = true;
         AutoFill = true;
         EnableScrollInTabStrip = true;

@@ -18,7 +18,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueHistory
         {
             AutoFill = true;
             EnableScrollInTabStrip = true;
-            DataSource = new AjaxGridDataSource(readAction: "GetIssueHistoryForGrid", readController: "Issues", routeData: new { Id = issueId });
+            DataSource = new AjaxGridDataSource(readAction: "GetIssueHistoryForGrid", readController: "Issues", routeData: new { issueId });
             // Values 0 to 2 must match the numeric Type sent by the server.
             AvalaibleTypes = new SelectList(new List<SelectListItem>
             {
