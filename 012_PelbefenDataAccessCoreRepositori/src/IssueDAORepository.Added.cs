@@ -87,6 +87,15 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
             : null;
 
         var query = await CreateBaseQueryForGetAllNEW(dataQuery, attributeDefinitions, assigneeContext, observerContext, userId, userIsAgent, accessLevels, userGroupIds);
+        if (dataQuery is Web.DTO.HelpDesk.Issue.Queries.GetIssueGridInlineListQuery grid)
+        {
+            var text = grid.GlobalSearch?.Trim();
+            if (grid.IssueReporterId.HasValue) query = query.Where(x => x.ReporterId == grid.IssueReporterId);
+            if (grid.IssueAssigneePersonId.HasValue) query = query.Where(x => x.IssueRelationIssue.Any(r => r.PersonId == grid.IssueAssigneePersonId && r.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.Assignee));
+            if (grid.OnlyOpenIssues) query = query.Where(x => x.ClosedDate == null && x.CanceledDate == null);
+            if (grid.CreatedLaterThan.HasValue) query = query.Where(x => x.CreatedDate > grid.CreatedLaterThan);
+            if (!string.IsNullOrEmpty(text)) query = query.Where(x => x.Number.Contains(text) || x.Subject.Contains(text) || x.DescriptionPlainText.Contains(text));
+        }
         var count = await query.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
         var language = _context.UserLanguage;
 

@@ -936,6 +936,45 @@ public class ServiceDeskConsoleTests
         Assert.Equal(new[] { organizations[1] }, related);
     }
 
+    [Fact]
+    public async Task IssueList_OfAReporterAnAssigneeOpenLastYearOrASearch_ListsOnlyTheirIssues()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        using var requester = console.CreateBrowser();
+        var (_, login) = await WebConsoleTests.FollowAsync(requester, await requester.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(requester, await WebConsoleTests.SignInAsync(requester, login, "user", "user"));
+
+        // The admin's open issue, assigned to the requester; the requester's own issue, closed and made two years old.
+        var (open, subject, _) = await CreateIssueAsync(browser);
+        var (closed, _, requesterId) = await CreateIssueAsync(requester);
+        var form = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignPersons?issueId={open}"))).Body);
+        Set(form, "PersonIds", requesterId);
+        Assert.True((await PostAsync(browser, "/Issues/AssignPersons", form)).RootElement.GetProperty("isSuccess").GetBoolean());
+        await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={closed}");
+        await PostStatusFormAsync(browser, $"/Issues/CloseIssueForm?issueId={closed}", "/Issues/CloseIssueForm");
+        await using (var connection = new Npgsql.NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}"))
+        {
+            await connection.OpenAsync();
+            await new Npgsql.NpgsqlCommand("UPDATE \"Issue\" SET \"CreatedDate\" = \"CreatedDate\" - interval '2 years' WHERE \"Id\" = @id", connection) { Parameters = { new("id", Guid.Parse(closed)) } }.ExecuteNonQueryAsync();
+        }
+
+        // The reporter's list is read from the data source its page names.
+        var page = WebUtility.HtmlDecode(await browser.GetStringAsync($"/Issues?reporterId={requesterId}"));
+        var reporterList = JsonSerializer.Deserialize<string>(Regex.Match(page, "\"read\":\\{\"url\":(\"[^\"]*\")").Groups[1].Value)!;
+        foreach (var (url, listed, left) in new[]
+        {
+            (reporterList, closed, open),
+            ($"/Issues/AllForGrid?assigneePersonId={requesterId}", open, closed),
+            ("/Issues/AllForGrid?onlyOpenIssues=true", open, closed),
+            ("/Issues/AllForGrid?lastYear=true", open, closed),
+            ($"/Issues/AllForGrid?globalSearch={Uri.EscapeDataString(subject)}", open, closed),
+        })
+        {
+            var ids = (await PostAsync(browser, url, new() { ["page"] = "1", ["pageSize"] = "1000" })).RootElement.GetProperty("Data").EnumerateArray().Select(row => row.GetProperty("Id").GetString()).ToList();
+            Assert.True(ids.Contains(listed) && !ids.Contains(left), url);
+        }
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {

@@ -610,7 +610,7 @@ WriteLiteral(Model.Definition.TitleTranslated);
             BeginWriteTagHelperAttribute();
 #nullable restore
 #line 269 "/Views/Partial/Dashboards/IssuesListWidgetView.cshtml"
-WriteLiteral(Url.Action(nameof(Pelbefen.Web.Console.Controllers.IssuesController.Index), nameof(Pelbefen.Web.Console.Controllers.IssuesController).Replace("Controller", ""), new { predefinedFilterId = (Guid?) Model.Definition?.Id }));
+WriteLiteral(Url.Action(nameof(Pelbefen.Web.Console.Controllers.IssuesController.Index), nameof(Pelbefen.Web.Console.Controllers.IssuesController).Replace("Controller", ""), new { widgetId = (Guid?) Model.Definition?.Id }));
 
 #line default
 #line hidden

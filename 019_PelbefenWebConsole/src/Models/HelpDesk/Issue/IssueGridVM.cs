@@ -58,7 +58,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
             : base("GridIssues")
         {
             // Explicitly specify query parameters in the constructor
-            DataSource = new AjaxGridDataSource("AllForGrid", "Issues", new { id = reporterId, assigneePersonId, onlyOpenIssues, lastYear });
+            DataSource = new AjaxGridDataSource("AllForGrid", "Issues", new { reporterId, assigneePersonId, onlyOpenIssues, lastYear });
         }
         /// <summary>
         /// This constructor is used for report, widget and drill-down views. globalSearch is added
