@@ -87,6 +87,9 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
             : null;
 
         var query = await CreateBaseQueryForGetAllNEW(dataQuery, attributeDefinitions, assigneeContext, observerContext, userId, userIsAgent, accessLevels, userGroupIds);
+        var reporterOrganizationId = (dataQuery as Web.DTO.HelpDesk.Issue.Queries.GetIssueGridInlineListQuery)?.IssueReporterOrganizationId;
+        if (reporterOrganizationId.HasValue)
+            query = query.Where(x => x.ReporterOrganizationId == reporterOrganizationId);
         var count = await query.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
         var language = _context.UserLanguage;
 

@@ -55,6 +55,16 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             
             var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
+            if (dataQuery.ReporterOrganizationId != null)
+            {
+                query = query.Where(x => x.OrganizationPerson.Any(op => op.OrganizationId == dataQuery.ReporterOrganizationId.Value));
+            }
+
+            // When both organisation ids are given, a person must belong to both.
+            if (dataQuery.OrganizationId != null)
+            {
+                query = query.Where(x => x.OrganizationPerson.Any(op => op.OrganizationId == dataQuery.OrganizationId.Value));
+            }
             // Grid filters apply to entities before projecting to the inline DTO; sorting and
             // paging apply to the projected DTO query.
             var request = dataQuery.DataSourceRequest;

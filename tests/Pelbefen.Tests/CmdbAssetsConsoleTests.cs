@@ -700,7 +700,7 @@ public class CmdbAssetsConsoleTests
         return Guid.Parse((string)JToken.Parse(await persons.Content.ReadAsStringAsync())["Data"]!.First(x => (string)x["FirstName"]! == "Admin")["Id"]!);
     }
 
-    private async Task<Guid> CreateAssetAsync(string name)
+    internal async Task<Guid> CreateAssetAsync(string name)
     {
         // The first asset type whose form asks for nothing but the name (the seeded forms of the
         // other types require an organizational structure, which the seed data holds none of).

@@ -9,6 +9,11 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Xunit;
+using Kendo.Mvc.UI;
+using Pelbefen.Shared;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.Asset;
+using WebConsole::Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
+using AssetsController = WebConsole::Pelbefen.Web.Console.Controllers.AssetsController;
 using DocumentsController = WebConsole::Pelbefen.Web.Console.Controllers.DocumentsController;
 using ManageDocumentsController = WebConsole::Pelbefen.Web.Console.Controllers.ManageDocumentsController;
 
@@ -358,6 +363,32 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task DocumentHistoryAssetHistoryAndSLAContractGrids_ReadBehindTheLicence_ListTheirOwnItemsRows()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "DOC-" + Guid.NewGuid().ToString("N")[..6];
+        var slaType = (await JsonAsync(browser, "/DocumentTypes/GetAll")).EnumerateArray().Single(x => x.GetProperty("SystemDocumentTypeCode").ToString() == DocumentTypeCode.SLAContract.ToString()).GetProperty("Id").GetString()!;
+        var contract = await CreateDocumentAsync(browser, name, slaType);
+        await CreateDocumentAsync(browser, name + "-other", await CreateDocumentTypeAsync(browser, "Type " + name));
+        var page = await Page(browser, $"/Documents/Edit?id={contract}");
+        var form = Fields(page);
+        form[AttributeField(page, "DocumentName") + ".StringValue"] = name + "-renamed";
+        Assert.True((await PostJsonAsync(browser, "/Documents/Edit", form)).GetProperty("Success").GetBoolean());
+
+        var history = await GridRowsAsync<DocumentsController>(c => c.GetDocumentHistoryGridView(Guid.Parse(contract)));
+        Assert.Contains(history, x => x.GetProperty("OldValueText").GetString() == name && x.GetProperty("NewValueText").GetString() == name + "-renamed");
+        var contracts = await GridRowsAsync<DocumentsController>(c => c.SLAContracts(null, null));
+        Assert.Contains(contracts, x => x.GetProperty("Id").GetString() == contract);
+        Assert.All(contracts, x => Assert.Equal(slaType, x.GetProperty("DocumentTypeId").GetString()));
+
+        var asset = await new CmdbAssetsConsoleTests(console).CreateAssetAsync(name);
+        var assetForm = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(asset, null))).Model!;
+        assetForm.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = name + "-renamed";
+        await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(assetForm, null!));
+        Assert.Contains(name + "-renamed", string.Join(" ", await GridRowsAsync<AssetsController>(c => c.GetAssetHistoryGridView(asset))));
+    }
+
+    [Fact]
     public async Task Document_OfATypeWhoseFormHoldsASeededContractAttribute_StoresItsValue()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -641,6 +672,26 @@ public class FormsDocumentsConsoleTests
         controller.HttpContext.SetEndpoint(new Endpoint(null, new EndpointMetadataCollection(), "test"));
         await result.ExecuteResultAsync(controller.ControllerContext);
         return System.Text.Encoding.UTF8.GetString(body.ToArray());
+    }
+
+    /// <summary>
+    /// The rows of the grid that a screen behind the licence check builds, read as its data source reads them: its
+    /// data action, each parameter given the value the grid sends under that parameter's name (else what a missing value binds to).
+    /// </summary>
+    private async Task<List<JsonElement>> GridRowsAsync<TController>(Func<TController, Task<IActionResult>> screen) where TController : Controller
+    {
+        var result = await console.CallAsync(screen);
+        var source = (AjaxGridDataSource)((IGridReport)(result is ViewResult view ? view.Model : ((PartialViewResult)result).Model)!).DataSource;
+        var values = new Dictionary<string, object?>(source.RouteData, StringComparer.OrdinalIgnoreCase);
+        var action = typeof(TController).GetMethod(source.ReadAction)!;
+        var arguments = action.GetParameters().Select(p => p.ParameterType == typeof(DataSourceRequest) ? new DataSourceRequest { Page = 1, PageSize = 500 }
+            : values.TryGetValue(p.Name!, out var value) ? value : p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
+        var rows = await console.CallAsync<TController, JsonResult>(c =>
+        {
+            c.Request.Form = new FormCollection(new() { ["page"] = "1", ["pageSize"] = "500" });
+            return (Task<JsonResult>)action.Invoke(c, arguments)!;
+        });
+        return JsonDocument.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(rows.Value)).RootElement.GetProperty("Data").EnumerateArray().ToList();
     }
 
     private static async Task<string> Page(HttpClient browser, string url)

@@ -309,6 +309,54 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task GridsOfAGroupAUserAndAnOrganization_AsTheirPagesReadThem_ListOnlyTheirOwnRows()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+
+        // Two dynamic user groups, each with one condition (a role no one holds); the first gets a data-access group.
+        var groups = new List<string>();
+        foreach (var name in new[] { "A" + suffix, "B" + suffix })
+        {
+            var condition = await UsersAccessConsoleTests.PostJsonAsync(browser, "/UserConditionDefinitions/CreateWithNoSave",
+                ("Type", "Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions.UserHasRoleConditionParamsVM"), ("Name", "Condition " + name), ("Operator", "IN"), ("RoleIds", Guid.NewGuid().ToString()));
+            await UsersAccessConsoleTests.PostJsonAsync(browser, "/UserConditionalGroups/Create", ("Name", "Group " + name), ("CheckMode", "0"), ("Module", "0"),
+                ("ConditionDefinitionForManipulationList[0].Name", "Condition " + name), ("ConditionDefinitionForManipulationList[0].SerializedObject", condition.GetProperty("model").GetRawText()));
+            groups.Add((await RowsAsync(browser, "/UserConditionalGroups/All")).Single(x => x.GetProperty("Name").GetString() == "Group " + name).GetProperty("Id").GetString()!);
+            var details = await browser.GetStringAsync($"/UserConditionalGroups/Details/{groups[^1]}");
+            Assert.Equal("Condition " + name, Assert.Single(await RowsAsync(browser, GridRead(details, "GridUserConditionDefinition"))).GetProperty("Name").GetString());
+        }
+        await UsersAccessConsoleTests.PostJsonAsync(browser, "/UserConditionalDataAccessGroups/Create", ("Name", "Access " + suffix), ("AccessLevel", "4"), ("UserConditionalGroupId", groups[0]));
+        var admin = (await RowsAsync(browser, "/UserIdentities/All")).Single(x => x.GetProperty("UserLoginName").GetString() == "admin").GetProperty("Id").GetString();
+        var adminGroups = await RowsAsync(browser, GridRead(await browser.GetStringAsync($"/UserConditionalDataAccessGroups?userIdentity={admin}"), "GridUserConditionalDataAccessGroup"));
+        Assert.NotEmpty(adminGroups);
+        Assert.DoesNotContain(adminGroups, x => x.GetProperty("Name").GetString() == "Access " + suffix);
+
+        // Two organizations with a person each; the first person reports two issues, the second one.
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        foreach (var (name, taxId, issues) in new[] { ("A" + suffix, "PL8111111126", 2), ("B" + suffix, "PL8111111132", 1) })
+        {
+            var organization = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+            {
+                ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value, [Attribute(form, "OrganizationName")] = "Organization " + name, [Attribute(form, "OrganizationNIP")] = taxId,
+            })).GetProperty("localId").GetString()!;
+            var person = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Reporter", ["LastName"] = name })).GetProperty("id").GetString()!;
+            await PostFormRawAsync(browser, await browser.GetStringAsync($"/OrganizationPersons/Create?personId={person}"), "/OrganizationPersons/Create", new() { ["OrganizationId"] = organization });
+            for (var i = 0; i < issues; i++)
+            {
+                var issueForm = (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Body;
+                string Field(string label) => Regex.Match(issueForm, $"<label for=\"Attributes_(\\d+)__value\"[^>]*>{label}").Groups[1].Value;
+                await PostFormRawAsync(browser, issueForm, "/Issues/Create", new() { [$"Attributes[{Field("Topic")}].StringValue"] = $"Issue {i} of {name}", [$"Attributes[{Field("Reporter")}].IdValueList"] = person });
+            }
+
+            var page = await browser.GetStringAsync($"/Organizations/Details/{organization}");
+            var listed = (await RowsAsync(browser, GridRead(page, "GridOrganizationIssues"))).Select(x => x.GetProperty("Subject").GetString()).Order();
+            Assert.Equal(Enumerable.Range(0, issues).Select(i => $"Issue {i} of {name}"), listed);
+            Assert.Equal(person, Assert.Single(await RowsAsync(browser, GridRead(page, "GridOrganizationPersons"))).GetProperty("Id").GetString());
+        }
+    }
+
+    [Fact]
     public async Task AnOrganizationWithAnInvalidTaxId_IsRefused()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -348,6 +396,11 @@ public class OrganizationsPeopleConsoleTests
         Assert.NotEmpty(valueField);
         return valueField;
     }
+
+    /// <summary>The data action that a grid of the page reads, as its data-source options name it.</summary>
+    private static string GridRead(string page, string grid)
+        => JsonDocument.Parse(WebUtility.HtmlDecode(Regex.Match(page, $"data-options=\"([^\"]*)\" data-role=\"grid\" id=\"{grid}\"").Groups[1].Value)).RootElement
+            .GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
 
     private static async Task<List<JsonElement>> RowsAsync(HttpClient browser, string dataAction)
     {

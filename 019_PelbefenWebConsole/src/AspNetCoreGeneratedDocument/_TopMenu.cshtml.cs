@@ -225,7 +225,7 @@ WriteAttributeValue("", 1113,  SharedLocalizer["Copy current page link"].Value, 
 #nullable restore
 #line 62 "Views/Shared/LayoutParts/_TopMenu.cshtml"
 // The link always requests the opposite of the current mode.
-WriteAttributeValue("", 2216,  Url.Action("SetDarkMode", "Home", new { darkMode = !darkModeRequested, returnUrl = currentPath }), 2216, 89, false);
+WriteAttributeValue("", 2216,  Url.Action("SetDarkMode", "Home", new { enabled = !darkModeRequested, returnUrl = currentPath }), 2216, 89, false);
 
 #line default
 #line hidden

@@ -23,7 +23,7 @@ public class AssetHistoryGridVM : GridReportVM<AssetHistoryVM>
     {
         // Posts the asset id to Assets/GetAssetHistoryForGrid each time the grid loads or pages,
         // so rows always belong to this asset.
-        this.DataSource = new AjaxGridDataSource("GetAssetHistoryForGrid", "Assets", new { assetId }, "");
+        this.DataSource = new AjaxGridDataSource("GetAssetHistoryForGrid", "Assets", new { configurationItemId = assetId }, "");
         // Labels are resolved through the localizer when the grid is built. Changing the UI
         // culture needs a new instance.
         this.AvalaibleTypes = new SelectList(new List<SelectListItem>()

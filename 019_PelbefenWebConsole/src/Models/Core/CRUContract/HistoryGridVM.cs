@@ -14,14 +14,14 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
     {
         /// <summary>
         /// Rows are loaded by Ajax from the AllHistory action of CRUContracts, with the contract id
-        /// passed as the route value "id".
+        /// passed as the route value "contractId".
         /// </summary>
         public CRUContractHistoryGridVM(Guid contractId) : base("CRUContractHistoryGrid")
         {
             this.DataSource = new AjaxGridDataSource(
                 readAction: "AllHistory",
                 readController: "CRUContracts",
-                routeData: new { id = contractId },
+                routeData: new { contractId },
                 readData: ""
             );
         }

@@ -18,7 +18,7 @@ public class SLAContractGirdVM : DocumentsGridVM
     /// <summary>
     /// Fetches with attachments and child documents included and filtered by DocumentTypeId.
     /// </summary>
-    public override GridDataSource DataSource => new AjaxGridDataSource("All", "Documents", new { withFileAttachments = true, withChildDocuments = true, documentType = DocumentTypeId });
+    public override GridDataSource DataSource => new AjaxGridDataSource("All", "Documents", new { withFileAttachments = true, withChildDocuments = true, documentTypeId = DocumentTypeId });
 
     /// <summary>
     /// Of the base columns, only Name is kept. It is rebuilt with its base title but a wider

@@ -30,7 +30,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
             // Scrolling inside a tab strip, where this grid is shown on the organization view.
             this.EnableScrollInTabStrip = true;
             this.DataSource = new AjaxGridDataSource("AllForGrid", "Issues",
-                new { organizationId }, "");
+                new { reporterOrganizationId = organizationId }, "");
         }
     }
 }

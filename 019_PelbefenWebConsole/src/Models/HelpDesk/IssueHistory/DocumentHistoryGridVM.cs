@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueHistory
             DataSource = new AjaxGridDataSource(
                 readAction: "GetDocumentHistoryForGrid",
                 readController: "Documents",
-                routeData: new { Id = documentId });
+                routeData: new { documentId });
 
             // Values 0, 1 and 2 must match the numeric history Type values the server sends, or
             // the Type column will show no label.

@@ -7,11 +7,11 @@ public class UserConditionDefinitionGridVM : GridReportVM<UserConditionDefinitio
 {
     /// <summary>
     /// The grid loads only the conditions of the given conditional group, passed to the "All"
-    /// action as userConditionalGroupId.
+    /// action as conditionalGroupId.
     /// </summary>
     public UserConditionDefinitionGridVM(Guid conditionalGroupId) : base("GridUserConditionDefinition")
     {
-        DataSource = new AjaxGridDataSource("All", "UserConditionDefinitions", new { userConditionalGroupId = conditionalGroupId }, "");
+        DataSource = new AjaxGridDataSource("All", "UserConditionDefinitions", new { conditionalGroupId }, "");
         // With filtering and paging off, the grid shows every condition of the group on one page.
         DisableFiltering = true;
         DisablePagination = true;

@@ -23,7 +23,7 @@ public class UserConditionalDataAccessGroupGridVM : GridReportVM<UserConditional
         UserIdentityLoginName = userIdentityLoginName;
         UserIdentityPersonName = userIdentityPersonName;
 
-        DataSource = new AjaxGridDataSource("All", "UserConditionalDataAccessGroups", new { hasRestriction = true, userIdentityId }, "");
+        DataSource = new AjaxGridDataSource("All", "UserConditionalDataAccessGroups", new { hasRestriction = true, userIdentity = userIdentityId }, "");
     }
 
     public Guid? UserIdentityId { get; }
