@@ -91,6 +91,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
         {
             var text = grid.GlobalSearch?.Trim();
             if (grid.IssueReporterId.HasValue) query = query.Where(x => x.ReporterId == grid.IssueReporterId);
+            if (grid.IssueReporterOrganizationId.HasValue) query = query.Where(x => x.ReporterOrganizationId == grid.IssueReporterOrganizationId);
             if (grid.IssueAssigneePersonId.HasValue) query = query.Where(x => x.IssueRelationIssue.Any(r => r.PersonId == grid.IssueAssigneePersonId && r.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.Assignee));
             if (grid.OnlyOpenIssues) query = query.Where(x => x.ClosedDate == null && x.CanceledDate == null);
             if (grid.CreatedLaterThan.HasValue) query = query.Where(x => x.CreatedDate > grid.CreatedLaterThan);
