@@ -91,6 +91,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
         var language = _context.UserLanguage;
 
         var rows = await query.ApplyDataQuery(dataQuery).Select(IssueGridInlineProjection(language)).ToListAsync();
+        await LoadWorklogTimeAsync(dataQuery.With?.Contains("WorkLog") == true, rows);
 
         var result = new DataAccessResult<IssueGridInlineDto>(rows);
         result.SetPage(dataQuery.DataSourceRequest?.Page ?? 1);

@@ -252,6 +252,61 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task WorkTimeReport_GroupedByPersonAndTypeThroughItsDialog_ShowsTheMinutesAndHoursLogged()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // Two new work-log types, so that their rows hold this test's work alone.
+        var names = new[] { "Repair " + Guid.NewGuid().ToString("N")[..6], "Travel " + Guid.NewGuid().ToString("N")[..6] };
+        var types = new List<string>();
+        foreach (var name in names)
+        {
+            var dialog = await browser.GetStringAsync("/WorkLogTypes/Create");
+            var type = FormFields(dialog);
+            foreach (var (key, value) in TranslationFields(dialog, "Name", name))
+            {
+                type[key] = value;
+            }
+            Assert.True((await PostFormAsync(browser, "/WorkLogTypes/Create", type)).Value<bool>("Succeed"));
+            types.Add(JArray.Parse(await browser.GetStringAsync("/WorkLogTypes/GetAll")).Single(x => (string?)x["NameTranslated"] == name)["Id"]!.ToString());
+        }
+        var issue = await CreateIssueAsync(browser, "Work time report");
+        await ServiceDeskConsoleTests.LogWorkAsync(console, browser, issue, types[0], "0:04");
+        await ServiceDeskConsoleTests.LogWorkAsync(console, browser, issue, types[1], "0:02");
+        await ServiceDeskConsoleTests.LogWorkAsync(console, browser, issue, types[0], "0:03");
+
+        foreach (var (unit, expected) in new[] { ("1", new[] { 7.0, 2.0 }), ("2", new[] { 0.12, 0.03 }) })
+        {
+            // The work-log report dialog offers the grouping by person and type and the unit.
+            var page = await browser.GetStringAsync("/Reports/Create?module=0&businessObject=116");
+            var form = FormFields(page);
+            foreach (var (key, value) in TranslationFields(page, "Name", "Work time in " + unit))
+            {
+                form[key] = value;
+            }
+            foreach (var (field, value) in new[] { ("AggregateField", "15"), ("SubAggregateField", "14"), ("UnitType", unit) })
+            {
+                Assert.Contains($"value=\"{value}\"", Regex.Match(page, $"name=\"Configuration.{field}\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value);
+                form["Configuration." + field] = value;
+            }
+            var created = await PostFormAsync(browser, "/Reports/Create", form);
+            Assert.True(created.Value<bool>("succeed"), created.ToString());
+
+            // Details charts with the stored unit; the chart's data and the export give each type's minutes or hours.
+            var details = await browser.GetStringAsync($"/Reports/Details?id={created.Value<string>("id")}");
+            var stored = Regex.Match(details, "unitType = (\\d+);").Groups[1].Value;
+            Assert.Equal(unit, stored);
+            var run = await PostFormAsync(browser, $"/IssueWorkLogs/AllBuiltInReportData?reportType={form["ReportDefinitionTypeSystemCode"]}&aggregateField=15&subAggregateField=14&unitType={stored}",
+                new() { ["page"] = "1", ["pageSize"] = "50" });
+            var rows = names.Select(name => run["Data"]!.Single(x => x.Value<string>("WorkType") == name)).ToList();
+            Assert.Equal(expected, rows.Select(x => x.Value<double>("Time")));
+            Assert.All(rows, x => Assert.EndsWith("(admin)", x.Value<string>("Person")));
+            var export = await browser.GetAsync($"/Reports/ExportExcel?id={created.Value<string>("id")}");
+            using var workbook = new ClosedXML.Excel.XLWorkbook(await export.Content.ReadAsStreamAsync());
+            Assert.Equal(expected, names.Select(name => workbook.Worksheet(1).RowsUsed().Single(x => x.Cell(2).GetString() == name).Cell(4).GetString()).Select(double.Parse));
+        }
+    }
+
+    [Fact]
     public async Task TranslationSpreadsheet_ImportedThroughTheImportScreens_StoresItsRows()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -88,6 +88,20 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task IssueList_WithTheWorkLogAskedFor_ShowsEachIssuesLoggedMinutes()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (worked, _, _) = await CreateIssueAsync(browser);
+        var (idle, _, _) = await CreateIssueAsync(browser);
+        var type = JsonDocument.Parse(await browser.GetStringAsync("/WorkLogTypes/GetAll")).RootElement[0].GetProperty("Id").GetString()!;
+        await LogWorkAsync(console, browser, worked, type, "0:09");
+        await LogWorkAsync(console, browser, worked, type, "0:03");
+
+        Assert.Equal(12, (await GridRowAsync(browser, worked, "includeWorkLog=true")).GetProperty("WorkLogTime").GetInt32());
+        Assert.Equal(JsonValueKind.Null, (await GridRowAsync(browser, idle, "includeWorkLog=true")).GetProperty("WorkLogTime").ValueKind);
+    }
+
+    [Fact]
     public async Task Issue_IsTakenClosedAndResumed_ThroughItsStatusForms()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -951,6 +965,23 @@ public class ServiceDeskConsoleTests
         return (answer.RootElement.GetProperty("id").GetString()!, subject, form.Single(field => field.Key == "IssueLoggedReporterId").Value);
     }
 
+
+    /// <summary>Logs work on an issue through its work-log dialog, the service desk settings allowing work beyond a new issue's age.</summary>
+    internal static async Task LogWorkAsync(WebConsoleFixture console, HttpClient browser, string issueId, string workLogTypeId, string workTime)
+    {
+        await console.CallAsync<ConfigurationsController, IActionResult>(async c =>
+        {
+            var settings = await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Configuration.GetIssueGeneralConfiguration();
+            settings.AllowWorkLogEntryExceedingIssueDuration = true;
+            return await c.IssueGeneral(settings);
+        });
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueWorkLogs/Create?issueId={issueId}"));
+        var form = Form(page);
+        Set(form, "WorkTimeStr", workTime);
+        Set(form, "WorklogTypeId", workLogTypeId);
+        var saved = await PostAsync(browser, "/IssueWorkLogs/Create", form);
+        Assert.True(saved.RootElement.GetProperty("Status").GetBoolean(), saved.RootElement.ToString());
+    }
 
     private static async Task<JsonElement> GridRowAsync(HttpClient browser, string id, string include = "")
     {
