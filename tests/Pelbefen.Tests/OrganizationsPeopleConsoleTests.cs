@@ -323,6 +323,70 @@ public class OrganizationsPeopleConsoleTests
         Assert.DoesNotContain(await RowsAsync(browser, "/Organizations/All"), o => o.GetProperty("Name").GetString() == "Zły NIP");
     }
 
+    [Fact]
+    public async Task PersonEdit_KeepsContactsLoginsAndOrganization_AndStoresVIPEmploymentStartAndDeputy()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var deputy = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Olga", ["LastName"] = "Zastepca" })).GetProperty("id").GetString()!;
+        var id = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Marek", ["LastName"] = "Relacja" })).GetProperty("id").GetString()!;
+        var contactForm = await browser.GetStringAsync($"/PersonContacts/Create?personId={id}");
+        await PostFormAsync(browser, $"/PersonContacts/Create?personId={id}", "/PersonContacts/Create", new() { [Attribute(contactForm, "ContactEmailAddress")] = "marek@example.com" });
+        var role = (await UsersAccessConsoleTests.RowsAsync(browser, "/Roles/All")).First().GetProperty("Id").GetString()!;
+        Assert.True((await UsersAccessConsoleTests.PostJsonAsync(browser, "/UserLogins/Create", ("PersonId", id), ("Login.Username", "mrelacja"), ("Login.Password", "Relacja!2345678"),
+            ("Login.ProviderName", "Database"), ("Login.Roles", role), ("DefaultUserIdentity.Name", "#Default"), ("DefaultUserIdentity.PersonId", id))).GetProperty("Succeed").GetBoolean());
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var organization = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value, [Attribute(form, "OrganizationName")] = "Firma Relacji", [Attribute(form, "OrganizationNIP")] = "PL1111111111",
+        })).GetProperty("localId").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationPersons/Create?personId={id}", "/OrganizationPersons/Create", new() { ["OrganizationId"] = organization });
+
+        // The form posted as rendered, with the last name, VIP, employment start and a deputy given.
+        var edit = await browser.GetStringAsync($"/Persons/Edit?id={id}");
+        var deputies = $"Attributes[{Regex.Match(edit, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"PersonDeputies\"").Groups[1].Value}].IdValueList";
+        await PostFormAsync(browser, $"/Persons/Edit?id={id}", "/Persons/Edit", new() { ["LastName"] = "Relacyjny", ["IsVIP"] = "true", ["EmploymentStart"] = "2025-02-01T00:00", [deputies] = deputy });
+        var details = await browser.GetStringAsync($"/Persons/Details?id={id}");
+        Assert.Contains("marek@example.com", details);
+        Assert.Contains("<td>mrelacja</td>", details);
+        Assert.Contains("<td>Firma Relacji</td>", details);
+        Assert.Contains("<dd>True</dd>", Regex.Match(details, "IsVIP</dt>.*?</dd>").Value);
+        Assert.Contains("2025", Regex.Match(details, "Employment start</dt>.*?</dd>").Value);
+        Assert.Contains("Olga Zastepca", details);
+    }
+
+    [Fact]
+    public async Task OrganizationDetails_ListsItsContactsAndCostCenters()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var organization = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value, [Attribute(form, "OrganizationName")] = "Firma Paneli", [Attribute(form, "OrganizationNIP")] = "PL7770001111",
+        })).GetProperty("localId").GetString()!;
+        var contactForm = await browser.GetStringAsync($"/OrganizationContacts/Create?organizationId={organization}");
+        Assert.Contains("\"areValid\":true", await PostFormRawAsync(browser, contactForm, "/OrganizationContacts/Create", new() { [Attribute(contactForm, "ContactName")] = "Sekretariat Paneli" }));
+        var costCenterForm = await browser.GetStringAsync("/CostCenters/Create");
+        var costCenter = (await PostFormAsync(browser, "/CostCenters/Create", "/CostCenters/Create", new()
+        {
+            [Attribute(costCenterForm, "CostCenterNumber")] = "CC-P1", [Attribute(costCenterForm, "CostCenterName")] = "Centrum Paneli",
+        })).GetProperty("costCenterId").GetString()!;
+        await PostFormAsync(browser, $"/Organizations/AssignCostCenter?organizationId={organization}", "/Organizations/AssignCostCenter", new() { ["CostCenterId"] = costCenter });
+
+        var details = await browser.GetStringAsync($"/Organizations/Details?id={organization}");
+        Assert.Contains("Sekretariat Paneli", details);
+        Assert.Contains("Centrum Paneli [CC-P1]", details);
+    }
+
+    [Fact]
+    public async Task AccessesTab_OfAPersonWithoutAConfigurationItem_AnswersAnEmptyGrid()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var id = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Bez", ["LastName"] = "Elementu" })).GetProperty("id").GetString()!;
+        var response = await browser.GetAsync($"/CIRelations/AllAccessPermissionsForGrid?personId={id}");
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        Assert.Empty(JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray());
+    }
+
     // Persons are listed through the data-access levels a user is granted: none grants no one,
     // an "any organization" level grants everyone, an organization level only its members.
     [Fact]

@@ -69,8 +69,9 @@ namespace Pelbefen.Web.ApiClient.Client
         }
 
         /// <summary>
-        /// The envelope carries "_data"; a body without it is treated as a bare T. Any parse
-        /// failure is rethrown with the raw JSON as the inner exception's message.
+        /// The envelope carries "_data"; a body without it is treated as a bare T, except a failing
+        /// status's messages-only body, which leaves Content default. Any parse failure is rethrown
+        /// with the raw JSON as the inner exception's message.
         /// </summary>
         public static async Task<ApiResponse<T>> CreateAsync<T>(HttpResponseMessage message, IMapper mapper)
         {
@@ -102,7 +103,7 @@ namespace Pelbefen.Web.ApiClient.Client
                         }
                     }
                 }
-                else
+                else if (message.IsSuccessStatusCode || parsedObject?.ContainsKey("_messages") != true)
                 {
                     content = parsed.ToObject<T>();
                 }

@@ -437,8 +437,9 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationSLAContractList)]
         public async Task<IActionResult> Details(Guid id, Guid? personViewDefinitionId = null, Guid? locationStructureViewDefinitionId = null, Guid? organizationalStructureViewDefinitionId = null, Guid? issueViewDefinitionId = null)
         {
-            OrganizationDto organizationDto = await organizationsClient.WithAttributeValues().WithOrganizationType().GetAsync(id);
+            OrganizationDto organizationDto = await organizationsClient.WithAttributeValues().WithOrganizationType().WithSLAContracts().WithContacts().GetAsync(id);
             OrganizationVM organization = mapper.Map<OrganizationVM>(organizationDto);
+            organization.CostCenters = mapper.Map<List<CostCenterVM>>(await apiContext.CostCenters.GetAllRelatedToOrganization(id));
             List<DirectoryServiceSynchronizationConfigurationDto> synchronizationConfigurationDtos = await apiContext.ActiveDirectorySynchronizationConfigurations.GetAllAsync(id);
             List<DirectoryServiceSynchronizationConfigurationVM> synchronizationConfigurations = mapper.Map<List<DirectoryServiceSynchronizationConfigurationVM>>(synchronizationConfigurationDtos);
 

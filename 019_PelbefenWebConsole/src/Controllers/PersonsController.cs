@@ -424,6 +424,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 var cmd = model.GetCreatePersonCommand();
                 cmd.AttributeValueList = model.MappAttributes(this.mapper);
+                cmd.AttributeValueList.AddRange(model.GetSystemAttributeValues(await GetPersonSystemAttributeDefinitions()));
                 var loginAttribute = model.Attributes.FirstOrDefault(a => a.Attribute.SystemAttributeCode == SystemAttributeCode.PersonUserLogin);
 
                 if (loginAttribute != null && !string.IsNullOrEmpty(loginAttribute.StringValue))
@@ -451,6 +452,12 @@ namespace Pelbefen.Web.Console.Controllers
                 ModelState.AddModelError("", e.Message);
                 return await JsonNotSucceedCreatePartial(model);
             }
+        }
+
+        // VIP is seeded under HelpDesk, employment start under PersonEmployment, both outside the person form's set.
+        private async Task<List<Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeDefinitionDto>> GetPersonSystemAttributeDefinitions()
+        {
+            return [.. await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, Pelbefen.Shared.Common.BusinessObjectType.Person), .. await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.PersonEmployment)];
         }
 
         [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
@@ -503,6 +510,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 var cmd = model.GetUpdatePersonCommand();
                 cmd.AttributeValueList = model.MappAttributes(this.mapper);
+                cmd.AttributeValueList.AddRange(model.GetSystemAttributeValues(await GetPersonSystemAttributeDefinitions()));
 
 
                 var response = await this.apiContext.Persons.UpdateAsync(cmd, model.PersonId.Value);
@@ -605,6 +613,7 @@ namespace Pelbefen.Web.Console.Controllers
                 Contacts = contacts,
                 Logins = logins,
                 Organizations = organizations,
+                Deputies = this.mapper.Map<List<PersonVM>>(personDto.DeputyManagers?.Where(x => x.Deputy != null).Select(x => x.Deputy) ?? []),
                 AssetGrid = assetGrid,
                 AssetsHistoryGrid = assetsHistoryGrid,
                 ProtocolsGrid = new PersonProtocolGridVM(id),

@@ -54,6 +54,9 @@ public class CreatePersonCommandHandler : CreateCommandHandler<CreatePersonComma
             return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, validationErrors);
 
         await attributeService.Map(personEntity, request.AttributeValueList);
+        // VIP and employment start are seeded under HelpDesk and PersonEmployment, outside the set above.
+        await new AttributeService(_context, MHModule.HelpDesk, BusinessObjectType.Person).Map(personEntity, request.AttributeValueList);
+        await new AttributeService(_context, MHModule.Structures, BusinessObjectType.PersonEmployment).Map(personEntity, request.AttributeValueList);
         // The default language is applied only when the request carries no value for the system
         // language attribute, so an explicit choice from the attribute list always wins.
         AttributeDefinition personLanguageAttribute = await _context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonLanguage);

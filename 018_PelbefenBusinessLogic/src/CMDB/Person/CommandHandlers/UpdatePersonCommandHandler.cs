@@ -67,6 +67,9 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.CommandHandlers
 
             // Map/Update Users attribute value
             await attributeService.Map(person, request.AttributeValueList);
+            // VIP and employment start are seeded under HelpDesk and PersonEmployment, outside the set above.
+            await new AttributeService(_context, MHModule.HelpDesk, BusinessObjectType.Person).Map(person, request.AttributeValueList);
+            await new AttributeService(_context, MHModule.Structures, BusinessObjectType.PersonEmployment).Map(person, request.AttributeValueList);
 
             PersonRelationService relationService = new PersonRelationService(_context);
 

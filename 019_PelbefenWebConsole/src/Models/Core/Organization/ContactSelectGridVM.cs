@@ -46,7 +46,7 @@ public class ContactSelectGridVM : ContactsGridVM
 		// assigned to none.
 		if (OrganizationIds != null)
 		{
-			DataSource = new AjaxGridDataSource("All", "Contacts", new { organizationsFilter = OrganizationIds, includeNotAssigned = true });
+			DataSource = new AjaxGridDataSource("All", "Contacts", new { organizationIds = OrganizationIds, includeNotAssigned = true });
 		}
 	}
 	#endregion

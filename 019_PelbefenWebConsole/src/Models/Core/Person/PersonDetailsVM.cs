@@ -23,6 +23,9 @@ public class PersonDetailsVM : ModalContentVM
 
     public List<OrganizationPersonVM> Organizations { get; set; }
 
+    [System.ComponentModel.DataAnnotations.Display(Name = "Deputy managers")]
+    public List<PersonVM> Deputies { get; set; }
+
     public AssetGridVM AssetGrid { get; set; }
 
     public AssetFullHistoryGridVM AssetsHistoryGrid { get; set; }

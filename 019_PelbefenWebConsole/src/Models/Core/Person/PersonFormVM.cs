@@ -103,6 +103,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
             this.EmploymentEnd = person.EmploymentEnd;
             this.EmploymentStart = person.EmploymentStart;
             this.Notes = person.Notes;
+            this.IsVIP = person.IsVIP;
         }
 
         /// <summary>
@@ -210,7 +211,8 @@ namespace Pelbefen.Web.Console.Models.Core.Person
 
         /// <summary>
         /// Only the names, Disabled, the configuration item flag and the organization are sent.
-        /// Dates, deputies and notes are not part of this command.
+        /// VIP and employment start go as system attributes (GetSystemAttributeValues), deputies
+        /// as the form's PersonDeputies attribute.
         /// </summary>
         public CreatePersonCommand GetCreatePersonCommand()
         {
@@ -241,6 +243,19 @@ namespace Pelbefen.Web.Console.Models.Core.Person
             };
 
             return cmd;
+        }
+
+        /// <summary>
+        /// VIP and employment start as the person's system attributes, found by their codes among
+        /// the given definitions.
+        /// </summary>
+        public List<Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto> GetSystemAttributeValues(List<Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeDefinitionDto> definitions)
+        {
+            return
+            [
+                new() { AttributeId = definitions.First(x => x.SystemAttributeCode == SystemAttributeCode.PersonIsVIP).Id, DataType = (int)AttributeDataType.Bit, BitValue = this.IsVIP },
+                new() { AttributeId = definitions.First(x => x.SystemAttributeCode == SystemAttributeCode.PersonEmploymentStartDate).Id, DataType = (int)AttributeDataType.DateTime, DateTimeValue = this.EmploymentStart },
+            ];
         }
 
         [Display(Name = "First name")]
