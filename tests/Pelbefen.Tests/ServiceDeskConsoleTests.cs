@@ -192,6 +192,16 @@ public class ServiceDeskConsoleTests
         var (detailsStatus, details) = await WebConsoleTests.FollowAsync(visitor, await visitor.GetAsync(link));
         Assert.Equal(HttpStatusCode.OK, detailsStatus);
         Assert.Contains(subject, details);
+
+        // The go-to page takes the key shown and refuses a made-up one.
+        var key = WebUtility.HtmlDecode(Regex.Match(confirmation, "id=\"accessKey\">([^<]*)<").Groups[1].Value);
+        var tenant = Regex.Match(link, "tenantId=([0-9a-fA-F-]{36})").Groups[1].Value;
+        foreach (var (tried, valid) in new[] { (key, true), ("made-up-" + Guid.NewGuid().ToString("N"), false) })
+        {
+            var answer = await visitor.PostAsync("/Issues/GoToAnonymousIssue", new FormUrlEncodedContent(new Dictionary<string, string> { ["TenantId"] = tenant, ["AccessKey"] = tried }));
+            var shown = WebUtility.HtmlDecode(await answer.Content.ReadAsStringAsync());
+            Assert.Equal((valid, !valid), (shown.Contains("/Issues/DetailsAnonymous?"), shown.Contains("Błędny kod dostępu")));
+        }
     }
 
     [Fact]
