@@ -9,6 +9,7 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
+using Pelbefen.Web.DTO.HelpDesk.IssueFormDefinition;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -328,6 +329,18 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return new DataAccessResult<Domain.Entities.Forms.FormDefinition>(base.MapEntityList(result));
 
 
+        }
+
+        /// <summary>
+        /// The issue type and category links of one form definition.
+        /// </summary>
+        public async Task<DataAccessResult<IssueFormDefinitionDto>> GetIssueFormDefinitionAsync(Guid formDefinitionId)
+        {
+            var result = await _context.IssueFormDefinition.Where(x => x.FormDefinitionId == formDefinitionId)
+                .Select(x => new IssueFormDefinitionDto { Id = x.Id, IssueTypeId = x.IssueTypeId, IssueCageoryId = x.IssueCageoryId, FormDefinitionId = x.FormDefinitionId, Agent = x.Agent, User = x.User })
+                .ToListAsync();
+
+            return new DataAccessResult<IssueFormDefinitionDto>(result);
         }
 
 

@@ -9,7 +9,7 @@ namespace Pelbefen.Tests;
 [Collection("Web programs")]
 public class UsersAccessConsoleTests
 {
-    private const string Password = "Secret123!Secret123!";
+    internal const string Password = "Secret123!Secret123!";
     private readonly WebConsoleFixture console;
 
     public UsersAccessConsoleTests(WebConsoleFixture console)
@@ -286,7 +286,7 @@ public class UsersAccessConsoleTests
         Assert.Contains(rows, x => x.GetProperty("User").ValueKind == JsonValueKind.Object && x.GetProperty("User").GetProperty("UserLogins").GetString() == "admin");
     }
 
-    private async Task<string> CreateRoleAsync(HttpClient admin, string name)
+    internal static async Task<string> CreateRoleAsync(HttpClient admin, string name)
     {
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/Roles/Create")).StatusCode);
         Assert.True((await PostJsonAsync(admin, "/Roles/Create", ("Role.Name", name), ("Role.Description", name))).GetProperty("success").GetBoolean());
@@ -294,7 +294,7 @@ public class UsersAccessConsoleTests
     }
 
     /// <summary>Gives the seeded "User" person a new login (with a new default identity) through the login form.</summary>
-    private static async Task<Guid> CreateLoginAsync(HttpClient admin, string userName, string role)
+    internal static async Task<Guid> CreateLoginAsync(HttpClient admin, string userName, string role)
     {
         var person = (await RowsAsync(admin, "/UserIdentities/All")).First(x => x.GetProperty("UserLoginName").GetString() == "user").GetProperty("PersonId").GetString()!;
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserLogins/Create?personId={person}")).StatusCode);

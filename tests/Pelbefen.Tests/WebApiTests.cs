@@ -106,10 +106,12 @@ public sealed class WebApiFixture : WebApplicationFactory<Program>, IAsyncLifeti
 public class WebApiTests
 {
     private readonly WebApiFixture api;
+    private readonly WebConsoleFixture programs;
 
     public WebApiTests(WebConsoleFixture programs)
     {
         api = programs.Api;
+        this.programs = programs;
     }
 
     [Fact]
@@ -135,6 +137,70 @@ public class WebApiTests
         var body = JObject.Parse(await authorization.Content.ReadAsStringAsync());
         Assert.Contains("Administrator", body["roleNames"]!.Values<string>());
         Assert.NotEmpty(body["permissionCodes"]!);
+    }
+
+    [Fact]
+    public async Task ApiClient_WithApiPermissions_ReadsTheRoutesWhoseQueriesHadNoHandler_AndServerInfoGivesItsDescription()
+    {
+        // A role holding every permission its dialog offers (the API ones too), given to a new login.
+        using var admin = await programs.CreateSignedInBrowserAsync();
+        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, "API reader role");
+        var offered = System.Text.RegularExpressions.Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\"");
+        var grant = offered.Select(x => ("grantedPermissions", x.Groups[1].Value)).Prepend(("roleId", role)).ToArray();
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", UsersAccessConsoleTests.Form(grant))).StatusCode);
+        await UsersAccessConsoleTests.CreateLoginAsync(admin, "api.reader", role);
+        var tenantId = await api.GetDefaultTenantIdAsync();
+        var token = JObject.Parse(await (await api.SignInAsync(tenantId, "api.reader", UsersAccessConsoleTests.Password)).Content.ReadAsStringAsync()).Value<string>("authenticationToken");
+        async Task<(HttpStatusCode Status, JObject Body)> GetAsync(string route)
+        {
+            using var request = new HttpRequestMessage(HttpMethod.Get, route);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            var response = await api.Client.SendAsync(request);
+            var text = await response.Content.ReadAsStringAsync();
+            return (response.StatusCode, text.StartsWith("{") ? JObject.Parse(text) : new JObject { ["text"] = text });
+        }
+
+        var info = await GetAsync("/api/serverinfo");
+        Assert.Equal("dev", (string?)info.Body["description"]?["environment"]);
+        Assert.Equal(JTokenType.Date, info.Body["description"]!["timestamp"]!.Type);
+
+        // A contract and a stored Jira project (list rows with no parent to make first), and an issue-type link of a form.
+        await using var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}");
+        await db.OpenAsync();
+        Guid contract = Guid.NewGuid(), link = Guid.NewGuid();
+        await using (var insert = new NpgsqlCommand(
+            "INSERT INTO \"IssueFormDefinition\" (\"Id\", \"IssueTypeId\", \"IssueCageoryId\", \"FormDefinitionId\", \"Agent\", \"User\", \"DralaDexId\") SELECT @link, (SELECT min(\"Id\"::text)::uuid FROM \"IssueType\"), @link, (SELECT min(\"Id\"::text)::uuid FROM \"FormDefinition\"), true, false, @tenant RETURNING \"FormDefinitionId\";" +
+            "INSERT INTO \"CRUContract\" (\"Id\", \"Number\", \"DateOfConclusion\", \"SubjectValue\", \"IsFinancedFromFunds\", \"Status\", \"OxStatus\", \"PeriodType\", \"DralaDexId\") VALUES (@contract, 'CRU/87', current_date, 10, false, 0, 0, 0, @tenant);" +
+            "INSERT INTO \"JiraProject\" (\"Id\", \"Name\", \"Key\", \"Disabled\", \"JiraId\", \"DralaDexId\") VALUES (@link, 'Project 87', 'P87', false, '10087', @tenant)", db))
+        {
+            insert.Parameters.AddWithValue("contract", contract);
+            insert.Parameters.AddWithValue("link", link);
+            insert.Parameters.AddWithValue("tenant", tenantId);
+            var form = (Guid)(await insert.ExecuteScalarAsync())!;
+
+            var links = await GetAsync($"/api/core/FormDefinitions/GetIssueFormByFormDefinition?FormDefinitionId={form}");
+            Assert.Equal(HttpStatusCode.OK, links.Status);
+            Assert.True((bool)Assert.Single(links.Body["_data"]!, x => (string?)x["id"] == link.ToString())["agent"]!);
+            Assert.Empty((await GetAsync($"/api/core/FormDefinitions/GetIssueFormByFormDefinition?FormDefinitionId={Guid.NewGuid()}")).Body["_data"]!);
+        }
+
+        // Each list answers the rows its table holds.
+        foreach (var (route, table) in new[] { ("AgentsInventory/AgentTaskScheduled", "AgentTaskScheduled"), ("AgentsInventory/AgentTaskScheduledLog", "AgentTaskScheduledLog"),
+            ("cmdb/assetciTypeFormAttributes", "AssetCITypeFormAttribute"), ("CMDB/ConfigurationItemHistory", "ConfigurationItemHistory"), ("CMDB/ConfigurationItemNotes", "ConfigurationItemNotes"),
+            ("core/CRUContracts", "CRUContract"), ("HelpDesk/IssueHttpRequestHistory", "IssueHttpRequestHistory"), ("HelpDesk/IssuePreview", "IssuePreview"),
+            ("AgentsInventory/ScanARP/GetScanArpVulnerabilities", "ScanARPRelation"), ("HelpDesk/JiraProjects", "JiraProject") })
+        {
+            var (status, body) = await GetAsync("/api/" + route);
+            Assert.True(status == HttpStatusCode.OK, route + ": " + body);
+            await using var count = new NpgsqlCommand($"SELECT count(*) FROM \"{table}\"", db);
+            Assert.Equal(Convert.ToInt32(await count.ExecuteScalarAsync()), body["_data"]!.Count());
+        }
+        Assert.Contains((await GetAsync("/api/core/CRUContracts")).Body["_data"]!, x => (string?)x["number"] == "CRU/87");
+        Assert.Contains((await GetAsync("/api/HelpDesk/JiraProjects")).Body["_data"]!, x => (string?)x["key"] == "P87");
+
+        // The service-category lookups answer a one-item list, null where nothing matches.
+        Assert.Equal(JTokenType.Null, Assert.Single((await GetAsync($"/api/HelpDesk/ServiceCategories/GetServiceCategoryCodeByCategoryId?ServiceCategoryId={Guid.NewGuid()}")).Body["_data"]!).Type);
+        Assert.Equal(JTokenType.Null, Assert.Single((await GetAsync("/api/HelpDesk/ServiceCategories/GetServiceCategoryIdByFullPath?FullPath=none")).Body["_data"]!).Type);
     }
 
     [Fact]

@@ -29,8 +29,8 @@ namespace Pelbefen.Shared.Identification
 
         static AssemblyDescription()
         {
-            // Assembly.Description reads the informational attribute; a missing description makes
-            // the split below throw on null.
+            // Assembly.Description reads the description attribute, which the project file gives
+            // (<Description>); a missing description makes the split below throw on null.
             original = Assembly.Description;
 
             // Parts are separated by a middle dot; empty parts are dropped, so doubled separators

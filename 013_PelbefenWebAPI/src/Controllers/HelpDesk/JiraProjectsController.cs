@@ -17,7 +17,7 @@ namespace Pelbefen.Web.API.Controllers.HelpDesk
     [Authorize]
     [ApiController]
 	[Route("api/HelpDesk/[controller]")]
-    public class JiraProjectsController : NewReadController<GetJiraProjectListQuery, GetJiraProjectQuery>
+    public class JiraProjectsController : NewReadController<GetJiraProjectListInlineQuery, GetJiraProjectQuery>
     {
         public JiraProjectsController(DAOContext context, IMediator mediator, IMapper mapper) : base(context, mediator, mapper)
         {
