@@ -352,20 +352,106 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         /// <summary>
-        /// Sorts the same name columns of the issue grid by the shown names.
+        /// Sorts the same name columns of the issue grid by the shown names, and the other columns
+        /// the issue holds elsewhere by what they show.
         /// </summary>
         private void ApplyDataSourceRequestSort(DataFilterBuilder<Entities.Models.IssueEF> filterBuilder)
         {
             var columns = IssueGridTextColumns();
+            var sortColumns = IssueGridSortColumns(columns);
             filterBuilder.AddSortProvider(sort =>
             {
                 var column = columns.FirstOrDefault(c => string.Equals(c.Member, sort.Member, StringComparison.OrdinalIgnoreCase));
                 if (column.Member == null)
                 {
-                    return null;
+                    if (sort.Member?.StartsWith("Values.") == true)
+                    {
+                        // A custom attribute column: the issue's value of the attribute of that name.
+                        var name = sort.Member["Values.".Length..].Replace("CustomDataSource_IssueDepartment_", "");
+                        return x => x.AttributeValues.Where(v => v.Definition.Name == name)
+                            .Select(v => v.StringValue ?? (v.DictionaryValue != null ? v.DictionaryValue.Value : null)).FirstOrDefault()!;
+                    }
+                    return sort.Member != null && sortColumns.TryGetValue(sort.Member, out var other) ? other : null;
                 }
                 return Expression.Lambda<Func<Entities.Models.IssueEF, object>>(Expression.Convert(column.Text.Body, typeof(object)), column.Text.Parameters);
             });
+        }
+
+        /// <summary>
+        /// Sort keys of the issue grid's columns that are no field of the issue: the id columns show
+        /// their names, the others what the grid row is given for them (related people, structures,
+        /// comments, SLA, work logs); IssueCreatedDate is the
+        /// issue-list widgets' name of the created date.
+        /// </summary>
+        private Dictionary<string, Expression<Func<Entities.Models.IssueEF, object>>> IssueGridSortColumns(List<(string Member, Expression<Func<Entities.Models.IssueEF, string?>> Text)> columns)
+        {
+            Expression<Func<Entities.Models.IssueEF, object>> text(string member)
+            {
+                var column = columns.Single(c => c.Member == member);
+                return Expression.Lambda<Func<Entities.Models.IssueEF, object>>(column.Text.Body, column.Text.Parameters);
+            }
+            var language = _context.UserLanguage;
+            var assignee = IssuePersonRelationContextCode.Assignee;
+            var observer = IssuePersonRelationContextCode.Observer;
+            var sorts = new Dictionary<string, Expression<Func<Entities.Models.IssueEF, object>>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["IssueCreatedDate"] = x => x.CreatedDate,
+                ["IssueCategoryId"] = text("IssueCategoryName"),
+                ["IssueUrgencyId"] = text("IssueUrgencyName"),
+                ["IssueImpactId"] = text("IssueImpactName"),
+                ["IssueStatusId"] = text("IssueStatusName"),
+                ["IssuePriorityId"] = text("IssuePriorityName"),
+                ["CommunicationChannelId"] = text("CommunicationChannelName"),
+                ["JiraIssueStatusId"] = x => x.JiraIssueStatus.FullPathName.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault(),
+                ["JiraIssuePriorityId"] = x => x.JiraIssuePriority.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault(),
+                ["IssueRootCategoryName"] = x => x.IssueCategory.FullPathName.Entries.Where(e => e.LanguageCode == language)
+                    .Select(e => e.Text.Contains("\\") ? e.Text.Substring(0, e.Text.IndexOf("\\")) : e.Text).FirstOrDefault(),
+                ["ReporterOrganizationContactsFormatted"] = x => x.ReporterOrganization.ContactRelation.Select(c => c.Contact.Name).OrderBy(c => c).FirstOrDefault(),
+                ["ReporterOrganizationContactsEmailFormatted"] = x => x.ReporterOrganization.ContactRelation.Select(c => c.Contact.EmailAddress).OrderBy(c => c).FirstOrDefault(),
+                ["AssetsFormatted"] = x => x.IssueRelationIssue.Where(r => r.AssetId != null).Select(r => r.Asset.Name).OrderBy(n => n).FirstOrDefault(),
+                ["ConfigurationItemsFormatted"] = x => x.IssueRelationIssue.Where(r => r.ConfigurationItemId != null).Select(r => r.ConfigurationItem.Name).OrderBy(n => n).FirstOrDefault(),
+                ["AssigneePersonsFormatted"] = x => x.IssueRelationIssue.Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == assignee)
+                    .Select(r => r.Person.FirstName + " " + r.Person.LastName).OrderBy(n => n).FirstOrDefault(),
+                ["ObserversFormatted"] = x => x.IssueRelationIssue.Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == observer)
+                    .Select(r => r.Person.FirstName + " " + r.Person.LastName).OrderBy(n => n).FirstOrDefault(),
+                ["ReporterMangerName"] = x => x.Reporter.OrganizationPerson.Where(o => o.ManagerId != null).Select(o => o.Manager.DisplayName ?? (o.Manager.FirstName + " " + o.Manager.LastName)).FirstOrDefault(),
+                ["ReporterUserGroupName"] = x => x.ReporterUserGroup.Name,
+                ["ReporterOrganizationalStructureName"] = x => x.ReporterOrganizationalStructure.Name,
+                ["ReporterOrganizationalStructureFullName"] = x => x.ReporterOrganizationalStructure.FullPathName,
+                ["ReporterLocationStructureName"] = x => x.ReporterLocationStructure.Name,
+                ["ReporterLocationStructureFullName"] = x => x.ReporterLocationStructure.FullPathName,
+                ["ReporterLocationStructureTerritorialCode"] = x => x.ReporterLocationStructure.TerritorialCode,
+                ["ServiceRecipientName"] = x => x.ServiceRecipient.DisplayName ?? (x.ServiceRecipient.FirstName + " " + x.ServiceRecipient.LastName),
+                ["ServiceRecipientOrganizationalStructureName"] = x => x.ServiceRecipientOrganizationalStructure.Name,
+                ["ServiceRecipientOrganizationalStructureFullName"] = x => x.ServiceRecipientOrganizationalStructure.FullPathName,
+                ["ServiceRecipientLocationStructureName"] = x => x.ServiceRecipientLocationStructure.Name,
+                ["ServiceRecipientLocationStructureFullName"] = x => x.ServiceRecipientLocationStructure.FullPathName,
+                ["ResumingName"] = x => x.ResumedBy.DisplayName ?? (x.ResumedBy.FirstName + " " + x.ResumedBy.LastName),
+                ["CanceledByName"] = x => x.CanceledBy.DisplayName ?? (x.CanceledBy.FirstName + " " + x.CanceledBy.LastName),
+                ["JiraTransferredBy"] = x => x.JiraTransferredBy.FirstName + " " + x.JiraTransferredBy.LastName,
+                ["LastCommentAuthorFullName"] = x => x.IssueComment.OrderByDescending(c => c.CreatedDate).Select(c => c.UserIdentity.Person.FirstName + " " + c.UserIdentity.Person.LastName).FirstOrDefault(),
+                ["LastCommentResolveDescriptionContent"] = x => x.IssueComment.Where(c => c.IssueCommentType.SystemCode == Pelbefen.Shared.Helpdesk.SystemIssueCommentTypeCode.ResolveDescription).OrderByDescending(c => c.CreatedDate).Select(c => c.ContentPlainText).FirstOrDefault(),
+                ["LastCommentResolveDescriptionDate"] = x => x.IssueComment.Where(c => c.IssueCommentType.SystemCode == Pelbefen.Shared.Helpdesk.SystemIssueCommentTypeCode.ResolveDescription).Max(c => (DateTime?)c.CreatedDate),
+                ["LastCommentCloseDescriptionContent"] = x => x.IssueComment.Where(c => c.IssueCommentType.SystemCode == Pelbefen.Shared.Helpdesk.SystemIssueCommentTypeCode.CloseDescription).OrderByDescending(c => c.CreatedDate).Select(c => c.ContentPlainText).FirstOrDefault(),
+                ["LastCommentCloseDescriptionDate"] = x => x.IssueComment.Where(c => c.IssueCommentType.SystemCode == Pelbefen.Shared.Helpdesk.SystemIssueCommentTypeCode.CloseDescription).Max(c => (DateTime?)c.CreatedDate),
+                ["ResolutionTime"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Resolution).Select(s => s.StopDate).FirstOrDefault(),
+                ["ResponseTime"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Response).Select(s => s.StopDate).FirstOrDefault(),
+                ["ResolutionTimeMinutes"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Resolution).Select(s => (int?)s.DurationInSeconds).FirstOrDefault(),
+                ["ResponseTimeMinutes"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Response).Select(s => (int?)s.DurationInSeconds).FirstOrDefault(),
+                ["ResolutionElapsedTime"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Resolution).Select(s => (int?)s.ElapsedTimeInSeconds).FirstOrDefault(),
+                ["ResponseElapsedTime"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Response).Select(s => (int?)s.ElapsedTimeInSeconds).FirstOrDefault(),
+                ["ResolutionElapsedTimePercentage"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Resolution && s.DurationInSeconds > 0).Select(s => (double?)s.ElapsedTimeInSeconds / s.DurationInSeconds).FirstOrDefault(),
+                ["ResponseElapsedTimePercentage"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Response && s.DurationInSeconds > 0).Select(s => (double?)s.ElapsedTimeInSeconds / s.DurationInSeconds).FirstOrDefault(),
+                ["ExpiredInResolution"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Resolution).Select(s => (bool?)(s.ElapsedTimeInSeconds >= s.DurationInSeconds)).FirstOrDefault(),
+                ["ExpiredInResponse"] = x => x.IssueSLA.Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == SLADefinitionAction.Response).Select(s => (bool?)(s.ElapsedTimeInSeconds >= s.DurationInSeconds)).FirstOrDefault(),
+                ["ExpiredInSLA"] = x => x.IssueSLA.Any(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction != SLADefinitionAction.SLADueDate && s.ElapsedTimeInSeconds >= s.DurationInSeconds),
+                ["WorkLogTime"] = x => x.WorkLog.Sum(w => w.WorkTime),
+                ["MailBoxConfigurationIncomingMailServer"] = x => x.MailBoxConfiguration.IncomingMailServer,
+                ["MailBoxConfigurationName"] = x => x.MailBoxConfiguration.Name,
+                ["WorkflowName"] = x => x.Workflow.Name,
+                ["WorkflowStageName"] = x => x.WorkflowStage.OrderIndex,
+            };
+            return sorts;
         }
 
         /// <summary>

@@ -189,61 +189,156 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     .Select(p => Guid.TryParse(p.Trim(), out var g) ? g : (Guid?)null)
                     .Where(g => g.HasValue).Select(g => g!.Value).ToList();
                 var flag = !bool.TryParse(text, out var b) || b;
-                DateTime? date = DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var d) ? d : null;
+                DateTime? date = descriptor.Value as DateTime? ?? (DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var d) ? d : null);
+                double? number = double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var n) ? n : null;
+                var day = date?.Date ?? DateTime.MinValue;
+                var next = day.AddDays(1);
+                // "Days count" members: the whole days from the date to today, compared with the number.
+                var countedDay = DateTime.Now.Date.AddDays(-(number ?? 0));
+                var countedNext = countedDay.AddDays(1);
+                // neq and doesnotcontain keep the issues that eq and contains leave out.
+                var negate = descriptor.Operator is FilterOperator.IsNotEqualTo or FilterOperator.DoesNotContain;
 
-                Expression<Func<IssueEF, bool>>? byDate(Expression<Func<IssueEF, DateTime?>> field)
+                // The member's value (one field, or the values of related rows) put into the test.
+                Expression<Func<IssueEF, bool>>? on<T>(Expression<Func<IssueEF, T>> field, Expression<Func<T, bool>>? test)
                 {
-                    if (date == null) return null;
-                    var day = date.Value.Date;
-                    var next = day.AddDays(1);
-                    Expression<Func<DateTime?, bool>> test = descriptor.Operator switch
-                    {
-                        FilterOperator.IsGreaterThan => v => v >= next,
-                        FilterOperator.IsGreaterThanOrEqualTo => v => v >= day,
-                        FilterOperator.IsLessThan => v => v < day,
-                        FilterOperator.IsLessThanOrEqualTo => v => v < next,
-                        _ => v => v >= day && v < next
-                    };
+                    if (test == null) return null;
                     var visitor = new SubstExpressionVisitor();
                     visitor.subst[test.Parameters[0]] = field.Body;
                     var body = visitor.Visit(test.Body);
-                    return Expression.Lambda<Func<IssueEF, bool>>(body, field.Parameters);
+                    return Expression.Lambda<Func<IssueEF, bool>>(negate ? Expression.Not(body) : body, field.Parameters);
                 }
+
+                // Values of related rows: isnull and isnotnull ask whether there is any, the other
+                // operators whether any passes the test.
+                Expression<Func<IEnumerable<T>, bool>>? any<T>(Expression<Func<T, bool>>? test)
+                {
+                    if (descriptor.Operator == FilterOperator.IsNull) return c => !c.Any();
+                    if (descriptor.Operator == FilterOperator.IsNotNull) return c => c.Any();
+                    if (test == null) return null;
+                    var values = Expression.Parameter(typeof(IEnumerable<T>), "c");
+                    return Expression.Lambda<Func<IEnumerable<T>, bool>>(Expression.Call(typeof(Enumerable), nameof(Enumerable.Any), [typeof(T)], values, test), values);
+                }
+
+                Expression<Func<Guid?, bool>> idTest = descriptor.Operator switch
+                {
+                    FilterOperator.IsNull => v => v == null,
+                    FilterOperator.IsNotNull => v => v != null,
+                    _ => v => v != null && ids.Contains(v.Value)
+                };
+                Expression<Func<string?, bool>> textTest = v => v != null && v.Contains(text);
+                Expression<Func<DateTime?, bool>>? dateTest = descriptor.Operator switch
+                {
+                    FilterOperator.IsNull => v => v == null,
+                    FilterOperator.IsNotNull => v => v != null,
+                    _ when date == null => null,
+                    FilterOperator.IsGreaterThan => v => v >= next,
+                    FilterOperator.IsGreaterThanOrEqualTo => v => v >= day,
+                    FilterOperator.IsLessThan => v => v < day,
+                    FilterOperator.IsLessThanOrEqualTo => v => v < next,
+                    _ => v => v >= day && v < next
+                };
+                Expression<Func<DateTime?, bool>>? daysTest = number == null ? null : descriptor.Operator switch
+                {
+                    FilterOperator.IsGreaterThan => v => v < countedDay,
+                    FilterOperator.IsGreaterThanOrEqualTo => v => v < countedNext,
+                    FilterOperator.IsLessThan => v => v >= countedNext,
+                    FilterOperator.IsLessThanOrEqualTo => v => v >= countedDay,
+                    _ => v => v >= countedDay && v < countedNext
+                };
+                Expression<Func<double?, bool>>? numberTest = number == null ? null : descriptor.Operator switch
+                {
+                    FilterOperator.IsGreaterThan => v => v > number,
+                    FilterOperator.IsGreaterThanOrEqualTo => v => v >= number,
+                    FilterOperator.IsLessThan => v => v < number,
+                    FilterOperator.IsLessThanOrEqualTo => v => v <= number,
+                    _ => v => v == number
+                };
+
+                // The issue's SLA of the action (response or resolution), not cancelled: the minutes
+                // left, its duration in minutes and the percentage of it elapsed.
+                Expression<Func<IssueEF, IEnumerable<double?>>> slaRemaining(Pelbefen.Shared.SLADefinitionAction action) => x => x.IssueSLA
+                    .Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == action).Select(s => (double?)(s.DurationInSeconds - s.ElapsedTimeInSeconds) / 60);
+                Expression<Func<IssueEF, IEnumerable<double?>>> slaMinutes(Pelbefen.Shared.SLADefinitionAction action) => x => x.IssueSLA
+                    .Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == action).Select(s => (double?)s.DurationInSeconds / 60);
+                Expression<Func<IssueEF, IEnumerable<double?>>> slaPercentage(Pelbefen.Shared.SLADefinitionAction action) => x => x.IssueSLA
+                    .Where(s => s.SLAStatus != SLACANCELLED && s.SLADefinition.SLAAction == action && s.DurationInSeconds > 0).Select(s => (double?)s.ElapsedTimeInSeconds * 100 / s.DurationInSeconds);
+
+                // MyIssue names the user's roles in the issue (e.g. "AssigneePerson", "Author", several
+                // joined with commas); a value naming none keeps the test of any relation to the user.
+                var roles = text.ToUpperInvariant().Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(r => r.Trim()).ToList();
+                bool asAuthor = roles.Contains(AUTHOR_VALUE), asReporter = roles.Contains(REPORTER_VALUE), asObserver = roles.Contains(OBSERVER_VALUE),
+                    asRecipient = roles.Contains(SERVICE_RECIPIENT_VALUE), asObserverGroup = roles.Contains(OBSERVER_GROUP_VALUE),
+                    asAcceptee = roles.Contains(ACCEPTEE_PERSON_VALUE), asPendingAcceptee = roles.Contains(PENDING_ACCEPTEE_PERSON_VALUE),
+                    asStageAction = roles.Contains(STAGE_ACTION_PERSON_VALUE), asPendingStageAction = roles.Contains(PENDING_STAGE_ACTION_PERSON_VALUE),
+                    asAssignee = roles.Contains(ASSIGNEE_PERSON_VALUE), asAssigneeGroups = roles.Contains(ASSIGNEE_GROUPS_VALUE);
+                var byRole = asAuthor || asReporter || asObserver || asRecipient || asObserverGroup || asAcceptee || asPendingAcceptee
+                    || asStageAction || asPendingStageAction || asAssignee || asAssigneeGroups;
+                var groups = userGroupIds ?? [];
 
                 return descriptor.Member switch
                 {
-                    HorizonFilter.Issue.Description => x => x.DescriptionPlainText.Contains(text),
-                    HorizonFilter.Issue.Number => x => x.Number.Contains(text),
-                    HorizonFilter.Issue.Subject => x => x.Subject.Contains(text),
-                    HorizonFilter.Issue.IssueTypeId => x => x.IssueTypeId.HasValue && ids.Contains(x.IssueTypeId.Value),
-                    HorizonFilter.Issue.IssueCategoryId => x => x.IssueCategoryId.HasValue && ids.Contains(x.IssueCategoryId.Value),
-                    HorizonFilter.Issue.IssueUrgencyId => x => x.IssueUrgencyId.HasValue && ids.Contains(x.IssueUrgencyId.Value),
-                    HorizonFilter.Issue.IssueImpactId => x => x.IssueImpactId.HasValue && ids.Contains(x.IssueImpactId.Value),
-                    HorizonFilter.Issue.IssueStatusId => x => x.IssueStatusId.HasValue && ids.Contains(x.IssueStatusId.Value),
-                    HorizonFilter.Issue.IssuePriorityId => x => x.IssuePriorityId.HasValue && ids.Contains(x.IssuePriorityId.Value),
-                    HorizonFilter.Issue.JiraIssueStatusId => x => x.JiraIssueStatusId.HasValue && ids.Contains(x.JiraIssueStatusId.Value),
-                    HorizonFilter.Issue.JiraIssuePriorityId => x => x.JiraIssuePriorityId.HasValue && ids.Contains(x.JiraIssuePriorityId.Value),
-                    HorizonFilter.Issue.CommunicationChannelId => x => x.CommunicationChannelId.HasValue && ids.Contains(x.CommunicationChannelId.Value),
-                    HorizonFilter.Issue.AssigneeGroupId => x => x.AssigneeGroupId.HasValue && ids.Contains(x.AssigneeGroupId.Value),
-                    HorizonFilter.Issue.ReporterId => x => x.ReporterId.HasValue && ids.Contains(x.ReporterId.Value),
-                    HorizonFilter.Issue.ReporterOrganizationId => x => x.ReporterOrganizationId.HasValue && ids.Contains(x.ReporterOrganizationId.Value),
-                    HorizonFilter.Issue.AuthorId => x => x.AuthorId.HasValue && ids.Contains(x.AuthorId.Value),
-                    HorizonFilter.Issue.AuthorEmail => x => x.AuthorEmail.Contains(text),
-                    HorizonFilter.Issue.ServiceRecipientId => x => x.ServiceRecipientId.HasValue && ids.Contains(x.ServiceRecipientId.Value),
-                    HorizonFilter.Issue.JiraTransferredById => x => x.JiraTransferredById.HasValue && ids.Contains(x.JiraTransferredById.Value),
+                    HorizonFilter.Issue.Description => on(x => x.DescriptionPlainText, textTest),
+                    HorizonFilter.Issue.Number => on(x => x.Number, textTest),
+                    HorizonFilter.Issue.Subject => on(x => x.Subject, textTest),
+                    HorizonFilter.Issue.IssueTypeId => on(x => x.IssueTypeId, idTest),
+                    HorizonFilter.Issue.IssueCategoryId => on(x => x.IssueCategoryId, idTest),
+                    HorizonFilter.Issue.IssueUrgencyId => on(x => x.IssueUrgencyId, idTest),
+                    HorizonFilter.Issue.IssueImpactId => on(x => x.IssueImpactId, idTest),
+                    HorizonFilter.Issue.IssueStatusId => on(x => x.IssueStatusId, idTest),
+                    HorizonFilter.Issue.IssuePriorityId => on(x => x.IssuePriorityId, idTest),
+                    HorizonFilter.Issue.JiraIssueStatusId => on(x => x.JiraIssueStatusId, idTest),
+                    HorizonFilter.Issue.JiraIssuePriorityId => on(x => x.JiraIssuePriorityId, idTest),
+                    HorizonFilter.Issue.CommunicationChannelId => on(x => x.CommunicationChannelId, idTest),
+                    HorizonFilter.Issue.AssigneeGroupId => on(x => x.AssigneeGroupId, idTest),
+                    HorizonFilter.Issue.ReporterId => on(x => x.ReporterId, idTest),
+                    HorizonFilter.Issue.ReporterOrganizationId => on(x => x.ReporterOrganizationId, idTest),
+                    HorizonFilter.Issue.AuthorId => on(x => x.AuthorId, idTest),
+                    HorizonFilter.Issue.AuthorEmail => on(x => x.AuthorEmail, textTest),
+                    HorizonFilter.Issue.ServiceRecipientId => on(x => x.ServiceRecipientId, idTest),
+                    HorizonFilter.Issue.JiraTransferredById => on(x => x.JiraTransferredById, idTest),
                     HorizonFilter.Issue.IsQuestionnaireFill => x => x.IsQuestionnaireFill == flag,
-                    HorizonFilter.Issue.CreatedDate => byDate(x => x.CreatedDate),
-                    HorizonFilter.Issue.ClosedDate => byDate(x => x.ClosedDate),
-                    HorizonFilter.Issue.DueDate => byDate(x => x.DueDate),
-                    HorizonFilter.Issue.DueDateSLA => byDate(x => x.DueDateSLA),
+                    HorizonFilter.Issue.CreatedDate => on(x => x.CreatedDate, dateTest),
+                    HorizonFilter.Issue.ClosedDate => on(x => x.ClosedDate, dateTest),
+                    HorizonFilter.Issue.DueDate => on(x => x.DueDate, dateTest),
+                    HorizonFilter.Issue.DueDateSLA => on(x => x.DueDateSLA, dateTest),
+                    HorizonFilter.Issue.CreatedDateDaysCount => on(x => x.CreatedDate, daysTest),
+                    HorizonFilter.Issue.ClosedDateDaysCount => on(x => x.ClosedDate, daysTest),
+                    HorizonFilter.Issue.DueDateDaysCount => on(x => x.DueDate, daysTest),
+                    HorizonFilter.Issue.DueDateSLADaysCount => on(x => x.DueDateSLA, daysTest),
+                    HorizonFilter.Issue.IssueWorkLogCreatedDate => on(x => x.WorkLog.Select(w => (DateTime?)w.CreatedAt), any(dateTest)),
+                    HorizonFilter.Issue.IssueWorkLogCreatedDateDaysCount => on(x => x.WorkLog.Select(w => (DateTime?)w.CreatedAt), any(daysTest)),
                     HorizonFilter.Issue.DueDateOverdue => x => (x.DueDate < DateTime.UtcNow && x.ClosedDate == null) == flag,
                     HorizonFilter.Issue.DueDateSLAOverdue => x => (x.DueDateSLA < DateTime.UtcNow && x.ClosedDate == null) == flag,
-                    HorizonFilter.Issue.CostCenters => x => x.IssueRelationIssue.Any(r => r.CostCenterId.HasValue && ids.Contains(r.CostCenterId.Value)),
-                    HorizonFilter.Issue.ConfigurationItems => x => x.IssueRelationIssue.Any(r => r.ConfigurationItemId.HasValue && ids.Contains(r.ConfigurationItemId.Value)),
-                    HorizonFilter.Issue.Tags => x => x.Tags.Any(t => ids.Contains(t.TagId)),
-                    HorizonFilter.Issue.AssigneePersons => x => x.IssueRelationIssue.Any(r => r.PersonId.HasValue && ids.Contains(r.PersonId.Value) && r.IssueRelationContext.SystemCode == assignee),
-                    HorizonFilter.Issue.Observers => x => x.IssueRelationIssue.Any(r => r.PersonId.HasValue && ids.Contains(r.PersonId.Value) && r.IssueRelationContext.SystemCode == observer),
-                    HorizonFilter.Issue.ObserverGroupId => x => x.IssueRelationIssue.Any(r => r.UserGroupId.HasValue && ids.Contains(r.UserGroupId.Value) && r.IssueRelationContext.SystemCode == Pelbefen.Shared.IssueUserGroupRelationContextCode.ObserverGroup),
+                    HorizonFilter.Issue.ResolutionTime => on(slaRemaining(Pelbefen.Shared.SLADefinitionAction.Resolution), any(numberTest)),
+                    HorizonFilter.Issue.ResponseTime => on(slaRemaining(Pelbefen.Shared.SLADefinitionAction.Response), any(numberTest)),
+                    HorizonFilter.Issue.ResolutionTimeMinutes => on(slaMinutes(Pelbefen.Shared.SLADefinitionAction.Resolution), any(numberTest)),
+                    HorizonFilter.Issue.ResponseTimeMinutes => on(slaMinutes(Pelbefen.Shared.SLADefinitionAction.Response), any(numberTest)),
+                    HorizonFilter.Issue.ResolutionTimePercentage => on(slaPercentage(Pelbefen.Shared.SLADefinitionAction.Resolution), any(numberTest)),
+                    HorizonFilter.Issue.ResponseTimePercentage => on(slaPercentage(Pelbefen.Shared.SLADefinitionAction.Response), any(numberTest)),
+                    HorizonFilter.Issue.CostCenters => on(x => x.IssueRelationIssue.Where(r => r.CostCenterId != null).Select(r => r.CostCenterId), any(idTest)),
+                    HorizonFilter.Issue.ConfigurationItems => on(x => x.IssueRelationIssue.Where(r => r.ConfigurationItemId != null).Select(r => r.ConfigurationItemId), any(idTest)),
+                    HorizonFilter.Issue.Tags => on(x => x.Tags.Select(t => (Guid?)t.TagId), any(idTest)),
+                    HorizonFilter.Issue.AssigneePersons => on(x => x.IssueRelationIssue.Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == assignee).Select(r => r.PersonId), any(idTest)),
+                    HorizonFilter.Issue.Observers => on(x => x.IssueRelationIssue.Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == observer).Select(r => r.PersonId), any(idTest)),
+                    HorizonFilter.Issue.ObserverGroupId => on(x => x.IssueRelationIssue.Where(r => r.UserGroupId != null && r.IssueRelationContext.SystemCode == Pelbefen.Shared.IssueUserGroupRelationContextCode.ObserverGroup).Select(r => r.UserGroupId), any(idTest)),
+                    HorizonFilter.Issue.AssigneeGroupIdInHistory => on(x => x.IssueHistory.Where(h => h.NewValueId != null && h.AttributeDefinition.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.IssueAssigneeGroup).Select(h => h.NewValueId), any(idTest)),
+                    HorizonFilter.Issue.ResumedInHistory => x => (x.ResumedDate != null) == flag,
+                    HorizonFilter.Issue.Subcontractor => on(x => x.IssueRelationIssue.Where(r => r.OrganizationId != null && r.Organization.OrganizationType.SystemCode == Pelbefen.Shared.OrganizationTypeCode.Subcontractor).Select(r => r.OrganizationId), any(idTest)),
+                    HorizonFilter.Issue.AssigneeManagerId => on(x => x.IssueRelationIssue.Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == assignee)
+                        .SelectMany(r => r.Person.OrganizationPerson).Where(o => o.ManagerId != null).Select(o => o.ManagerId), any(idTest)),
+                    HorizonFilter.Issue.AssigneeJobTitle => on(x => x.IssueRelationIssue.Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == assignee)
+                        .SelectMany(r => r.Person.OrganizationPerson).Select(o => o.JobTitle), any(textTest)),
+                    HorizonFilter.Issue.MyIssue when byRole => x =>
+                        (asAuthor && x.AuthorId == me) || (asReporter && x.ReporterId == me) || (asRecipient && x.ServiceRecipientId == me)
+                        || (asAssignee && x.IssueRelationIssue.Any(r => r.PersonId == me && r.IssueRelationContext.SystemCode == assignee))
+                        || (asObserver && x.IssueRelationIssue.Any(r => r.PersonId == me && r.IssueRelationContext.SystemCode == observer))
+                        || (asObserverGroup && x.IssueRelationIssue.Any(r => r.UserGroupId.HasValue && groups.Contains(r.UserGroupId.Value) && r.IssueRelationContext.SystemCode == Pelbefen.Shared.IssueUserGroupRelationContextCode.ObserverGroup))
+                        || (asAssigneeGroups && x.AssigneeGroupId.HasValue && groups.Contains(x.AssigneeGroupId.Value))
+                        || (asAcceptee && x.IssueApproval.Any(a => a.ApprovalById == me))
+                        || (asPendingAcceptee && x.IssueApproval.Any(a => a.ApprovalById == me && a.ApprovalResult == null && a.CanceledDate == null))
+                        || (asStageAction && x.IssueWorkflowStageAction.Any(a => a.ToBeProcessById == me))
+                        || (asPendingStageAction && x.IssueWorkflowStageAction.Any(a => a.ToBeProcessById == me && a.ProcessingDate == null && a.CanceledDate == null)),
                     HorizonFilter.Issue.MyIssue => x => (x.AuthorId == me || x.ReporterId == me
                         || x.IssueRelationIssue.Any(r => r.PersonId == me)
                         || (userGroupIds != null && x.AssigneeGroupId.HasValue && userGroupIds.Contains(x.AssigneeGroupId.Value))) == flag,

@@ -936,6 +936,206 @@ public class ServiceDeskConsoleTests
         Assert.Equal(new[] { organizations[1] }, related);
     }
 
+    [Fact]
+    public async Task IssueListWidgets_OfTheSeededDashboards_ListTheAgentsOpenAssignedIssues_AndTheClientsOpenIssues_OldestFirst()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var (assigned, _, adminPerson) = await CreateIssueAsync(admin);
+        var (closed, _, _) = await CreateIssueAsync(admin);
+        var (unassigned, _, _) = await CreateIssueAsync(admin);
+        await GetJsonAsync(admin, $"/Issues/AssignToMe?issueId={assigned}");
+        await GetJsonAsync(admin, $"/Issues/AssignToMe?issueId={closed}");
+        await PostStatusFormAsync(admin, $"/Issues/CloseIssueForm?issueId={closed}", "/Issues/CloseIssueForm");
+        using var client = console.CreateBrowser();
+        var (_, login) = await WebConsoleTests.FollowAsync(client, await client.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(client, await WebConsoleTests.SignInAsync(client, login, "user", "user"));
+        var (own, _, clientPerson) = await CreateIssueAsync(client);
+        var (ownClosed, _, _) = await CreateIssueAsync(client);
+        await GetJsonAsync(admin, $"/Issues/AssignToMe?issueId={ownClosed}");
+        await PostStatusFormAsync(admin, $"/Issues/CloseIssueForm?issueId={ownClosed}", "/Issues/CloseIssueForm");
+
+        // Each widget's view posts its stored filter and sort to the grid's data action.
+        foreach (var (browser, widget, holds, listed, left) in new[]
+        {
+            (admin, "IssuesListWidget", AssigneeIs(adminPerson), assigned, new[] { closed, unassigned, own }),
+            (client, "ClientIssuesListWidget", $"i.\"AuthorId\" = '{clientPerson}'", own, new[] { ownClosed }),
+        })
+        {
+            var parameters = JsonDocument.Parse(await ScalarAsync<string>($"SELECT \"Parameters\" FROM \"WidgetDefinition\" WHERE \"Type\" = '{widget}' LIMIT 1")).RootElement;
+            var sort = JsonDocument.Parse(parameters.GetProperty("Sort").GetString()!).RootElement;
+            var rows = await GridIdsAsync(browser, "/Issues/AllForGrid?includeServiceCompanies=true&includeSLA=true&includeHasNewComment=true",
+                KendoFilter(parameters.GetProperty("Filters").GetString()!), $"{sort.GetProperty("field")}-{sort.GetProperty("dir")}");
+            Assert.Equal(await IssueIdsAsync($"{holds} AND i.\"ClosedDate\" IS NULL"), rows);
+            Assert.Contains(listed, rows);
+            Assert.DoesNotContain(rows, left.Contains);
+        }
+    }
+
+    [Fact]
+    public async Task IssueCounters_OfTheSeededReports_CountWhatTheDatabaseHolds_InTheChartAndItsDetailsGrid()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var (assigned, _, adminPerson) = await CreateIssueAsync(admin);
+        var (closed, _, _) = await CreateIssueAsync(admin);
+        await CreateIssueAsync(admin);
+        await GetJsonAsync(admin, $"/Issues/AssignToMe?issueId={assigned}");
+        await GetJsonAsync(admin, $"/Issues/AssignToMe?issueId={closed}");
+        await PostStatusFormAsync(admin, $"/Issues/CloseIssueForm?issueId={closed}", "/Issues/CloseIssueForm");
+
+        // What each stored condition of the seeded issue reports holds in the database.
+        static string Sla(int action, string test) => $"EXISTS (SELECT 1 FROM \"IssueSLA\" s JOIN \"SLADefinition\" d ON d.\"Id\" = s.\"SLADefinitionId\" WHERE s.\"IssueId\" = i.\"Id\" AND s.\"SLAStatus\" <> 2 AND d.\"SLAAction\" = {action} AND (s.\"DurationInSeconds\" - s.\"ElapsedTimeInSeconds\") / 60.0 {test})";
+        var holds = new Dictionary<string, string>
+        {
+            ["HorizonFilter.ClosedDate~isnull~''"] = "i.\"ClosedDate\" IS NULL",
+            ["HorizonFilter.MyIssue~eq~'AssigneePerson'"] = AssigneeIs(adminPerson),
+            ["HorizonFilter.IssueCategoryId~isnotnull~0"] = "i.\"IssueCategoryId\" IS NOT NULL",
+            ["HorizonFilter.AssigneePersons~isnull~''"] = $"NOT {AssigneeIs(null)}",
+            ["HorizonFilter.CreatedDate~last14~''"] = "i.\"CreatedDate\" >= current_date - 14",
+            ["HorizonFilter.ResponseTime~gt~0"] = Sla(0, "> 0"),
+            ["HorizonFilter.ResolutionTime~lt~0"] = Sla(1, "< 0"),
+        };
+        var reports = await RowsAsync("SELECT \"DataParameters\" FROM \"ReportDefinition\" WHERE \"Module\" = 0 AND \"DataParameters\" LIKE '%HorizonFilter.%'");
+        var counted = 0;
+        foreach (var report in reports.Select(r => JsonDocument.Parse((string)r[0]).RootElement))
+        {
+            var filters = JsonDocument.Parse(report.GetProperty("Filters").GetString()!).RootElement;
+            var conditions = filters.GetProperty("filters").EnumerateArray().Select(f => KendoFilter($"{{\"logic\":\"and\",\"filters\":[{f}]}}")).ToList();
+            if (filters.GetProperty("logic").GetString() != "and" || !conditions.All(holds.ContainsKey))
+                continue;
+            var filter = KendoFilter(filters.GetRawText());
+            var expected = (await IssueIdsAsync(string.Join(" AND ", conditions.Select(c => holds[c])))).Count;
+            var category = report.TryGetProperty("CategoryField", out var field) ? field.GetString() : null;
+            var data = (await PostAsync(admin, $"/Issues/AllReportData?metricsItem=Issue&categoryField={category}", new() { ["page"] = "1", ["pageSize"] = "50", ["filter"] = filter })).RootElement.GetProperty("Data");
+            Assert.True(category == null || expected == data.EnumerateArray().Sum(x => x.GetProperty("Data").GetDouble()), $"{filter}: {expected} != {data}");
+            var details = (await PostAsync(admin, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "10", ["filter"] = filter })).RootElement;
+            Assert.True(expected == details.GetProperty("Total").GetInt32(), $"{filter}: {expected} != {details.GetProperty("Total")}");
+            counted++;
+        }
+        Assert.True(counted >= 7, $"{counted} seeded reports counted");
+    }
+
+    [Fact]
+    public async Task IssueFilter_EveryMemberWithEachOfItsOperators_KeepsTheIssuesTheDatabaseHolds()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = "Filtered " + Guid.NewGuid().ToString("N")[..8];
+        var name = "Filter category " + Guid.NewGuid().ToString("N")[..6];
+        var incident = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Incident)["Id"]!.ToString();
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/IssueCategories/Create", "/IssueCategories/Create", new()
+        {
+            ["IssueCategory.Name.Entries[0].Text"] = name, ["IssueCategory.Name.Entries[1].Text"] = name, ["IssueCategory.IssueTypeId"] = incident,
+        });
+        var category = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => (string?)x["NameTranslated"] == name)["Id"]!.ToString();
+        async Task<string> CreateAsync(string subject, string query = "")
+        {
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm" + query));
+            var form = Form(page);
+            SetAttribute(page, form, "Topic", "StringValue", subject);
+            var answer = await PostAsync(browser, "/Issues/Create", form);
+            Assert.True(answer.RootElement.GetProperty("success").GetBoolean(), answer.RootElement.ToString());
+            return answer.RootElement.GetProperty("id").GetString()!;
+        }
+        var (assigned, closed, other) = (await CreateAsync(tag + " assigned"), await CreateAsync(tag + " closed"), await CreateAsync(tag + " other", $"?issueCategoryId={category}"));
+        await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={assigned}");
+        await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={closed}");
+        await PostStatusFormAsync(browser, $"/Issues/CloseIssueForm?issueId={closed}", "/Issues/CloseIssueForm");
+        var me = (await ScalarAsync<Guid>($"SELECT \"PersonId\" FROM \"IssueRelation\" WHERE \"IssueId\" = '{assigned}' AND \"PersonId\" IS NOT NULL")).ToString();
+        var status = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueStatuses/All")).First()["Id"]!.ToString();
+        var otherStatus = (await RowsAsync($"SELECT \"Id\" FROM \"Issue\" WHERE \"Id\" IN ('{assigned}', '{closed}', '{other}') AND \"IssueStatusId\" IS DISTINCT FROM '{status}'")).Select(r => r[0].ToString()!).ToArray();
+        var tomorrow = DateTime.Now.AddDays(1).ToString("yyyy-MM-ddTHH-mm-ss");
+
+        async Task<List<string>> Kept(string condition)
+        {
+            var response = await browser.PostAsync("/Issues/AllForGrid", new FormUrlEncodedContent(new Dictionary<string, string>
+                { ["page"] = "1", ["pageSize"] = "50", ["filter"] = $"HorizonFilter.Subject~contains~'{tag}'~and~{condition}" }));
+            var body = await response.Content.ReadAsStringAsync();
+            Assert.True(response.IsSuccessStatusCode, $"{condition}: {response.StatusCode} {body}");
+            return JsonDocument.Parse(body).RootElement.GetProperty("Data").EnumerateArray().Select(x => x.GetProperty("Id").GetString()!).Order().ToList();
+        }
+        var all = new[] { assigned, closed, other };
+        var cases = new List<(string Condition, string[] Kept)>
+        {
+            ($"HorizonFilter.IssueCategoryId~eq~'{category}'", [other]),
+            ($"HorizonFilter.IssueCategoryId~neq~'{category}'", [assigned, closed]),
+            ("HorizonFilter.IssueCategoryId~isnotnull~0", [other]),
+            ("HorizonFilter.IssueCategoryId~isnull~''", [assigned, closed]),
+            ($"HorizonFilter.IssueStatusId~neq~'{status}'", otherStatus),
+            ($"HorizonFilter.AssigneePersons~eq~'{me}'", [assigned, closed]),
+            ($"HorizonFilter.AssigneePersons~neq~'{me}'", [other]),
+            ("HorizonFilter.AssigneePersons~isnull~''", [other]),
+            ("HorizonFilter.AssigneePersons~isnotnull~''", [assigned, closed]),
+            ("HorizonFilter.ClosedDate~isnull~''", [assigned, other]),
+            ("HorizonFilter.ClosedDate~isnotnull~''", [closed]),
+            ("HorizonFilter.ClosedDate~today~''", [closed]),
+            ("HorizonFilter.CreatedDate~last7~''", all),
+            ($"HorizonFilter.CreatedDate~gte~datetime'{tomorrow}'", []),
+            ("HorizonFilter.CreatedDateDaysCount~eq~0", all),
+            ("HorizonFilter.CreatedDateDaysCount~gte~1", []),
+            ("HorizonFilter.Subject~doesnotcontain~'assigned'", [closed, other]),
+            ("HorizonFilter.MyIssue~eq~'AssigneePerson'", [assigned, closed]),
+            ("HorizonFilter.MyIssue~eq~'Reporter'", all),
+            ("HorizonFilter.ResumedInHistory~eq~true", []),
+        };
+        foreach (var (condition, kept) in cases)
+            Assert.Equal((condition, string.Join(",", kept.Order())), (condition, string.Join(",", await Kept(condition))));
+
+        // Every other member of the filter with each operator it offers answers with rows of its own.
+        string[] ids = ["HorizonFilter.IssueTypeId", "HorizonFilter.IssueUrgencyId", "HorizonFilter.IssueImpactId", "HorizonFilter.IssuePriorityId", "HorizonFilter.ReporterId",
+            "HorizonFilter.ReporterOrganizationId", "HorizonFilter.AuthorId", "HorizonFilter.ServiceRecipientId", "HorizonFilter.CostCenters", "HorizonFilter.Observers",
+            "HorizonFilter.AssigneeGroupId", "HorizonFilter.AssigneeGroupIdInHistory", "HorizonFilter.SubcontractorId", "HorizonFilter.CommunicationChannelId", "HorizonFilter.Tags",
+            "HorizonFilter.ConfigurationItems", "HorizonFilter.ObserverGroupId", "HorizonFilter.JiraTransferredById", "HorizonFilter.JiraIssueStatusId", "HorizonFilter.JiraIssuePriorityId"];
+        string[] dates = ["HorizonFilter.CreatedDate", "HorizonFilter.ClosedDate", "HorizonFilter.DueDate", "HorizonFilter.DueDateSLA", "HorizonFilter.IssueWorkLogCreatedDate"];
+        string[] numbers = ["HorizonFilter.CreatedDateDaysCount", "HorizonFilter.ClosedDateDaysCount", "HorizonFilter.DueDateDaysCount", "HorizonFilter.DueDateSLADaysCount",
+            "HorizonFilter.IssueWorkLogCreatedDateDaysCount", "HorizonFilter.ResolutionTimeMinutes", "HorizonFilter.ResponseTimeMinutes", "HorizonFilter.ResolutionTimePercentage", "HorizonFilter.ResponseTimePercentage"];
+        var offered = ids.SelectMany(m => new[] { "isnotnull~''", "isnull~''", $"eq~'{me}'", $"neq~'{me}'" }.Select(o => $"{m}~{o}"))
+            .Concat(dates.SelectMany(m => new[] { "isnull~''", "isnotnull~''", $"eq~datetime'{tomorrow}'", $"gte~datetime'{tomorrow}'", $"lte~datetime'{tomorrow}'", "yesterday~''", "today~''", "tomorrow~''", "last7~''", "last14~''",
+                "last30~''", "next3~''", "next7~''", "next14~''", "next30~''", "currentYear~''", "lastYear~''", "currentQuarter~''", "previousQuarterStartDate~''", "previousQuarterEndDate~''",
+                "currentMonth~''", "previousMonthStartDate~''", "previousMonthEndDate~''", "currentWeek~''", "previousWeekStartDate~''", "previousWeekEndDate~''" }.Select(o => $"{m}~{o}")))
+            .Concat(numbers.SelectMany(m => new[] { "eq~1", "gte~1", "lte~1" }.Select(o => $"{m}~{o}")))
+            .Concat(new[] { "HorizonFilter.ResolutionTime", "HorizonFilter.ResponseTime" }.SelectMany(m => new[] { $"{m}~gt~0", $"{m}~lt~0" }))
+            .Concat(new[] { "HorizonFilter.Description", "HorizonFilter.Number", "HorizonFilter.AuthorEmail", "HorizonFilter.AssigneeJobTitle" }.SelectMany(m => new[] { $"{m}~contains~'x'", $"{m}~doesnotcontain~'x'" }))
+            .Concat(new[] { "HorizonFilter.AssigneeManagerId" }.SelectMany(m => new[] { "isnotnull~''", "isnull~''", $"contains~'{me}'", $"doesnotcontain~'{me}'" }.Select(o => $"{m}~{o}")))
+            .Concat(new[] { "HorizonFilter.DueDateOverdue", "HorizonFilter.DueDateSLAOverdue", "HorizonFilter.IsQuestionnaireFill" }.Select(m => $"{m}~eq~false"))
+            .Concat(new[] { "HorizonFilter.IssueOfMySubordinates", "HorizonFilter.IssueOfMyDirectSubordinates" }.Select(m => $"{m}~eq~'true'"));
+        foreach (var condition in offered)
+            Assert.Subset(all.ToHashSet(), (await Kept(condition)).ToHashSet());
+    }
+
+    [Fact]
+    public async Task IssueGrid_SortedByEachOfItsSortableColumns_OrdersTheRowsByWhatTheColumnShows()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (first, _, _) = await CreateIssueAsync(browser);
+        var (second, _, _) = await CreateIssueAsync(browser);
+        await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={second}");
+        await PostStatusFormAsync(browser, $"/Issues/CloseIssueForm?issueId={second}", "/Issues/CloseIssueForm");
+
+        // The sortable columns as the list's grid renders them.
+        var (_, list) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues"));
+        var columns = Regex.Matches(WebUtility.HtmlDecode(list), "\"field\":\"([^\"]+)\"(?:(?!\"field\")[^{}])*?\"sortable\":(true|false)").Where(m => m.Groups[2].Value == "true").Select(m => m.Groups[1].Value).Distinct().ToList();
+        Assert.Contains("IssueRootCategoryName", columns);
+        foreach (var column in columns)
+        {
+            foreach (var direction in new[] { "asc", "desc" })
+            {
+                var response = await browser.PostAsync("/Issues/AllForGrid", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "5", ["sort"] = $"{column}-{direction}" }));
+                Assert.True(response.IsSuccessStatusCode, $"{column}-{direction}: {response.StatusCode} {await response.Content.ReadAsStringAsync()}");
+            }
+        }
+
+        // The status column shows the status name: the two issues come in the order of their names.
+        var names = new List<string>();
+        foreach (var direction in new[] { "asc", "desc" })
+        {
+            var rows = (await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "10", ["sort"] = $"IssueStatusId-{direction}",
+                ["filter"] = $"Id~eq~'{first}'~or~Id~eq~'{second}'" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+            names.Add(string.Join("|", rows.Select(x => x.GetProperty("IssueStatusId").GetString())));
+        }
+        var shown = names[0].Split('|');
+        Assert.Equal(shown.Order(StringComparer.OrdinalIgnoreCase), shown);
+        Assert.Equal(string.Join("|", shown.Reverse()), names[1]);
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
@@ -957,6 +1157,49 @@ public class ServiceDeskConsoleTests
         var grid = await PostAsync(browser, "/Issues/AllForGrid?" + include, new() { ["page"] = "1", ["pageSize"] = "100" });
         return grid.RootElement.GetProperty("Data").EnumerateArray().Single(row => row.GetProperty("Id").GetString() == id);
     }
+
+    /// <summary>The grid request's filter text ("Member~operator~value~and~...") of a stored filter.</summary>
+    private static string KendoFilter(string json)
+    {
+        var filter = JsonDocument.Parse(json).RootElement;
+        return string.Join($"~{filter.GetProperty("logic").GetString()}~", filter.GetProperty("filters").EnumerateArray().Select(f =>
+        {
+            var value = f.GetProperty("value");
+            var text = value.ValueKind == JsonValueKind.String ? $"'{value.GetString()!.Replace("'", "''")}'" : value.GetRawText();
+            return $"{f.GetProperty("field").GetString()}~{f.GetProperty("operator").GetString()}~{text}";
+        }));
+    }
+
+    private static async Task<List<string>> GridIdsAsync(HttpClient browser, string url, string filter, string sort)
+    {
+        var grid = await PostAsync(browser, url, new() { ["page"] = "1", ["pageSize"] = "500", ["filter"] = filter, ["sort"] = sort });
+        return grid.RootElement.GetProperty("Data").EnumerateArray().Select(x => x.GetProperty("Id").GetString()!).ToList();
+    }
+
+    /// <summary>SQL condition: the issue i has the person (any person when null) as its assignee.</summary>
+    private static string AssigneeIs(string? person) => "EXISTS (SELECT 1 FROM \"IssueRelation\" r JOIN \"IssueRelationContext\" c ON c.\"Id\" = r.\"IssueRelationContextId\" WHERE r.\"IssueId\" = i.\"Id\""
+        + $" AND c.\"SystemCode\" = '{Pelbefen.Shared.IssuePersonRelationContextCode.Assignee}'" + (person == null ? " AND r.\"PersonId\" IS NOT NULL)" : $" AND r.\"PersonId\" = '{person}')");
+
+    /// <summary>The ids of the issues (no templates) the SQL condition on issue i holds for, oldest first.</summary>
+    private async Task<List<string>> IssueIdsAsync(string condition)
+        => (await RowsAsync($"SELECT i.\"Id\" FROM \"Issue\" i WHERE NOT i.\"IsTemplate\" AND {condition} ORDER BY i.\"CreatedDate\"")).Select(r => r[0].ToString()!).ToList();
+
+    private async Task<List<object[]>> RowsAsync(string sql)
+    {
+        await using var connection = new Npgsql.NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}");
+        await connection.OpenAsync();
+        await using var reader = await new Npgsql.NpgsqlCommand(sql, connection).ExecuteReaderAsync();
+        var rows = new List<object[]>();
+        while (await reader.ReadAsync())
+        {
+            var row = new object[reader.FieldCount];
+            reader.GetValues(row);
+            rows.Add(row);
+        }
+        return rows;
+    }
+
+    private async Task<T> ScalarAsync<T>(string sql) => (T)(await RowsAsync(sql))[0][0];
 
     /// <summary>Opens a status form (close, resume, ...) as the details page does and posts it unchanged.</summary>
     private static async Task PostStatusFormAsync(HttpClient browser, string formUrl, string postUrl)

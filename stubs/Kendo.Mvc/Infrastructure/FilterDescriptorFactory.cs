@@ -49,6 +49,40 @@ public static class FilterDescriptorFactory
             ["isnotnullorempty"] = FilterOperator.IsNotNullOrEmpty,
         };
 
+        /// <summary>
+        /// The relative periods the console's date filter offers (Pelbefen's PelbefenFilterOperators),
+        /// read as the comparison with a date that Pelbefen's KendoFilterFactory gives them.
+        /// </summary>
+        private static readonly Dictionary<string, Func<(FilterOperator, DateTime)>> RelativeDates = new(StringComparer.Ordinal)
+        {
+            ["yesterday"] = () => (FilterOperator.IsEqualTo, DateTime.Now.AddDays(-1)),
+            ["today"] = () => (FilterOperator.IsEqualTo, DateTime.Now),
+            ["tomorrow"] = () => (FilterOperator.IsEqualTo, DateTime.Now.AddDays(1)),
+            ["last7"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(-7)),
+            ["last14"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(-14)),
+            ["last30"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(-30)),
+            ["next3"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(3)),
+            ["next7"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(7)),
+            ["next14"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(14)),
+            ["next30"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(30)),
+            ["currentYear"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(1 - DateTime.Now.DayOfYear)),
+            ["lastYear"] = () => (FilterOperator.IsLessThanOrEqualTo, new DateTime(DateTime.Now.Year, 1, 1)),
+            ["currentQuarter"] = () => (FilterOperator.IsGreaterThanOrEqualTo, QuarterStart(0)),
+            ["previousQuarterStartDate"] = () => (FilterOperator.IsGreaterThanOrEqualTo, QuarterStart(-3)),
+            ["previousQuarterEndDate"] = () => (FilterOperator.IsLessThanOrEqualTo, QuarterStart(0).AddDays(-1)),
+            ["currentMonth"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(1 - DateTime.Now.Day)),
+            ["previousMonthStartDate"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(1 - DateTime.Now.Day).AddMonths(-1)),
+            ["previousMonthEndDate"] = () => (FilterOperator.IsLessThanOrEqualTo, DateTime.Now.AddDays(-DateTime.Now.Day)),
+            ["currentWeek"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(-DaysSinceMonday())),
+            ["previousWeekStartDate"] = () => (FilterOperator.IsGreaterThanOrEqualTo, DateTime.Now.AddDays(-DaysSinceMonday() - 7)),
+            ["previousWeekEndDate"] = () => (FilterOperator.IsLessThanOrEqualTo, DateTime.Now.AddDays(-DaysSinceMonday() - 1)),
+        };
+
+        private static int DaysSinceMonday() => ((int)DateTime.Now.DayOfWeek + 6) % 7;
+
+        private static DateTime QuarterStart(int months)
+            => new DateTime(DateTime.Now.Year, (DateTime.Now.Month - 1) / 3 * 3 + 1, 1).AddMonths(months).Add(DateTime.Now.TimeOfDay);
+
         private readonly string text;
         private int position;
 
@@ -109,6 +143,18 @@ public static class FilterDescriptorFactory
             }
 
             var operatorToken = ReadWhile(c => c != '~' && c != ')');
+            if (RelativeDates.TryGetValue(operatorToken, out var relativeDate))
+            {
+                // A relative period of the date filter: its placeholder value is read and dropped.
+                if (!AtLogicalOperatorOrEnd() && TryConsume("~"))
+                {
+                    ReadValue();
+                }
+
+                var (relativeOperator, date) = relativeDate();
+                return new FilterDescriptor(member, relativeOperator, date);
+            }
+
             if (!Operators.TryGetValue(operatorToken, out var filterOperator))
             {
                 throw Error($"unknown operator '{operatorToken}'");
@@ -121,10 +167,10 @@ public static class FilterDescriptorFactory
             }
             else if (TakesNoValue(filterOperator))
             {
-                // The client still appends a placeholder: "Member~isnull~null" or "~undefined".
-                TryConsume("~null", requireBoundary: true);
-                TryConsume("~undefined", requireBoundary: true);
-                TryConsume("~''", requireBoundary: true);
+                // The client still appends a placeholder or the stored value: "Member~isnull~null",
+                // "~undefined", "~''" or "Member~isnotnull~0"; it is read and dropped.
+                TryConsume("~");
+                ReadValue();
             }
             else
             {
