@@ -1065,7 +1065,7 @@ public class ConfigurationsController : BaseHorizonController
 		var model = new AgentDesktopConfigurationAssignmentsVM();
 		// With no organization given, the first organization of type OurOrganization is used. If
 		// there is none, the id stays null.
-		model.OrganizationId = organizationId ?? (await apiContext.Organizations.GetAllWithSystemCodeForListAsync(Request, OrganizationTypeCode.OurOrganization)).Content?.Select(x => x.Id)?.FirstOrDefault();
+		model.OrganizationId = organizationId ?? (await apiContext.Organizations.GetAllWithSystemCodeForListAsync(Request, OrganizationTypeCode.OurOrganization)).Content?.Select(x => (Guid?)x.Id)?.FirstOrDefault();
 		// GetValueOrDefault turns a missing organization into Guid.Empty for the structure grids.
 		// The person grid receives the nullable id as is.
 		model.OrganizationalStructureGrid = new OrganizationalStructureAgentConfigurationGridVM(model.OrganizationId.GetValueOrDefault(), User) { Maximize = true };
