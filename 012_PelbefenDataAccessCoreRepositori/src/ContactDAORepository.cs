@@ -74,8 +74,10 @@ public class ContactDAORepository : CRUDDAORepository<Contact, ContactEF>
             query = query.Where(x => x.MobilePhone.ToUpper().Contains(phoneNumber) || x.StationaryPhone.ToUpper().Contains(phoneNumber));
         }
 
+        // The grid's attribute columns read the value of the row's attribute entry:
+        // "Values.{attribute name}.Value".
         var filterBuilder = new DataFilterBuilder<ContactEF>()
-            .AddAttributesFilterAndSortHandlers(attributes, null);
+            .AddAttributesFilterAndSortHandlers(attributes.Select(x => new AttributeDefinitionEF { Id = x.Id, Name = x.Name + ".Value" }), null);
 
         ApplyDataSourceRequestFilter(filterBuilder);
         ApplyDataSourceRequestSort(filterBuilder);

@@ -1,9 +1,11 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Credentials;
 using Pelbefen.Domain.Entities.Credentials;
+using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
@@ -17,6 +19,27 @@ namespace Pelbefen.DataAccess.Core.Repositories
         protected override DbSet<CredentialSnmpEF> GetEntityRepository()
         {
             return _context.CredentialSnmp;
+        }
+
+        public override Task<DataAccessResult<CredentialSnmp>> GetAllAsync(DataQuery dataQuery)
+        {
+            // The grid names the port and the version as the credential does (PortNumber,
+            // ProtocolVersion); the version's number is stored as text.
+            new DataFilterBuilder<CredentialSnmpEF>()
+                .AddFilterProvider(x => x.Member switch
+                {
+                    nameof(CredentialSnmp.PortNumber) => BuildIntFilter(x, y => y.Port),
+                    nameof(CredentialSnmp.ProtocolVersion) => BuildStringFilter(x, y => y.Version),
+                    _ => null
+                })
+                .AddSortProvider(x => x.Member switch
+                {
+                    nameof(CredentialSnmp.PortNumber) => y => y.Port,
+                    nameof(CredentialSnmp.ProtocolVersion) => y => y.Version,
+                    _ => null
+                })
+                .BuildAndApply(dataQuery.DataSourceRequest);
+            return base.GetAllAsync(dataQuery);
         }
     }
 }

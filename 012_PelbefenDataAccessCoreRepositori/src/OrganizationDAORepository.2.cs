@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
@@ -13,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Dynamic.Core;
+using System.Linq.Expressions;
 using Pelbefen.Shared;
 using System.Threading.Tasks;
 using Pelbefen.Web.DTO.Core.Organization;
@@ -295,8 +297,16 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<DataAccessResult<OrganizationGridInlineDto>> GetAllForGridAsync(GetOrganizationsGridInLineListQuery dataQuery, List<OrganizationDataAccessLevel> accessLevels)
         {
             var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
+            // Grid filters and sorts apply to the organizations (the attribute columns, and those
+            // held in another shape: Address, GridColumn) before projecting to the rows; paging
+            // applies to the rows.
+            var request = dataQuery.DataSourceRequest;
+            new DataFilterBuilder<OrganizationEF>()
+                .AddFilterProvider(x => x.Member == "Address" ? BuildStringFilter(x, Address) : GridColumn(x.Member) is { } values ? BuildStringsFilter(x, values) : null)
+                .AddSortProvider(x => x.Member == "Address" ? Expression.Lambda<Func<OrganizationEF, object>>(Address.Body, Address.Parameters) : GridColumn(x.Member) is { } values ? FirstString(values) : null)
+                .BuildAndApply(request);
 
-            var rows = query.AsNoTracking().Select(x => new OrganizationGridInlineDto
+            var rows = query.AsNoTracking().ApplyFilter(request?.Filters).ApplySorts(request?.Sorts).Select(x => new OrganizationGridInlineDto
             {
                 Id = x.Id,
                 Name = x.Name,
@@ -314,9 +324,34 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 Disabled = x.Disabled,
                 MemberEmailMask = x.MemberEmailMask,
                 ExternalKey = x.ExternalKey,
+                CostCentersFormatted = string.Join(",", x.OrganizationRelationOrganization.Where(r => r.CostCenterId.HasValue).Select(r => r.CostCenter.Name)),
+                SLAContractsFormatter = string.Join("\n ", x.OrganizationRelationOrganization.Where(r => r.SLAContractId.HasValue).Select(r => r.SLAContract.Name)),
+                OrganizationContractBillingRate = string.Join("\n ", x.OrganizationRelationOrganization.Where(r => r.OrganizationContractBillingRateId.HasValue).Select(r => r.OrganizationContractBillingRate.Name + " [" + r.OrganizationContractBillingRate.BillingPeriod.ToString() + "]")),
             });
 
-            return await GetAllAsync(rows, dataQuery);
+            return await GetAllAsync(rows, new DataQuery { DataSourceRequest = request == null ? null
+                : new Kendo.Mvc.UI.DataSourceRequest { Page = request.Page, PageSize = request.PageSize } });
         }
+
+        /// <summary>
+        /// The organization's address as the grid's Address column takes it.
+        /// </summary>
+        private static readonly Expression<Func<OrganizationEF, string>> Address = x => (x.AddressCity ?? "") + " " + (x.AddressStreet ?? "") + " " + (x.AddressZipCode ?? "") + " " + (x.AddressProvince ?? "");
+
+        /// <summary>
+        /// The values a grid column joins that the organization holds in another shape (of its
+        /// contacts, cost centers, SLA contracts and billing rates); null for other columns.
+        /// </summary>
+        private static Expression<Func<OrganizationEF, IEnumerable<string>>> GridColumn(string member) => member switch
+        {
+            "ContactsName" => x => x.ContactRelation.Select(c => c.Contact.Name),
+            "ContactsEmail" => x => x.ContactRelation.Select(c => c.Contact.EmailAddress),
+            "ContactsPhone" => x => x.ContactRelation.Select(c => c.Contact.MobilePhone + "; " + c.Contact.StationaryPhone),
+            "ContactsAddress" => x => x.ContactRelation.Select(c => c.Contact.AddressCity + " " + c.Contact.AddressStreet + " " + c.Contact.AddressZipCode + ", " + c.Contact.AddressProvince + " " + c.Contact.AddressCountry),
+            nameof(OrganizationGridInlineDto.CostCentersFormatted) => x => x.OrganizationRelationOrganization.Where(r => r.CostCenterId.HasValue).Select(r => r.CostCenter.Name),
+            nameof(OrganizationGridInlineDto.SLAContractsFormatter) => x => x.OrganizationRelationOrganization.Where(r => r.SLAContractId.HasValue).Select(r => r.SLAContract.Name),
+            nameof(OrganizationGridInlineDto.OrganizationContractBillingRate) => x => x.OrganizationRelationOrganization.Where(r => r.OrganizationContractBillingRateId.HasValue).Select(r => r.OrganizationContractBillingRate.Name + " [" + r.OrganizationContractBillingRate.BillingPeriod.ToString() + "]"),
+            _ => null
+        };
 }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Threading.Tasks;
 using AutoMapper;
 using LinqKit;
@@ -55,20 +56,86 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             
             var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
-            // Grid filters apply to entities before projecting to the inline DTO; sorting and
-            // paging apply to the projected DTO query.
+            // Grid filters and sorts apply to entities before projecting to the inline DTO (the
+            // columns the person holds in another shape through the providers below); paging
+            // applies to the projected DTO query. The related columns are filled when the grid asks for them (With).
             var request = dataQuery.DataSourceRequest;
-            var query2 = query.ApplyFilter(request?.Filters)
+            new DataFilterBuilder<PersonEF>()
+                .AddFilterProvider(x => x.Member switch
+                {
+                    nameof(PersonGridInlineDto.DomainControllerName) => BuildStringFilter(x, y => y.DomainController.Name),
+                    "IsAgent" => BuildBoolFilter(x, y => y.IsAgentServiceDesk || y.IsAgentManagement),
+                    nameof(PersonGridInlineDto.IsJiraUser) => BuildBoolFilter(x, y => y.JiraUserId != null),
+                    _ => GridColumn(x.Member) is { } values ? BuildStringsFilter(x, values) : null
+                })
+                .AddSortProvider(x => x.Member switch
+                {
+                    nameof(PersonGridInlineDto.DomainControllerName) => y => y.DomainController.Name,
+                    "IsAgent" => y => y.IsAgentServiceDesk || y.IsAgentManagement,
+                    nameof(PersonGridInlineDto.IsJiraUser) => y => y.JiraUserId != null,
+                    _ => GridColumn(x.Member) is { } values ? FirstString(values) : null
+                })
+                .BuildAndApply(request);
+            bool With(string name) => dataQuery.With?.Contains(name) == true;
+            var withDomainController = With("DomainController"); var withOrganizations = With("Organizations"); var withJobTitles = With("JobTitles");
+            var withDepartments = With("Departments"); var withLocations = With("Locations"); var withCompanies = With("Companies");
+            var withOrgStructures = With("OrgStructures"); var withLocStructures = With("LocStructures"); var withManagers = With("Managers");
+            var withCostCenters = With("CostCenters"); var withDeputyManagers = With("DeputyManagers.Deputy");
+            var query2 = query.ApplyFilter(request?.Filters).ApplySorts(request?.Sorts)
                 .Select(x => new PersonGridInlineDto { Id = x.Id, FirstName = x.FirstName, LastName = x.LastName, FullName = x.FirstName + " " + x.LastName,
+                    DisplayName = x.DisplayName, DisplayValue = x.DisplayValue,
                     IdentificationNumber = x.IdentificationNumber, NationalIdNumber = x.NationalIdNumber, DomainControllerId = x.DomainControllerId,
+                    DomainControllerName = withDomainController ? x.DomainController.Name : string.Empty,
                     Language = x.Language, PhotoFileResourceId = x.PhotoFileResourceId, Disabled = x.Disabled, EmploymentEnd = x.EmploymentEnd,
-                    EmploymentStart = x.EmploymentStart, Notes = x.Notes, IsVIP = x.IsVIP, ExternalKey = x.ExternalKey });
+                    EmploymentStart = x.EmploymentStart, Notes = x.Notes, IsVIP = x.IsVIP, ExternalKey = x.ExternalKey,
+                    OrganizationsNamesFormatted = withOrganizations ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.Organization.Name)) : string.Empty,
+                    OrganizationsJobTitlesFormatted = withJobTitles ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.JobTitle)) : string.Empty,
+                    OrganizationsDepartmentsFormatted = withDepartments ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.Department)) : string.Empty,
+                    OrganizationsLocationsFormatted = withLocations ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.Location)) : string.Empty,
+                    OrganizationsCompaniesFormatted = withCompanies ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.Company)) : string.Empty,
+                    OrganizationsOrgStructureNamesFormatted = withOrgStructures ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.OrganizationalStructure.Name)) : string.Empty,
+                    OrganizationsOrgStructureFullPathNamesFormatted = withOrgStructures ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.OrganizationalStructure.FullPathName)) : string.Empty,
+                    OrganizationsLocStructureNamesFormatted = withLocStructures ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.LocationStructure.Name)) : string.Empty,
+                    OrganizationsLocStructureFullPathNamesFormatted = withLocStructures ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.LocationStructure.FullPathName)) : string.Empty,
+                    OrganizationsManagerNamesFormatted = withManagers ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.Manager.FirstName + " " + o.Manager.LastName)) : string.Empty,
+                    OrganizationsCostCentersFormatted = withCostCenters ? string.Join("\r\n", x.OrganizationPerson.Select(o => o.CostCenter)) : string.Empty,
+                    DeputyManagersFormatted = withDeputyManagers ? string.Join("\r\n", x.DeputyManagers.Select(d => d.Deputy.FirstName + " " + d.Deputy.LastName)) : string.Empty,
+                    UserLogins = x.UserLogins, IsAgentServiceDesk = x.IsAgentServiceDesk, IsAgentManagement = x.IsAgentManagement, BusinessApprover = x.BusinessApprover,
+                    LastLoginDate = x.LastLoginDate, IsJiraUser = x.JiraUserId != null,
+                    ContactStationaryPhoneFormatted = string.Join(", ", x.ContactRelation.Where(c => c.Contact.StationaryPhone != null).Select(c => c.Contact.StationaryPhone)),
+                    ContactMobilePhoneFormatted = string.Join(", ", x.ContactRelation.Where(c => c.Contact.MobilePhone != null).Select(c => c.Contact.MobilePhone)),
+                    ContactEmailAddressFormatted = string.Join(", ", x.ContactRelation.Where(c => c.Contact.EmailAddress != null).Select(c => c.Contact.EmailAddress)) });
                 
 
             return await GetAllAsync(query2, new DataQuery { DataSourceRequest = request == null ? null
-                : new Kendo.Mvc.UI.DataSourceRequest { Sorts = request.Sorts, Page = request.Page, PageSize = request.PageSize } });
+                : new Kendo.Mvc.UI.DataSourceRequest { Page = request.Page, PageSize = request.PageSize } });
             
         }
+
+        /// <summary>
+        /// The values a grid column joins that the person holds in another shape (of its
+        /// organizations, deputies, contacts and manager groups); null for other columns.
+        /// </summary>
+        private static Expression<Func<PersonEF, IEnumerable<string>>> GridColumn(string member) => member switch
+        {
+            nameof(PersonGridInlineDto.OrganizationsNamesFormatted) => x => x.OrganizationPerson.Select(o => o.Organization.Name),
+            nameof(PersonGridInlineDto.OrganizationsJobTitlesFormatted) => x => x.OrganizationPerson.Select(o => o.JobTitle),
+            nameof(PersonGridInlineDto.OrganizationsDepartmentsFormatted) => x => x.OrganizationPerson.Select(o => o.Department),
+            nameof(PersonGridInlineDto.OrganizationsLocationsFormatted) => x => x.OrganizationPerson.Select(o => o.Location),
+            nameof(PersonGridInlineDto.OrganizationsCompaniesFormatted) => x => x.OrganizationPerson.Select(o => o.Company),
+            nameof(PersonGridInlineDto.OrganizationsOrgStructureNamesFormatted) => x => x.OrganizationPerson.Select(o => o.OrganizationalStructure.Name),
+            nameof(PersonGridInlineDto.OrganizationsOrgStructureFullPathNamesFormatted) => x => x.OrganizationPerson.Select(o => o.OrganizationalStructure.FullPathName),
+            nameof(PersonGridInlineDto.OrganizationsLocStructureNamesFormatted) => x => x.OrganizationPerson.Select(o => o.LocationStructure.Name),
+            nameof(PersonGridInlineDto.OrganizationsLocStructureFullPathNamesFormatted) => x => x.OrganizationPerson.Select(o => o.LocationStructure.FullPathName),
+            nameof(PersonGridInlineDto.OrganizationsManagerNamesFormatted) => x => x.OrganizationPerson.Select(o => o.Manager.FirstName + " " + o.Manager.LastName),
+            nameof(PersonGridInlineDto.OrganizationsCostCentersFormatted) => x => x.OrganizationPerson.Select(o => o.CostCenter),
+            nameof(PersonGridInlineDto.DeputyManagersFormatted) => x => x.DeputyManagers.Select(d => d.Deputy.FirstName + " " + d.Deputy.LastName),
+            nameof(PersonGridInlineDto.ContactStationaryPhoneFormatted) => x => x.ContactRelation.Select(c => c.Contact.StationaryPhone),
+            nameof(PersonGridInlineDto.ContactMobilePhoneFormatted) => x => x.ContactRelation.Select(c => c.Contact.MobilePhone),
+            nameof(PersonGridInlineDto.ContactEmailAddressFormatted) => x => x.ContactRelation.Select(c => c.Contact.EmailAddress),
+            "ManagerGroups" => x => x.OrganizationPerson.Select(o => o.ManagerGroup.DisplayValue),
+            _ => null
+        };
 
         public async Task<bool> IsJiraPerson(Guid id)
         {

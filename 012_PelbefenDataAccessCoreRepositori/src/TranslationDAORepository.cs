@@ -100,7 +100,12 @@ public class TranslationDAORepository : CRUDDAORepository<Translation, Translati
                 else if (x.Member == "TranslationEn") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.EN_US && e.Text.ToUpper().Contains(value));
                 else if (x.Member == "TranslationDe") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.DE_DE && e.Text.ToUpper().Contains(value));
                 else if (x.Member == "TranslationEs") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.ES_ES && e.Text.ToUpper().Contains(value));
-                // Members other than the four translation columns get no filter from this
+                else if (x.Member == "TranslationFr") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.FR_FR && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationVi") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.VI_VN && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationNl") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.NL_NL && e.Text.ToUpper().Contains(value));
+                // The context is the key's part before its first "_" ("-" when there is none).
+                else if (x.Member == "ContextDisplay") return y => (y.Key.IndexOf("_") > 0 ? y.Key.Substring(0, y.Key.IndexOf("_")) : "-").ToUpper().Contains(value);
+                // Members other than the translation and context columns get no filter from this
                 // provider.
                 return null;
             })
@@ -112,7 +117,12 @@ public class TranslationDAORepository : CRUDDAORepository<Translation, Translati
                 else if (x.Member == "TranslationEn") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.EN_US).Text;
                 else if (x.Member == "TranslationDe") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.DE_DE).Text;
                 else if (x.Member == "TranslationEs") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.ES_ES).Text;
-                // Members other than the four translation columns get no sort from this provider.
+                else if (x.Member == "TranslationFr") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.FR_FR).Text;
+                else if (x.Member == "TranslationVi") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.VI_VN).Text;
+                else if (x.Member == "TranslationNl") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.NL_NL).Text;
+                else if (x.Member == "ContextDisplay") return y => y.Key.IndexOf("_") > 0 ? y.Key.Substring(0, y.Key.IndexOf("_")) : "-";
+                // Members other than the translation and context columns get no sort from this
+                // provider.
                 return null;
             })
             .BuildAndApply(dataQuery.DataSourceRequest);

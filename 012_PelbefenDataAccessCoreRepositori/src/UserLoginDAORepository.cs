@@ -327,8 +327,22 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             var query = _context.UserLogin;
 
+            // The agent and roles columns are read from the login's default identity, as the rows
+            // show them.
             var builder = new DataFilterBuilder<UserLoginEF>()
-                .AddUserLoginFiltersAndSorts(_context);
+                .AddUserLoginFiltersAndSorts(_context)
+                .AddFilterProvider(x => x.Member switch
+                {
+                    nameof(UserLoginGridInlineDto.IsAgent) => BuildBoolFilter(x, y => y.DefaultUserIdentityId != null && y.DefaultUserIdentity.IsAgentServiceDesk),
+                    nameof(UserLoginGridInlineDto.Roles) => BuildStringsFilter(x, y => y.DefaultUserIdentity.UserIdentityRole.Select(r => r.Role.Name)),
+                    _ => null
+                })
+                .AddSortProvider(x => x.Member switch
+                {
+                    nameof(UserLoginGridInlineDto.IsAgent) => y => y.DefaultUserIdentityId != null && y.DefaultUserIdentity.IsAgentServiceDesk,
+                    nameof(UserLoginGridInlineDto.Roles) => FirstString(y => y.DefaultUserIdentity.UserIdentityRole.Select(r => r.Role.Name)),
+                    _ => null
+                });
 
             builder.BuildAndApply(request.DataSourceRequest);
 

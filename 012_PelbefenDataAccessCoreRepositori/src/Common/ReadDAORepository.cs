@@ -240,6 +240,27 @@ public abstract partial class ReadDAORepository<TDAO, TEntity> : BaseDAOReposito
         return ExpressionHelper.BuildBoolFilter(x, selector);
     }
 
+    /// <summary>
+    /// A text filter on a column that joins several values of the row (its organizations' names, its
+    /// roles): the row matches when one of its values contains the text, and "does not contain" when
+    /// none does.
+    /// </summary>
+    protected Expression<Func<TEntity, bool>> BuildStringsFilter(FilterDescriptor x, Expression<Func<TEntity, IEnumerable<string>>> selector)
+    {
+        var text = (x.Value?.ToString() ?? string.Empty).ToUpper();
+        Expression<Func<string, bool>> contains = v => v.ToUpper().Contains(text);
+        Expression any = Expression.Call(typeof(Enumerable), nameof(Enumerable.Any), [typeof(string)], selector.Body, contains);
+        return Expression.Lambda<Func<TEntity, bool>>(x.Operator == FilterOperator.DoesNotContain ? Expression.Not(any) : any, selector.Parameters);
+    }
+
+    /// <summary>
+    /// The sort key of a column that joins several values of the row: the first of them in order.
+    /// </summary>
+    protected Expression<Func<TEntity, object>> FirstString(Expression<Func<TEntity, IEnumerable<string>>> selector)
+    {
+        return Expression.Lambda<Func<TEntity, object>>(Expression.Call(typeof(Enumerable), nameof(Enumerable.Min), [typeof(string)], selector.Body), selector.Parameters);
+    }
+
     protected Expression<Func<TEntity, bool>> BuildIntFilter(FilterDescriptor x, Expression<Func<TEntity, int?>> selector)
     {
         return ExpressionHelper.BuildIntFilter(x, selector);

@@ -20,7 +20,7 @@ namespace Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions
             AutoFill = true;
         }
 
-        public override GridDataSource DataSource => new AjaxGridDataSource(nameof(DomainControllersController.All), nameof(DomainControllersController).Replace("Controller", string.Empty));
+        public override GridDataSource DataSource => new AjaxGridDataSource(nameof(DomainControllersController.All), ControllerTraits<DomainControllersController>.ControllerName);
 
         public override IEnumerable<GridColumn> GetColumns()
         {
