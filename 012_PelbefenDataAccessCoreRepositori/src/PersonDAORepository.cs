@@ -58,7 +58,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
             // Grid filters and sorts apply to entities before projecting to the inline DTO (the
             // columns the person holds in another shape through the providers below); paging
-            // applies to the projected DTO query. The related columns are filled when the grid asks for them (With).
+            // applies to the projected DTO query. Related columns are filled when the grid asks for
+            // them (With).
             var request = dataQuery.DataSourceRequest;
             new DataFilterBuilder<PersonEF>()
                 .AddFilterProvider(x => x.Member switch

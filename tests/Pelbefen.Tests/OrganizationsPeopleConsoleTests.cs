@@ -341,6 +341,137 @@ public class OrganizationsPeopleConsoleTests
         Assert.False(SeesOutsider(own));
     }
 
+    [Fact]
+    public async Task PersonsGrid_SortsAndFiltersOnEachColumnItOffers()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var ids = new List<string>();
+        foreach (var (first, last) in new[] { ("Aaron", "Alpha" + tag), ("Zoe", "Zulu" + tag) })
+        {
+            var id = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = first, ["LastName"] = last })).GetProperty("id").GetString()!;
+            var opForm = await browser.GetStringAsync($"/OrganizationPersons/Create?personId={id}");
+            await PostFormAsync(browser, $"/OrganizationPersons/Create?personId={id}", "/OrganizationPersons/Create", new()
+            {
+                ["OrganizationId"] = await CreateOrganizationAsync(browser, $"{last} org", $"{last} City"), [Attribute(opForm, "OrganizationPersonJobtitle")] = $"{first} engineer",
+            });
+            ids.Add(id);
+        }
+        await AssertGridSortsAndFiltersAsync(browser, "/Persons", row => ids.Contains(row.GetProperty("Id").GetString()!));
+    }
+
+    [Fact]
+    public async Task OrganizationsGrid_SortsAndFiltersOnEachColumnItOffers()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var ids = new[] { await CreateOrganizationAsync(browser, "Alpha" + tag, "Aachen"), await CreateOrganizationAsync(browser, "Zulu" + tag, "Zakopane") };
+        await AssertGridSortsAndFiltersAsync(browser, "/Organizations", row => ids.Contains(row.GetProperty("Id").GetString()!));
+    }
+
+    [Fact]
+    public async Task TranslationsAndContactsGrids_SortAndFilterOnEachColumnTheyOffer()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var ids = new List<string>();
+        foreach (var word in new[] { "Alpha", "Zulu" })
+        {
+            ids.Add((await PostFormAsync(browser, "/Translations/Create", "/Translations/Create", new()
+            {
+                ["Key"] = $"{word}{tag}_Key", ["Entries[0].Text"] = $"{word} text", ["Entries[1].Text"] = $"{word} tekst",
+            })).GetProperty("Value").GetString()!);
+            var contactForm = await browser.GetStringAsync("/Contacts/Create");
+            ids.Add((await PostFormAsync(browser, "/Contacts/Create", "/Contacts/Create", new()
+            {
+                [Attribute(contactForm, "ContactName")] = word + tag, [Attribute(contactForm, "ContactEmailAddress")] = $"{word}@example.com",
+                [Attribute(contactForm, "ContactMobilePhone")] = word == "Alpha" ? "111" : "999", [Attribute(contactForm, "ContactAddressCity")] = word + " City",
+            })).GetProperty("ContactId").GetString()!);
+        }
+        await AssertGridSortsAndFiltersAsync(browser, "/Translations", row => ids.Contains(row.GetProperty("Id").GetString()!));
+        await AssertGridSortsAndFiltersAsync(browser, "/Contacts", row => ids.Contains(row.GetProperty("Id").GetString()!));
+    }
+
+    private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city)
+    {
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        string nip;
+        do nip = Random.Shared.Next(100000000, 999999999).ToString(); while (nip.Select((c, i) => (c - '0') * new[] { 6, 5, 7, 2, 3, 4, 5, 6, 7 }[i]).Sum() % 11 == 10);
+        return (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
+            [Attribute(form, "OrganizationNIP")] = "PL" + nip + nip.Select((c, i) => (c - '0') * new[] { 6, 5, 7, 2, 3, 4, 5, 6, 7 }[i]).Sum() % 11,
+            [Attribute(form, "OrganizationName")] = name, [Attribute(form, "OrganizationAddressCity")] = city, [Attribute(form, "OrganizationAddressStreet")] = name + " street",
+        })).GetProperty("localId").GetString()!;
+    }
+
+    /// <summary>
+    /// Opens the page and posts to its grid's data action, as the grid does, a sort each way on each sortable column and a
+    /// filter with each operator the grid offers on each filterable column (its data-options). Each answers 200; the rows
+    /// the test made come in the order of what the column shows, and a text, yes/no or equality filter holds those of them
+    /// whose column shows what it asks.
+    /// </summary>
+    internal static async Task AssertGridSortsAndFiltersAsync(HttpClient browser, string page, Func<JsonElement, bool> made, int grid = 0)
+    {
+        var options = Regex.Matches(await browser.GetStringAsync(page), "data-options=\"([^\"]*)\"").Select(m => WebUtility.HtmlDecode(m.Groups[1].Value))
+            .Where(o => o.StartsWith('{') && o.Contains("\"columns\"")).Select(o => JsonDocument.Parse(o).RootElement).ElementAt(grid);
+        var source = options.GetProperty("dataSource");
+        async Task<List<string>> Shown(string field, string? name = null, string? value = null)
+        {
+            var request = new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "500" };
+            if (name != null) request[name] = value!;
+            var response = await browser.PostAsync(source.GetProperty("read").GetProperty("url").GetString(), new FormUrlEncodedContent(request));
+            Assert.True(response.StatusCode == HttpStatusCode.OK, $"{page}: {name} {value} answered {response.StatusCode}");
+            return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().Where(made)
+                .Select(row => field.Split('.').Aggregate((JsonElement?)row, (v, part) => v is { ValueKind: JsonValueKind.Object } o && o.TryGetProperty(part, out var inner) ? inner : null)?.ToString() ?? "").ToList();
+        }
+        var byValue = Comparer<string>.Create((a, b) => double.TryParse(a, out var x) && double.TryParse(b, out var y) ? x.CompareTo(y) : string.Compare(a, b, StringComparison.OrdinalIgnoreCase));
+        var kendo = new Dictionary<string, string> { ["contains"] = "contains", ["doesNotContain"] = "doesnotcontain", ["isEqualTo"] = "eq", ["isNotEqualTo"] = "neq",
+            ["isGreaterThanOrEqualTo"] = "gte", ["isLessThanOrEqualTo"] = "lte", ["isNull"] = "isnull", ["isNotNull"] = "isnotnull" };
+        foreach (var column in options.GetProperty("columns").GetProperty("items").EnumerateArray().Where(c => c.TryGetProperty("field", out _)))
+        {
+            var field = column.GetProperty("field").GetString()!;
+            var all = await Shown(field);
+            Assert.Equal(2, all.Count);
+            if (column.GetProperty("sortable").GetBoolean())
+            {
+                var ascending = (await Shown(field, "sort", field + "-asc")).Where(s => s is not ("" or "-")).ToList();
+                Assert.True(ascending.SequenceEqual(ascending.Order(byValue)), $"{page}: {field} ascending {string.Join(" | ", ascending)}");
+                var descending = (await Shown(field, "sort", field + "-desc")).Where(s => s is not ("" or "-")).ToList();
+                Assert.True(descending.SequenceEqual(descending.OrderDescending(byValue)), $"{page}: {field} descending {string.Join(" | ", descending)}");
+            }
+            if (column.GetProperty("filterable").ValueKind == JsonValueKind.False)
+                continue;
+            var type = options.GetProperty("dataSource").GetProperty("model").GetProperty("fields").TryGetProperty(field, out var t) ? t.GetProperty("type").GetString() : "String";
+            var kind = column.TryGetProperty("values", out _) ? "enums" : type switch { "String" => "string", "Boolean" => "boolean", "Nullable`1" => "date", _ => "number" };
+            var own = column.GetProperty("filterable").GetProperty("operators").GetProperty("string").EnumerateObject().Select(o => o.Name).ToList();
+            var operators = kind == "string" && own.Count > 0 ? own : options.GetProperty("filterable").GetProperty("operators").TryGetProperty(kind, out var offered)
+                ? offered.EnumerateObject().Select(o => o.Name).ToList() : ["isEqualTo"];
+            var sample = all.FirstOrDefault(s => s is not ("" or "-")) ?? "";
+            var text = sample.Split('\n')[0].Trim();
+            foreach (var op in operators.Select(o => kendo[o]))
+            {
+                var value = op is "isnull" or "isnotnull" ? "null" : kind switch
+                {
+                    "string" => $"'{text.Replace("'", "''")}'",
+                    "boolean" => "true",
+                    "date" => $"datetime'{(DateTime.TryParse(sample, out var date) ? date : new DateTime(2026, 1, 1)):yyyy-MM-ddTHH-mm-ss}'",
+                    _ => double.TryParse(sample, out _) ? sample : $"'{sample}'",
+                };
+                var answer = (await Shown(field, "filter", $"{field}~{op}~{value}")).Order().ToList();
+                var expected = (kind, op) switch
+                {
+                    ("string", "contains") when text.Length > 0 => all.Where(s => s.Contains(text, StringComparison.OrdinalIgnoreCase)),
+                    ("string", "doesnotcontain") when text.Length > 0 => all.Where(s => !s.Contains(text, StringComparison.OrdinalIgnoreCase)),
+                    ("boolean", _) => all.Where(s => s == "True"),
+                    ("enums" or "number", "eq") when sample.Length > 0 => all.Where(s => s == sample),
+                    _ => answer,
+                };
+                Assert.True(expected.Order().SequenceEqual(answer), $"{page}: {field}~{op}~{value} gave {string.Join(" | ", answer)}");
+            }
+        }
+    }
+
     private static string Attribute(string form, string attributeName)
     {
         var index = Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{attributeName}\"").Groups[1].Value;

@@ -205,6 +205,40 @@ public class SettingsConsoleTests
     }
 
     [Fact]
+    public async Task UserLoginsAndSnmpCredentialsGrids_SortAndFilterOnEachColumnTheyOffer()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var person = (await GetGridAsync(browser, "/UserIdentities/All")).First(x => x.GetProperty("UserLoginName").GetString() == "user").GetProperty("PersonId").GetString()!;
+        var roles = await GetGridAsync(browser, "/Roles/All");
+        var names = new[] { "alpha" + tag, "zulu" + tag };
+        foreach (var (name, index) in names.Select((name, index) => (name, index)))
+        {
+            Assert.True((await PostAsync(browser, "/UserLogins/Create", ("PersonId", person), ("Login.Username", name), ("Login.Password", "Secret123!Secret123!"),
+                ("Login.ProviderName", "Database"), ("Login.Roles", roles[index].GetProperty("Id").GetString()!), ("DefaultUserIdentity.Name", "#Default"),
+                ("DefaultUserIdentity.PersonId", person))).GetProperty("Succeed").GetBoolean());
+            Assert.True((await PostAsync(browser, "/CredentialsSNMP/Create", ("Name", name), ("ProtocolVersion", (index * 2).ToString()), ("PortNumber", (161 + index * 1000).ToString()),
+                ("ReadCommunity", "public"), ("Default", "false"))).GetProperty("success").GetBoolean());
+        }
+        await OrganizationsPeopleConsoleTests.AssertGridSortsAndFiltersAsync(browser, "/UserLogins", row => names.Contains(row.GetProperty("Username").GetString()));
+        await OrganizationsPeopleConsoleTests.AssertGridSortsAndFiltersAsync(browser, "/CredentialsSNMP", row => names.Contains(row.GetProperty("Name").GetString()));
+    }
+
+    [Fact]
+    public async Task DataSourceDefinitions_DomainControllersGrid_ListsTheDomainControllers()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "DC " + Guid.NewGuid().ToString("N")[..8];
+        Assert.True((await PostAsync(browser, "/DomainControllers/Create", ("DomainController.Name", name), ("DomainController.DataSource", "0"),
+            ("DomainController.DomainControllerAddress", "127.0.0.1"), ("DomainController.Port", "389"), ("DomainController.Username", "cn=admin"),
+            ("DomainController.Password", "secret"), ("DomainController.BaseDN", "dc=example,dc=org"))).GetProperty("isValid").GetBoolean());
+        var grid = Regex.Matches(await browser.GetStringAsync("/DataSourceDefinitions"), "data-options=\"([^\"]*)\"").Select(m => WebUtility.HtmlDecode(m.Groups[1].Value))
+            .First(o => o.Contains("GridDomainControllers") && o.Contains("\"dataSource\""));
+        var read = JsonDocument.Parse(grid).RootElement.GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
+        Assert.Contains(await GetGridAsync(browser, read), x => x.GetProperty("Name").GetString() == name);
+    }
+
+    [Fact]
     public async Task SnmpAndWindowsCredentials_AreSaved_Edited_AndListed()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
