@@ -418,7 +418,7 @@ public class OrganizationsPeopleConsoleTests
         var source = options.GetProperty("dataSource");
         async Task<List<string>> Shown(string field, string? name = null, string? value = null)
         {
-            var request = new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "500" };
+            var request = new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "0" };
             if (name != null) request[name] = value!;
             var response = await browser.PostAsync(source.GetProperty("read").GetProperty("url").GetString(), new FormUrlEncodedContent(request));
             Assert.True(response.StatusCode == HttpStatusCode.OK, $"{page}: {name} {value} answered {response.StatusCode}");
