@@ -362,7 +362,8 @@ public class IssueClient : NewBaseClient<IssueDto, CreateIssueCommand, UpdateIss
         // Passing false therefore stops Flurl from encoding it a second time. The tenant id
         // travels next to the key, because an anonymous caller has no tenant context of its own.
         var result = await _client.GetAsync<IssueDto>(target.SetQueryParams(_queryDto).SetQueryParam("tenantId", tenantId).SetQueryParam("accessKey", Base64UrlEncoder.Encode(accessKey), false));
-        return result;
+        // A refused key answers no issue.
+        return result.IsSuccess ? result.Content : null;
     }
 
     public Task<IssueDto?> GetForEditAsync(Guid id)

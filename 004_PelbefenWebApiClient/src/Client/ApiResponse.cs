@@ -69,9 +69,9 @@ namespace Pelbefen.Web.ApiClient.Client
         }
 
         /// <summary>
-        /// The envelope carries "_data"; a body without it is treated as a bare T, except a failing
-        /// status's messages-only body, which leaves Content default. Any parse failure is rethrown
-        /// with the raw JSON as the inner exception's message.
+        /// The envelope carries "_data"; a body without it is treated as a bare T. A failing status's
+        /// messages-only body that T can't hold leaves Content default; any other parse failure is
+        /// rethrown with the raw JSON as the inner exception's message.
         /// </summary>
         public static async Task<ApiResponse<T>> CreateAsync<T>(HttpResponseMessage message, IMapper mapper)
         {
@@ -106,6 +106,12 @@ namespace Pelbefen.Web.ApiClient.Client
                 else if (message.IsSuccessStatusCode || parsedObject?.ContainsKey("_messages") != true)
                 {
                     content = parsed.ToObject<T>();
+                }
+                else
+                {
+                    // A failing status's messages-only body that can't be read as T (a list, a
+                    // value) leaves Content default, so the caller gets the status and messages.
+                    try { content = parsed.ToObject<T>(); } catch (Exception) { }
                 }
                 try
                 {
