@@ -771,6 +771,50 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task IssueForm_MultiSelectDictionaryAttribute_StoresBothPickedValues_AndTheEditFormShowsThem()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // A dictionary of two sizes and a multi-select attribute of it, placed on the incident form in its designer (behind the licence check).
+        var name = "Sizes" + Guid.NewGuid().ToString("N")[..6];
+        var dictionary = Fields(await Page(browser, "/DictionaryDefinitions/Create"));
+        (dictionary["Name"], dictionary["Values[0].Value"], dictionary["Values[1].Value"]) = (name, "Big", "Small");
+        await AssertPostSucceedsAsync(browser, "/DictionaryDefinitions/Create", dictionary);
+        var dictionaryId = (await GridAsync(browser, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        var sizes = (await JsonAsync(browser, $"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).EnumerateArray().Select(x => x.GetProperty("Id").GetString()!).ToList();
+        var attribute = Fields(await Page(browser, "/IssueAttributes/Create"));
+        (attribute["Attribute.Name"], attribute["Attribute.DataTypeId"], attribute["Attribute.ControlTypeId"], attribute["Attribute.DictionaryDefinitionId"]) = (name, "5", "7", dictionaryId);
+        foreach (var text in attribute.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            attribute[text] = name;
+        await AssertPostSucceedsAsync(browser, "/IssueAttributes/Create", attribute);
+        var formId = Guid.Parse(Fields(await Page(browser, "/Issues/CreateForm"))["FormId"]);
+        var placed = ((WebConsole::Pelbefen.Web.Console.Models.Core.FormDefinition.FormDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.HelpdeskFormDefinitionsController, IActionResult>(c => c.Details(formId))).Model!).Attributes;
+        var offered = (WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssueAttributesController, IActionResult>(c => c.AssignAttribute(formId))).Model!;
+        Task<IActionResult> Save(List<WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes) => console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssueAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(formId, null, attributes, "/", null, ""); });
+        await Save(placed.Append(new() { Attribute = offered.Attributes.Single(a => a.Name == name), Label = name, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList());
+        try
+        {
+            // Both sizes picked in the attribute's list, as the form names it.
+            var page = await Page(browser, "/Issues/CreateForm");
+            var index = Regex.Match(page, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" value=\"{name}\"").Groups[1].Value;
+            var field = Regex.Match(page, $"<select[^>]*name=\"(Attributes\\[{index}\\]\\.DictionaryValueIds?)\"").Groups[1].Value;
+            var issue = Fields(page);
+            issue.Remove(field);
+            issue[$"Attributes[{Regex.Match(page, "<label for=\"Attributes_(\\d+)__value\"[^>]*>Topic").Groups[1].Value}].StringValue"] = "Two case sizes";
+            var reply = await (await browser.PostAsync("/Issues/Create", new FormUrlEncodedContent(issue.Concat(sizes.Select(x => KeyValuePair.Create(field, x)))))).Content.ReadAsStringAsync();
+            Assert.Contains("\"success\":true", reply);
+
+            var edit = await Page(browser, $"/Issues/IssueFormSubForm?id={JsonDocument.Parse(reply).RootElement.GetProperty("id").GetString()}");
+            var list = Regex.Match(edit, $"<select[^>]*name=\"{Regex.Escape(field)}\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value;
+            Assert.All(sizes, x => Assert.Matches($"<option value=\"{x}\" selected", list));
+        }
+        finally
+        {
+            await Save(placed);
+        }
+    }
+
+    [Fact]
     public async Task WorkLogTypeCondition_RenamedInItsEditDialog_IsStoredWithTheNewName()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

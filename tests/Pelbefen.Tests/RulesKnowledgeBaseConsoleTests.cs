@@ -595,6 +595,64 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task IssueRule_OnAnIssueDictionaryAttributeInAValue_RunsItsActionOnlyForAnIssueOfThatValue_AndEveryIssueIsCreated()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Case size rule BL");
+        // A dictionary of two sizes and an issue attribute of it (single select), placed on the category's issue form.
+        var name = "CaseSize" + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/DictionaryDefinitions/Create", "/DictionaryDefinitions/Create", new() { ["Name"] = name, ["Values[0].Value"] = "Big", ["Values[1].Value"] = "Small" });
+        var dictionary = (await RowsAsync(browser, "/DictionaryDefinitions/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+        var sizes = JArray.Parse(await browser.GetStringAsync($"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionary}")).ToDictionary(x => x["Value"]!.ToString(), x => x["Id"]!.ToString());
+        await SubmitAsync(browser, "/IssueAttributes/Create", "/IssueAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+            ["Attribute.DataTypeId"] = "5", ["Attribute.ControlTypeId"] = "6", ["Attribute.DictionaryDefinitionId"] = dictionary,
+        });
+        var formId = Assert.IsType<IssueFormVM>(Assert.IsType<PartialViewResult>(await console.CallAsync<IssuesController, IActionResult>(c => c.CreateForm(null, Guid.Parse(category), null, null, null, null, null, null, null))).Model).FormId!.Value;
+        var form = Assert.IsType<WebConsole::Pelbefen.Web.Console.Models.Core.FormDefinition.FormDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<HelpdeskFormDefinitionsController, IActionResult>(c => c.Details(formId))).Model).Attributes;
+        var offered = (WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<IssueAttributesController, IActionResult>(c => c.AssignAttribute(formId))).Model!;
+        var attribute = offered.Attributes.Single(x => x.Name == name);
+        Task<IActionResult> Save(List<WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes) => console.CallAsync<IssueAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(formId, null, attributes, "/", null, ""); });
+        await Save(form.Append(new() { Attribute = attribute, Label = name, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList());
+        // A "new issue" rule: the attribute IN Big adds a follow-up issue.
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Case size rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        var followUp = "Big case " + Guid.NewGuid().ToString("N")[..8];
+        try
+        {
+            await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=19&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                "Of a big case", new() { ["Operator"] = "IN", ["LeftOperandAttributeId"] = attribute.Id.ToString()!, ["DictionaryValues"] = sizes["Big"] });
+            var condition = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+            var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=11&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+                "/RuleActionDefinitions/Create", new() { ["Name"] = "Big case BL", ["IsQueuable"] = "false", ["IssueTypeCode"] = Pelbefen.Shared.IssueTypeCode.Incident.ToString(), ["Subject"] = followUp });
+            Assert.Equal(true, action["Succeed"]?.Value<bool>());
+
+            var formUrl = $"/Issues/CreateForm?issueCategoryId={category}";
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
+            var topic = $"Attributes[{Regex.Match(page, "<label for=\"Attributes_(\\d+)__value\"[^>]*>Topic").Groups[1].Value}].StringValue";
+            var index = Regex.Match(page, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" value=\"{name}\"").Groups[1].Value;
+            var size = Regex.Match(page, $"<select[^>]*name=\"(Attributes\\[{index}\\]\\.DictionaryValueIds?)\"").Groups[1].Value;
+            foreach (var (subject, value) in new[] { ("A case of no size BL", (string?)null), ("A small case BL", sizes["Small"]), ("A big case BL", sizes["Big"]) })
+            {
+                var values = new Dictionary<string, string> { [topic] = subject };
+                if (value != null)
+                    values[size] = value;
+                var created = await SubmitAsync(browser, formUrl, "/Issues/Create", values);
+                Assert.True(created["success"]?.Value<bool>() == true, $"{subject}: {created}");
+                Assert.Equal(value == sizes["Big"] ? 1 : 0, (await RowsAsync(browser, "/Issues/AllForGrid")).Count(x => (string?)x["Subject"] == followUp));
+            }
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+            await Save(form);
+        }
+    }
+
+    [Fact]
     public async Task RuleAndSlaConditions_OnAnIssueDictionaryAttribute_AndADocumentRelation_ReopenFromEditWithTheirValues()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         public IssueDictionaryConditionParams(ConditionParams c) : base(c)
         {
             // DictionaryValues comes from the JSON in RightOperandValue; for dictionary attributes
-            // each entry must parse as a Guid or conversion throws later.
+            // each entry is the display text of a value of the attribute's dictionary.
             IssueDictionaryConditionParams parsed = JsonConvert.DeserializeObject<IssueDictionaryConditionParams>(c.RightOperandValue);
             DictionaryValues = parsed.DictionaryValues;
         }
@@ -124,14 +124,15 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                     }
 
                     // IN is true when at least one listed value is selected on the issue; NOT IN
-                    // is true when none is. Operators are compared case-sensitively here, and any
-                    // other operator gives false.
-                    var valuesConverted = this.values.Select(v => new Guid(v));
+                    // is true when none is. The listed values are display texts, compared with the
+                    // texts of the issue's values. Operators are compared case-sensitively here, and
+                    // any other operator gives false.
+                    var issueValues = await context.DictionaryValueRepository.GetValues(dictionaryValueIds.Where(x => x.HasValue).Select(x => x.Value).ToList());
                     if (_operator == "IN")
                         //Pokud ani 1 nenajdu - false, kdyz najduu vsechny, vracim true
-                        return valuesConverted.Any(x => dictionaryValueIds.Contains(x));
+                        return this.values.Any(x => issueValues.Contains(x));
                     else if (_operator == "NOT IN")
-                        return !valuesConverted.Any(x => dictionaryValueIds.Contains(x));
+                        return !this.values.Any(x => issueValues.Contains(x));
                 }
                 else if (attributeDataType == AttributeDataType.String)
                 {
@@ -189,16 +190,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             // returned unchanged.
             if (attributeDataType == AttributeDataType.DictionaryValue)
             {
-                var valuesConverted = new List<Guid>();
-                foreach (var val in this.values)
-                {
-                    valuesConverted.Add(new Guid(val));
-                }
-
                 if (_operator == "IN")
-                    q = q.Where(i => i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && valuesConverted.Contains(a.DictionaryValueId.Value)));
+                    q = q.Where(i => i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && this.values.Contains(a.DictionaryValue.Value)));
                 else if (_operator == "NOT IN")
-                    q = q.Where(i => !i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && valuesConverted.Contains(a.DictionaryValueId.Value)));
+                    q = q.Where(i => !i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && this.values.Contains(a.DictionaryValue.Value)));
             }
 
             return q;
@@ -219,17 +214,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
             if (attributeDataType == AttributeDataType.DictionaryValue)
             {
-                var valuesConverted = new List<Guid>();
-                foreach (var val in this.values)
-                {
-                    valuesConverted.Add(new Guid(val));
-                }
                 // The negation of GetDataQueryOnTrue; issues without the attribute therefore count
                 // as not matching for IN.
                 if (_operator == "IN")
-                    q = q.Where(i => !i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && valuesConverted.Contains(a.DictionaryValueId.Value)));
+                    q = q.Where(i => !i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && this.values.Contains(a.DictionaryValue.Value)));
                 else if (_operator == "NOT IN")
-                    q = q.Where(i => i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && valuesConverted.Contains(a.DictionaryValueId.Value)));
+                    q = q.Where(i => i.AttributeValues.Any(a => a.DefinitionId == this.leftOperandAttriuteId && this.values.Contains(a.DictionaryValue.Value)));
             }
 
             return q;

@@ -10,8 +10,8 @@ using System.Linq;
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 {
     /// <summary>
-    /// Dictionary values arrive as strings in the right operand JSON; for multi-select dictionaries
-    /// each must parse as a Guid.
+    /// Dictionary values arrive as strings in the right operand JSON; for dictionary attributes
+    /// each is the display text of a value of the attribute's dictionary.
     /// </summary>
     public class IssueRelationDictionaryConditionParams : ConditionParams
     {
@@ -67,11 +67,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             {
                 AttributeDataType attributeDataType = await this.context.AttributeDefinitionDAORepository.GetAttributeDataType(_params.LeftOperandAttriuteId.Value);
 
-                // Multi-select dictionaries compare by Guid, so each configured string is parsed
-                // and a malformed one throws FormatException.
+                // Dictionaries compare by Guid, so the configured texts are turned into the ids of
+                // the attribute's dictionary values that carry them.
                 if (attributeDataType == AttributeDataType.DictionaryValue)
                 {
-                    List<Guid> _values = values.Select(v => { return new Guid(v); }).ToList();
+                    var dictionaryDefinitionId = (await this.context.AttributeDefinitionDAORepository.GetAsync(attributeId)).Data.FirstOrDefault().DictionaryDefinitionId.Value;
+                    List<Guid> _values = (await this.context.DictionaryValueRepository.GetByDictionaryDefinitionId(dictionaryDefinitionId)).Where(v => values.Contains(v.Value)).Select(v => v.Id).ToList();
                     if (this._operator == "IN")
                     {
                         result = await this.context.IssueRepository.
@@ -105,7 +106,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 // that finding itself.
                 if (attributeDataType == AttributeDataType.DictionaryValue)
                 {
-                    List<Guid> _values = this._params.DictionaryValues.Select(v => { return new Guid(v); }).ToList();
+                    var dictionaryDefinitionId = (await this.context.AttributeDefinitionDAORepository.GetAsync(attributeId)).Data.FirstOrDefault().DictionaryDefinitionId.Value;
+                    List<Guid> _values = (await this.context.DictionaryValueRepository.GetByDictionaryDefinitionId(dictionaryDefinitionId)).Where(v => values.Contains(v.Value)).Select(v => v.Id).ToList();
                     if (this._operator == "IN")
                     {
                         result = !await this.context.IssueRepository.
