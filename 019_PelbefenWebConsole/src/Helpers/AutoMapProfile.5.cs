@@ -26,8 +26,13 @@ namespace Pelbefen.Web.Console.Helpers
             // AutoMapper leaves AttributeId at its default.
             CreateMap<Web.Console.Models.CMDB.AttributeDefinition.FormAttributeValueVM, Web.DTO.CMDB.AssetAttributeValue.AssetAttributeValueForManipulationDto>()
                     .ForMember(x => x.AttributeId, y => y.MapFrom(x => x.Attribute.Id));
+            // A single choice posts DictionaryValueId and a multiple one DictionaryValueIds, while the
+            // domains read some control types from the list and the others from the one id, so a
+            // dictionary value carries each into the other where that one is empty.
             CreateMap<Web.Console.Models.CMDB.AttributeDefinition.FormAttributeValueVM, Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto>()
-                    .ForMember(x => x.AttributeId, y => y.MapFrom(x => x.Attribute.Id));
+                    .ForMember(x => x.AttributeId, y => y.MapFrom(x => x.Attribute.Id))
+                    .ForMember(x => x.DictionaryValueId, y => y.MapFrom(x => x.DictionaryValueId ?? (x.DataType == Pelbefen.Shared.AttributeDataType.DictionaryValue && x.DictionaryValueIds != null ? x.DictionaryValueIds.Select(v => (Guid?)v).FirstOrDefault() : null)))
+                    .ForMember(x => x.DictionaryValueIds, y => y.MapFrom(x => x.DataType == Pelbefen.Shared.AttributeDataType.DictionaryValue && (x.DictionaryValueIds == null || x.DictionaryValueIds.Count == 0) && x.DictionaryValueId.HasValue ? new List<Guid> { x.DictionaryValueId.Value } : x.DictionaryValueIds));
 
         }
 

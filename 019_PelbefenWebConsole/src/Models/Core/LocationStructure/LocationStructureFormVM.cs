@@ -121,7 +121,9 @@ namespace Pelbefen.Web.Console.Models.Core.LocationStructure
 				attributeValue.DateTimeValue = attrValue?.DateTimeValue;
 				attributeValue.BitValue = attrValue?.BitValue;
 				attributeValue.DictionaryValueId = attrValue?.DictionaryValueId;
-				attributeValue.DictionaryValueIds = attrValue?.DictionaryValueIds;
+				// A list-valued dictionary attribute is stored one row per value, so its values are
+				// taken from every row of the attribute.
+				attributeValue.DictionaryValueIds = axDto.AttributeValues.Where(b => b.AttributeId == a.Attribute.Id && b.DictionaryValueId.HasValue).Select(b => b.DictionaryValueId!.Value).ToList();
 				// The stored numeric value is cast to float, so digits beyond float precision are
 				// lost.
 				attributeValue.NumericValue = (float?)attrValue?.NumericValue;
