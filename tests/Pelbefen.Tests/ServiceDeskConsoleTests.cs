@@ -50,7 +50,7 @@ public class ServiceDeskConsoleTests
 
         var (id, subject, _) = await CreateIssueAsync(browser);
 
-        var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "50" });
+        var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "50", ["sort"] = "CreatedDate-desc" });
         Assert.Contains(grid.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == id);
 
         // The details page's layout lacks its toolbar section, so the details action is read behind the page.

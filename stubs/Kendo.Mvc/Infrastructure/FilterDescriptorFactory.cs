@@ -169,8 +169,10 @@ public static class FilterDescriptorFactory
             {
                 // The client still appends a placeholder or the stored value: "Member~isnull~null",
                 // "~undefined", "~''" or "Member~isnotnull~0"; it is read and dropped.
-                TryConsume("~");
-                ReadValue();
+                if (!AtLogicalOperatorOrEnd() && TryConsume("~"))
+                {
+                    ReadValue();
+                }
             }
             else
             {
