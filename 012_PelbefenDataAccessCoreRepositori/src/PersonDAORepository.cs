@@ -313,6 +313,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     ExternalKey = x.ExternalKey,
                     ExternalName = x.ExternalName,
                     IsVIP = x.IsVIP,
+                    EmploymentStart = x.EmploymentStart,
                 }
                  )
                 .ToListAsync();

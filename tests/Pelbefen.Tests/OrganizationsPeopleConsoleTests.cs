@@ -477,6 +477,20 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task PersonLogin_KeepsThePersonsEmploymentStart()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var id = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Ewa", ["LastName"] = "Zatrudniona", ["EmploymentStart"] = "2025-03-01T00:00" })).GetProperty("id").GetString()!;
+        var role = (await UsersAccessConsoleTests.RowsAsync(browser, "/Roles/All")).First().GetProperty("Id").GetString()!;
+        Assert.True((await UsersAccessConsoleTests.PostJsonAsync(browser, "/UserLogins/Create", ("PersonId", id), ("Login.Username", "ezatrudniona"), ("Login.Password", "Zatrudniona!2345678"),
+            ("Login.ProviderName", "Database"), ("Login.Roles", role), ("DefaultUserIdentity.Name", "#Default"), ("DefaultUserIdentity.PersonId", id))).GetProperty("Succeed").GetBoolean());
+
+        var details = await browser.GetStringAsync($"/Persons/Details?id={id}");
+        Assert.Contains("<td>ezatrudniona</td>", details);
+        Assert.Contains("2025", Regex.Match(details, "Employment start</dt>.*?</dd>").Value);
+    }
+
+    [Fact]
     public async Task OrganizationDetails_ListsItsContactsAndCostCenters()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
