@@ -87,8 +87,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // base method does not process them a second time.
             query = ApplyWith(query, dataQuery);
 
+            // The grid's attribute columns read the value of the row's attribute entry:
+            // "Values.{attribute name}.Value".
             new DataFilterBuilder<CostCenterEF>()
-                .AddAttributesFilterAndSortHandlers<CostCenterEF>(atts)
+                .AddAttributesFilterAndSortHandlers<CostCenterEF>(atts.Select(x => new AttributeDefinitionEF { Id = x.Id, Name = x.Name + ".Value" }))
                 .AddFilterProvider(x =>
                 {
                     if (x.Member == DISPLAY_VALUE_ATTRIBUTE_NAME)

@@ -578,6 +578,38 @@ public class OrganizationsPeopleConsoleTests
         await AssertGridSortsAndFiltersAsync(browser, "/Contacts", row => ids.Contains(row.GetProperty("Id").GetString()!));
     }
 
+    [Fact]
+    public async Task CostCentersGrid_SortsAndFiltersOnItsAttributeColumn()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Region" + Guid.NewGuid().ToString("N")[..6];
+        await PostFormAsync(browser, "/CostCenterAttributes/Create", "/CostCenterAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+        });
+        var attributeId = (await RowsAsync(browser, "/CostCenterAttributes/All")).Single(a => a.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        var formId = (await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == 4).GetProperty("Id").GetString();
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
+        var dialog = await browser.GetStringAsync($"/CostCenterAttributes/AssignAttribute?parentId={formId}&controllerName=CostCenterAttributes");
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        var row = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/CostCenterAttributes/AssignAttribute", new() { ["index"] = next.ToString(), ["AttributeIds"] = attributeId })).RootElement;
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        foreach (var (field, value) in DashboardsReportsConsoleTests.FormFields(string.Concat(row.GetProperty("html").EnumerateArray().Select(h => h.GetString()))))
+            fields[field] = value;
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/CostCenterAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        var ids = new List<string>();
+        foreach (var word in new[] { "Zulu", "Alpha" })
+        {
+            var form = await browser.GetStringAsync("/CostCenters/Create");
+            ids.Add((await PostFormAsync(browser, "/CostCenters/Create", "/CostCenters/Create", new()
+            {
+                [Attribute(form, "CostCenterNumber")] = word + name, [Attribute(form, "CostCenterName")] = word + name, [Attribute(form, name)] = word + " region",
+            })).GetProperty("costCenterId").GetString()!);
+        }
+        await AssertGridSortsAndFiltersAsync(browser, "/CostCenters", row => ids.Contains(row.GetProperty("Id").GetString()!));
+    }
+
     private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city)
     {
         var form = await browser.GetStringAsync("/Organizations/Create");
