@@ -231,6 +231,25 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task AbsenceType_MadeThroughItsForm_IsRemoved_WhileASeededOneIsRefused()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // A browser posts the code list's first choice when none is selected.
+        var form = await browser.GetStringAsync("/PersonAbsenceTypes/Create");
+        var code = Regex.Match(form, "name=\"SystemTypeCode\"[^>]*>\\s*<option[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+        await PostFormAsync(browser, "/PersonAbsenceTypes/Create", "/PersonAbsenceTypes/Create", new() { ["SystemTypeCode"] = code, ["Name.Entries[0].Text"] = "Delegacja", ["Name.Entries[1].Text"] = "Delegation" });
+        var rows = await RowsAsync(browser, "/PersonAbsenceTypes/All");
+        var made = rows.Single(t => t.GetProperty("Name").ToString().Contains("Delegation")).GetProperty("Id").GetString();
+        var seeded = rows.First(t => t.GetProperty("IsPredefined").GetBoolean()).GetProperty("Id").GetString();
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/PersonAbsenceTypes/Remove?id={made}")).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await browser.GetAsync($"/PersonAbsenceTypes/Remove?id={seeded}")).StatusCode);
+        rows = await RowsAsync(browser, "/PersonAbsenceTypes/All");
+        Assert.DoesNotContain(rows, t => t.GetProperty("Id").GetString() == made);
+        Assert.Contains(rows, t => t.GetProperty("Id").GetString() == seeded);
+    }
+
+    [Fact]
     public async Task BillingRatesAndUnitMultipliers_AreCreatedForAnOrganization()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -130,6 +130,21 @@ public class SettingsConsoleTests
     }
 
     [Fact]
+    public async Task SecondDefaultGsmModem_IsStoredAsTheDefault_AndTheFirstOneNoLonger()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var names = new[] { "Modem " + Guid.NewGuid().ToString("N")[..8], "Modem " + Guid.NewGuid().ToString("N")[..8] };
+        foreach (var name in names)
+        {
+            var created = await PostAsync(browser, "/GSMModemConfigurations/Create", ("GSMModemConfiguration.Name", name), ("GSMModemConfiguration.COMPortName", "COM1"), ("GSMModemConfiguration.COMPortSpeed", "9600"),
+                ("GSMModemConfiguration.COMPortDataBitsNumber", "8"), ("GSMModemConfiguration.COMPortStopBitsNumber", "1"), ("GSMModemConfiguration.IsDefault", "true"));
+            Assert.True(created.GetProperty("success").GetBoolean(), created.ToString());
+        }
+        var defaults = (await GetGridAsync(browser, "/GSMModemConfigurations/All")).Where(x => x.GetProperty("IsDefault").GetBoolean());
+        Assert.Equal(names[1], Assert.Single(defaults).GetProperty("Name").GetString());
+    }
+
+    [Fact]
     public async Task Mailbox_IsCreated_WithItsPasswordsProtected_AndListed()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -158,6 +158,8 @@ public partial class AutoMapProfile
 
         // GSM Modem
         CreateMap<GSMModemConfigurationDto, GSMModemConfigurationVM>();
+        // The controllers clear the default flag of the stored configurations by updating their DTOs.
+        CreateMap<GSMModemConfigurationDto, UpdateGSMModemConfigurationCommand>();
         // The parity mode is cast to int because the command receives the numeric value of the
         // view model's parity mode.
         CreateMap<GSMModemConfigurationVM, CreateGSMModemConfigurationCommand>()
