@@ -108,17 +108,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var names = new Dictionary<Guid, Dictionary<Guid, string>>
             {
                 [SystemAttributeCode.IssueStatus] = await Names(_context.IssueStatus, SystemAttributeCode.IssueStatus,
-                    (s, ids) => s.Where(x => ids.Contains(x.Id)).ToDictionaryAsync(x => x.Id, x => x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault())),
+                    (s, ids) => s.Where(x => ids.Contains(x.Id)).Select(x => new { x.Id, Text = x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() }).ToDictionaryAsync(x => x.Id, x => x.Text)),
                 [SystemAttributeCode.IssuePriority] = await Names(_context.IssuePriority, SystemAttributeCode.IssuePriority,
-                    (s, ids) => s.Where(x => ids.Contains(x.Id)).ToDictionaryAsync(x => x.Id, x => x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault())),
+                    (s, ids) => s.Where(x => ids.Contains(x.Id)).Select(x => new { x.Id, Text = x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() }).ToDictionaryAsync(x => x.Id, x => x.Text)),
                 [SystemAttributeCode.IssueImpact] = await Names(_context.IssueImpact, SystemAttributeCode.IssueImpact,
-                    (s, ids) => s.Where(x => ids.Contains(x.Id)).ToDictionaryAsync(x => x.Id, x => x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault())),
+                    (s, ids) => s.Where(x => ids.Contains(x.Id)).Select(x => new { x.Id, Text = x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() }).ToDictionaryAsync(x => x.Id, x => x.Text)),
                 [SystemAttributeCode.IssueUrgency] = await Names(_context.IssueUrgency, SystemAttributeCode.IssueUrgency,
-                    (s, ids) => s.Where(x => ids.Contains(x.Id)).ToDictionaryAsync(x => x.Id, x => x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault())),
+                    (s, ids) => s.Where(x => ids.Contains(x.Id)).Select(x => new { x.Id, Text = x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() }).ToDictionaryAsync(x => x.Id, x => x.Text)),
                 [SystemAttributeCode.IssueType] = await Names(_context.IssueType, SystemAttributeCode.IssueType,
-                    (s, ids) => s.Where(x => ids.Contains(x.Id)).ToDictionaryAsync(x => x.Id, x => x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault())),
+                    (s, ids) => s.Where(x => ids.Contains(x.Id)).Select(x => new { x.Id, Text = x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() }).ToDictionaryAsync(x => x.Id, x => x.Text)),
                 [SystemAttributeCode.IssueCategory] = await Names(_context.IssueCategory, SystemAttributeCode.IssueCategory,
-                    (s, ids) => s.Where(x => ids.Contains(x.Id)).ToDictionaryAsync(x => x.Id, x => x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault())),
+                    (s, ids) => s.Where(x => ids.Contains(x.Id)).Select(x => new { x.Id, Text = x.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() }).ToDictionaryAsync(x => x.Id, x => x.Text)),
             };
 
             foreach (var item in items)
