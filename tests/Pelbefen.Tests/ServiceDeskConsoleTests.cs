@@ -987,8 +987,10 @@ public class ServiceDeskConsoleTests
         using var browser = await console.CreateSignedInBrowserAsync();
         var (id, _, _) = await CreateIssueAsync(browser);
         await PostAsync(browser, "/Issues/AddComment", new() { ["IssueId"] = id, ["Content"] = "Toner replaced." });
-        var inProgress = (await PostAsync(browser, "/IssueStatuses/All", new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").EnumerateArray().Single(x => x.GetProperty("NameTranslated").GetString() == "In progress").GetProperty("Id").GetString();
-        Assert.False((await GetJsonAsync(browser, $"/Issues/ChangeIssueStatus?issueId={id}&statusId={inProgress}")).RootElement.GetProperty("error").GetBoolean());
+        async Task<string?> IdAsync(string list, string name) => (await PostAsync(browser, list, new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray().Single(x => x.GetProperty("NameTranslated").GetString() == name).GetProperty("Id").GetString();
+        Assert.False((await GetJsonAsync(browser, $"/Issues/ChangeIssueStatus?issueId={id}&statusId={await IdAsync("/IssueStatuses/All", "In progress")}")).RootElement.GetProperty("error").GetBoolean());
+        Assert.True((await GetJsonAsync(browser, $"/Issues/UpdatePriority?issueId={id}&priorityId={await IdAsync("/IssuePriorities/All", "Critical")}")).RootElement.GetProperty("success").GetBoolean());
+        Assert.True((await GetJsonAsync(browser, $"/Issues/UpdateCategory?issueId={id}&categoryId={await IdAsync("/IssueCategories/All", "Printer failure")}")).RootElement.GetProperty("success").GetBoolean());
 
         var panel = JsonDocument.Parse(await browser.GetStringAsync($"/Issues/GetWidget?elementId={id}&panelType=History&elementIsActive=true")).RootElement.GetProperty("Html").GetString()!;
         var history = await PostAsync(browser, Regex.Match(panel, "/Issues/GetIssueHistoryForGrid\\?[^&\"\\\\]*").Value, new() { ["page"] = "1", ["pageSize"] = "100" });
@@ -996,7 +998,8 @@ public class ServiceDeskConsoleTests
         var (status, timeline) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/GetIssueHistoryTimelineView?id={id}"));
         Assert.Equal(HttpStatusCode.OK, status);
         Assert.Contains($"/Issues/GetIssueHistory?issueId={id}", timeline);
-        Assert.Contains((await GetJsonAsync(browser, $"/Issues/GetIssueHistory?issueId={id}")).RootElement.EnumerateArray(), x => x.GetProperty("NewValueTextTranslated").GetString() == "In progress");
+        var changes = (await GetJsonAsync(browser, $"/Issues/GetIssueHistory?issueId={id}")).RootElement.EnumerateArray().Select(x => x.GetProperty("NewValueTextTranslated").GetString()).ToHashSet();
+        Assert.Superset(new HashSet<string?> { "In progress", "Critical", "Printer failure" }, changes);
     }
 
     [Fact]

@@ -100,6 +100,16 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                         updatedTypeAndCategory = await context.IssueRepository.EditIssueTypeCategory(issue.Id, categoryIssueTypeId.Value, this.issueCategoryId, callingUserService.IdentityId, ruleId);
                     }
 
+                    // Save to history: the category, and the type where it changed with the category
+                    if (updatedCategory || updatedTypeAndCategory)
+                    {
+                        var history = new IssueHistoryService(context, callingUserService);
+                        await context.IssueHistoryRepository.AddAsync(await history.PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueCategory, issue.IssueCategoryId, issue.IssueCategoryId.HasValue ? await context.IssueCategoryRepository.GetCategoryName(issue.IssueCategoryId.Value) : null, issueCategoryId, await context.IssueCategoryRepository.GetCategoryName(issueCategoryId), AttributeChangeType.Update, ruleActionId, ruleId, workflowNodeId));
+                        if (updatedTypeAndCategory)
+                            await context.IssueHistoryRepository.AddAsync(await history.PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueType, issue.IssueTypeId, issue.IssueTypeId.HasValue ? await context.IssueTypeRepository.GetIssueTypeName(issue.IssueTypeId.Value) : null, categoryIssueTypeId, await context.IssueTypeRepository.GetIssueTypeName(categoryIssueTypeId!.Value), AttributeChangeType.Update, ruleActionId, ruleId, workflowNodeId));
+                        await context.CommitAsync();
+                    }
+
                     //rule invoke
                     if (updatedCategory)
                     {
