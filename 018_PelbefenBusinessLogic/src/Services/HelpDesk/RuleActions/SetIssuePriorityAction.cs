@@ -8,7 +8,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -63,20 +62,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 throw new HttpNotFoundException($"Ticket with Id {issueId} does not exist!");
             }
 
-            // Captured before the edit; history needs both the old and the new id.
-            var oldPriority = await context.IssueRepository.GetIssuePriorityId(issueId);
-
-            // Edit Priority
-            var result = await context.IssueRepository.EditIssuePriority(issueId, issuePriorityId, _callingUserService.IdentityId, ruleId);
+            // Edit Priority, with its history entry
+            var result = await context.IssueRepository.UpdatePriority(issueId, issuePriorityId, _callingUserService.IdentityId, ruleId);
 
             // Invoke Rules
             if (result != 0)
             {
-                // Save to history
-                var priorities = (await context.IssuePriorityRepository.GetAllAsync(new DataQuery().AddWith("Name.Entries"))).Data;
-                await context.IssueHistoryRepository.AddAsync(await new IssueHistoryService(context, _callingUserService).PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssuePriority, oldPriority, priorities.FirstOrDefault(x => x.Id == oldPriority)?.Name?.GetText(context.UserLanguage), issuePriorityId, priorities.FirstOrDefault(x => x.Id == issuePriorityId)?.Name?.GetText(context.UserLanguage), AttributeChangeType.Update, ruleActionId, ruleId, workflowNodeId));
-                await context.CommitAsync();
-
                 // A read-only load is enough because the ticket is only passed to rules and to the
                 // binder here.
                 var issueResult = await context.IssueRepository.GetAsNoTrackingAsync(issueId);
