@@ -62,8 +62,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 throw new HttpNotFoundException($"Ticket with Id {issueId} does not exist!");
             }
 
-            // Edit Priority
-            var result = await context.IssueRepository.EditIssuePriority(issueId, issuePriorityId, _callingUserService.IdentityId, ruleId);
+            // Edit Priority, with its history entry
+            var result = await context.IssueRepository.UpdatePriority(issueId, issuePriorityId, _callingUserService.IdentityId, ruleId);
 
             // Invoke Rules
             if (result != 0)
