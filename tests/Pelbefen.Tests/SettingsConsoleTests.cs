@@ -209,7 +209,7 @@ public class SettingsConsoleTests
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var tag = Guid.NewGuid().ToString("N")[..6];
-        var person = (await GetGridAsync(browser, "/UserIdentities/All")).First(x => x.GetProperty("UserLoginName").GetString() == "user").GetProperty("PersonId").GetString()!;
+        var person = (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "FK", ["LastName"] = tag }))["id"]!;
         var roles = await GetGridAsync(browser, "/Roles/All");
         var names = new[] { "alpha" + tag, "zulu" + tag };
         foreach (var (name, index) in names.Select((name, index) => (name, index)))

@@ -293,10 +293,10 @@ public class UsersAccessConsoleTests
         return (await RowsAsync(admin, "/Roles/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
     }
 
-    /// <summary>Gives the seeded "User" person a new login (with a new default identity) through the login form.</summary>
+    /// <summary>Gives a new person "FK {userName}" a login (with a new default identity) through the login form.</summary>
     internal static async Task<Guid> CreateLoginAsync(HttpClient admin, string userName, string role)
     {
-        var person = (await RowsAsync(admin, "/UserIdentities/All")).First(x => x.GetProperty("UserLoginName").GetString() == "user").GetProperty("PersonId").GetString()!;
+        var person = (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(admin, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "FK", ["LastName"] = userName }))["id"]!;
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserLogins/Create?personId={person}")).StatusCode);
         var created = await PostJsonAsync(admin, "/UserLogins/Create", ("PersonId", person), ("Login.Username", userName), ("Login.Password", Password),
             ("Login.ProviderName", "Database"), ("Login.Roles", role), ("DefaultUserIdentity.Name", "#Default"), ("DefaultUserIdentity.PersonId", person));
@@ -350,7 +350,7 @@ public class UsersAccessConsoleTests
         var saved = await RulesKnowledgeBaseConsoleTests.SubmitAsync(admin, roleDialog, "/UserConditionDefinitions/Create", new() { ["Name"] = "FK of the role", ["Operator"] = "IN", ["RoleIds"] = picked });
         Assert.True((bool?)saved["success"] == true, saved.ToString());
 
-        // The seeded "User" person signs in with a login holding the role; the admin, signed in without it, is no member.
+        // The person of a login holding the role signs in; the admin, signed in without it, is no member.
         await CreateLoginAsync(admin, "fkdynamic", role);
         using (await SignInAsync("fkdynamic", Password)) { }
         var page = await admin.GetStringAsync("/Announcements/Create");
@@ -362,7 +362,7 @@ public class UsersAccessConsoleTests
         Assert.True((await PostJsonAsync(admin, "/Announcements/Create", form.Select(x => (x.Key, x.Value)).ToArray())).GetProperty("Succeed").GetBoolean());
         var announcement = (await RowsAsync(admin, "/Announcements/All")).Single(x => x.GetProperty("TitleTranslated").GetString() == "FK to the dynamic group").GetProperty("Id").GetString();
         var members = Regex.Matches(await admin.GetStringAsync($"/Announcements/Details/{announcement}"), "<td>([^<]*)</td>").Select(x => x.Groups[1].Value).Where(x => x is not ("Yes" or "No"));
-        Assert.Equal(new[] { "User User" }, members);
+        Assert.Equal(new[] { "FK fkdynamic" }, members);
 
         // A "user with bit attribute value" condition keeps the attribute picked from its dialog's list and its ticked value.
         var name = "FKFlag" + Guid.NewGuid().ToString("N")[..6];
