@@ -198,7 +198,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
         // The issue must exist: FindAsync returns null for an unknown id, and the mapping and the
         // assignments below would then fail.
         var entity = await GetEntityRepository().FindAsync(dao.Id);
-        mapper.Map(dao, entity);
+        await MapOntoTrackedAsync(entity, () => mapper.Map(dao, entity));
         #region "Forame ref integr"
         if (entity.IssueCategoryId == default(Guid))
             entity.IssueCategoryId = null;

@@ -866,6 +866,110 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task IssueForm_SingleAndMultiSelectDictionaryValues_ChangedThroughTheEditForm_AreStoredWithTheOtherFieldsOfTheEdit()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (sizes, names, restore) = await IncidentFormAttributesAsync(browser, "5", "6", "7");
+        try
+        {
+            // A single select Big and a multi select Big + Small on create; Small and Medium + Small, with a new topic, through the edit form.
+            var page = await Page(browser, "/Issues/CreateForm");
+            var id = await SaveIssueAsync(browser, "/Issues/Create", page, (AttributeField(page, "Topic", "StringValue"), ["Case sizes"]),
+                (AttributeField(page, names[0], "DictionaryValueId"), [sizes["Big"]]), (AttributeField(page, names[1], "DictionaryValueIds"), [sizes["Big"], sizes["Small"]]));
+            var edit = await Page(browser, $"/Issues/IssueFormSubForm?id={id}");
+            await SaveIssueAsync(browser, "/Issues/Edit", edit, (AttributeField(edit, "Topic", "StringValue"), ["Case sizes changed"]),
+                (AttributeField(edit, names[0], "DictionaryValueId"), [sizes["Small"]]), (AttributeField(edit, names[1], "DictionaryValueIds"), [sizes["Medium"], sizes["Small"]]));
+
+            edit = await Page(browser, $"/Issues/IssueFormSubForm?id={id}");
+            Assert.Equal("Case sizes changed", Fields(edit)[AttributeField(edit, "Topic", "StringValue")]);
+            Assert.Equal([sizes["Small"]], Picked(edit, AttributeField(edit, names[0], "DictionaryValueId")));
+            Assert.Equal(new[] { sizes["Medium"], sizes["Small"] }.Order(), Picked(edit, AttributeField(edit, names[1], "DictionaryValueIds")).Order());
+        }
+        finally
+        {
+            await restore();
+        }
+    }
+
+    [Fact]
+    public async Task IssueForm_TextAttributesWithTheSingleAndMultiSelectControl_StoreTheValuesGiven_KeepThemOnAnUnchangedEdit_AndStoreAChange()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (_, names, restore) = await IncidentFormAttributesAsync(browser, "3", "6", "7");
+        try
+        {
+            // Picked from the lists the form offers for the text attributes: Big, and Big + Small, on create.
+            var page = await Page(browser, "/Issues/CreateForm");
+            var (single, multi) = (AttributeField(page, names[0], "StringValue"), AttributeField(page, names[1], "StringValueList"));
+            var id = await SaveIssueAsync(browser, "/Issues/Create", page, (AttributeField(page, "Topic", "StringValue"), ["Case size texts"]), (single, ["Big"]), (multi, ["Big", "Small"]));
+            var edit = await Page(browser, $"/Issues/IssueFormSubForm?id={id}");
+            Assert.Equal(["Big"], Picked(edit, single));
+            Assert.Equal(["Big", "Small"], Picked(edit, multi).Order());
+
+            // Saved as rendered, then changed to Small, and Medium + Small.
+            await SaveIssueAsync(browser, "/Issues/Edit", edit, (single, Picked(edit, single)), (multi, Picked(edit, multi)));
+            edit = await Page(browser, $"/Issues/IssueFormSubForm?id={id}");
+            Assert.Equal(["Big"], Picked(edit, single));
+            Assert.Equal(["Big", "Small"], Picked(edit, multi).Order());
+            await SaveIssueAsync(browser, "/Issues/Edit", edit, (single, ["Small"]), (multi, ["Medium", "Small"]));
+            edit = await Page(browser, $"/Issues/IssueFormSubForm?id={id}");
+            Assert.Equal(["Small"], Picked(edit, single));
+            Assert.Equal(["Medium", "Small"], Picked(edit, multi).Order());
+        }
+        finally
+        {
+            await restore();
+        }
+    }
+
+    /// <summary>
+    /// A dictionary of three case sizes (text to id) and, for each control type given, an attribute of the data type over
+    /// it, placed on the incident form in its designer (behind the licence check); restore puts the form's attributes back.
+    /// </summary>
+    private async Task<(Dictionary<string, string> Sizes, List<string> Names, Func<Task> Restore)> IncidentFormAttributesAsync(HttpClient browser, string dataType, params string[] controlTypes)
+    {
+        var name = "CaseSize" + Guid.NewGuid().ToString("N")[..6];
+        var dictionary = Fields(await Page(browser, "/DictionaryDefinitions/Create"));
+        (dictionary["Name"], dictionary["Values[0].Value"], dictionary["Values[1].Value"], dictionary["Values[2].Value"]) = (name, "Big", "Medium", "Small");
+        await AssertPostSucceedsAsync(browser, "/DictionaryDefinitions/Create", dictionary);
+        var dictionaryId = (await GridAsync(browser, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        var sizes = (await JsonAsync(browser, $"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).EnumerateArray().ToDictionary(x => x.GetProperty("Value").GetString()!, x => x.GetProperty("Id").GetString()!);
+        var names = controlTypes.Select(x => $"{name}Control{x}").ToList();
+        foreach (var (attributeName, controlType) in names.Zip(controlTypes))
+        {
+            var attribute = Fields(await Page(browser, "/IssueAttributes/Create"));
+            (attribute["Attribute.Name"], attribute["Attribute.DataTypeId"], attribute["Attribute.ControlTypeId"], attribute["Attribute.DictionaryDefinitionId"]) = (attributeName, dataType, controlType, dictionaryId);
+            foreach (var text in attribute.Keys.Where(k => k.EndsWith(".Text")).ToList())
+                attribute[text] = attributeName;
+            await AssertPostSucceedsAsync(browser, "/IssueAttributes/Create", attribute);
+        }
+        var formId = Guid.Parse(Fields(await Page(browser, "/Issues/CreateForm"))["FormId"]);
+        var placed = ((WebConsole::Pelbefen.Web.Console.Models.Core.FormDefinition.FormDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.HelpdeskFormDefinitionsController, IActionResult>(c => c.Details(formId))).Model!).Attributes;
+        var offered = (WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssueAttributesController, IActionResult>(c => c.AssignAttribute(formId))).Model!;
+        Task<IActionResult> Save(List<WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes) => console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssueAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(formId, null, attributes, "/", null, ""); });
+        await Save(placed.Concat(names.Select((x, i) => new WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM { Attribute = offered.Attributes.Single(a => a.Name == x), Label = x, LayoutSectionNumber = 1, LayoutOrderIndex = 99 + i })).ToList());
+        return (sizes, names, () => Save(placed));
+    }
+
+    /// <summary>The name under which the form's attribute of this label posts the given value.</summary>
+    private static string AttributeField(string page, string label, string valueField)
+        => $"Attributes[{Regex.Match(page, $"<label for=\"Attributes_(\\d+)__value\"[^>]*>{Regex.Escape(label)}").Groups[1].Value}].{valueField}";
+
+    /// <summary>The values picked in the page's select of this name.</summary>
+    private static List<string> Picked(string page, string name)
+        => Regex.Matches(Regex.Match(page, $"<select[^>]*name=\"{Regex.Escape(name)}\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value, "<option value=\"([^\"]*)\" selected").Select(x => WebUtility.HtmlDecode(x.Groups[1].Value)).ToList();
+
+    /// <summary>Posts the issue form as rendered with the given fields set, and answers the issue's id.</summary>
+    private static async Task<string> SaveIssueAsync(HttpClient browser, string url, string page, params (string Name, List<string> Values)[] set)
+    {
+        var fields = Fields(page).Where(x => !set.Any(y => y.Name == x.Key)).Concat(set.SelectMany(x => x.Values.Select(v => KeyValuePair.Create(x.Name, v))));
+        var reply = await (await browser.PostAsync(url, new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync();
+        Assert.Contains("\"success\":true", reply);
+        return url.EndsWith("Create") ? JsonDocument.Parse(reply).RootElement.GetProperty("id").GetString()! : "";
+    }
+
+    [Fact]
     public async Task WorkLogTypeCondition_RenamedInItsEditDialog_IsStoredWithTheNewName()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -57,7 +57,30 @@ namespace Pelbefen.DataAccess.Core.Repositories.Common
 			var _object = await GetEntityRepository().FindAsync(dao.Id);
 			// Copies values onto the tracked entity in place, so change tracking picks them up on
 			// save.
-			MapDAOToEntity(dao, _object);
+			await MapOntoTrackedAsync(_object, () => MapDAOToEntity(dao, _object));
+		}
+
+		/// <summary>
+		/// The mapping puts new instances into the tracked entity's collections, and EF would take one
+		/// whose Guid key is set for a row to update; one whose key the context did not hold and the
+		/// database lacks (a new attribute value row) is added. Changes are detected on save, as before.
+		/// </summary>
+		protected async Task MapOntoTrackedAsync(TEntity entity, Action map)
+		{
+			var detectChanges = _context.ChangeTracker.AutoDetectChangesEnabled;
+			_context.ChangeTracker.AutoDetectChangesEnabled = false;
+			try
+			{
+				var known = _context.ChangeTracker.Entries<IEntityBase>().Select(x => x.Entity.Id).ToHashSet();
+				map();
+				foreach (var child in _context.Entry(entity).Collections.SelectMany(x => x.CurrentValue?.OfType<IEntityBase>() ?? []).Where(x => x.Id != Guid.Empty && !known.Contains(x.Id)).Select(x => _context.Entry(x)).ToList())
+					if (child.State == EntityState.Detached && await child.GetDatabaseValuesAsync() == null)
+						child.State = EntityState.Added;
+			}
+			finally
+			{
+				_context.ChangeTracker.AutoDetectChangesEnabled = detectChanges;
+			}
 		}
 
 		public virtual async Task RemoveAsync(Guid id)

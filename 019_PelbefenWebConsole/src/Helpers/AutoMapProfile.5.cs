@@ -28,11 +28,13 @@ namespace Pelbefen.Web.Console.Helpers
                     .ForMember(x => x.AttributeId, y => y.MapFrom(x => x.Attribute.Id));
             // A single choice posts DictionaryValueId and a multiple one DictionaryValueIds, while the
             // domains read some control types from the list and the others from the one id, so a
-            // dictionary value carries each into the other where that one is empty.
+            // dictionary value carries each into the other where that one is empty; a text single select
+            // posts StringValue, which the domains read from StringValueList, so it is carried there too.
             CreateMap<Web.Console.Models.CMDB.AttributeDefinition.FormAttributeValueVM, Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto>()
                     .ForMember(x => x.AttributeId, y => y.MapFrom(x => x.Attribute.Id))
                     .ForMember(x => x.DictionaryValueId, y => y.MapFrom(x => x.DictionaryValueId ?? (x.DataType == Pelbefen.Shared.AttributeDataType.DictionaryValue && x.DictionaryValueIds != null ? x.DictionaryValueIds.Select(v => (Guid?)v).FirstOrDefault() : null)))
-                    .ForMember(x => x.DictionaryValueIds, y => y.MapFrom(x => x.DataType == Pelbefen.Shared.AttributeDataType.DictionaryValue && (x.DictionaryValueIds == null || x.DictionaryValueIds.Count == 0) && x.DictionaryValueId.HasValue ? new List<Guid> { x.DictionaryValueId.Value } : x.DictionaryValueIds));
+                    .ForMember(x => x.DictionaryValueIds, y => y.MapFrom(x => x.DataType == Pelbefen.Shared.AttributeDataType.DictionaryValue && (x.DictionaryValueIds == null || x.DictionaryValueIds.Count == 0) && x.DictionaryValueId.HasValue ? new List<Guid> { x.DictionaryValueId.Value } : x.DictionaryValueIds))
+                    .ForMember(x => x.StringValueList, y => y.MapFrom(x => x.DataType == Pelbefen.Shared.AttributeDataType.String && (x.StringValueList == null || x.StringValueList.Count == 0) && !string.IsNullOrEmpty(x.StringValue) ? new List<string> { x.StringValue } : x.StringValueList));
 
         }
 
