@@ -414,8 +414,12 @@ public class SettingsConsoleTests
             console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.IssueFromMailbox);
             for (var i = 0; i < 60 && await IssueAsync(browser, subject) == null; i++) await Task.Delay(1000);
             var issue = (await IssueAsync(browser, subject))!.Value.GetProperty("Id").GetString()!;
-            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.NotificationSender);
-            for (var i = 0; i < 30 && !smtp.Received.Any(x => x.Contains("Registered " + subject)); i++) await Task.Delay(1000);
+            // The issue is listed once stored, before its new-issue rules queue the mail; the sender is woken again, as its work scheduler does, until the mail is sent.
+            for (var i = 0; i < 30 && !smtp.Received.Any(x => x.Contains("Registered " + subject)); i++)
+            {
+                console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.NotificationSender);
+                await Task.Delay(1000);
+            }
             await Task.Delay(2000);
             Assert.Single(smtp.Received, x => x.Contains("Registered " + subject));
             using var scope = console.Api.Services.CreateScope();
