@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Net.WebSockets;
+using System.Text.RegularExpressions;
 using DralaDex.Web.API.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.Shared.WorkSchedules;
@@ -137,6 +138,31 @@ public class AgentsConsoleTests
         Assert.Contains("Editor " + tag, shown);
         var agents = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/WindowsAgents/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100" });
         Assert.Contains(tag, agents.ToString());
+
+        // The hardware summary renders whole, each grid under its view choice, and lists the last scans.
+        var summary = await browser.GetStringAsync("/ScanHardware");
+        Assert.Contains("getHardwareSummaryGridData", summary);
+        Assert.Equal(9, Regex.Matches(summary, "<select name=\"viewDefinition").Count);
+        var processors = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanHardware/AllLastScanProcessors", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.Contains("Loopback CPU " + tag, processors.ToString());
+    }
+
+    [Fact]
+    public async Task WebRtcConnectionPage_CarriesTheIceServersOfTheRemoteConnectionSettings_AsJson()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = DashboardsReportsConsoleTests.FormFields(await browser.GetStringAsync("/Configurations/RemoteConnections"));
+        form["WebRtcStunUrl"] = "stun:127.0.0.1:3478";
+        form["WebRtcTurnUrl"] = "turn:127.0.0.1:3478";
+        form["WebRtcTurnUsername"] = "turn-user";
+        form["WebRtcTurnCredential"] = "turn-\"secret\"";
+        Assert.Equal(HttpStatusCode.OK, (await browser.PostAsync("/Configurations/RemoteConnections", new FormUrlEncodedContent(form))).StatusCode);
+
+        var page = await browser.GetStringAsync($"/RemoteDesktops/ConnectionWebRtc?agentId={agentId}");
+        var servers = JArray.Parse(WebUtility.HtmlDecode(Regex.Match(page, "data-ice-servers=\"([^\"]*)\"").Groups[1].Value));
+        Assert.Equal("stun:127.0.0.1:3478", servers[0].Value<string>("Urls"));
+        Assert.Equal(("turn:127.0.0.1:3478", "turn-user", "turn-\"secret\""), (servers[1].Value<string>("Urls"), servers[1].Value<string>("Username"), servers[1].Value<string>("Credential")));
     }
 
     [Fact]
@@ -167,6 +193,9 @@ public class AgentsConsoleTests
             ["Type"] = "0", ["AgentTaskPathId"] = pathId, ["AgentIds"] = agentId.ToString(), ["ScheduledExecutionDate"] = DateTime.Now.AddMinutes(-1).ToString("s"),
         });
         Assert.True(definition.Value<bool>("success"), definition.ToString());
+        // The task form's "Task path" list reads the stored task paths.
+        var listAddress = WebUtility.HtmlDecode(Regex.Match(await browser.GetStringAsync("/AgentTaskDefinition/Create"), "/AgentTaskPath/[^\"&]*").Value);
+        Assert.Contains(pathId, (await DashboardsReportsConsoleTests.PostFormAsync(browser, listAddress, new() { ["page"] = "1", ["pageSize"] = "500" })).ToString());
 
         // The fixture starts no background service: the scheduled task invoker is started and
         // signalled here, as Services:Autostart and its work schedule do.
