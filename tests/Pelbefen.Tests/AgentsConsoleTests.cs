@@ -401,6 +401,27 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task NetworkDefinition_MadeAndEditedThroughItsForm_KeepsItsSnmpCredential()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "SNMP " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/CredentialsSNMP/Create", new() { ["Name"] = name, ["ProtocolVersion"] = "1", ["PortNumber"] = "161", ["ReadCommunity"] = "public" })).Succeeded());
+        var credentialId = (await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/CredentialsSNMP/AllForList"))["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Id")!;
+        var page = await browser.GetStringAsync("/NetworkDefinitions/Create");
+        Assert.Contains($"<option value=\"{credentialId}\">{name}</option>", page);
+        var form = DashboardsReportsConsoleTests.FormFields(page);
+        (form["Name"], form["Ipv4Address1"], form["Ipv4Address2"], form["IsEntireSubnet"], form["CredentialSnmpId"]) = (name, "127.0.0.1", "127.0.0.1", "false", credentialId);
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkDefinitions/Create", form)).Succeeded());
+        var networkId = (await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/NetworkDefinitions/AllForList"))["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Id");
+
+        form = DashboardsReportsConsoleTests.FormFields(await browser.GetStringAsync($"/NetworkDefinitions/Edit?id={networkId}"));
+        form["Name"] = name + " edited";
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkDefinitions/Edit", form)).Succeeded());
+
+        Assert.Equal(credentialId, DashboardsReportsConsoleTests.FormFields(await browser.GetStringAsync($"/NetworkDefinitions/Edit?id={networkId}"))["CredentialSnmpId"]);
+    }
+
+    [Fact]
     public async Task ActionDefinition_CreatedEditedAndRemoved_InTheConsole()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -54,6 +54,7 @@ public class NetworkDefinitionsController : BaseHorizonController
     public async Task<IActionResult> Create()
     {
         var model = new NetworkDefinitionVM();
+        await FillCredentialsAsync(model);
         return PartialView(model);
     }
 
@@ -100,7 +101,15 @@ public class NetworkDefinitionsController : BaseHorizonController
         {
             result.IsEntireSubnet = false;
         }
+        await FillCredentialsAsync(result);
         return PartialView(result);
+    }
+
+    /// <summary>The stored SNMP and Windows credentials the form offers; the select marks the model's own.</summary>
+    private async Task FillCredentialsAsync(NetworkDefinitionVM model)
+    {
+        model.AvalaibleCredentialsSnmp = new SelectList(await _apiContext.CredentialSNMP.GetAllAsync(), "Id", "Name");
+        model.AvalaibleCredentialWindows = new SelectList(await _apiContext.CredentialWindows.GetAllAsync(), "Id", "Name");
     }
 
     [HttpPost]
