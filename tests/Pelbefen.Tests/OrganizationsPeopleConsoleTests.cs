@@ -643,6 +643,53 @@ public class OrganizationsPeopleConsoleTests
         await AssertGridSortsAndFiltersAsync(browser, "/CostCenters", row => ids.Contains(row.GetProperty("Id").GetString()!));
     }
 
+    [Fact]
+    public async Task ContactForm_MultiSelectDictionaryAttribute_KeepsBothValuesOnCreate_AndOnEachEditThroughItsForm()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // A multi-select (7) attribute over the seeded "Computer case size", placed on the contact form in its designer.
+        var name = "CaseSizes" + Guid.NewGuid().ToString("N")[..6];
+        var dictionaryId = (await RowsAsync(browser, "/DictionaryDefinitions/All")).Single(d => d.GetProperty("Name").GetString() == "Computer case size").GetProperty("Id").GetString()!;
+        var sizes = JsonDocument.Parse(await browser.GetStringAsync($"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).RootElement.EnumerateArray()
+            .ToDictionary(x => x.GetProperty("Value").GetString()!, x => x.GetProperty("Id").GetString()!);
+        await PostFormAsync(browser, "/ContactAttributes/Create", "/ContactAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "5", ["Attribute.ControlTypeId"] = "7", ["Attribute.DictionaryDefinitionId"] = dictionaryId,
+            ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+        });
+        var attributeId = (await RowsAsync(browser, "/ContactAttributes/All")).Single(a => a.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        var formId = (await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == 6).GetProperty("Id").GetString();
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
+        var dialog = await browser.GetStringAsync($"/ContactAttributes/AssignAttribute?parentId={formId}&controllerName=ContactAttributes");
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        var row = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/ContactAttributes/AssignAttribute", new() { ["index"] = next.ToString(), ["AttributeIds"] = attributeId })).RootElement;
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        foreach (var (key, value) in DashboardsReportsConsoleTests.FormFields(string.Concat(row.GetProperty("html").EnumerateArray().Select(h => h.GetString()))))
+            fields[key] = value;
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/ContactAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        // The form with the given sizes picked in the attribute's list, and the sizes the form shows picked.
+        var form = await browser.GetStringAsync("/Contacts/Create");
+        var list = $"<select[^>]*name=\"Attributes\\[{Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{name}\"").Groups[1].Value}\\]\\.DictionaryValueIds\"[^>]*>(.*?)</select>";
+        string Pick(string page, string[] picked) => Regex.Replace(page, list, select => Regex.Replace(select.Value, "<option value=\"([^\"]*)\"[^>]*>",
+            option => $"<option value=\"{option.Groups[1].Value}\"{(picked.Any(p => sizes[p] == option.Groups[1].Value) ? " selected" : "")}>"), RegexOptions.Singleline);
+        string[] Picked(string page) => Regex.Matches(Regex.Match(page, list, RegexOptions.Singleline).Groups[1].Value, "<option value=\"([^\"]*)\" selected")
+            .Select(m => sizes.Single(s => s.Value == m.Groups[1].Value).Key).Order().ToArray();
+
+        // Big + Small on create; Medium + Small, then Big + Medium through the edit form, which the last edit posts unchanged.
+        var created = JsonDocument.Parse(await PostFormRawAsync(browser, Pick(form, ["Big", "Small"]), "/Contacts/Create", new() { [Attribute(form, "ContactName")] = name })).RootElement;
+        Assert.True(created.GetProperty("Succeed").GetBoolean(), created.ToString());
+        var url = $"/Contacts/Edit?contactId={created.GetProperty("ContactId").GetString()}";
+        var edit = await browser.GetStringAsync(url);
+        Assert.Equal(["Big", "Small"], Picked(edit));
+        foreach (var picked in new string[][] { ["Medium", "Small"], ["Big", "Medium"], ["Big", "Medium"] })
+        {
+            Assert.Contains("\"Succeed\":true", await PostFormRawAsync(browser, Pick(edit, picked), "/Contacts/Edit", new()));
+            edit = await browser.GetStringAsync(url);
+            Assert.Equal(picked, Picked(edit));
+        }
+    }
+
     private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city)
     {
         var form = await browser.GetStringAsync("/Organizations/Create");

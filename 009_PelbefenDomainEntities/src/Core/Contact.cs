@@ -95,7 +95,7 @@ public class Contact : BaseModel, IAttributeModel
             WWWAddress = a.StringValue;
         else if (systemAttributeCode == SystemAttributeCode.ContactExternalKey)
             ExternalKey = a.StringValue;
-        else if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.RadioButtonGroup)
+        else if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.MultiSelect && attributeDefeinition.ControlType != AttributeControlType.RadioButtonGroup)
         {
             // Single-value controls keep one row per attribute, so the existing row is reused or a
             // new one created.
@@ -191,10 +191,10 @@ public class Contact : BaseModel, IAttributeModel
         {
             // Distinct attribute ids get one grouped row each; the original rows are captured
             // separately so they can be removed after grouping.
-            var dictionaryAttValues = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId)
+            var dictionaryAttValues = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId)
                 .Distinct()
                 .ToList();
-            var dicts = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.DictionaryValue)
+            var dicts = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.DictionaryValue)
                 .ToList();
 
             foreach (var attId in dictionaryAttValues)
@@ -226,10 +226,10 @@ public class Contact : BaseModel, IAttributeModel
 
             // Runs after the dictionary pass; grouped rows just added have the Dictionary type and
             // are not picked up again.
-            var stringListAttValues = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.String).Select(x => x.AttributeId)
+            var stringListAttValues = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.String).Select(x => x.AttributeId)
                 .Distinct()
                 .ToList();
-            var strys = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.String)
+            var strys = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.String)
                 .ToList();
 
             // Each string attribute gets one row holding all its string values in order.
