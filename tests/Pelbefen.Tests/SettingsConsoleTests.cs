@@ -435,6 +435,39 @@ public class SettingsConsoleTests
         }
     }
 
+    [Fact]
+    public async Task FileRepositoryPage_ListsTheRepositories_AndItsEditAndSetDefaultLinksChangeWhatItLists()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The grid's data action and its rows' links, as its options (JSON in an attribute) carry them.
+        var grid = JsonDocument.Parse(WebUtility.HtmlDecode(Regex.Match(await browser.GetStringAsync("/Configurations/FileRepository"), "data-options=\"([^\"]*)\" data-role=\"grid\"").Groups[1].Value)).RootElement;
+        var read = grid.GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
+        var links = Regex.Matches(grid.GetProperty("columns").GetProperty("items")[3].GetProperty("template").GetString()!, "href=\"([^\"]*)#=Id#\"").Select(m => m.Groups[1].Value).ToList();
+        var rows = await GetGridAsync(browser, read);
+        Assert.Equal(new[] { 0, 1, 2 }, rows.Select(x => x.GetProperty("Type").GetInt32()).Order());
+        JsonElement Row(int type) => rows.Single(x => x.GetProperty("Type").GetInt32() == type);
+        var (database, byDefault) = (Row(0).GetProperty("Id").GetString()!, rows.Single(x => x.GetProperty("Default").GetBoolean()).GetProperty("Id").GetString()!);
+        var form = await ReadFormAsync(browser, links[0] + database);
+        var name = form.Single(x => x.Key == "Name").Value;
+        (string, string)[] Named(string value) => form.Select(x => (x.Key, x.Key == "Name" ? value : x.Value)).ToArray();
+        try
+        {
+            Assert.True((await PostAsync(browser, "/FileRepository/Edit", Named("Files in the database"))).GetProperty("Succeed").GetBoolean());
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync(links[1] + database)).StatusCode);
+            rows = await GetGridAsync(browser, read);
+            Assert.Equal(("Files in the database", true, false), (Row(0).GetProperty("Name").GetString(), Row(0).GetProperty("Default").GetBoolean(), Row(1).GetProperty("Default").GetBoolean()));
+
+            var refused = await PostAsync(browser, "/FileRepository/Edit", Named(""));
+            Assert.False(refused.GetProperty("Succeed").GetBoolean());
+            Assert.Contains("Name is required!", refused.GetProperty("Html").GetString());
+        }
+        finally
+        {
+            await PostAsync(browser, "/FileRepository/Edit", Named(name));
+            await browser.GetAsync(links[1] + byDefault);
+        }
+    }
+
     /// <summary>A mailbox read over IMAP from the server that makes issues of its mail, sending through the SMTP sink.</summary>
     private static async Task CreateMailboxAsync(HttpClient browser, ImapServer imap, SmtpSink smtp)
     {
