@@ -181,8 +181,8 @@ public class GetDocumentQueryHandler : GetQueryHandler<GetDocumentQuery, Domain.
 				var currentDocument = document;
 				// Built from relation rows whose context code marks the contractor side; the same
 				// rows split into contractor and contracting lists.
-				currentDocument.ContractorOrganization = currentDocument.DocumentRelationDocument.Where( x => x.OrganizationId != null && x.DocumentRelationContext.SystemCode == DocumentOrganizationRelationContextCode.ContractorOrganization ).Select( x => x.Organization ).ToList();
-				document.ContractingOrganizations = document.DocumentRelationDocument.Where( x => x.OrganizationId != null && x.DocumentRelationContext.SystemCode == DocumentOrganizationRelationContextCode.ContractingOrganization ).Select( x => x.Organization ).ToList();
+				currentDocument.ContractorOrganization = currentDocument.DocumentRelationDocument.Where( x => x.OrganizationId != null && x.DocumentRelationContext?.SystemCode == DocumentOrganizationRelationContextCode.ContractorOrganization ).Select( x => x.Organization ).ToList();
+				document.ContractingOrganizations = document.DocumentRelationDocument.Where( x => x.OrganizationId != null && x.DocumentRelationContext?.SystemCode == DocumentOrganizationRelationContextCode.ContractingOrganization ).Select( x => x.Organization ).ToList();
 			}
 		}
 
