@@ -585,6 +585,16 @@ public class FormsDocumentsConsoleTests
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var name = "GSerial" + Guid.NewGuid().ToString("N")[..6];
+        var attributeId = await AddAttributeToTheDocumentFormAsync(browser, name);
+        await CreateDocumentAsync(browser, "DOC-" + name, attribute: name, value: "SN-" + name);
+
+        var hints = await JsonAsync(browser, $"/AttributeValues/AttributeHints?attributeId={attributeId}&strFilter=SN-{name[..9]}");
+        Assert.Equal(new[] { "SN-" + name }, hints.EnumerateArray().Select(x => x.GetString()));
+    }
+
+    /// <summary>Creates a text attribute and adds it to the default document form in its designer; gives its id.</summary>
+    private async Task<string> AddAttributeToTheDocumentFormAsync(HttpClient browser, string name)
+    {
         var form = Fields(await Page(browser, "/DocumentAttributes/Create"));
         form["Attribute.Name"] = name;
         form["Attribute.DataTypeId"] = "3";
@@ -593,7 +603,6 @@ public class FormsDocumentsConsoleTests
         await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
         var attributeId = (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
 
-        // Added to the default document form in its designer, then filled on a new document.
         var formId = (await GridAsync(browser, "/FormDefinitions/All")).First(x => x.GetProperty("Type").GetInt32() == 3).GetProperty("Id").GetString();
         var designer = await Page(browser, $"/FormDefinitions/Details?id={formId}");
         var fields = Fields(designer);
@@ -602,10 +611,7 @@ public class FormsDocumentsConsoleTests
         fields[$"Attributes[{next}].Label"] = name;
         fields[$"Attributes[{next}].LayoutSectionNumber"] = "1";
         Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/DocumentAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
-        await CreateDocumentAsync(browser, "DOC-" + name, attribute: name, value: "SN-" + name);
-
-        var hints = await JsonAsync(browser, $"/AttributeValues/AttributeHints?attributeId={attributeId}&strFilter=SN-{name[..9]}");
-        Assert.Equal(new[] { "SN-" + name }, hints.EnumerateArray().Select(x => x.GetString()));
+        return attributeId!;
     }
 
     private async Task<string> CreateDocumentTypeAsync(HttpClient browser, string name)
@@ -639,7 +645,7 @@ public class FormsDocumentsConsoleTests
 
     /// <summary>The field prefix ("Attributes[n]") of the named attribute on a rendered document form.</summary>
     private static string AttributeField(string page, string attributeName)
-        => Regex.Match(page, $"name=\"(Attributes\\[\\d+\\])\\.Attribute\\.Name\" value=\"{attributeName}\"").Groups[1].Value;
+        => Regex.Match(page, $"name=\"(Attributes\\[\\d+\\])\\.Attribute\\.Name\"[^>]*value=\"{attributeName}\"").Groups[1].Value;
 
     /// <summary>Runs an action's result as MVC does and gives the HTML it writes.</summary>
     private static async Task<string> RenderAsync(Controller controller, Task<IActionResult> action)
@@ -1010,4 +1016,46 @@ public class FormsDocumentsConsoleTests
     /// <summary>The address a dialog's widget of that name reads its choices from.</summary>
     private static string ReadUrl(string html, string name)
         => Options(html, name).GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
+
+    [Fact]
+    public async Task DocumentDetailsPanels_EachPanelType_ShowsTheDocumentsDataOfThatPanel()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "GPanel" + Guid.NewGuid().ToString("N")[..6];
+        await AddAttributeToTheDocumentFormAsync(browser, name);
+        // A type of its own, with no form of its own: its documents take the default document form.
+        var documentId = await CreateDocumentAsync(browser, name, await CreateDocumentTypeAsync(browser, "Type " + name), name, "PV-" + name);
+        var page = await Page(browser, $"/Documents/Edit?id={documentId}");
+        var form = Fields(page);
+        form[AttributeField(page, "DocumentName") + ".StringValue"] = name + "-renamed";
+        Assert.True((await PostJsonAsync(browser, "/Documents/Edit", form)).GetProperty("Success").GetBoolean());
+
+        var child = await CreateDocumentAsync(browser, name + "-child");
+        var fileId = await UploadAsync(browser, "panel file");
+        var personId = (await GridAsync(browser, "/Persons/All")).First(x => x.GetProperty("FullName").GetString() == "User User").GetProperty("Id").GetString()!;
+        page = await Page(browser, "/Organizations/Create");
+        form = Fields(page);
+        form["OrganizationTypeId"] = Regex.Match(page, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value;
+        form[AttributeField(page, "OrganizationName") + ".StringValue"] = name + " organization";
+        form[AttributeField(page, "OrganizationNIP") + ".StringValue"] = "DE" + Random.Shared.Next(100000000, 999999999);
+        var organizationId = (await PostJsonAsync(browser, "/Organizations/Create", form)).GetProperty("localId").GetString()!;
+        page = await Page(browser, "/CostCenters/Create");
+        form = Fields(page);
+        form[AttributeField(page, "CostCenterNumber") + ".StringValue"] = "CC-" + name;
+        form[AttributeField(page, "CostCenterName") + ".StringValue"] = name + " cost centre";
+        var costCenterId = (await PostJsonAsync(browser, "/CostCenters/Create", form)).GetProperty("costCenterId").GetString()!;
+        foreach (var (action, field, id) in new[] { ("AssignAttachments", "FileResourceIds", fileId), ("AssignDocument", "DocumentIds", child), ("AssignPerson", "PersonId", personId), ("AssignOrganization", "OrganizationId", organizationId), ("AssignCostCenter", "CostCenterId", costCenterId) })
+            await AssertPostSucceedsAsync(browser, "/Documents/" + action, new() { ["ParentDocumentId"] = documentId, [field] = id });
+
+        // Each panel shows the document's data of its kind, in its own content or in the rows its grid reads.
+        var shown = new[] { name + "-renamed", fileId, child, personId, organizationId, costCenterId, "PV-" + name, name + "-renamed", "PV-" + name };
+        for (var panelType = 0; panelType < shown.Length; panelType++)
+        {
+            var reply = await console.CallAsync<DocumentsController, JsonResult>(c => c.WidgetPartial(Guid.Parse(documentId), true, (Pelbefen.Shared.Dashboards.Widgets.DocumentPanelType)panelType, null!));
+            var html = JsonDocument.Parse(JsonSerializer.Serialize(reply.Value)).RootElement.GetProperty("Html").GetString()!;
+            Assert.DoesNotContain("could not be found", html);
+            var read = Regex.Match(WebUtility.HtmlDecode(html), "\"read\":\\{\"url\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Contains(shown[panelType], read.Length > 0 ? string.Join(" ", await GridAsync(browser, read)) : html);
+        }
+    }
 }
