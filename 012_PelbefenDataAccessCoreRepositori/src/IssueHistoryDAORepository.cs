@@ -26,7 +26,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         /// <summary>
         /// One history row reduced to what the time aggregations replay. HistoryDate is the first
-        /// stamp that is set: created, then modified, then removed.
+        /// stamp that is set and not MinValue: created, then modified, then removed.
         /// </summary>
         public class IssueHistoryForAggregation
         {
@@ -40,7 +40,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             public DateTime? CreatedDate { get; set; }
             public DateTime? RemovedDate { get; set; }
             public DateTime? ModifiedAt { get; set; }
-            public DateTime? HistoryDate => CreatedDate ?? ModifiedAt ?? RemovedDate;
+            public DateTime? HistoryDate => CreatedDate > DateTime.MinValue ? CreatedDate : ModifiedAt > DateTime.MinValue ? ModifiedAt : RemovedDate;
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 NewValueText = x.NewValueText,
                 OldValueId = x.OldValueId,
                 NewValueId = x.NewValueId,
-                Date = x.CreatedDate ?? x.ModifiedAt ?? x.RemovedDate,
+                Date = x.CreatedDate > DateTime.MinValue ? x.CreatedDate : x.ModifiedAt > DateTime.MinValue ? x.ModifiedAt : x.RemovedDate,
                 Author = x.CreatedBy != null ? (x.CreatedBy.Person.DisplayName != null && x.CreatedBy.Person.DisplayName != "" ? x.CreatedBy.Person.DisplayName : x.CreatedBy.Person.FirstName + " " + x.CreatedBy.Person.LastName)
                     : x.RemovedBy != null ? (x.RemovedBy.Person.DisplayName != null && x.RemovedBy.Person.DisplayName != "" ? x.RemovedBy.Person.DisplayName : x.RemovedBy.Person.FirstName + " " + x.RemovedBy.Person.LastName)
                     : x.ModifiedBy != null ? (x.ModifiedBy.Person.DisplayName != null && x.ModifiedBy.Person.DisplayName != "" ? x.ModifiedBy.Person.DisplayName : x.ModifiedBy.Person.FirstName + " " + x.ModifiedBy.Person.LastName)
@@ -241,7 +241,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var records = await GetEntityRepository()
                 .AsNoTracking()
                 .Where(x => x.IssueId == issueId && x.AttributeDefinition.SystemAttributeCode == systemAttributeCode)
-                .Where(x => (x.CreatedDate ?? x.ModifiedAt ?? x.RemovedDate) <= localBefore)
+                .Where(x => (x.CreatedDate > DateTime.MinValue ? x.CreatedDate : x.ModifiedAt > DateTime.MinValue ? x.ModifiedAt : x.RemovedDate) <= localBefore)
                 .Select(x => new IssueHistoryForAggregation
                 {
                     Id = x.Id,
@@ -268,7 +268,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var records = await GetEntityRepository()
                 .AsNoTracking()
                 .Where(x => x.IssueId == issueId && x.AttributeDefinition.SystemAttributeCode == SystemAttributeCode.IssueAssigneePerson)
-                .Where(x => (x.CreatedDate ?? x.ModifiedAt ?? x.RemovedDate) <= localBefore)
+                .Where(x => (x.CreatedDate > DateTime.MinValue ? x.CreatedDate : x.ModifiedAt > DateTime.MinValue ? x.ModifiedAt : x.RemovedDate) <= localBefore)
                 .Select(x => new IssueHistoryForAggregation
                 {
                     Id = x.Id,
@@ -305,7 +305,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             var last = await query
-                .OrderByDescending(x => x.CreatedDate ?? x.ModifiedAt ?? x.RemovedDate)
+                .OrderByDescending(x => x.CreatedDate > DateTime.MinValue ? x.CreatedDate : x.ModifiedAt > DateTime.MinValue ? x.ModifiedAt : x.RemovedDate)
                 .Select(x => new
                 {
                     DisplayName = x.CreatedBy != null ? x.CreatedBy.Person.DisplayName : x.RemovedBy != null ? x.RemovedBy.Person.DisplayName : x.ModifiedBy != null ? x.ModifiedBy.Person.DisplayName : null,
@@ -358,7 +358,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return new DataFilterBuilder<IssueHistoryEF>()
                 .AddFilterProvider(x => x.Member switch
                 {
-                    nameof(IssueHistoryInlineDto.Date) => BuildDateFilter(x, h => h.CreatedDate ?? h.ModifiedAt ?? h.RemovedDate),
+                    nameof(IssueHistoryInlineDto.Date) => BuildDateFilter(x, h => h.CreatedDate > DateTime.MinValue ? h.CreatedDate : h.ModifiedAt > DateTime.MinValue ? h.ModifiedAt : h.RemovedDate),
                     nameof(IssueHistoryInlineDto.Subtitle) => BuildStringFilter(x, h => h.AttributeDefinition.Name),
                     nameof(IssueHistoryInlineDto.Title) => BuildStringFilter(x, h => h.AttributeDefinition.Label.Entries.Where(e => e.LanguageCode == _context.UserLanguage).Select(e => e.Text).FirstOrDefault()),
                     nameof(IssueHistoryInlineDto.Author) => BuildStringFilter(x, h => h.CreatedBy != null ? h.CreatedBy.Person.FirstName + " " + h.CreatedBy.Person.LastName
@@ -368,8 +368,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 })
                 .AddSortProvider(x => x.Member switch
                 {
-                    nameof(IssueHistoryInlineDto.Date) => h => h.CreatedDate ?? h.ModifiedAt ?? h.RemovedDate,
-                    nameof(IssueHistoryInlineDto.Id) => h => h.CreatedDate ?? h.ModifiedAt ?? h.RemovedDate,
+                    nameof(IssueHistoryInlineDto.Date) => h => h.CreatedDate > DateTime.MinValue ? h.CreatedDate : h.ModifiedAt > DateTime.MinValue ? h.ModifiedAt : h.RemovedDate,
+                    nameof(IssueHistoryInlineDto.Id) => h => h.CreatedDate > DateTime.MinValue ? h.CreatedDate : h.ModifiedAt > DateTime.MinValue ? h.ModifiedAt : h.RemovedDate,
                     nameof(IssueHistoryInlineDto.Subtitle) => h => h.AttributeDefinition.Name,
                     nameof(IssueHistoryInlineDto.Title) => h => h.AttributeDefinition.Label.Entries.Where(e => e.LanguageCode == _context.UserLanguage).Select(e => e.Text).FirstOrDefault(),
                     nameof(IssueHistoryInlineDto.Author) => h => h.CreatedBy != null ? h.CreatedBy.Person.LastName

@@ -998,8 +998,11 @@ public class ServiceDeskConsoleTests
         var (status, timeline) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/GetIssueHistoryTimelineView?id={id}"));
         Assert.Equal(HttpStatusCode.OK, status);
         Assert.Contains($"/Issues/GetIssueHistory?issueId={id}", timeline);
-        var changes = (await GetJsonAsync(browser, $"/Issues/GetIssueHistory?issueId={id}")).RootElement.EnumerateArray().Select(x => x.GetProperty("NewValueTextTranslated").GetString()).ToHashSet();
-        Assert.Superset(new HashSet<string?> { "In progress", "Critical", "Printer failure" }, changes);
+        var rows = (await GetJsonAsync(browser, $"/Issues/GetIssueHistory?issueId={id}")).RootElement.EnumerateArray().ToList();
+        Assert.Superset(new HashSet<string?> { "In progress", "Critical", "Printer failure" }, rows.Select(x => x.GetProperty("NewValueTextTranslated").GetString()).ToHashSet());
+        // The status change, made just after the comment, is dated when it was made (not 1 January 0001).
+        DateTime DateOf(string field, string value) => rows.Single(x => x.GetProperty(field).GetString() == value).GetProperty("Date").GetDateTime();
+        Assert.InRange(DateOf("NewValueTextTranslated", "In progress"), DateOf("NewValueText", "Toner replaced."), DateOf("NewValueText", "Toner replaced.").AddMinutes(5));
     }
 
     [Fact]
