@@ -641,6 +641,8 @@ public class OrganizationsPeopleConsoleTests
             })).GetProperty("costCenterId").GetString()!);
         }
         await AssertGridSortsAndFiltersAsync(browser, "/CostCenters", row => ids.Contains(row.GetProperty("Id").GetString()!));
+        var filtered = await browser.PostAsync("/CostCenters/All", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "100", ["filter"] = $"Values.{name}.Value~contains~'zULU REGION'" }));
+        Assert.Equal([ids[0]], JsonDocument.Parse(await filtered.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().Select(r => r.GetProperty("Id").GetString()!));
     }
 
     private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city)

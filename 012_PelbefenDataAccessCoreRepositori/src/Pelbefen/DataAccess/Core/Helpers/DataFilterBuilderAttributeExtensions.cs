@@ -30,12 +30,13 @@ public static class DataFilterBuilderAttributeExtensions
             {
                 return null;
             }
-            var text = descriptor.Value?.ToString() ?? string.Empty;
+            // Both sides are upper-cased for a case-insensitive match, as the grids' other columns match.
+            var text = (descriptor.Value?.ToString() ?? string.Empty).ToUpper();
 
             Expression<Func<TEntity, bool>> equals = x => x.AttributeValues.Any(v => v.DefinitionId == id
-                && (v.StringValue == text || (v.DictionaryValue != null && v.DictionaryValue.Value == text)));
+                && (v.StringValue.ToUpper() == text || (v.DictionaryValue != null && v.DictionaryValue.Value.ToUpper() == text)));
             Expression<Func<TEntity, bool>> contains = x => x.AttributeValues.Any(v => v.DefinitionId == id
-                && ((v.StringValue != null && v.StringValue.Contains(text)) || (v.DictionaryValue != null && v.DictionaryValue.Value.Contains(text))));
+                && ((v.StringValue != null && v.StringValue.ToUpper().Contains(text)) || (v.DictionaryValue != null && v.DictionaryValue.Value.ToUpper().Contains(text))));
             Expression<Func<TEntity, bool>> hasValue = x => x.AttributeValues.Any(v => v.DefinitionId == id);
 
             return descriptor.Operator switch
