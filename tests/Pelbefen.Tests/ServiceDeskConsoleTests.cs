@@ -721,6 +721,36 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task IssueDetails_PanelsDefinedThroughTheWidgetForm_ShowTheIssuesData()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, subject, _) = await CreateIssueAsync(browser);
+        await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={id}");
+        var create = await browser.GetStringAsync("/WidgetDefinitions/Create");
+        var block = $"<dt>Subject</dt><dd>{Regex.Escape(subject)}</dd>.*<dt>Status</dt>";
+        var persons = "<dt>Reporter</dt><dd>([^<]+)</dd>.*<dt>Assignee persons</dt><dd>\\1</dd>";
+
+        // Each panel made through the form, with the parameters section of the panel chosen and all its switches ticked.
+        foreach (var (panel, shown) in new[] { ("AttributeList", "<dl>"), ("CommentForm", "<form method=\"post\" action=\"/Issues/AddComment\">"), ("Details", block),
+            ("DirectBlock", block), ("BasicInformation", block), ("DirectPersonBlock", persons), ("InvolvedSupportParties", persons), ("WorkflowStageList", "workflowStageTreeView"),
+            ("IssueProcessingProgress", "workflowStageTreeView"), ("WorkflowApprovalList", "<table"), ("AssetList", $"AllRelatedAssets\\?issueId={id}"), ("IssueAssets", $"AllRelatedAssets\\?issueId={id}"),
+            ("RelatedIssueList", $"AllRelatedIssues\\?issueId={id}"), ("RelatedIssues", $"AllRelatedIssues\\?issueId={id}"), ("IssueStatus", "<table"), ("IssueAccessPermissionList", "<dt>Reporter</dt><dd>[^<]+"),
+            ("IssueAccessPermissions", "<dt>Reporter</dt><dd>[^<]+"), ("WorkflowActionList", "<table"), ("OpinionAssessmentOnChangeView", "AssessmentOnChangeGrid") })
+        {
+            var form = DashboardsReportsConsoleTests.TranslationFields(create, "Title", panel);
+            foreach (var (key, value) in DashboardsReportsConsoleTests.FormFields(await browser.GetStringAsync($"/WidgetDefinitions/ParametersPartial?widgetType=IssueDetailsPanelWidget&panelType={panel}")))
+                form[key] = key.StartsWith("Parameters.Show") ? "true" : value;
+            form["Type"] = "IssueDetailsPanelWidget";
+            var definition = (await PostAsync(browser, "/WidgetDefinitions/Create", form)).RootElement.GetProperty("id").GetString();
+
+            var edit = await browser.GetStringAsync($"/WidgetDefinitions/Edit?widgetId={definition}");
+            Assert.All(form.Keys.Where(key => key.StartsWith("Parameters.Show")).Append(""), key => Assert.Matches(key == "" ? $"selected=\"selected\" value=\"\\d+\">{panel}<" : $"checked=\"checked\" id=\"{key.Replace('.', '_')}\"", edit));
+            var widget = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType={panel}&widgetDefinitionId={definition}&elementIsActive=true")).RootElement;
+            Assert.True(widget.TryGetProperty("Html", out var html) && Regex.IsMatch(html.GetString()!, shown, RegexOptions.Singleline), $"{panel}: {widget}");
+        }
+    }
+
+    [Fact]
     public async Task Issue_IsEditedThroughItsForm_AndRemovedFromTheList()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

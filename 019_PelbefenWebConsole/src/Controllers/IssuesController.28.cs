@@ -67,17 +67,17 @@ namespace Pelbefen.Web.Console.Controllers
                 IssuePanelType.AttributeList => await GetWidgetAttributes(elementId),
                 IssuePanelType.CommentForm => await GetIssueCommentFormData(widgetDefinition?.Parameters),
                 IssuePanelType.Description => await GetWidgetDescription(elementId),
-                IssuePanelType.DirectBlock => await GetWidgetBlock(widgetDefinition?.Parameters, elementId),
-                IssuePanelType.DirectPersonBlock => await GetWidgetPersonBlock(widgetDefinition?.Parameters, elementId),
+                IssuePanelType.DirectBlock or IssuePanelType.BasicInformation => await GetWidgetBlock(widgetDefinition?.Parameters, elementId),
+                IssuePanelType.DirectPersonBlock or IssuePanelType.InvolvedSupportParties => await GetWidgetPersonBlock(widgetDefinition?.Parameters, elementId),
                 IssuePanelType.Details => await GetIssueDetail(elementId, elementIsActive, htmlLocalizer),
-                IssuePanelType.WorkflowStageList => await OnIssueWorkflowStagesWidget(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.WorkflowStageList or IssuePanelType.IssueProcessingProgress => await OnIssueWorkflowStagesWidget(elementId, widgetDefinition?.Parameters),
                 IssuePanelType.WorkflowApprovalList => await GetIssueApprovalListData(),
-                IssuePanelType.IssueAccessPermissionList or IssuePanelType.IssueAccessListPanel => await OnIssueAccessPermisionListWidgetData(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.IssueAccessPermissionList or IssuePanelType.IssueAccessListPanel or IssuePanelType.IssueAccessPermissions => await OnIssueAccessPermisionListWidgetData(elementId, widgetDefinition?.Parameters),
                 IssuePanelType.History => await GetIssueHistoryWidgetData(),
                 IssuePanelType.WorkflowActionList or IssuePanelType.WorkflowStageActions => await OnIssueWorkflowStageActionsWidget(elementId),
-                IssuePanelType.AssetList => await GetIssueAssetsWidget(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.AssetList or IssuePanelType.IssueAssets => await GetIssueAssetsWidget(elementId, widgetDefinition?.Parameters),
                 IssuePanelType.OpinionAssessmentOnChangeView or IssuePanelType.OpinionAssessmentOnChange => await GetOpinionAssessmentOnChangeWidgetData(elementId, widgetDefinition?.Parameters, assessmentOnChangeViewDefinitionId, opinionOnChangeGridViewDefinitionId),
-                IssuePanelType.RelatedIssueList => await GetIssueRelatedIssuesWidget(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.RelatedIssueList or IssuePanelType.RelatedIssues => await GetIssueRelatedIssuesWidget(elementId, widgetDefinition?.Parameters),
                 IssuePanelType.IssueStatus => await GetIssueStatusStatisticViewWidgetData(elementId),
                 _ => new IssueWidgetVM(elementId)
             };
@@ -110,9 +110,23 @@ namespace Pelbefen.Web.Console.Controllers
                 // rendering.
                 ViewData["WidgetDefinition"] = widgetDefinition;
                 // The partial path comes from the enum name, for example IssuePanelType.History
-                // gives "../Partial/Issues/History". If the view is missing or rendering fails, it
-                // ends in the catch below.
-                return await JsonSucceedPartial($"../Partial/Issues/{panelType}", vm);
+                // gives "../Partial/Issues/History"; the panels read above under two names, and
+                // those whose view model has its view under another name, take that view. If the
+                // view is missing or rendering fails, it ends in the catch below.
+                var viewName = panelType switch
+                {
+                    IssuePanelType.AttributeList => nameof(IssuePanelType.AllFilters),
+                    IssuePanelType.BasicInformation => nameof(IssuePanelType.DirectBlock),
+                    IssuePanelType.InvolvedSupportParties => nameof(IssuePanelType.DirectPersonBlock),
+                    IssuePanelType.WorkflowStageList or IssuePanelType.IssueProcessingProgress => "IssueWorkflowStagesView",
+                    IssuePanelType.IssueAccessPermissionList or IssuePanelType.IssueAccessPermissions => nameof(IssuePanelType.IssueAccessListPanel),
+                    IssuePanelType.WorkflowActionList => nameof(IssuePanelType.WorkflowStageActions),
+                    IssuePanelType.IssueAssets => nameof(IssuePanelType.AssetList),
+                    IssuePanelType.OpinionAssessmentOnChangeView => nameof(IssuePanelType.OpinionAssessmentOnChange),
+                    IssuePanelType.RelatedIssues => nameof(IssuePanelType.RelatedIssueList),
+                    _ => panelType.ToString()
+                };
+                return await JsonSucceedPartial($"../Partial/Issues/{viewName}", vm);
             }
             catch (Exception)
             {

@@ -350,6 +350,8 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         parameters = new OpinionAssessmentOnChangeViewParamsVM();
                     }
+                    // The panel keeps the type chosen, which the models' own defaults name otherwise.
+                    ((WidgetIssueDetailsPanelParametersVM)parameters).PanelType = panelType;
                 }
                 // The view path is built from widgetType. Each widget type needs a view named
                 // "{type}DefinitionView.cshtml" in this folder.
