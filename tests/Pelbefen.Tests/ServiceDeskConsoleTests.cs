@@ -1003,6 +1003,54 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task ObserverAttachmentHistoryAndWorkLogBlocks_OfAnIssue_AndThePersonsAssignAssetDialog_OpenAndListWhatTheyHold()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        var observers = (await PostAsync(browser, "/Persons/All", new() { ["page"] = "1", ["pageSize"] = "2" })).RootElement.GetProperty("Data").EnumerateArray().Select(x => x.GetProperty("Id").GetString()!).ToList();
+        var files = new List<string>();
+        foreach (var name in new[] { "first.txt", "second.txt" })
+        {
+            using var upload = new MultipartFormDataContent { { new StringContent(name), "fileList", name } };
+            files.Add(JsonDocument.Parse(await (await browser.PostAsync("/FileUpload/UploadImage?type=0", upload)).Content.ReadAsStringAsync()).RootElement.GetProperty("fileId").GetString()!);
+        }
+        await PostAsync(browser, "/Issues/AssignPersons", observers.Select(p => new KeyValuePair<string, string>("PersonIds", p)).Append(new("ParentIssueId", id)).Append(new("RelationContextId", Pelbefen.Shared.IssuePersonRelationContextCode.Observer.ToString())));
+        Assert.True((await PostAsync(browser, "/Issues/AssignAttachments", files.Select(f => new KeyValuePair<string, string>("FileResourceIds", f)).Append(new("ParentDocumentId", id)))).RootElement.GetProperty("success").GetBoolean());
+        async Task<string?> IdAsync(string list, string name) => (await PostAsync(browser, list, new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray().Single(x => x.GetProperty("NameTranslated").GetString() == name).GetProperty("Id").GetString();
+        await GetJsonAsync(browser, $"/Issues/UpdatePriority?issueId={id}&priorityId={await IdAsync("/IssuePriorities/All", "Critical")}");
+        await GetJsonAsync(browser, $"/Issues/UpdateCategory?issueId={id}&categoryId={await IdAsync("/IssueCategories/All", "Printer failure")}");
+        var type = JsonDocument.Parse(await browser.GetStringAsync("/WorkLogTypes/GetAll")).RootElement[0].GetProperty("Id").GetString()!;
+        await LogWorkAsync(console, browser, id, type, "0:07");
+        await LogWorkAsync(console, browser, id, type, "0:05");
+        async Task<string> RowsAsync(string html, string action) => (await PostAsync(browser, WebUtility.HtmlDecode(Regex.Match(html, action + "[^\"\\\\]*").Value), new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").ToString();
+
+        var (status, observerBlock) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/ObserverPersonMiniBlocks?issueId={id}&isActive=true"));
+        Assert.True(status == HttpStatusCode.OK && observers.All(p => observerBlock.Contains($"/Persons/Details?id={p}")), $"{status} {observerBlock}");
+        foreach (var url in new[] { $"/Issues/FileAttachmentsPartial?issueId={id}&isActive=true", $"/Issues/GetWidget?elementId={id}&panelType=28&elementIsActive=true" })
+        {
+            var attachments = await RowsAsync((await GetJsonAsync(browser, url)).RootElement.GetProperty("Html").GetString()!, "/Issues/AllRelatedFileAttachments");
+            Assert.All(files, file => Assert.Contains(file, attachments));
+        }
+        var history = await RowsAsync((await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType=34&elementIsActive=true")).RootElement.GetProperty("Html").GetString()!, "/Issues/GetIssueHistoryForGrid");
+        Assert.True(history.Contains("Critical") && history.Contains("Printer failure"), history);
+        var workLogPanel = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType=39&elementIsActive=true")).RootElement.GetProperty("Html").GetString()!;
+        Assert.Contains("/Issues/AllRelatedWorkLogs", workLogPanel);
+        var workLogs = (await PostAsync(browser, $"/Issues/AllRelatedWorkLogs?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").EnumerateArray();
+        Assert.Equal(new[] { 5, 7 }, workLogs.Select(x => x.GetProperty("WorkTime").GetInt32()).Order());
+
+        // The asset comes from behind the asset-management licence; the person's dialog is opened and posted as its form posts it.
+        var asset = await new CmdbAssetsConsoleTests(console).CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        var (dialogStatus, dialog) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Persons/AssignAsset?personId={observers[0]}"));
+        Assert.True(dialogStatus == HttpStatusCode.OK && dialog.Contains("action=\"/Persons/AssignAsset\""), $"{dialogStatus} {dialog}");
+        var form = Form(dialog);
+        Set(form, "AssetIds", asset.ToString());
+        Set(form, "Type", ((int)Pelbefen.Shared.AssestAssigneePersonType.UsedBy).ToString());
+        Assert.True((await PostAsync(browser, "/Persons/AssignAsset", form)).RootElement.GetProperty("succeeded").GetBoolean());
+        var details = await console.CallAsync<AssetsController, IActionResult>(c => c.Details(asset, null, null, null, null, null, null, null, null, null, null, null, null, null, null));
+        Assert.Equal(Guid.Parse(observers[0]), Assert.IsType<WebConsole::Pelbefen.Web.Console.Models.CMDB.Asset.AssetDetailsVM>(Assert.IsType<ViewResult>(details).Model).Asset!.UsedById);
+    }
+
+    [Fact]
     public async Task ReservationsCalendar_ListsTheTimedAndAllDayReservationsOfItsDay_AndNoOtherDays()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -281,6 +281,26 @@ public class WebConsoleTests
         Assert.Contains("/Accounts/Login", home.Headers.Location!.OriginalString);
     }
 
+    [Fact]
+    public async Task EveryViewUnderViews_CompilesThroughTheConsolesRazorViewEngine()
+    {
+        // The views are compiled at run time: a view that does not compile shows only when it is opened.
+        var compiler = console.Services.GetRequiredService<Microsoft.AspNetCore.Mvc.Razor.Compilation.IViewCompilerProvider>().GetCompiler();
+        var root = console.Services.GetRequiredService<IWebHostEnvironment>().ContentRootPath;
+        var views = Directory.GetFiles(System.IO.Path.Combine(root, "Views"), "*.cshtml", SearchOption.AllDirectories)
+            .Where(path => System.IO.Path.GetFileName(path) != "_ViewImports.cshtml")
+            .Select(path => "/" + System.IO.Path.GetRelativePath(root, path).Replace('\\', '/'));
+        var failures = new System.Collections.Concurrent.ConcurrentBag<string>();
+
+        await Parallel.ForEachAsync(views, async (view, _) =>
+        {
+            try { await compiler.CompileAsync(view); }
+            catch (Exception e) { failures.Add($"{view}: {e.Message}"); }
+        });
+
+        Assert.True(failures.IsEmpty, string.Join("\n", failures));
+    }
+
     internal static Task<HttpResponseMessage> SignInAsync(HttpClient browser, string loginPage, string userName, string password)
     {
         var tenant = Regex.Match(loginPage, "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"|value=\"([^\"]*)\"[^>]*name=\"DralaDexId\"");

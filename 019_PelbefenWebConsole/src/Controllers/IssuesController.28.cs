@@ -73,7 +73,7 @@ namespace Pelbefen.Web.Console.Controllers
                 IssuePanelType.WorkflowStageList => await OnIssueWorkflowStagesWidget(elementId, widgetDefinition?.Parameters),
                 IssuePanelType.WorkflowApprovalList => await GetIssueApprovalListData(),
                 IssuePanelType.IssueAccessPermissionList or IssuePanelType.IssueAccessListPanel => await OnIssueAccessPermisionListWidgetData(elementId, widgetDefinition?.Parameters),
-                IssuePanelType.History => await GetIssueHistoryWidgetData(),
+                IssuePanelType.History or IssuePanelType.HistoryBlockView => await GetIssueHistoryWidgetData(),
                 IssuePanelType.WorkflowActionList or IssuePanelType.WorkflowStageActions => await OnIssueWorkflowStageActionsWidget(elementId),
                 IssuePanelType.AssetList => await GetIssueAssetsWidget(elementId, widgetDefinition?.Parameters),
                 IssuePanelType.OpinionAssessmentOnChangeView or IssuePanelType.OpinionAssessmentOnChange => await GetOpinionAssessmentOnChangeWidgetData(elementId, widgetDefinition?.Parameters, assessmentOnChangeViewDefinitionId, opinionOnChangeGridViewDefinitionId),

@@ -44,6 +44,7 @@ public class ButtonGroupItemBuilder : OptionsBuilder<ButtonGroupItemBuilder>
     public ButtonGroupItemBuilder(IDictionary<string, object?> options) : base(options) { }
     public ButtonGroupItemBuilder Text(string value) => this.Set("text", value);
     public ButtonGroupItemBuilder Icon(string value) => this.Set("icon", value);
+    public ButtonGroupItemBuilder IconClass(string value) => this.Set("iconClass", value);
     public ButtonGroupItemBuilder Selected(bool value = true) => this.Set("selected", value);
     public ButtonGroupItemBuilder Enabled(bool value = true) => this.Set("enabled", value);
     public ButtonGroupItemBuilder Badge(string value) => this.Set("badge", value);

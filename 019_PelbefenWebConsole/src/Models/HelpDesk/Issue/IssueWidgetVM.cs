@@ -25,5 +25,5 @@ public class IssueWidgetVM : ITitled, IWidgetIsActive
     /// Points the attachment list at the issue's own files plus those of its child and parent
     /// issues, not just the issue itself.
     /// </summary>
-    public FileAttachmentTemplateVM GetFileAttachmentTemplate() => FileAttachmentTemplateVM.Create(this.Id, "AllRelatedFileAttachments", "Issues", new { this.Id, IncludeChildIssues = true, IncludeParentIssues = true }).WithName("Issue_ListViewFileAttachments");
+    public FileAttachmentTemplateVM GetFileAttachmentTemplate() => FileAttachmentTemplateVM.Create(this.Id, "AllRelatedFileAttachments", "Issues", new { issueId = this.Id, IncludeChildIssues = true, IncludeParentIssues = true }).WithName("Issue_ListViewFileAttachments");
 }
