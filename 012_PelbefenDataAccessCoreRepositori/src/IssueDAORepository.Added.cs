@@ -96,6 +96,12 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
             if (grid.OnlyOpenIssues) query = query.Where(x => x.ClosedDate == null && x.CanceledDate == null);
             if (grid.CreatedLaterThan.HasValue) query = query.Where(x => x.CreatedDate > grid.CreatedLaterThan);
             if (!string.IsNullOrEmpty(text)) query = query.Where(x => x.Number.Contains(text) || x.Subject.Contains(text) || x.DescriptionPlainText.Contains(text));
+            if (grid.IssueTypeId.HasValue) query = query.Where(x => x.IssueTypeId == grid.IssueTypeId);
+            if (grid.IssueIds != null) query = query.Where(x => grid.IssueIds.Contains(x.Id));
+            if (grid.AssetId.HasValue) query = query.Where(x => x.IssueRelationIssue.Any(r => r.AssetId == grid.AssetId));
+            if (grid.ConfigurationItemId.HasValue) query = query.Where(x => x.IssueRelationIssue.Any(r => r.ConfigurationItemId == grid.ConfigurationItemId));
+            if (grid.IssueAuthorId.HasValue) query = query.Where(x => x.AuthorId == grid.IssueAuthorId);
+            if (grid.Top.HasValue) query = query.Take(grid.Top.Value);
         }
         var count = await query.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
         var language = _context.UserLanguage;

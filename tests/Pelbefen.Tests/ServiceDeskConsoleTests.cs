@@ -1357,6 +1357,54 @@ public class ServiceDeskConsoleTests
         Assert.Equal(string.Join("|", shown.Reverse()), names[1]);
     }
 
+    [Fact]
+    public async Task IssueGrid_OfATypeTheIdsAReportsGroupOrAnAssetsTab_ListsTheirIssuesAlone()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (incident, _, _) = await CreateIssueAsync(browser);
+        var task = await RulesKnowledgeBaseConsoleTests.CreateIssueAsync(browser, "", "Replace the toner", $"&issueTypeCode={Pelbefen.Shared.IssueTypeCode.Task}");
+        var taskType = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Task)["Id"];
+        async Task<List<string?>> Ids(string url) => (await PostAsync(browser, url, new() { ["page"] = "1", ["pageSize"] = "1000" })).RootElement.GetProperty("Data").EnumerateArray().Select(x => x.GetProperty("Id").GetString()).ToList();
+
+        // The incident's card moved to "In progress" on the board: the board's update answers that card alone.
+        var inProgress = await ScalarAsync<Guid>($"SELECT \"Id\" FROM \"IssueStatus\" WHERE \"SystemStatusCode\" = '{Pelbefen.Shared.SystemIssueStatusCode.InProgress}'");
+        Assert.Equal([incident], await Ids($"/Issues/Update?Id={incident}&IssueStatusNumericId={inProgress}"));
+
+        // A user-defined report of the issues by status, made through its dialog; its "In progress" group opened as the issue list.
+        var page = await browser.GetStringAsync("/Reports/Create?module=0&businessObject=0");
+        var form = DashboardsReportsConsoleTests.FormFields(page);
+        foreach (var (key, value) in DashboardsReportsConsoleTests.TranslationFields(page, "Name", "Issues by status"))
+            form[key] = value;
+        form["ReportDefinitionTypeSystemCode"] = Pelbefen.Shared.SystemReportDefinitionTypeCode.UserDefined.ToString();
+        form["Configuration.CategoryField"] = "IssueStatusId";
+        var report = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/Reports/Create", form)).Value<string>("id");
+        var counted = (await PostAsync(browser, "/Issues/AllReportData?categoryField=IssueStatusId&metricsItem=Issue", new() { ["page"] = "1", ["pageSize"] = "50" })).RootElement
+            .GetProperty("Data").EnumerateArray().Single(x => x.GetProperty("GroupingObjectId").GetString() == inProgress.ToString()).GetProperty("Data").GetDouble();
+        var group = await Ids($"/Issues/AllForGrid?reportId={report}&reportGroupingObjectId={inProgress}");
+        Assert.True(group.Contains(incident) && !group.Contains(task) && group.Count == counted, string.Join(",", group));
+        var ofTask = await Ids($"/Issues/AllForGrid?issueTypeId={taskType}");
+        Assert.True(ofTask.Contains(task) && !ofTask.Contains(incident), string.Join(",", ofTask));
+
+        // An asset made behind the licence, the task related to it: the asset's issue tab lists the task alone.
+        var (asset, assetType) = (Guid.Empty, Guid.Empty);
+        foreach (var type in Newtonsoft.Json.Linq.JToken.FromObject(Assert.IsType<JsonResult>(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, Pelbefen.Shared.AssetCIType.Asset))).Value!))
+        {
+            var assetForm = (WebConsole::Pelbefen.Web.Console.Models.CMDB.Asset.AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.ToObject<Guid>()))).Model!;
+            var nameAttribute = assetForm.Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.AssetName);
+            if (nameAttribute == null || assetForm.Attributes.Any(x => x.Required && x != nameAttribute)) continue;
+            nameAttribute.StringValue = "Printer " + Guid.NewGuid().ToString("N")[..6];
+            asset = Newtonsoft.Json.Linq.JToken.FromObject(Assert.IsType<JsonResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(assetForm))).Value!)["AssetId"]!.ToObject<Guid>();
+            assetType = type["Id"]!.ToObject<Guid>();
+            break;
+        }
+        var assignForm = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignAsset?issueId={task}"))).Body);
+        Set(assignForm, "AssetTypeId", assetType.ToString());
+        Set(assignForm, "AssetId", asset.ToString());
+        Assert.True((await PostAsync(browser, "/Issues/AssignAsset", assignForm)).RootElement.GetProperty("success").GetBoolean());
+        var tab = (WebConsole::Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.AjaxGridDataSource)((RelatedIssueGridVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.GetIssuesGridView(asset))).Model!).DataSource;
+        Assert.Equal([task], await Ids($"/Issues/AllForGrid?assetId={((IDictionary<string, object?>)tab.RouteData)["AssetId"]}"));
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {

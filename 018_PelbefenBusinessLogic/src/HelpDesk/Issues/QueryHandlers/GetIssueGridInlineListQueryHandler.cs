@@ -2,6 +2,8 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.BusinessLogic.Services.Common.Reports;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Reports;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
@@ -17,11 +19,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
         private readonly DAOContext context;
         private readonly ICallingUserService userService;
         private readonly UserConditionalGroupService conditionalService;
-        public GetIssueGridInlineListQueryHandler(DAOContext context, ICallingUserService userService, UserConditionalGroupService conditionalService)
+        private readonly AutoMapper.IMapper mapper;
+        public GetIssueGridInlineListQueryHandler(DAOContext context, ICallingUserService userService, UserConditionalGroupService conditionalService, AutoMapper.IMapper mapper)
         {
             this.context = context;
             this.userService = userService;
             this.conditionalService = conditionalService;
+            this.mapper = mapper;
         }
 
         public async Task<ICommandResult> Handle(GetIssueGridInlineListQuery request, CancellationToken cancellationToken)
@@ -38,6 +42,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
             bool withHasNewComment = request.With?.Remove("HasNewComment") == true;
 
             var levels = await this.conditionalService.GetIssueDataAccessLevels();
+            if (request.ReportId.HasValue && request.ReportGroupingObjectId != null)
+                request.IssueIds = await this.GetReportGroupIssueIds(request, levels);
 
             var result = await this.context.IssueRepository.GetAllForGridAsyncNEW(request, userService.IdentityId, userService.UserId, userService.UserIsAgent(),
                 levels);
@@ -63,6 +69,30 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
             // Styles are computed only for the ids of the rows returned.
             var styles = await this.context.IssueRepository.GetItemStyles(templates.Data, result.Data.Select(x => x.Id));
             return new CommandResult(result) { Styles = styles };
+        }
+
+        /// <summary>
+        /// The issues a user-defined report counted in the given group (and sub-group): the report's
+        /// data, built as the report builds it, with the issue as the other grouping level, so each
+        /// row pairs a group with one issue in it. Other report types keep the ids sent.
+        /// </summary>
+        private async Task<List<Guid>> GetReportGroupIssueIds(GetIssueGridInlineListQuery request, List<Domain.Entities.AccessLevels.Levels.IssueDataAccessLevel> levels)
+        {
+            var report = (await this.context.ReportDefinitionRepository.GetAsync(request.ReportId.Value)).Data.FirstOrDefault();
+            if (report?.ReportDefinitionTypeId == null || (await this.context.ReportDefinitionTypeRepository.GetAsync(report.ReportDefinitionTypeId.Value)).Data.FirstOrDefault()?.SystemCode != Shared.SystemReportDefinitionTypeCode.UserDefined)
+                return request.IssueIds;
+            var parameters = Newtonsoft.Json.JsonConvert.DeserializeObject<ReportDataParameters>(report.DataParameters);
+            var builder = new ServiceDeskReportDataBuilder(this.context, this.userService, this.conditionalService, this.mapper);
+            async Task<List<Web.DTO.Reports.ReportData.ReportDataDto>> Rows(string field, string subField) => (await builder.GetReportData(new Web.DTO.HelpDesk.Issue.Queries.GetIssueReportDataListQuery
+            {
+                ChartCategoryField = field, ChartField = subField, MetricsItem = parameters.MetricsItem, DateAggregate = parameters.GetDateAggregate(),
+                DataSourceRequest = ReportDefinitionService.BuildDataQuery(null, parameters.Filters).DataSourceRequest
+            }, field, subField, this.userService.UserId, !this.userService.UserIsAgent(), levels)).Data;
+
+            var ids = (await Rows(parameters.CategoryField, "IssueId")).Where(x => x.GroupingObjectId == request.ReportGroupingObjectId).Select(x => x.SubgroupingObjectId);
+            if (request.ReportSubGroupingObjectId != null)
+                ids = ids.Intersect((await Rows("IssueId", parameters.Field)).Where(x => x.SubgroupingObjectId == request.ReportSubGroupingObjectId).Select(x => x.GroupingObjectId));
+            return ids.Select(Guid.Parse).ToList();
         }
 
         private async Task ApplyCustomFilters(GetIssueGridInlineListQuery request)
