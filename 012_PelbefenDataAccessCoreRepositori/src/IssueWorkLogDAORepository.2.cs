@@ -33,6 +33,8 @@ public partial class IssueWorkLogDAORepository
 
 	{
 
+		public Guid Id { get; set; }
+
 		public Guid? PersonId { get; set; }
 
 		public DateTime WorkDate { get; set; }

@@ -249,12 +249,14 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
     }
 
     /// <summary>
-    /// Return for GRID in issue details: the work logs with their person and the issue's fields.
+    /// Return for GRID in issue details: the work logs with their person and the issue's fields;
+    /// with ids (a report's group), those work logs alone.
     /// </summary>
-    public Task<DataAccessResult<IssueWorkLogGridInlineDto>> GetAllForGrid(GetIssueWorkLogGridInlineListQuery dataQuery, List<WorkLogDataAccessLevel>? accessLevels = null)
+    public Task<DataAccessResult<IssueWorkLogGridInlineDto>> GetAllForGrid(GetIssueWorkLogGridInlineListQuery dataQuery, List<WorkLogDataAccessLevel>? accessLevels = null, List<Guid>? ids = null)
     {
         var language = _context.UserLanguage;
         return GetAllAsync(CreateBaseQueryForGetAll(accessLevels)
+            .Where(x => ids == null || ids.Contains(x.Id))
             .Select(x => new IssueWorkLogGridInlineDto
             {
                 Id = x.Id,
@@ -315,6 +317,7 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
             .AsNoTracking()
             .Select(x => new ReportWorkTimeGroupedByPersonInTimeItem
             {
+                Id = x.Id,
                 PersonId = x.PersonId,
                 WorkDate = x.WorkDate,
                 WorkTime = x.WorkTime,

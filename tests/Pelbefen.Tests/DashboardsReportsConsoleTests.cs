@@ -528,4 +528,36 @@ public class DashboardsReportsConsoleTests
         var dataColumn = sheet.Row(3).CellsUsed().Single(x => x.GetString() == "Data").Address.ColumnNumber;
         Assert.Equal(new[] { "2" }, sheet.Column(dataColumn).CellsUsed().Skip(1).Select(x => x.GetString()));
     }
+
+    [Fact]
+    public async Task WorkTimeReport_GroupedByPerson_ItsGroupOfOnePersonOpenedAsTheWorkLogList_ListsThatPersonsWorkLogsAlone()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The admin's work on one issue, a new person's on it and on another.
+        var person = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Ola", ["LastName"] = "Worker" })).Value<string>("id")!;
+        var issues = new[] { await CreateIssueAsync(browser, "Worked by two"), await CreateIssueAsync(browser, "Worked by one") };
+        await ServiceDeskConsoleTests.LogWorkAsync(console, browser, issues[0], "", "0:05");
+        foreach (var (issue, time) in new[] { (issues[0], "0:03"), (issues[1], "0:07") })
+        {
+            var logged = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/IssueWorkLogs/Create?issueId={issue}", "/IssueWorkLogs/Create", new() { ["WorkTimeStr"] = time, ["PersonId"] = person });
+            Assert.True(logged.Value<bool>("Status"), logged.ToString());
+        }
+
+        // A work-time report grouped by person, made through its dialog.
+        var page = await browser.GetStringAsync("/Reports/Create?module=0&businessObject=116");
+        var form = FormFields(page);
+        foreach (var (key, value) in TranslationFields(page, "Name", "Work time per person"))
+        {
+            form[key] = value;
+        }
+        form["Configuration.AggregateField"] = "15";
+        var created = await PostFormAsync(browser, "/Reports/Create", form);
+        Assert.True(created.Value<bool>("succeed"), created.ToString());
+
+        // The person's group opened as the work-log list; its grid's rows are that person's two work logs.
+        var list = await browser.GetStringAsync($"/IssueWorkLogs/Index?reportId={created.Value<string>("id")}&reportGroupingObjectId={person}");
+        var rows = await PostFormAsync(browser, Regex.Match(list, "/IssueWorkLogs/AllForGrid\\?reportId[^&\"]*").Value.Replace("\\u0026", "&"), new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.Equal(new[] { 3, 7 }, rows["Data"]!.Select(x => x.Value<int>("WorkTime")).Order());
+        Assert.All(rows["Data"]!, x => Assert.Equal(person, x.Value<string>("PersonId")));
+    }
 }

@@ -718,6 +718,23 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
         }
 
         /// <summary>
+        /// Ids of the work logs that the saved report counts in a group (and sub-group), each named
+        /// by its key as text, empty for none: the rows and grouping of
+        /// GetReportWorkTimeGroupedByPersonInTime with the report's own fields and filters.
+        /// </summary>
+        public async Task<List<Guid>> GetReportWorkTimeGroupWorkLogIds(Guid reportId, string group, string subGroup, List<WorkLogDataAccessLevel> accessLevels = null)
+        {
+            var parameters = Newtonsoft.Json.JsonConvert.DeserializeObject<Pelbefen.BusinessLogic.Services.Common.Reports.ReportDataParameters>((await context.ReportDefinitionRepository.GetAsync(reportId)).Data.Single().DataParameters);
+            var aggregate = int.TryParse(parameters.AggregateField, out var field) ? field : 0;
+            int? subAggregate = int.TryParse(parameters.SubAggregateField, out var subField) ? subField : null;
+            var items = await context.IssueWorkLogRepository.GetReportWorkTimeGroupedByPersonInTime(ReportDefinitionService.BuildDataQuery(null, parameters.Filters), aggregate, subAggregate, parameters.UnitType, accessLevels);
+            return GroupWithSubgroups(items, GroupExpr(aggregate), subAggregate.HasValue ? GroupExpr(subAggregate.Value) : null)
+                .Where(g => group == null || (g.Key?.ToString() ?? "") == group)
+                .SelectMany(g => g.SubGroups?.Where(x => subGroup == null || (x.Key?.ToString() ?? "") == subGroup).SelectMany(x => x.Items) ?? g.Items)
+                .Select(x => x.Id).ToList();
+        }
+
+        /// <summary>
         /// An empty or null column means WorkTime. Any name other than the two listed throws
         /// ArgumentException before any data is loaded.
         /// </summary>
