@@ -592,18 +592,20 @@ public class FormsDocumentsConsoleTests
         Assert.Equal(new[] { "SN-" + name }, hints.EnumerateArray().Select(x => x.GetString()));
     }
 
-    /// <summary>Creates a text attribute and adds it to the default document form in its designer; gives its id.</summary>
-    private async Task<string> AddAttributeToTheDocumentFormAsync(HttpClient browser, string name)
+    /// <summary>Creates a text attribute (or a multi select (7) over the given dictionary) and adds it to the default document form (or the given one) in its designer; gives its id.</summary>
+    private async Task<string> AddAttributeToTheDocumentFormAsync(HttpClient browser, string name, string? dictionaryId = null, string? formId = null)
     {
         var form = Fields(await Page(browser, "/DocumentAttributes/Create"));
         form["Attribute.Name"] = name;
         form["Attribute.DataTypeId"] = "3";
+        if (dictionaryId != null)
+            (form["Attribute.DataTypeId"], form["Attribute.ControlTypeId"], form["Attribute.DictionaryDefinitionId"]) = ("5", "7", dictionaryId);
         foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
             form[text] = name;
         await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
         var attributeId = (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
 
-        var formId = (await GridAsync(browser, "/FormDefinitions/All")).First(x => x.GetProperty("Type").GetInt32() == 3).GetProperty("Id").GetString();
+        formId ??= (await GridAsync(browser, "/FormDefinitions/All")).First(x => x.GetProperty("Type").GetInt32() == 3).GetProperty("Id").GetString();
         var designer = await Page(browser, $"/FormDefinitions/Details?id={formId}");
         var fields = Fields(designer);
         var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
@@ -1057,5 +1059,23 @@ public class FormsDocumentsConsoleTests
             var read = Regex.Match(WebUtility.HtmlDecode(html), "\"read\":\\{\"url\":\"([^\"]+)\"").Groups[1].Value;
             Assert.Contains(shown[panelType], read.Length > 0 ? string.Join(" ", await GridAsync(browser, read)) : html);
         }
+
+        // A type whose own form holds a multi select over "Computer case size": its document made with two sizes picked shows their text in its Attributes panel.
+        var typeId = await CreateDocumentTypeAsync(browser, "Sizes " + name);
+        form = Fields(await Page(browser, "/DocumentFormDefinitions/Create"));
+        (form["FormDefinition.Name"], form["DocumentTypeIds"]) = ("Sizes form " + name, typeId);
+        await AssertPostSucceedsAsync(browser, "/DocumentFormDefinitions/Create", form);
+        var dictionaryId = (await GridAsync(browser, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == "Computer case size").GetProperty("Id").GetString()!;
+        await AddAttributeToTheDocumentFormAsync(browser, name + "Sizes", dictionaryId, (await GridAsync(browser, "/FormDefinitions/All?module=5&businessObject=2")).Single(x => x.GetProperty("Name").GetString() == "Sizes form " + name).GetProperty("Id").GetString());
+        page = await Page(browser, $"/Documents/Create?documenTypeId={typeId}");
+        form = Fields(page);
+        form["DocumentTypeId"] = typeId;
+        form.Remove(AttributeField(page, name + "Sizes") + ".DictionaryValueIds");
+        foreach (var (size, i) in (await JsonAsync(browser, $"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).EnumerateArray()
+            .Where(x => x.GetProperty("Value").GetString() is "Big" or "Small").Select((x, i) => (x.GetProperty("Id").GetString()!, i)))
+            form[$"{AttributeField(page, name + "Sizes")}.DictionaryValueIds[{i}]"] = size;
+        var sized = (await PostJsonAsync(browser, "/Documents/Create", form)).GetProperty("Id").GetString()!;
+        var attributes = await console.CallAsync<DocumentsController, JsonResult>(c => c.WidgetPartial(Guid.Parse(sized), true, Pelbefen.Shared.Dashboards.Widgets.DocumentPanelType.Attributes, null!));
+        Assert.Matches($"<dt>{name}Sizes</dt>\\s*<dd>(Big,Small|Small,Big)</dd>", JsonDocument.Parse(JsonSerializer.Serialize(attributes.Value)).RootElement.GetProperty("Html").GetString()!);
     }
 }

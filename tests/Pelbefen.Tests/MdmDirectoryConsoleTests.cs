@@ -243,6 +243,13 @@ public class MdmDirectoryConsoleTests
         Assert.True(organization.TryGetProperty("localId", out _), organization.GetRawText());
         var organizationId = organization.GetProperty("localId").GetString()!;
 
+        // A person attribute, a single select over the dictionary "Computer case size", to which the directory's title is mapped; John Doe's title is one of its values.
+        ldap.Modify($"dn: cn=John Doe,ou=People,{LdapServer.Suffix}\nchangetype: modify\nadd: title\ntitle: Medium\n");
+        var size = "FKSize" + Guid.NewGuid().ToString("N")[..6];
+        var dictionaryId = (await RowsAsync(admin, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == "Computer case size").GetProperty("Id").GetString()!;
+        Assert.True((await PostJsonAsync(admin, "/PersonAttributes/Create", FormFields(await admin.GetStringAsync("/PersonAttributes/Create"), "Attribute.", ("Attribute.Name", size), ("Attribute.DataTypeId", "5"),
+            ("Attribute.ControlTypeId", "6"), ("Attribute.DictionaryDefinitionId", dictionaryId), ("Attribute.Label.Entries[0].Text", size), ("Attribute.Label.Entries[1].Text", size)))).GetProperty("success").GetBoolean());
+
         // The form's own defaults (filters, identification, field mapping) are posted back with the chosen server, unit and organization.
         var form = await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/Create");
         // Mapping rows are added as the grid's "Add new value" does: units take their names from "ou", workstations their names from "cn" and descriptions from "description".
@@ -252,7 +259,8 @@ public class MdmDirectoryConsoleTests
             ($"Config.FieldMapping[{row}].DataType", "0"), ($"Config.FieldMapping[{row}].ObjectType", "0"), ($"Config.FieldMapping[{row + 1}].DirectoryServiceField", "cn"),
             ($"Config.FieldMapping[{row + 1}].DomainField", "Workstation.Name"), ($"Config.FieldMapping[{row + 1}].DataType", "0"), ($"Config.FieldMapping[{row + 1}].ObjectType", "0"),
             ($"Config.FieldMapping[{row + 2}].DirectoryServiceField", "description"), ($"Config.FieldMapping[{row + 2}].DomainField", "Workstation.Description"),
-            ($"Config.FieldMapping[{row + 2}].DataType", "0"), ($"Config.FieldMapping[{row + 2}].ObjectType", "0")];
+            ($"Config.FieldMapping[{row + 2}].DataType", "0"), ($"Config.FieldMapping[{row + 2}].ObjectType", "0"), ($"Config.FieldMapping[{row + 3}].DirectoryServiceField", "title"),
+            ($"Config.FieldMapping[{row + 3}].DomainField", $"Person.{size}"), ($"Config.FieldMapping[{row + 3}].DataType", "0"), ($"Config.FieldMapping[{row + 3}].ObjectType", "0")];
         var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", FormFields(form, "Config.", chosen));
         Assert.True(savedConfiguration.GetProperty("success").GetBoolean(), savedConfiguration.GetRawText());
         var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == "FK LDAP sync").GetProperty("Id").GetString()!;
@@ -275,6 +283,10 @@ public class MdmDirectoryConsoleTests
         var persons = await RowsAsync(admin, "/Persons/All");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "Anna" && p.GetProperty("LastName").GetString() == "Smith");
+        // John Doe holds the dictionary value whose text is his title.
+        var johnDoe = persons.Single(p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe").GetProperty("Id").GetString()!;
+        var sizeId = (await RowsAsync(admin, "/PersonAttributes/All")).Single(x => x.GetProperty("Name").GetString() == size).GetProperty("Id").GetString()!;
+        Assert.Equal("Medium", await context.PersonDAORepository.GetPersonAttributeValue(Guid.Parse(sizeId), Guid.Parse(johnDoe)));
 
         // The directory's computer is listed among the directory service workstations.
         Assert.Equal(1, result.GetProperty("WorkstationChanges").GetProperty("Added").GetInt32());

@@ -692,6 +692,55 @@ public class OrganizationsPeopleConsoleTests
         }
     }
 
+    [Fact]
+    public async Task ContactsGridAtItsPagesAddress_AndACostCentreRead_GiveTheirAttributesText_AMultiSelectOverADictionaryItsValuesText()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var dictionaryId = (await RowsAsync(browser, "/DictionaryDefinitions/All")).Single(d => d.GetProperty("Name").GetString() == "Computer case size").GetProperty("Id").GetString()!;
+        var sizes = JsonDocument.Parse(await browser.GetStringAsync($"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).RootElement.EnumerateArray()
+            .ToDictionary(x => x.GetProperty("Value").GetString()!, x => x.GetProperty("Id").GetString()!);
+        await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Note" + tag);
+        await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Sizes" + tag, dictionaryId);
+        await AddAttributeToTheFormAsync(browser, "CostCenterAttributes", 4, "CcSizes" + tag, dictionaryId);
+        string Picked(string form, string name, int index) => $"Attributes[{Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{name}\"").Groups[1].Value}].DictionaryValueIds[{index}]";
+
+        // A contact holding a text and two sizes, read at the address the contacts page gives its grid.
+        var form = await browser.GetStringAsync("/Contacts/Create");
+        var contact = (await PostFormAsync(browser, "/Contacts/Create", "/Contacts/Create", new()
+        {
+            [Attribute(form, "ContactName")] = "bravo" + tag, [Attribute(form, "Note" + tag)] = "bravo north", [Picked(form, "Sizes" + tag, 0)] = sizes["Big"], [Picked(form, "Sizes" + tag, 1)] = sizes["Medium"],
+        })).GetProperty("ContactId").GetString();
+        var values = (await RowsAsync(browser, GridRead(await browser.GetStringAsync("/Contacts"), "GridContacts"))).Single(c => c.GetProperty("Id").GetString() == contact).GetProperty("Values");
+        Assert.Equal("bravo north", values.GetProperty("Note" + tag).GetProperty("Value").GetString());
+        Assert.Equal(["Big", "Medium"], values.GetProperty("Sizes" + tag).GetProperty("StringValue").GetString()!.Split(',').Order());
+
+        // A cost centre holding two sizes, as Web.API answers its read to the console.
+        form = await browser.GetStringAsync("/CostCenters/Create");
+        var costCenter = (await PostFormAsync(browser, "/CostCenters/Create", "/CostCenters/Create", new()
+        {
+            [Attribute(form, "CostCenterNumber")] = "CC-" + tag, [Attribute(form, "CostCenterName")] = "Sizes " + tag, [Picked(form, "CcSizes" + tag, 0)] = sizes["Big"], [Picked(form, "CcSizes" + tag, 1)] = sizes["Small"],
+        })).GetProperty("costCenterId").GetString()!;
+        var read = await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.CostCentersController, Pelbefen.Web.DTO.Core.CostCenter.CostCenterDto>(c =>
+            Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>(c.HttpContext.RequestServices).CostCenters.WithAttributeValues().GetAsync(Guid.Parse(costCenter)));
+        Assert.Equal(["Big", "Small"], read.AttributeValues.Single(v => v.Attribute?.Name == "CcSizes" + tag).StringValue!.Split(',').Order());
+    }
+
+    /// <summary>Creates a text attribute, or a multi select (7) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
+    private static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null)
+    {
+        var attribute = new Dictionary<string, string> { ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name };
+        if (dictionaryId != null)
+            (attribute["Attribute.DataTypeId"], attribute["Attribute.ControlTypeId"], attribute["Attribute.DictionaryDefinitionId"]) = ("5", "7", dictionaryId);
+        await PostFormAsync(browser, $"/{screen}/Create", $"/{screen}/Create", attribute);
+        var attributeId = (await RowsAsync(browser, $"/{screen}/All")).Single(a => a.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={(await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == formType).GetProperty("Id").GetString()}");
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        (fields[$"Attributes[{next}].Attribute.Id"], fields[$"Attributes[{next}].Label"], fields[$"Attributes[{next}].LayoutSectionNumber"]) = (attributeId, name, "1");
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync($"/{screen}/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+    }
+
     private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city)
     {
         var form = await browser.GetStringAsync("/Organizations/Create");

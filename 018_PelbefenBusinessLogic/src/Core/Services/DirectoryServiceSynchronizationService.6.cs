@@ -136,7 +136,7 @@ public partial class DirectoryServiceSynchronizationService
         if (a.DataType == AttributeDataType.Numeric) { av.NumericValue = Convert.ToDouble(v); }
         if (a.DataType == AttributeDataType.Decimal) { av.DecimalValue = Convert.ToDecimal(v); }
         if (a.DataType == AttributeDataType.String) { av.StringValue = v?.ToString() ?? ""; }
-        if (a.DataType == AttributeDataType.DictionaryReference)
+        if (a.DataType == AttributeDataType.DictionaryValue)
         {
             var d = dictionaries.Where(x => x.Id == a.DictionaryDefinitionId).FirstOrDefault();
             // Dictionary entries match case-insensitively on their text, so "Sales" and "sales"
@@ -169,7 +169,7 @@ public partial class DirectoryServiceSynchronizationService
         if (a.DataType == AttributeDataType.Numeric) { av.NumericValue = Convert.ToDouble(v); }
         if (a.DataType == AttributeDataType.Decimal) { av.DecimalValue = Convert.ToDecimal(v); }
         if (a.DataType == AttributeDataType.String) { av.StringValue = v?.ToString() ?? ""; }
-        if (a.DataType == AttributeDataType.DictionaryReference)
+        if (a.DataType == AttributeDataType.DictionaryValue)
         {
             var d = dictionaries.Where(x => x.Id == a.DictionaryDefinitionId).FirstOrDefault();
             av.DictionaryValueId = d?.Values.Where(x => (x.Value ?? "").ToLower() == (v?.ToString() ?? "").ToLower()).FirstOrDefault()?.Id;

@@ -94,14 +94,14 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
             {
                 contact.MapDictionaryAttributes();
 
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryReference && x.DictionaryValueId != null))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
                     // An unknown definition or value id leaves StringValue null instead of
                     // throwing.
                     attribute.StringValue = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 // - handle dictionary multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryReference && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
                 {
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the selected ids and drops ids with no matching

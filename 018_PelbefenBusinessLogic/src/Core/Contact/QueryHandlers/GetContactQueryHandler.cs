@@ -48,14 +48,14 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
             {
                 contact.MapDictionaryAttributes();
 
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryReference && x.DictionaryValueId != null))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
                     // Single-choice dictionary attribute: its value id is replaced by the matching
                     // text, or by null when no match is found.
                     attribute.StringValue = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 // - handle dictionary multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryReference && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
                 {
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Multi-choice dictionary ids are joined into comma-separated text; a null id

@@ -13,7 +13,7 @@ namespace Pelbefen.Web.Console.Models.Core.Contact
     /// </summary>
     public class ContactsGridVM : GridReportVM<ContactVM>
     {
-        public override GridDataSource DataSource { get; set; } = new AjaxGridDataSource("All", "Contacts", true, "");
+        public override GridDataSource DataSource { get; set; } = new AjaxGridDataSource("All", "Contacts", new { withCustomAttributes = true }, "");
         private List<GridDataColumn> attributeValueColumns = new();
         private List<AttributeDefinitionDto> attributes = new();
         public ContactsGridVM() : base("GridContacts")
