@@ -702,18 +702,20 @@ public class OrganizationsPeopleConsoleTests
             .ToDictionary(x => x.GetProperty("Value").GetString()!, x => x.GetProperty("Id").GetString()!);
         await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Note" + tag);
         await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Sizes" + tag, dictionaryId);
+        await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Size" + tag, dictionaryId, "6");
         await AddAttributeToTheFormAsync(browser, "CostCenterAttributes", 4, "CcSizes" + tag, dictionaryId);
-        string Picked(string form, string name, int index) => $"Attributes[{Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{name}\"").Groups[1].Value}].DictionaryValueIds[{index}]";
+        string Picked(string form, string name, int index) => $"Attributes[{Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{name}\"").Groups[1].Value}].DictionaryValueId" + (index < 0 ? "" : $"s[{index}]");
 
-        // A contact holding a text and two sizes, read at the address the contacts page gives its grid.
+        // A contact holding a text, a size and two sizes, read at the address the contacts page gives its grid.
         var form = await browser.GetStringAsync("/Contacts/Create");
         var contact = (await PostFormAsync(browser, "/Contacts/Create", "/Contacts/Create", new()
         {
-            [Attribute(form, "ContactName")] = "bravo" + tag, [Attribute(form, "Note" + tag)] = "bravo north", [Picked(form, "Sizes" + tag, 0)] = sizes["Big"], [Picked(form, "Sizes" + tag, 1)] = sizes["Medium"],
+            [Attribute(form, "ContactName")] = "bravo" + tag, [Attribute(form, "Note" + tag)] = "bravo north", [Picked(form, "Sizes" + tag, 0)] = sizes["Big"], [Picked(form, "Sizes" + tag, 1)] = sizes["Medium"], [Picked(form, "Size" + tag, -1)] = sizes["Medium"],
         })).GetProperty("ContactId").GetString();
         var values = (await RowsAsync(browser, GridRead(await browser.GetStringAsync("/Contacts"), "GridContacts"))).Single(c => c.GetProperty("Id").GetString() == contact).GetProperty("Values");
         Assert.Equal("bravo north", values.GetProperty("Note" + tag).GetProperty("Value").GetString());
         Assert.Equal(["Big", "Medium"], values.GetProperty("Sizes" + tag).GetProperty("StringValue").GetString()!.Split(',').Order());
+        Assert.Equal("Medium", values.GetProperty("Size" + tag).GetProperty("StringValue").GetString());
 
         // A cost centre holding two sizes, as Web.API answers its read to the console.
         form = await browser.GetStringAsync("/CostCenters/Create");
@@ -726,12 +728,12 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal(["Big", "Small"], read.AttributeValues.Single(v => v.Attribute?.Name == "CcSizes" + tag).StringValue!.Split(',').Order());
     }
 
-    /// <summary>Creates a text attribute, or a multi select (7) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
-    private static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null)
+    /// <summary>Creates a text attribute, or a select (multi, 7, unless told) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
+    private static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null, string controlType = "7")
     {
         var attribute = new Dictionary<string, string> { ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name };
         if (dictionaryId != null)
-            (attribute["Attribute.DataTypeId"], attribute["Attribute.ControlTypeId"], attribute["Attribute.DictionaryDefinitionId"]) = ("5", "7", dictionaryId);
+            (attribute["Attribute.DataTypeId"], attribute["Attribute.ControlTypeId"], attribute["Attribute.DictionaryDefinitionId"]) = ("5", controlType, dictionaryId);
         await PostFormAsync(browser, $"/{screen}/Create", $"/{screen}/Create", attribute);
         var attributeId = (await RowsAsync(browser, $"/{screen}/All")).Single(a => a.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
         var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={(await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == formType).GetProperty("Id").GetString()}");
