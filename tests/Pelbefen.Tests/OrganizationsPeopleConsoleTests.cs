@@ -641,8 +641,17 @@ public class OrganizationsPeopleConsoleTests
             })).GetProperty("costCenterId").GetString()!);
         }
         await AssertGridSortsAndFiltersAsync(browser, "/CostCenters", row => ids.Contains(row.GetProperty("Id").GetString()!));
-        var filtered = await browser.PostAsync("/CostCenters/All", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "100", ["filter"] = $"Values.{name}.Value~contains~'zULU REGION'" }));
-        Assert.Equal([ids[0]], JsonDocument.Parse(await filtered.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().Select(r => r.GetProperty("Id").GetString()!));
+        var empty = await browser.GetStringAsync("/CostCenters/Create");
+        ids.Add((await PostFormAsync(browser, "/CostCenters/Create", "/CostCenters/Create", new() { [Attribute(empty, "CostCenterNumber")] = name, [Attribute(empty, "CostCenterName")] = name }))
+            .GetProperty("costCenterId").GetString()!);
+        // Each filter as the grid sends it, and which of Zulu (0), Alpha (1) and the one left empty (2) it lists.
+        foreach (var (filter, expected) in new[] { ("contains~'zULU REGION'", "0"), ("startswith~'REGION'", ""), ("startswith~'zulu'", "0"), ("endswith~'ZULU'", ""), ("endswith~'REGION'", "01"),
+            ("isempty~''", "2"), ("isnull~null", "2"), ("isnotempty~''", "01"), ("isnotnull~null", "01") })
+        {
+            var filtered = await browser.PostAsync("/CostCenters/All", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "0", ["filter"] = $"Values.{name}.Value~{filter}" }));
+            var listed = JsonDocument.Parse(await filtered.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().Select(r => ids.IndexOf(r.GetProperty("Id").GetString()!)).Where(i => i >= 0);
+            Assert.True(expected == string.Concat(listed.Order()), $"{filter} listed {string.Concat(listed.Order())}");
+        }
     }
 
     [Fact]

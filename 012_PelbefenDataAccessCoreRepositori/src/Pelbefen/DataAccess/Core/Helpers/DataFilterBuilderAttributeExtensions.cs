@@ -37,13 +37,19 @@ public static class DataFilterBuilderAttributeExtensions
                 && (v.StringValue.ToUpper() == text || (v.DictionaryValue != null && v.DictionaryValue.Value.ToUpper() == text)));
             Expression<Func<TEntity, bool>> contains = x => x.AttributeValues.Any(v => v.DefinitionId == id
                 && ((v.StringValue != null && v.StringValue.ToUpper().Contains(text)) || (v.DictionaryValue != null && v.DictionaryValue.Value.ToUpper().Contains(text))));
-            Expression<Func<TEntity, bool>> hasValue = x => x.AttributeValues.Any(v => v.DefinitionId == id);
+            Expression<Func<TEntity, bool>> startsWith = x => x.AttributeValues.Any(v => v.DefinitionId == id
+                && ((v.StringValue != null && v.StringValue.ToUpper().StartsWith(text)) || (v.DictionaryValue != null && v.DictionaryValue.Value.ToUpper().StartsWith(text))));
+            Expression<Func<TEntity, bool>> endsWith = x => x.AttributeValues.Any(v => v.DefinitionId == id
+                && ((v.StringValue != null && v.StringValue.ToUpper().EndsWith(text)) || (v.DictionaryValue != null && v.DictionaryValue.Value.ToUpper().EndsWith(text))));
+            Expression<Func<TEntity, bool>> hasValue = x => x.AttributeValues.Any(v => v.DefinitionId == id && ((v.StringValue != null && v.StringValue != "") || v.DictionaryValue != null));
 
             return descriptor.Operator switch
             {
                 FilterOperator.IsEqualTo => equals,
                 FilterOperator.IsNotEqualTo => Not(equals),
                 FilterOperator.DoesNotContain => Not(contains),
+                FilterOperator.StartsWith => startsWith,
+                FilterOperator.EndsWith => endsWith,
                 FilterOperator.IsNull or FilterOperator.IsEmpty or FilterOperator.IsNullOrEmpty => Not(hasValue),
                 FilterOperator.IsNotNull or FilterOperator.IsNotEmpty or FilterOperator.IsNotNullOrEmpty => hasValue,
                 _ => contains
