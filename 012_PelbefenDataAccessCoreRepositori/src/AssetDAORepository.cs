@@ -76,7 +76,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // The mapped values overwrite the tracked entity in place; nothing is saved here, and
             // a missing asset leaves assetEF null for the mapper.
             var assetEF = await GetEntityRepository().FindAsync(dao.Id);
-            mapper.Map(dao, assetEF);
+            await MapOntoTrackedAsync(assetEF, () => mapper.Map(dao, assetEF));
         }
 
         public async Task<int> EditLocationStructure(Guid assetId, Guid? locStructureId, Guid? callingIdentityId)

@@ -72,7 +72,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // FindAsync returns a tracked entity, so mapping onto it lets the change tracker
             // record the edits. Nothing is saved here.
             var efDao = await GetEntityRepository().FindAsync(dao.Id);
-            mapper.Map(dao, efDao);
+            await MapOntoTrackedAsync(efDao, () => mapper.Map(dao, efDao));
             // This runs after mapping because the mapper can copy an empty id from the domain
             // object back onto the entity.
             if (efDao.SenderId == Guid.Empty)

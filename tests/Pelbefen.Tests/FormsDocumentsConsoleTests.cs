@@ -360,6 +360,42 @@ public class FormsDocumentsConsoleTests
         Assert.Contains($"value=\"{name}-renamed\"", await Page(browser, $"/Documents/Edit?id={documentId}"));
         var history = await GridAsync(browser, $"/Documents/GetDocumentHistoryForGrid?documentId={documentId}");
         Assert.Contains(history, x => x.GetProperty("OldValueText").GetString() == name && x.GetProperty("NewValueText").GetString() == name + "-renamed");
+
+        // A type whose own form holds the name, a single select (6) and a multi select (7) over "Computer case size": its document made with Medium and
+        // Big + Small, edited to Big and Medium with a new name, shows Medium in its Attributes panel and the new name in its edit form.
+        var size = "GSize" + name[4..];
+        var typeId = await CreateDocumentTypeAsync(browser, "Sizes " + name);
+        form = Fields(await Page(browser, "/DocumentFormDefinitions/Create"));
+        (form["FormDefinition.Name"], form["DocumentTypeIds"]) = ("Sizes form " + name, typeId);
+        await AssertPostSucceedsAsync(browser, "/DocumentFormDefinitions/Create", form);
+        var formId = (await GridAsync(browser, "/FormDefinitions/All?module=5&businessObject=2")).Single(x => x.GetProperty("Name").GetString() == "Sizes form " + name).GetProperty("Id").GetString();
+        var dictionaryId = (await GridAsync(browser, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == "Computer case size").GetProperty("Id").GetString()!;
+        form = Fields(await Page(browser, "/DocumentAttributes/Create"));
+        (form["Attribute.Name"], form["Attribute.DataTypeId"], form["Attribute.ControlTypeId"], form["Attribute.DictionaryDefinitionId"]) = (size, "5", "6", dictionaryId);
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = size;
+        await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
+        var designer = Fields(await Page(browser, $"/FormDefinitions/Details?id={formId}"));
+        foreach (var (i, attributeId, label) in new[] { (0, Regex.Match(page, $"name=\"{Regex.Escape(AttributeField(page, "DocumentName"))}\\.Attribute\\.Id\" value=\"([^\"]+)\"").Groups[1].Value, "Name"),
+            (1, (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == size).GetProperty("Id").GetString()!, size) })
+            (designer[$"Attributes[{i}].Attribute.Id"], designer[$"Attributes[{i}].Label"], designer[$"Attributes[{i}].LayoutSectionNumber"]) = (attributeId, label, "1");
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/DocumentAttributes/SaveAttributes", new FormUrlEncodedContent(designer))).StatusCode);
+        await AddAttributeToTheDocumentFormAsync(browser, size + "s", dictionaryId, formId);
+        var sizes = (await JsonAsync(browser, $"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).EnumerateArray().ToDictionary(x => x.GetProperty("Value").GetString()!, x => x.GetProperty("Id").GetString()!);
+        async Task<JsonElement> SaveSizedAsync(string url, string sizedPage, string sizedName, string single, params string[] multi)
+        {
+            var fields = Fields(sizedPage);
+            (fields["DocumentTypeId"], fields[AttributeField(sizedPage, "DocumentName") + ".StringValue"], fields[AttributeField(sizedPage, size) + ".DictionaryValueId"]) = (typeId, sizedName, sizes[single]);
+            fields.Remove(AttributeField(sizedPage, size + "s") + ".DictionaryValueIds");
+            foreach (var (value, i) in multi.Select((x, i) => (x, i)))
+                fields[$"{AttributeField(sizedPage, size + "s")}.DictionaryValueIds[{i}]"] = sizes[value];
+            return await PostJsonAsync(browser, url, fields);
+        }
+        var sized = (await SaveSizedAsync("/Documents/Create", await Page(browser, $"/Documents/Create?documenTypeId={typeId}"), name + "-sized", "Medium", "Big", "Small")).GetProperty("Id").GetString()!;
+        Assert.True((await SaveSizedAsync("/Documents/Edit", await Page(browser, $"/Documents/Edit?id={sized}"), name + "-resized", "Big", "Medium")).GetProperty("Success").GetBoolean());
+        var attributes = await console.CallAsync<DocumentsController, JsonResult>(c => c.WidgetPartial(Guid.Parse(sized), true, Pelbefen.Shared.Dashboards.Widgets.DocumentPanelType.Attributes, null!));
+        Assert.Matches($"<dt>{size}s</dt>\\s*<dd>Medium</dd>", JsonDocument.Parse(JsonSerializer.Serialize(attributes.Value)).RootElement.GetProperty("Html").GetString()!);
+        Assert.Contains($"value=\"{name}-resized\"", await Page(browser, $"/Documents/Edit?id={sized}"));
     }
 
     [Fact]
