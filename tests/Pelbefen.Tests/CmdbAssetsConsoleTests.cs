@@ -307,28 +307,76 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
-    public async Task CIAttribute_PlacedOnItsTypesForm_IsFilledOnAConfigurationItem()
+    public async Task CIAttribute_PlacedOnItsTypesForm_IsFilledOnAConfigurationItem_AndDictionarySelectsOnTheCIAndAssetTypeForms_GiveTheirTextInTheirGrids()
     {
         var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
         var name = "CIAttr" + Guid.NewGuid().ToString("N")[..6];
-        var attribute = (AttributeDefinitionFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIAttributesController, IActionResult>(c => c.Create())).Model!;
-        attribute.Attribute.Name = name;
-        attribute.Attribute.DataTypeId = AttributeDataType.String;
+        var attributeId = await CreateAttributeAsync<CIAttributesController>(name, AttributeDataType.String);
+        // A single (6) and a multi select (7) over "Computer case size" on each type's form.
+        var sizes = (await console.CallAsync<AssetsController, List<Pelbefen.Web.DTO.Settings.Dictionary.DictionaryDefinitionDto>>(c =>
+            c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().CachedDictionaryDefinitions.GetAllAsync())).Single(x => x.Name == "Computer case size");
+        Guid Size(string value) => sizes.Values.Single(x => x.Value == value).Id!.Value;
+        string? Sorted(string? text) => text is null ? null : string.Join(",", text.Split(',').Order());
+        async Task<(Guid, Guid)> SelectsAsync<TController>(string kind) where TController : AttributeDefinitionsController<Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries.GetAttributeDefinitionListQuery> =>
+            (await CreateAttributeAsync<TController>(name + kind + "One", AttributeDataType.DictionaryValue, 6, sizes.Id), await CreateAttributeAsync<TController>(name + kind + "Many", AttributeDataType.DictionaryValue, 7, sizes.Id));
+        var (ciOne, ciMany) = await SelectsAsync<CIAttributesController>("CI");
+        var (assetOne, assetMany) = await SelectsAsync<AssetAttributesController>("Asset");
+        var assetTypeId = (await AssetAsync(await CreateAssetAsync("Asset " + name))).AssetTypeId!.Value;
+        var restore = new[] { await PlaceAsync(ciTypeId, attributeId, ciOne, ciMany), await PlaceAsync(assetTypeId, assetOne, assetMany) };
+        try
+        {
+            var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
+            form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.CIName).StringValue = "CI " + name;
+            form.Attributes.Single(x => x.Attribute.Id == attributeId).StringValue = "rack 7";
+            (form.Attributes.Single(x => x.Attribute.Id == ciOne).DictionaryValueId, form.Attributes.Single(x => x.Attribute.Id == ciMany).DictionaryValueIds) = (Size("Medium"), [Size("Big"), Size("Small")]);
+            var id = Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(form)))["newConfigurationItemId"]!.Value<Guid>();
+            var edit = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Edit(id))).Model!;
+            Assert.Equal("rack 7", edit.Attributes.Single(x => x.Attribute.Id == attributeId).StringValue);
+            // The configuration items as Web.API lists them with their attributes to the console.
+            var listed = (await console.CallAsync<ConfigurationItemsController, List<Pelbefen.Web.DTO.CMDB.ConfigurationItem.ConfigurationItemDto>>(c =>
+            {
+                var items = c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().ConfigurationItems;
+                items.AddWith("AttributeValues");
+                items.AddWith("AttributeValues.Attribute");
+                return items.GetAllAsync();
+            })).Single(x => x.Id == id).AttributeValues;
+            Assert.Equal(("Medium", "Big,Small"), (listed.Single(x => x.AttributeId == ciOne).StringValue, Sorted(listed.Single(x => x.AttributeId == ciMany).StringValue)));
+
+            // An asset of the type, in the assets grid.
+            var assetForm = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(assetTypeId))).Model!;
+            assetForm.Attributes.Single(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = "Sized " + name;
+            (assetForm.Attributes.Single(x => x.Attribute.Id == assetOne).DictionaryValueId, assetForm.Attributes.Single(x => x.Attribute.Id == assetMany).DictionaryValueIds) = (Size("Medium"), [Size("Big"), Size("Small")]);
+            var asset = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(assetForm)))["AssetId"]!.ToString();
+            var values = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 500 })))["Data"]!.Single(x => x["Id"]!.ToString() == asset)["Values"]!;
+            Assert.Equal(("Medium", "Big,Small"), ((string?)values[name + "AssetOne"]!["StringValue"], Sorted((string?)values[name + "AssetMany"]!["StringValue"])));
+        }
+        finally
+        {
+            foreach (var back in restore)
+                await back();
+        }
+    }
+
+    /// <summary>Creates an attribute of the data type (a select of the control type over the dictionary, where given) through the screen's form; gives its id.</summary>
+    private async Task<Guid> CreateAttributeAsync<TController>(string name, AttributeDataType dataType, int? controlType = null, Guid? dictionaryId = null)
+        where TController : AttributeDefinitionsController<Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries.GetAttributeDefinitionListQuery>
+    {
+        var attribute = (AttributeDefinitionFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<TController, IActionResult>(c => c.Create())).Model!;
+        (attribute.Attribute.Name, attribute.Attribute.DataTypeId, attribute.Attribute.ControlTypeId, attribute.Attribute.DictionaryDefinitionId) = (name, dataType, controlType ?? attribute.Attribute.ControlTypeId, dictionaryId);
         attribute.Attribute.Label!.SetAllTranslations(name);
         attribute.Attribute.LabelId = attribute.Attribute.Label.Id;
-        Assert.True(Json(await console.CallAsync<CIAttributesController, IActionResult>(c => c.Create(attribute)))["success"]!.Value<bool>());
-        var attributeId = Json(await console.CallAsync<CIAttributesController, IActionResult>(c => { c.HttpContext.Request.QueryString = new QueryString("?page=1&pageSize=500"); return c.All(new DataSourceRequest(), null); }))["Data"]!.Single(x => (string)x["Name"]! == name)["Id"]!.Value<Guid>();
+        Assert.True(Json(await console.CallAsync<TController, IActionResult>(c => c.Create(attribute)))["success"]!.Value<bool>());
+        return Json(await console.CallAsync<TController, IActionResult>(c => { c.HttpContext.Request.QueryString = new QueryString("?page=1&pageSize=500"); return c.All(new DataSourceRequest(), null); }))["Data"]!.Single(x => (string)x["Name"]! == name)["Id"]!.Value<Guid>();
+    }
 
-        var type = (AssetCITypeDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Details(ciTypeId))).Model!;
-        var placed = type.Attributes.Append(new FormAttributeVM { Attribute = new AttributeDefinitionVM { Id = attributeId }, Label = name, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList();
-        await console.CallAsync<AssetCITypeFormAttributesController, IActionResult>(c => { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(type.FormId, null, placed, "/AssetCITypes/Details", null, ""); });
-
-        var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
-        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.CIName).StringValue = "CI " + name;
-        form.Attributes.Single(x => x.Attribute.Id == attributeId).StringValue = "rack 7";
-        var id = Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(form)))["newConfigurationItemId"]!.Value<Guid>();
-        var edit = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Edit(id))).Model!;
-        Assert.Equal("rack 7", edit.Attributes.Single(x => x.Attribute.Id == attributeId).StringValue);
+    /// <summary>Places the attributes on the form of the type (behind the licence check); gives what puts its form back.</summary>
+    private async Task<Func<Task>> PlaceAsync(Guid typeId, params Guid[] attributeIds)
+    {
+        var type = (AssetCITypeDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Details(typeId))).Model!;
+        Task Save(List<FormAttributeVM> placed) => console.CallAsync<AssetCITypeFormAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(type.FormId, null, placed, "/AssetCITypes/Details", null, ""); });
+        await Save(type.Attributes.Concat(attributeIds.Select((id, i) => new FormAttributeVM { Attribute = new AttributeDefinitionVM { Id = id }, Label = "A" + i, LayoutSectionNumber = 1, LayoutOrderIndex = 99 + i })).ToList());
+        return () => Save(type.Attributes);
     }
 
     [Fact]

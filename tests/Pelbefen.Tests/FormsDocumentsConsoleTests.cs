@@ -592,14 +592,14 @@ public class FormsDocumentsConsoleTests
         Assert.Equal(new[] { "SN-" + name }, hints.EnumerateArray().Select(x => x.GetString()));
     }
 
-    /// <summary>Creates a text attribute (or a multi select (7) over the given dictionary) and adds it to the default document form (or the given one) in its designer; gives its id.</summary>
-    private async Task<string> AddAttributeToTheDocumentFormAsync(HttpClient browser, string name, string? dictionaryId = null, string? formId = null)
+    /// <summary>Creates a text attribute (or a select, multi (7) unless told, over the given dictionary) and adds it to the default document form (or the given one) in its designer; gives its id.</summary>
+    private async Task<string> AddAttributeToTheDocumentFormAsync(HttpClient browser, string name, string? dictionaryId = null, string? formId = null, string controlType = "7")
     {
         var form = Fields(await Page(browser, "/DocumentAttributes/Create"));
         form["Attribute.Name"] = name;
         form["Attribute.DataTypeId"] = "3";
         if (dictionaryId != null)
-            (form["Attribute.DataTypeId"], form["Attribute.ControlTypeId"], form["Attribute.DictionaryDefinitionId"]) = ("5", "7", dictionaryId);
+            (form["Attribute.DataTypeId"], form["Attribute.ControlTypeId"], form["Attribute.DictionaryDefinitionId"]) = ("5", controlType, dictionaryId);
         foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
             form[text] = name;
         await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
@@ -874,7 +874,7 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
-    public async Task IssueForm_SingleAndMultiSelectDictionaryValues_ChangedThroughTheEditForm_AreStoredWithTheOtherFieldsOfTheEdit()
+    public async Task IssueForm_SingleAndMultiSelectDictionaryValues_ChangedThroughTheEditForm_AreStoredWithTheOtherFieldsOfTheEdit_AndTheIssueGridAndReadGiveTheSingleSelectsText()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var (sizes, names, restore) = await IncidentFormAttributesAsync(browser, "5", "6", "7");
@@ -892,6 +892,13 @@ public class FormsDocumentsConsoleTests
             Assert.Equal("Case sizes changed", Fields(edit)[AttributeField(edit, "Topic", "StringValue")]);
             Assert.Equal([sizes["Small"]], Picked(edit, AttributeField(edit, names[0], "DictionaryValueId")));
             Assert.Equal(new[] { sizes["Medium"], sizes["Small"] }.Order(), Picked(edit, AttributeField(edit, names[1], "DictionaryValueIds")).Order());
+
+            // The issue grid with the dictionary texts, and the issue's read with them (as its details' Attributes panel reads it, plus the texts).
+            var row = (await GridAsync(browser, "/Issues/All?includeAttributeDictionaryValues=true")).Single(x => x.GetProperty("Id").GetString() == id);
+            Assert.Equal("Small", row.GetProperty("Values").GetProperty(names[0]).GetProperty("StringValue").GetString());
+            var read = await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssuesController, Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto>(c =>
+                c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.WithAttributeValues().WithAttributeDictionaryReferenceValue().GetAsync(Guid.Parse(id)));
+            Assert.Equal("Small", read.AttributeValues.Single(x => x.Attribute?.Name == names[0]).StringValue);
         }
         finally
         {
@@ -1060,13 +1067,15 @@ public class FormsDocumentsConsoleTests
             Assert.Contains(shown[panelType], read.Length > 0 ? string.Join(" ", await GridAsync(browser, read)) : html);
         }
 
-        // A type whose own form holds a multi select over "Computer case size": its document made with two sizes picked shows their text in its Attributes panel.
+        // A type whose own form holds a multi and a single select over "Computer case size": its document made with two sizes and one picked shows their text in its Attributes panel.
         var typeId = await CreateDocumentTypeAsync(browser, "Sizes " + name);
         form = Fields(await Page(browser, "/DocumentFormDefinitions/Create"));
         (form["FormDefinition.Name"], form["DocumentTypeIds"]) = ("Sizes form " + name, typeId);
         await AssertPostSucceedsAsync(browser, "/DocumentFormDefinitions/Create", form);
         var dictionaryId = (await GridAsync(browser, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == "Computer case size").GetProperty("Id").GetString()!;
-        await AddAttributeToTheDocumentFormAsync(browser, name + "Sizes", dictionaryId, (await GridAsync(browser, "/FormDefinitions/All?module=5&businessObject=2")).Single(x => x.GetProperty("Name").GetString() == "Sizes form " + name).GetProperty("Id").GetString());
+        var sizesForm = (await GridAsync(browser, "/FormDefinitions/All?module=5&businessObject=2")).Single(x => x.GetProperty("Name").GetString() == "Sizes form " + name).GetProperty("Id").GetString();
+        await AddAttributeToTheDocumentFormAsync(browser, name + "Sizes", dictionaryId, sizesForm);
+        await AddAttributeToTheDocumentFormAsync(browser, name + "Size", dictionaryId, sizesForm, "6");
         page = await Page(browser, $"/Documents/Create?documenTypeId={typeId}");
         form = Fields(page);
         form["DocumentTypeId"] = typeId;
@@ -1074,8 +1083,12 @@ public class FormsDocumentsConsoleTests
         foreach (var (size, i) in (await JsonAsync(browser, $"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).EnumerateArray()
             .Where(x => x.GetProperty("Value").GetString() is "Big" or "Small").Select((x, i) => (x.GetProperty("Id").GetString()!, i)))
             form[$"{AttributeField(page, name + "Sizes")}.DictionaryValueIds[{i}]"] = size;
+        form[AttributeField(page, name + "Size") + ".DictionaryValueId"] = (await JsonAsync(browser, $"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionaryId}")).EnumerateArray()
+            .Single(x => x.GetProperty("Value").GetString() == "Medium").GetProperty("Id").GetString()!;
         var sized = (await PostJsonAsync(browser, "/Documents/Create", form)).GetProperty("Id").GetString()!;
         var attributes = await console.CallAsync<DocumentsController, JsonResult>(c => c.WidgetPartial(Guid.Parse(sized), true, Pelbefen.Shared.Dashboards.Widgets.DocumentPanelType.Attributes, null!));
-        Assert.Matches($"<dt>{name}Sizes</dt>\\s*<dd>(Big,Small|Small,Big)</dd>", JsonDocument.Parse(JsonSerializer.Serialize(attributes.Value)).RootElement.GetProperty("Html").GetString()!);
+        var panel = JsonDocument.Parse(JsonSerializer.Serialize(attributes.Value)).RootElement.GetProperty("Html").GetString()!;
+        Assert.Matches($"<dt>{name}Sizes</dt>\\s*<dd>(Big,Small|Small,Big)</dd>", panel);
+        Assert.Matches($"<dt>{name}Size</dt>\\s*<dd>Medium</dd>", panel);
     }
 }

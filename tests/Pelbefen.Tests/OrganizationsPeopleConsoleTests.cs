@@ -702,7 +702,7 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
-    public async Task ContactsGridAtItsPagesAddress_AndACostCentreRead_GiveTheirAttributesText_AMultiSelectOverADictionaryItsValuesText()
+    public async Task ContactsGridAtItsPagesAddress_CostCentrePersonAndOrganizationGrids_AndACostCentreRead_GiveTheirAttributesText_ASelectOverADictionaryItsValuesText()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var tag = Guid.NewGuid().ToString("N")[..6];
@@ -712,29 +712,46 @@ public class OrganizationsPeopleConsoleTests
         await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Note" + tag);
         await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Sizes" + tag, dictionaryId);
         await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Size" + tag, dictionaryId, "6");
+        await AddAttributeToTheFormAsync(browser, "ContactAttributes", 6, "Radio" + tag, dictionaryId, "8");
         await AddAttributeToTheFormAsync(browser, "CostCenterAttributes", 4, "CcSizes" + tag, dictionaryId);
+        await AddAttributeToTheFormAsync(browser, "CostCenterAttributes", 4, "CcSize" + tag, dictionaryId, "6");
+        await AddAttributeToTheFormAsync(browser, "PersonAttributes", 7, "PeSize" + tag, dictionaryId, "6");
+        await AddAttributeToTheFormAsync(browser, "OrganizationAttributes", 5, "OrSize" + tag, dictionaryId, "6");
         string Picked(string form, string name, int index) => $"Attributes[{Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{name}\"").Groups[1].Value}].DictionaryValueId" + (index < 0 ? "" : $"s[{index}]");
+        async Task<string?> Text(string read, string id, string name) => JsonDocument.Parse(await (await browser.PostAsync(read, new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "0" }))).Content.ReadAsStringAsync())
+            .RootElement.GetProperty("Data").EnumerateArray().Single(r => r.GetProperty("Id").GetString() == id).GetProperty("Values").GetProperty(name).GetProperty("StringValue").GetString();
 
         // A contact holding a text, a size and two sizes, read at the address the contacts page gives its grid.
         var form = await browser.GetStringAsync("/Contacts/Create");
         var contact = (await PostFormAsync(browser, "/Contacts/Create", "/Contacts/Create", new()
         {
-            [Attribute(form, "ContactName")] = "bravo" + tag, [Attribute(form, "Note" + tag)] = "bravo north", [Picked(form, "Sizes" + tag, 0)] = sizes["Big"], [Picked(form, "Sizes" + tag, 1)] = sizes["Medium"], [Picked(form, "Size" + tag, -1)] = sizes["Medium"],
+            [Attribute(form, "ContactName")] = "bravo" + tag, [Attribute(form, "Note" + tag)] = "bravo north", [Picked(form, "Sizes" + tag, 0)] = sizes["Big"], [Picked(form, "Sizes" + tag, 1)] = sizes["Medium"], [Picked(form, "Size" + tag, -1)] = sizes["Medium"], [Picked(form, "Radio" + tag, -1)] = sizes["Small"],
         })).GetProperty("ContactId").GetString();
         var values = (await RowsAsync(browser, GridRead(await browser.GetStringAsync("/Contacts"), "GridContacts"))).Single(c => c.GetProperty("Id").GetString() == contact).GetProperty("Values");
         Assert.Equal("bravo north", values.GetProperty("Note" + tag).GetProperty("Value").GetString());
         Assert.Equal(["Big", "Medium"], values.GetProperty("Sizes" + tag).GetProperty("StringValue").GetString()!.Split(',').Order());
         Assert.Equal("Medium", values.GetProperty("Size" + tag).GetProperty("StringValue").GetString());
+        Assert.Equal("Small", values.GetProperty("Radio" + tag).GetProperty("StringValue").GetString());
 
-        // A cost centre holding two sizes, as Web.API answers its read to the console.
+        // A cost centre holding a size and two sizes, in its grid and as Web.API answers its read to the console.
         form = await browser.GetStringAsync("/CostCenters/Create");
         var costCenter = (await PostFormAsync(browser, "/CostCenters/Create", "/CostCenters/Create", new()
         {
             [Attribute(form, "CostCenterNumber")] = "CC-" + tag, [Attribute(form, "CostCenterName")] = "Sizes " + tag, [Picked(form, "CcSizes" + tag, 0)] = sizes["Big"], [Picked(form, "CcSizes" + tag, 1)] = sizes["Small"],
+            [Picked(form, "CcSize" + tag, -1)] = sizes["Medium"],
         })).GetProperty("costCenterId").GetString()!;
+        Assert.Equal("Medium", await Text("/CostCenters/All", costCenter, "CcSize" + tag));
         var read = await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.CostCentersController, Pelbefen.Web.DTO.Core.CostCenter.CostCenterDto>(c =>
             Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>(c.HttpContext.RequestServices).CostCenters.WithAttributeValues().GetAsync(Guid.Parse(costCenter)));
         Assert.Equal(["Big", "Small"], read.AttributeValues.Single(v => v.Attribute?.Name == "CcSizes" + tag).StringValue!.Split(',').Order());
+        Assert.Equal("Medium", read.AttributeValues.Single(v => v.Attribute?.Name == "CcSize" + tag).StringValue);
+
+        // A person and an organization holding a size, in their grids.
+        form = await browser.GetStringAsync("/Persons/Create");
+        var person = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Pat", ["LastName"] = "Size" + tag, [Picked(form, "PeSize" + tag, -1)] = sizes["Medium"] })).GetProperty("id").GetString()!;
+        Assert.Equal("Medium", await Text("/Persons/All", person, "PeSize" + tag));
+        var organization = await CreateOrganizationAsync(browser, "Sizes " + tag, "Sizes City", new() { [Picked(await browser.GetStringAsync("/Organizations/Create"), "OrSize" + tag, -1)] = sizes["Medium"] });
+        Assert.Equal("Medium", await Text("/Organizations/All", organization, "OrSize" + tag));
     }
 
     /// <summary>Creates a text attribute, or a select (multi, 7, unless told) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
@@ -752,12 +769,12 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync($"/{screen}/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
     }
 
-    private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city)
+    private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city, Dictionary<string, string>? values = null)
     {
         var form = await browser.GetStringAsync("/Organizations/Create");
         string nip;
         do nip = Random.Shared.Next(100000000, 999999999).ToString(); while (nip.Select((c, i) => (c - '0') * new[] { 6, 5, 7, 2, 3, 4, 5, 6, 7 }[i]).Sum() % 11 == 10);
-        return (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        return (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new(values ?? new())
         {
             ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
             [Attribute(form, "OrganizationNIP")] = "PL" + nip + nip.Select((c, i) => (c - '0') * new[] { 6, 5, 7, 2, 3, 4, 5, 6, 7 }[i]).Sum() % 11,

@@ -88,9 +88,9 @@ public class GetAssetListQueryHandler : GetListQueryHandler<GetAssetListQuery, D
                     attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                 }
 
-                // This runs after the single-value pass, so for combobox and checkbox-list
+                // This runs after the single-value pass, so for single/multi-select and checkbox-list
                 // attributes it overwrites that text with the multi-value join.
-                foreach (var attribute in asset.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in asset.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
                 {
                     var dictValues = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
@@ -99,7 +99,7 @@ public class GetAssetListQueryHandler : GetListQueryHandler<GetAssetListQuery, D
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(dictValues, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
-                foreach (var attribute in asset.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in asset.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
                 {
                     // List values are joined with commas, and a null list yields an empty string.
                     attribute.StringValue = string.Join(",", attribute.StringValueList ?? []);

@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers {
                     attribute.StringValue = dictionaries.FirstOrDefault(x=>x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y=>y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 //DICTIONARY multiselect
-                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup))) { 
+                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect))) { 
                     // If no definition matches, values is null and the Join below throws.
                     var values = dictionaries.FirstOrDefault(x=>x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the stored ids and skips ids with no matching value;
@@ -71,7 +71,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers {
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds??new List<Guid>()).Join(values, id => id, val=> val.Id, (id, val) => { return val.Value;}));
                 }
                 //List multiselect
-                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup))) { 
+                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect))) { 
                     attribute.StringValue = string.Join(",", (attribute.StringValueList??new List<string>()));
                 }
 

@@ -177,13 +177,13 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
                         .FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!.Value;
                 }
 
-                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
                     var values = dictionaryModels!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values;
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
-                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
                     attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                 }

@@ -101,7 +101,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                     attribute.StringValue = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 // - handle dictionary multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup)))
                 {
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the selected ids and drops ids with no matching
@@ -110,7 +110,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                         .Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 // - handle string multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup)))
                 {
                     attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));
                 }

@@ -76,7 +76,7 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
                 }
                 // Multi-value dictionary attributes are handled after the single-value pass, so
                 // their joined text replaces anything that pass wrote.
-                foreach (var attribute in costCenter.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
+                foreach (var attribute in costCenter.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
                 {
                     var dictionaryValues = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
                     // Inner join keeps only ids found in the definition, in the order of
@@ -84,7 +84,7 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
                     // id list gives an empty string.
                     attribute.StringValue = String.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryValues, id => id, val => val.Id, (id, val) => val.Value));
                 }
-                foreach (var attribute in costCenter.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
+                foreach (var attribute in costCenter.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
                 {
                     // Free-text multi values are joined with commas as they are; a null list gives
                     // an empty string.

@@ -96,13 +96,13 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
                         .FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue
-                && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
                     var definitionValues = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(definitionValues, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String
-                && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
                     attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                 }

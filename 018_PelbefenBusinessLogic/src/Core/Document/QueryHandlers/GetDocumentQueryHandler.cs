@@ -86,7 +86,7 @@ public class GetDocumentQueryHandler : GetQueryHandler<GetDocumentQuery, Domain.
 				// stays null when the definition is not found.
 				attribute.StringValue = dictionaryValues.FirstOrDefault( x => x.Id == attribute.Attribute.DictionaryDefinitionId )?.Values.FirstOrDefault( y => y.Id == attribute.DictionaryValueId ).Value;
 			}
-			foreach ( var attribute in x.AttributeValues.Where( x => x.Attribute.DataType == AttributeDataType.DictionaryValue && ( x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup ) ) )
+			foreach ( var attribute in x.AttributeValues.Where( x => x.Attribute.DataType == AttributeDataType.DictionaryValue && ( x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect ) ) )
 			{
 				var ctx = attribute;
 				// Attributes without a dictionary definition are skipped, leaving StringValue as
@@ -109,7 +109,7 @@ public class GetDocumentQueryHandler : GetQueryHandler<GetDocumentQuery, Domain.
 							( id, val ) => val.Value
 						) );
 			}
-			foreach ( var attribute in x.AttributeValues.Where( x => x.Attribute.DataType == AttributeDataType.String && ( x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect )) )
+			foreach ( var attribute in x.AttributeValues.Where( x => x.Attribute.DataType == AttributeDataType.String && ( x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect )) )
 			{
 				// Multi-choice item selections are flattened the same way, for example ["A", "B"]
 				// becomes "A,B", and a null list gives an empty string.

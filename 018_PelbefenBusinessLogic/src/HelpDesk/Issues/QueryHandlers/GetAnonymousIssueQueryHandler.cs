@@ -266,7 +266,7 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                     attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                 }
 
-                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
                     var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
@@ -276,7 +276,7 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
-                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
                     // A null list gives "", and other lists are joined with no spaces, such as
                     // "x,y".

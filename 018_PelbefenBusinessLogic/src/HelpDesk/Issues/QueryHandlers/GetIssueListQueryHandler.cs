@@ -105,13 +105,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers {
                         attribute.StringValue = dictionaryValue?.Value;
                     }
 
-                    foreach ((var attribute, var dictionaryValues) in from attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))
+                    foreach ((var attribute, var dictionaryValues) in from attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))
                                                                       let dictionaryValues = dictionaryDictionaryDefinitionRespozitojaList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values
                                                                       select (attribute, dictionaryValues)) {
                         attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(dictionaryValues, id => id, val => val.Id, (id, val) => val.Value));
                     }
 
-                    foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))) {
+                    foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))) {
                         attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));
                     }
                 }

@@ -231,14 +231,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                             .Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!
                             .Value;
                     }
-                    // Multi-select and checkbox dictionary attributes turn their value ids into
+                    // Single, multi-select and checkbox dictionary attributes turn their value ids into
                     // texts through an inner join. Ids with no matching value are dropped and the
                     // order follows DictionaryValueIds. Example: ids [A, B] with A = "Red" and B =
                     // "Blue" give "Red,Blue". Null ids give an empty string.
                     foreach (var attribute in issue.AttributeValues.Where(x =>
                                  x.Attribute.DataType == AttributeDataType.DictionaryValue &&
                                  (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                                  x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                                  x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                     {
                         var values = dictionaries.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!
                             .Values;
@@ -246,12 +246,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                             (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id,
                                 val => val.Id, (id, val) => val.Value));
                     }
-                    // String multi-selects are joined with a bare comma. ["x", "y"] gives "x,y",
+                    // String single and multi selects are joined with a bare comma. ["x", "y"] gives "x,y",
                     // and a null list gives an empty string.
                     foreach (var attribute in issue.AttributeValues.Where(x =>
                                  x.Attribute.DataType == AttributeDataType.String &&
                                  (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                                  x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                                  x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                     {
                         attribute.StringValue =
                             string.Join(",", attribute.StringValueList ?? new List<string>());
