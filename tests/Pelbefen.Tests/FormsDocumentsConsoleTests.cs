@@ -893,12 +893,12 @@ public class FormsDocumentsConsoleTests
             Assert.Equal([sizes["Small"]], Picked(edit, AttributeField(edit, names[0], "DictionaryValueId")));
             Assert.Equal(new[] { sizes["Medium"], sizes["Small"] }.Order(), Picked(edit, AttributeField(edit, names[1], "DictionaryValueIds")).Order());
 
-            // The issue grid with the dictionary texts, and the issue's read with them (as its details' Attributes panel reads it, plus the texts).
+            // The issue grid with the dictionary texts, and the issue details' Attributes panel.
             var row = (await GridAsync(browser, "/Issues/All?includeAttributeDictionaryValues=true")).Single(x => x.GetProperty("Id").GetString() == id);
             Assert.Equal("Small", row.GetProperty("Values").GetProperty(names[0]).GetProperty("StringValue").GetString());
-            var read = await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.IssuesController, Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto>(c =>
-                c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.WithAttributeValues().WithAttributeDictionaryReferenceValue().GetAsync(Guid.Parse(id)));
-            Assert.Equal("Small", read.AttributeValues.Single(x => x.Attribute?.Name == names[0]).StringValue);
+            var panel = (await JsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType=Attributes&elementIsActive=true")).GetProperty("Html").GetString()!;
+            Assert.Contains("<dd>Small</dd>", panel);
+            Assert.Matches("<dd>(Medium,Small|Small,Medium)</dd>", panel);
         }
         finally
         {
