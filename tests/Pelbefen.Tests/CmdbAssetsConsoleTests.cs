@@ -229,27 +229,39 @@ public class CmdbAssetsConsoleTests
         Assert.Contains(newName, Json(await console.CallAsync<AssetsController, JsonResult>(c => c.GetAssetHistory(new DataSourceRequest(), id))).ToString());
         Assert.Contains(id.ToString(), Json(await console.CallAsync<HardwareIssuancesReportController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
 
-        // A multi select (7) over "Computer case size" placed on the asset's type form: filled with Big, then edited to Small, it is read back as Small.
+        // A multi select (7) and a single select (6) over "Computer case size" placed on the asset's type form: filled with Big, then edited to Small,
+        // the multi select is read back as Small and the details page gives the single select's text.
         var dictionary = Json(await console.CallAsync<DictionaryDefinitionsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 })))["Data"]!.Single(x => (string)x["Name"]! == "Computer case size");
         var sizes = dictionary["Values"]!.ToDictionary(x => (string)x["Value"]!, x => x["Id"]!.Value<Guid>());
         var sizeName = "Size" + Guid.NewGuid().ToString("N")[..6];
-        var attribute = (AttributeDefinitionFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetAttributesController, IActionResult>(c => c.Create())).Model!;
-        (attribute.Attribute.Name, attribute.Attribute.DataTypeId, attribute.Attribute.ControlTypeId, attribute.Attribute.DictionaryDefinitionId) = (sizeName, AttributeDataType.DictionaryValue, 7, dictionary["Id"]!.Value<Guid>());
-        attribute.Attribute.Label!.SetAllTranslations(sizeName);
-        attribute.Attribute.LabelId = attribute.Attribute.Label.Id;
-        Assert.True(Json(await console.CallAsync<AssetAttributesController, IActionResult>(c => c.Create(attribute)))["success"]!.Value<bool>());
-        var attributeId = Json(await console.CallAsync<AssetAttributesController, IActionResult>(c => { c.HttpContext.Request.QueryString = new QueryString("?page=1&pageSize=500"); return c.All(new DataSourceRequest(), null); }))["Data"]!.Single(x => (string)x["Name"]! == sizeName)["Id"]!.Value<Guid>();
+        async Task<Guid> CreateSizeAsync(string name, int controlType)
+        {
+            var attribute = (AttributeDefinitionFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetAttributesController, IActionResult>(c => c.Create())).Model!;
+            (attribute.Attribute.Name, attribute.Attribute.DataTypeId, attribute.Attribute.ControlTypeId, attribute.Attribute.DictionaryDefinitionId) = (name, AttributeDataType.DictionaryValue, controlType, dictionary["Id"]!.Value<Guid>());
+            attribute.Attribute.Label!.SetAllTranslations(name);
+            attribute.Attribute.LabelId = attribute.Attribute.Label.Id;
+            Assert.True(Json(await console.CallAsync<AssetAttributesController, IActionResult>(c => c.Create(attribute)))["success"]!.Value<bool>());
+            return Json(await console.CallAsync<AssetAttributesController, IActionResult>(c => { c.HttpContext.Request.QueryString = new QueryString("?page=1&pageSize=500"); return c.All(new DataSourceRequest(), null); }))["Data"]!.Single(x => (string)x["Name"]! == name)["Id"]!.Value<Guid>();
+        }
+        var (attributeId, singleId) = (await CreateSizeAsync(sizeName, 7), await CreateSizeAsync(sizeName + "One", 6));
         var type = (AssetCITypeDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Details(form.CITypeId!.Value))).Model!;
-        var placed = type.Attributes.Append(new FormAttributeVM { Attribute = new AttributeDefinitionVM { Id = attributeId }, Label = sizeName, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList();
+        var placed = type.Attributes.Append(new FormAttributeVM { Attribute = new AttributeDefinitionVM { Id = attributeId }, Label = sizeName, LayoutSectionNumber = 1, LayoutOrderIndex = 99 })
+            .Append(new FormAttributeVM { Attribute = new AttributeDefinitionVM { Id = singleId }, Label = sizeName + "One", LayoutSectionNumber = 1, LayoutOrderIndex = 100 }).ToList();
         await console.CallAsync<AssetCITypeFormAttributesController, IActionResult>(c => { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(type.FormId, null, placed, "/AssetCITypes/Details", null, ""); });
         foreach (var size in new[] { "Big", "Small" })
         {
             form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(id, null))).Model!;
             form.Attributes.Single(x => x.Attribute.Id == attributeId).DictionaryValueIds = [sizes[size]];
+            form.Attributes.Single(x => x.Attribute.Id == singleId).DictionaryValueIds = [sizes[size]];
             Assert.True(Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(form, null!)))["Succeed"]!.Value<bool>());
         }
         form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(id, null))).Model!;
         Assert.Equal([sizes["Small"]], form.Attributes.Single(x => x.Attribute.Id == attributeId).DictionaryValueIds);
+        var details = Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Details(id, null, null, null, null, null, null, null, null, null, null, null, null, null, null))).Model);
+        Assert.Equal("Small", details.AssetAttributes!.Single(x => x.Label == sizeName + "One").StringValue);
+        var read = await console.CallAsync<AssetsController, Pelbefen.Web.DTO.CMDB.Asset.AssetDto>(c =>
+            Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>(c.HttpContext.RequestServices).Assets.WithAttributeValuesAndDefinitions().GetAsync(id));
+        Assert.Equal("Small", read.AttributeValues.Single(x => x.AttributeId == singleId).StringValue);
     }
 
     [Fact]

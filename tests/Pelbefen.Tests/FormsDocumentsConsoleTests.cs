@@ -396,6 +396,10 @@ public class FormsDocumentsConsoleTests
         var attributes = await console.CallAsync<DocumentsController, JsonResult>(c => c.WidgetPartial(Guid.Parse(sized), true, Pelbefen.Shared.Dashboards.Widgets.DocumentPanelType.Attributes, null!));
         Assert.Matches($"<dt>{size}s</dt>\\s*<dd>Medium</dd>", JsonDocument.Parse(JsonSerializer.Serialize(attributes.Value)).RootElement.GetProperty("Html").GetString()!);
         Assert.Contains($"value=\"{name}-resized\"", await Page(browser, $"/Documents/Edit?id={sized}"));
+        // The documents list of its type (the SLA contracts grid's source) gives both selects their text.
+        var listed = await console.CallAsync<DocumentsController, JsonResult>(c => { c.Request.Form = new FormCollection(new() { ["page"] = "1", ["pageSize"] = "500" }); return c.All(new DataSourceRequest { Page = 1, PageSize = 500 }, null, Guid.Parse(typeId)); });
+        var values = JsonDocument.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(listed.Value)).RootElement.GetProperty("Data").EnumerateArray().Single(x => x.GetProperty("Id").GetString() == sized).GetProperty("Values");
+        Assert.Equal(("Big", "Medium"), (values.GetProperty(size).GetProperty("StringValue").GetString(), values.GetProperty(size + "s").GetProperty("StringValue").GetString()));
     }
 
     [Fact]

@@ -746,10 +746,11 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal(["Big", "Small"], read.AttributeValues.Single(v => v.Attribute?.Name == "CcSizes" + tag).StringValue!.Split(',').Order());
         Assert.Equal("Medium", read.AttributeValues.Single(v => v.Attribute?.Name == "CcSize" + tag).StringValue);
 
-        // A person and an organization holding a size, in their grids.
+        // A person and an organization holding a size, in their grids, and the person's on its details page.
         form = await browser.GetStringAsync("/Persons/Create");
         var person = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Pat", ["LastName"] = "Size" + tag, [Picked(form, "PeSize" + tag, -1)] = sizes["Medium"] })).GetProperty("id").GetString()!;
         Assert.Equal("Medium", await Text("/Persons/All", person, "PeSize" + tag));
+        Assert.Contains($"<dt>PeSize{tag}</dt><dd>Medium</dd>", await browser.GetStringAsync($"/Persons/Details?id={person}"));
         var organization = await CreateOrganizationAsync(browser, "Sizes " + tag, "Sizes City", new() { [Picked(await browser.GetStringAsync("/Organizations/Create"), "OrSize" + tag, -1)] = sizes["Medium"] });
         Assert.Equal("Medium", await Text("/Organizations/All", organization, "OrSize" + tag));
     }

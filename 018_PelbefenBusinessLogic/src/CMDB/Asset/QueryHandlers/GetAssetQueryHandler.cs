@@ -98,7 +98,7 @@ public class GetAssetQueryHandler : GetQueryHandler<GetAssetQuery, Domain.Entiti
             // dropped, and a null list gives an empty string.
             foreach (var attribute in asset.AttributeValues
                          .Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue &&
-                                     (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
+                                     (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                       x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 var vals = dictionaries
@@ -120,7 +120,7 @@ public class GetAssetQueryHandler : GetQueryHandler<GetAssetQuery, Domain.Entiti
             // becomes "a,b"; a null list gives an empty string.
             foreach (var attribute in asset.AttributeValues
                          .Where(x => x.Attribute.DataType == AttributeDataType.String &&
-                                     (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
+                                     (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                       x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));

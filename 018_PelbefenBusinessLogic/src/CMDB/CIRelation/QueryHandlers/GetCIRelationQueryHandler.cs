@@ -65,7 +65,7 @@ public class GetCIRelationQueryHandler(
 					)
 				);
 			}
-			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
+			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
 			{
 				attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
 			}

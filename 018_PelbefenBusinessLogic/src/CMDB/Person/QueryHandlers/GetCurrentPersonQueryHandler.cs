@@ -88,7 +88,7 @@ public class GetCurrentPersonQueryHandler(DAOContext context, IMapper mapper, Us
         // with no matching value are skipped.
         foreach (var attribute in person.AttributeValues
                      .Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue
-                                 && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect ||
+                                 && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect ||
                                      x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
         {
             var dictionaryValues = dictionaryDefinitions
@@ -105,7 +105,7 @@ public class GetCurrentPersonQueryHandler(DAOContext context, IMapper mapper, Us
 
         foreach (var attribute in person.AttributeValues
                      .Where(x => x.Attribute.DataType == Shared.AttributeDataType.String
-                                 && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect ||
+                                 && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect ||
                                      x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
         {
             // A null list yields an empty string, not null.

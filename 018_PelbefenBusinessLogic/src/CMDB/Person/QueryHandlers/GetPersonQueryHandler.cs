@@ -68,7 +68,7 @@ public class GetPersonQueryHandler : GetQueryHandler<GetPersonQuery, Domain.Enti
             // Fifth: resolve multi-value dictionary attribute values to a comma-separated list of strings.
             foreach (var attribute in person.AttributeValues
                          .Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue
-                                     && (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
+                                     && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                          x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 // Runs after the single-value pass, so multi-select attributes end with the joined
@@ -88,7 +88,7 @@ public class GetPersonQueryHandler : GetQueryHandler<GetPersonQuery, Domain.Enti
 
             foreach (var attribute in person.AttributeValues
                          .Where(x => x.Attribute.DataType == AttributeDataType.String
-                                     && (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
+                                     && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                          x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 // Null lists become an empty string.

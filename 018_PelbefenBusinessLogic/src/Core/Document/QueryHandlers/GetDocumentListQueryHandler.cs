@@ -260,7 +260,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                             attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(matchingValues, id => id, val => val.Id, (id, val) => val.Value));
                         }
                     }
-                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
+                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                     {
                         attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                     }
