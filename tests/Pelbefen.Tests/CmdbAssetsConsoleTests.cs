@@ -230,7 +230,7 @@ public class CmdbAssetsConsoleTests
         Assert.Contains(id.ToString(), Json(await console.CallAsync<HardwareIssuancesReportController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
 
         // A multi select (7) and a single select (6) over "Computer case size" placed on the asset's type form: filled with Big, then edited to Small,
-        // the multi select is read back as Small and the details page gives the single select's text.
+        // the multi select is read back as Small, and the details page and the asset read give the single select's text.
         var dictionary = Json(await console.CallAsync<DictionaryDefinitionsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 })))["Data"]!.Single(x => (string)x["Name"]! == "Computer case size");
         var sizes = dictionary["Values"]!.ToDictionary(x => (string)x["Value"]!, x => x["Id"]!.Value<Guid>());
         var sizeName = "Size" + Guid.NewGuid().ToString("N")[..6];
