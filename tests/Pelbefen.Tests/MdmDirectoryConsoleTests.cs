@@ -174,7 +174,11 @@ public class MdmDirectoryConsoleTests
         using (var scope = console.Api.Services.CreateScope())
         using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
         {
-            // The device has uploaded its backup file first.
+            // The device has reported its model and vendor, and uploaded its backup file first.
+            var device = (await context.AgentRepository.GetAsync(agent)).Data.First();
+            device.Model = "KL Pixel 8";
+            device.Vendor = "KL Google";
+            await context.AgentRepository.EditAsync(device);
             var file = new Pelbefen.Domain.Entities.FileResource(System.Text.Encoding.UTF8.GetBytes("contacts"), "text/plain", "contacts.vcf") { Id = Guid.NewGuid(), CreatedDate = DateTime.UtcNow };
             await context.FileResourceRepository.AddAsync(file);
             await context.CommitAsync();
@@ -189,8 +193,19 @@ public class MdmDirectoryConsoleTests
             return c.AllForBackupTypeAndAgent(new DataSourceRequest(), agent, null, null!);
         }));
         Assert.Single(backups);
-        var details = Assert.IsType<ViewResult>(await console.CallAsync<AgentsController, IActionResult>(c => c.Details(agent)));
-        Assert.Equal("KL backup phone", ((WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgent.MobileDeviceDetailsVM)details.Model!).Device.Name);
+        // The device's details page renders to HTML holding its name, model and vendor.
+        var details = await console.CallAsync<AgentsController, string>(async c =>
+        {
+            var result = Assert.IsType<ViewResult>(await c.Details(agent));
+            using var body = new MemoryStream();
+            c.HttpContext.Response.Body = body;
+            c.RouteData.Values["action"] = "Details";
+            await result.ExecuteResultAsync(c.ControllerContext);
+            return System.Text.Encoding.UTF8.GetString(body.ToArray());
+        });
+        Assert.Contains("KL backup phone", details);
+        Assert.Contains("KL Pixel 8", details);
+        Assert.Contains("KL Google", details);
     }
 
     [Fact]
