@@ -616,6 +616,20 @@ public class MdmDirectoryConsoleTests
         }
     }
 
+    [Fact]
+    public async Task MobileDevicePolicyApplicationPicker_AFailedPost_AnswersItsForm_BehindTheLicenceCheck()
+    {
+        // Model binding refuses an application id that is no Guid.
+        var refused = JsonSerializer.SerializeToElement(Assert.IsType<JsonResult>(await console.CallAsync<PoliciesController, IActionResult>(c =>
+        {
+            c.ModelState.AddModelError("Id", "The value 'none' is not valid for Id.");
+            return c.SelectApplication(new WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.SelectApplicationVM());
+        })).Value);
+        Assert.False(refused.GetProperty("Succeed").GetBoolean());
+        Assert.Contains("id=\"selectApplicationForm\"", refused.GetProperty("Html").GetString());
+        Assert.Contains("The value &#x27;none&#x27; is not valid for Id.", refused.GetProperty("Html").GetString());
+    }
+
     /// <summary>A third person and two groups (objectClass group, a global security groupType as Active Directory gives every group) of two members each, Anna Smith in both.</summary>
     private static readonly string GroupsLdif = $"""
         dn: cn=Mary Major,ou=People,{LdapServer.Suffix}

@@ -755,6 +755,24 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal("Medium", await Text("/Organizations/All", organization, "OrSize" + tag));
     }
 
+    [Fact]
+    public async Task OrganizationAssignmentPicker_OfAPersonWithTwoAssignments_AnswersTheChosenOne_AndWithNoneChosenItsFormWithItsMessage()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var id = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Jan", ["LastName"] = "Dwuetatowy" })).GetProperty("id").GetString()!;
+        foreach (var name in new[] { "Firma Pierwszego Etatu", "Firma Drugiego Etatu" })
+            await PostFormAsync(browser, $"/OrganizationPersons/Create?personId={id}", "/OrganizationPersons/Create", new() { ["OrganizationId"] = await CreateOrganizationAsync(browser, name, "Radom") });
+        var assignments = await RowsAsync(browser, $"/OrganizationPersons/All?id={id}");
+        Assert.Equal(2, assignments.Count);
+        var chosen = assignments[1].GetProperty("Id").GetString()!;
+        var picker = $"/OrganizationPersons/SelectOrganizationPerson?personId={id}";
+
+        Assert.Equal(chosen, (await PostFormAsync(browser, picker, "/OrganizationPersons/SelectOrganizationPerson", new() { ["SelectedOrganizationPersonId"] = chosen })).GetProperty("organizationPersonId").GetString());
+        var refused = JsonDocument.Parse(await PostFormRawAsync(browser, await browser.GetStringAsync(picker), "/OrganizationPersons/SelectOrganizationPerson", new())).RootElement;
+        Assert.False(refused.GetProperty("succeed").GetBoolean());
+        Assert.Contains("Organization is required!", refused.GetProperty("partialView").GetString());
+    }
+
     /// <summary>Creates a text attribute, or a select (multi, 7, unless told) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
     private static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null, string controlType = "7")
     {

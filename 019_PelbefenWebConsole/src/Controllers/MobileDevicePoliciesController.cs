@@ -270,8 +270,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (!ModelState.IsValid)
             {
-                // The fail view name differs from the GET action's own view, SelectApplication.
-                return await JsonNotSucceedPartial("SelectApplicationView", model);
+                return await JsonNotSucceedPartial(nameof(SelectApplication), model);
             }
             // The bound model is echoed back so client-side script can take the selected
             // application.

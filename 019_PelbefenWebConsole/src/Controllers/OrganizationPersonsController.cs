@@ -373,7 +373,7 @@ public class OrganizationPersonsController : BaseHorizonController
             return Json(new
             {
                 succeed = false,
-                partialView = await this.RenderViewAsync("SelectForEdit", model, true),
+                partialView = await this.RenderViewAsync(nameof(SelectOrganizationPerson), model, true),
             });
         // The selected assignment id is returned so the client can open the edit form for it.
         return Json(new { succeed = true, organizationPersonId = model.SelectedOrganizationPersonId });
