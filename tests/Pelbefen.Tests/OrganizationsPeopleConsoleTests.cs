@@ -755,6 +755,42 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal("Medium", await Text("/Organizations/All", organization, "OrSize" + tag));
     }
 
+    [Fact]
+    public async Task OrganizationDesigner_DefaultValueDialogOpens_AndTheDefaultItAnswers_StoredWithTheDesigner_ShowsOnTheOrganizationForm()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Bar" + Guid.NewGuid().ToString("N")[..6];
+        await AddAttributeToTheFormAsync(browser, "OrganizationAttributes", 5, name);
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={(await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == 5).GetProperty("Id").GetString()}");
+        var button = Regex.Match(designer, $"setDefaultValue\\('([0-9a-f-]{{36}})','{name}','([^']*)'\\)");
+
+        // The dialog's answer is what the designer keeps in the row's DefaultValue field and saves.
+        var dialog = await browser.GetStringAsync($"/OrganizationAttributes/SelectDefaultValue?id={button.Groups[1].Value}");
+        var answer = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/OrganizationAttributes/SelectDefaultValue", new() { ["Attribute.StringValue"] = "bar ac default" })).RootElement;
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        fields[button.Groups[2].Value] = answer.GetProperty("defaultValue").GetString()!;
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/OrganizationAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        Assert.Contains("value=\"bar ac default\"", Regex.Match(form, $"<input[^>]*name=\"{Regex.Escape(Attribute(form, name))}\"[^>]*>").Value);
+    }
+
+    [Fact]
+    public async Task OrganizationDesigner_ControlOptionsDialogOpens_AndPostedAsRendered_AnswersReadOnlyAndMaxLength()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Opt" + Guid.NewGuid().ToString("N")[..6];
+        await AddAttributeToTheFormAsync(browser, "OrganizationAttributes", 5, name);
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={(await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == 5).GetProperty("Id").GetString()}");
+        var id = Regex.Match(designer, $"setControlOptions\\('([0-9a-f-]{{36}})','{name}',").Groups[1].Value;
+
+        var dialog = await browser.GetStringAsync($"/OrganizationAttributes/SelectControlOptions?id={id}");
+        var answer = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/OrganizationAttributes/SelectControlOptions", new() { ["ReadOnly"] = "true", ["MaxLength"] = "20" })).RootElement;
+        var options = JsonDocument.Parse(answer.GetProperty("controlOptions").GetString()!).RootElement;
+        Assert.True(options.GetProperty("ReadOnly").GetBoolean());
+        Assert.Equal(20, options.GetProperty("MaxLength").GetInt32());
+    }
+
     /// <summary>Creates a text attribute, or a select (multi, 7, unless told) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
     private static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null, string controlType = "7")
     {
