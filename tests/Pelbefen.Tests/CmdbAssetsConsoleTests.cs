@@ -619,6 +619,32 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
+    public async Task CIRelationFormDesigner_OpensFromTheFormsList_AndAnAttributeAddedThereIsSavedOnIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var formId = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/FormDefinitions/All?module=1&businessObject=10"))[0]["Id"]!.ToString();
+        var designer = await browser.GetStringAsync($"/CIRelationFormDefinitions/Details?id={formId}");
+        Assert.Contains("/CIRelationAttributes/AssignAttribute", designer);
+
+        var name = "Relation" + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/CIRelationAttributes/Create", "/CIRelationAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+        }))["success"]!.Value<bool>());
+        var attributeId = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/CIRelationAttributes/All")).Single(a => (string?)a["Name"] == name)["Id"]!.ToString();
+
+        // "Add attribute" answers the attribute's row, which is saved with the designer's own fields.
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        var row = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/CIRelationAttributes/AssignAttribute?parentId={formId}&controllerName=CIRelationAttributes", "/CIRelationAttributes/AssignAttribute", new() { ["index"] = next.ToString(), ["AttributeIds"] = attributeId });
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        foreach (var (field, value) in DashboardsReportsConsoleTests.FormFields(string.Concat(row["html"]!.Select(h => (string)h!))))
+            fields[field] = value;
+        Assert.Equal(System.Net.HttpStatusCode.Redirect, (await browser.PostAsync("/CIRelationAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        Assert.Contains($"name=\"Attributes[{next}].Attribute.Id\" value=\"{attributeId}\"", await browser.GetStringAsync($"/CIRelationFormDefinitions/Details?id={formId}"));
+    }
+
+    [Fact]
     public async Task Asset_Removed_IsNoLongerListed()
     {
         var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);

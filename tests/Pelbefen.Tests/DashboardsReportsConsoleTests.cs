@@ -73,6 +73,20 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task DashboardBusinessObjectDialog_OffersIssueAndIssueWorkLog_AndAnswersTheChosenOne()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var dialog = await browser.GetStringAsync("/Dashboards/SelectBusinessObject?module=HelpDesk");
+        var offered = Regex.Matches(dialog, "<option[^>]*value=\"(\\d+)\">([^<]*)</option>").Select(m => (m.Groups[1].Value, m.Groups[2].Value));
+        var workLog = ((int)Pelbefen.Shared.Common.BusinessObjectType.WorkLog).ToString();
+        Assert.Equal([(((int)Pelbefen.Shared.Common.BusinessObjectType.Issue).ToString(), "Issue"), (workLog, "Issue work log")], offered);
+
+        var chosen = await PostFormAsync(browser, "/Dashboards/SelectBusinessObject", new(FormFields(dialog)) { ["BusinessObject"] = workLog });
+        Assert.True(chosen.Value<bool>("success"));
+        Assert.Equal(workLog, chosen.Value<string>("BusinessObject"));
+    }
+
+    [Fact]
     public async Task Announcement_RequiringConfirmation_IsShownToTheUserUntilConfirmed()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -402,6 +402,21 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task CruContractDisclosureDialog_AnswersItsFilledFields_AndAnEmptySubjectWithTheDialogAndItsMessage()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var dialog = await browser.GetStringAsync("/CRUContracts/SelectDisclosure?subject=s87%20subject&type=1&otherDisclosureSubject=inne");
+
+        var chosen = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/CRUContracts/SelectDisclosure", new())).RootElement;
+        Assert.True(chosen.GetProperty("Succeed").GetBoolean(), chosen.ToString());
+        Assert.Equal("{\"Subject\":\"s87 subject\",\"Type\":1,\"OtherDisclosureSubject\":\"inne\"}", chosen.GetProperty("Data").GetRawText());
+
+        var refused = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/CRUContracts/SelectDisclosure", new() { ["Subject"] = "" })).RootElement;
+        Assert.False(refused.GetProperty("Succeed").GetBoolean());
+        Assert.Contains("data-valmsg-for=\"Subject\" data-valmsg-replace=\"true\">The Subject field is required.</span>", refused.GetProperty("Html").GetString());
+    }
+
+    [Fact]
     public async Task GridsOfAGroupAUserAndAnOrganization_AsTheirPagesReadThem_ListOnlyTheirOwnRows()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -315,7 +315,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
     public async Task<JsonResult> SelectDisclosure(CRUContractSelectDisclosureVM model)
     {
         if (!ModelState.IsValid)
-            return await JsonNotSucceedCreatePartial(model);
+            return await JsonNotSucceedPartial(nameof(SelectDisclosure), model);
 
         return JsonSucced(model);
     }
