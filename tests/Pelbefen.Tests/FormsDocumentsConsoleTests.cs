@@ -977,6 +977,41 @@ public class FormsDocumentsConsoleTests
         }
     }
 
+    [Fact]
+    public async Task IssueForm_DictionaryAttributeDefaultedInItsDialogToTheReportersSingleSelect_PreselectsTheValueTheSignedInPersonHolds()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (sizes, names, restore) = await IncidentFormAttributesAsync(browser, "5", "6");
+        try
+        {
+            // A single select person attribute over the same dictionary, on the person form; the signed-in admin's person holds Big.
+            var personAttribute = "Reporter" + names[0];
+            var dictionaryId = (await GridAsync(browser, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == names[0].Replace("Control6", "")).GetProperty("Id").GetString()!;
+            await OrganizationsPeopleConsoleTests.AddAttributeToTheFormAsync(browser, "PersonAttributes", 7, personAttribute, dictionaryId, "6");
+            var issue = Fields(await Page(browser, "/Issues/CreateForm"));
+            var person = await Page(browser, $"/Persons/Edit?id={issue["IssueLoggedReporterId"]}");
+            await OrganizationsPeopleConsoleTests.PostFormAsync(browser, $"/Persons/Edit?id={issue["IssueLoggedReporterId"]}", "/Persons/Edit", new() { [AttributeField(person, personAttribute) + ".DictionaryValueId"] = sizes["Big"] });
+
+            // The issue attribute's default-value dialog, opened from the designer, offers the reporter's attributes of its data type;
+            // the person attribute picked there is written where the dialog's script writes it, and the answer stored as the default.
+            var designer = await Page(browser, $"/HelpdeskFormDefinitions/Details?id={issue["FormId"]}");
+            var opener = Regex.Match(designer, $"setDefaultValue\\('([^']*)','{names[0]}','([^']*)'");
+            var dialog = await Page(browser, $"/IssueAttributes/SelectDefaultValue?id={opener.Groups[1].Value}");
+            var answer = Fields(dialog);
+            answer["Attribute.DictionaryValueId"] = (await GridAsync(browser, ReadUrl(dialog, "PersonDictionaryValueId"))).Single(x => x.GetProperty("Name").GetString() == personAttribute).GetProperty("Id").GetString()!;
+            var fields = DashboardsReportsConsoleTests.FormFields(designer);
+            fields[opener.Groups[2].Value] = (await PostJsonAsync(browser, "/IssueAttributes/SelectDefaultValue", answer)).GetProperty("defaultValue").GetString()!;
+            Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/IssueAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+            var page = await Page(browser, "/Issues/CreateForm");
+            Assert.Equal([sizes["Big"]], Picked(page, AttributeField(page, names[0], "DictionaryValueId")));
+        }
+        finally
+        {
+            await restore();
+        }
+    }
+
     /// <summary>
     /// A dictionary of three case sizes (text to id) and, for each control type given, an attribute of the data type over
     /// it, placed on the incident form in its designer (behind the licence check); restore puts the form's attributes back.

@@ -756,7 +756,7 @@ public class OrganizationsPeopleConsoleTests
     }
 
     /// <summary>Creates a text attribute, or a select (multi, 7, unless told) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
-    private static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null, string controlType = "7")
+    internal static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null, string controlType = "7")
     {
         var attribute = new Dictionary<string, string> { ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name };
         if (dictionaryId != null)
@@ -871,7 +871,7 @@ public class OrganizationsPeopleConsoleTests
     }
 
     // Opens the form, posts its own fields with the given values and expects the action's success.
-    private static async Task<JsonElement> PostFormAsync(HttpClient browser, string formUrl, string action, Dictionary<string, string> values)
+    internal static async Task<JsonElement> PostFormAsync(HttpClient browser, string formUrl, string action, Dictionary<string, string> values)
     {
         var (status, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
         Assert.Equal(HttpStatusCode.OK, status);

@@ -714,7 +714,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
             if (value.DictionaryValueId.HasValue)
             {
                 if (reporter != null && reporter.AttributeValues.Any(x => x.AttributeId == (value.DictionaryValueId.HasValue ? value.DictionaryValueId.Value : Guid.Empty)))
-                    value.DictionaryValueId = reporter.AttributeValues.FirstOrDefault(x => x.AttributeId == (value.DictionaryValueId.HasValue ? value.DictionaryValueId.Value : Guid.Empty))?.DictionaryValueId;
+                    value.DictionaryValueId = reporter.AttributeValues.Where(x => x.AttributeId == (value.DictionaryValueId.HasValue ? value.DictionaryValueId.Value : Guid.Empty)).Select(x => x.DictionaryValueId ?? x.DictionaryValueIds?.Cast<Guid?>().FirstOrDefault()).FirstOrDefault();
                 else if (dictionaries.Any(d => d.Values.Any(v => v.Id == (value.DictionaryValueId.HasValue ? value.DictionaryValueId.Value : Guid.Empty))))
                     return value;
                 else
