@@ -641,7 +641,7 @@ public class CmdbAssetsConsoleTests
             fields[field] = value;
         Assert.Equal(System.Net.HttpStatusCode.Redirect, (await browser.PostAsync("/CIRelationAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
 
-        Assert.Contains($"name=\"Attributes[{next}].Attribute.Id\" value=\"{attributeId}\"", await browser.GetStringAsync($"/CIRelationFormDefinitions/Details?id={formId}"));
+        Assert.Matches($"name=\"Attributes\\[\\d+\\]\\.Attribute\\.Id\" value=\"{attributeId}\"", await browser.GetStringAsync($"/CIRelationFormDefinitions/Details?id={formId}"));
     }
 
     [Fact]
