@@ -265,6 +265,43 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
+    public async Task AssetTimeline_ReadAtTheAddressItsPartialNames_ListsTheAssetsOwnHistoryRow_NotAnotherAssets()
+    {
+        var (first, second) = ("Timeline " + Guid.NewGuid().ToString("N")[..8], "Timeline " + Guid.NewGuid().ToString("N")[..8]);
+        var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        // Each asset renamed in its edit form, which gives it a history row naming the new name.
+        foreach (var (asset, name) in new[] { (id, first), (await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]), second) })
+        {
+            var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(asset, null))).Model!;
+            form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = name;
+            Assert.True(Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(form, null!)))["Succeed"]!.Value<bool>());
+        }
+        var partial = await console.CallAsync<AssetsController, string>(async c =>
+        {
+            var result = Assert.IsType<PartialViewResult>(await c.GetAssetHistoryTimelineView(id));
+            using var body = new MemoryStream();
+            c.HttpContext.Response.Body = body;
+            await result.ExecuteResultAsync(c.ControllerContext);
+            return System.Text.Encoding.UTF8.GetString(body.ToArray());
+        });
+
+        // The timeline read at the address the partial names: the action's parameters take the query values given under their names.
+        var url = Regex.Match(System.Net.WebUtility.HtmlDecode(partial), "/Assets/\\w+\\?[^\"]*").Value;
+        var query = Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(url.Split('?')[1]);
+        var action = typeof(AssetsController).GetMethod(url.Split('?')[0].Split('/')[2])!;
+        var arguments = action.GetParameters().Select(p => p.ParameterType == typeof(DataSourceRequest) ? new DataSourceRequest()
+            : query.TryGetValue(p.Name!, out var value) ? System.ComponentModel.TypeDescriptor.GetConverter(p.ParameterType).ConvertFromInvariantString(value!) : null).ToArray();
+        var timeline = Json(await console.CallAsync<AssetsController, IActionResult>(async c =>
+        {
+            var task = (Task)action.Invoke(c, arguments)!;
+            await task;
+            return (IActionResult)task.GetType().GetProperty("Result")!.GetValue(task)!;
+        })).ToString();
+        Assert.Contains(first, timeline);
+        Assert.DoesNotContain(second, timeline);
+    }
+
+    [Fact]
     public async Task LicenceInventory_CreatedWithAKeyWithoutPassword_IsListed_AndEditedWithAKeyAddedInTheForm()
     {
         var name = "Office " + Guid.NewGuid().ToString("N")[..8];

@@ -209,6 +209,41 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task MobileDeviceDetails_ItsTasksAndNotificationsLists_ReadAtTheAddressesThePageNames_AnswerTheDevicesTaskAndNotification_BehindTheLicenceCheck()
+    {
+        var agent = await AddAndroidAgentAsync("KL listed phone", "fcm-token-kl-listed");
+        var block = new WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks.AndroidDeviceBlockActionParamsVM { AgentIds = [agent], MainScreenMessage = "KL listed block" };
+        await console.CallAsync<TasksController, IActionResult>(c => c.AndroidBlockDeviceAction(block));
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+            await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
+                .AddNotification(new() { AgentId = agent, NotificationType = Pelbefen.BusinessLogic.Services.AgentsInventory.MobileAgentNotificationType.NFCEnabled, NotificationDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
+        var details = await console.CallAsync<AgentsController, string>(async c =>
+        {
+            var result = Assert.IsType<ViewResult>(await c.Details(agent));
+            using var body = new MemoryStream();
+            c.HttpContext.Response.Body = body;
+            c.RouteData.Values["action"] = "Details";
+            await result.ExecuteResultAsync(c.ControllerContext);
+            return System.Text.Encoding.UTF8.GetString(body.ToArray());
+        });
+
+        // Each list read at the address the page names: the action's parameters take the query values given under their names.
+        async Task<List<JsonElement>> ListAsync<TController>(string address) where TController : Controller
+        {
+            var url = Regex.Match(WebUtility.HtmlDecode(details), Regex.Escape(address) + "\\?[^\"]*").Value;
+            Assert.True(url.Length > 0, address);
+            var query = Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(url.Split('?')[1]);
+            var action = typeof(TController).GetMethod(address.Split('/')[2])!;
+            var arguments = action.GetParameters().Select(p => p.ParameterType == typeof(DataSourceRequest) ? new DataSourceRequest()
+                : query.TryGetValue(p.Name!, out var value) ? System.ComponentModel.TypeDescriptor.GetConverter(p.ParameterType).ConvertFromInvariantString(value!) : null).ToArray();
+            return await Rows<JsonElement>(await console.CallAsync<TController, JsonResult>(c => (Task<JsonResult>)action.Invoke(c, arguments)!));
+        }
+        Assert.Contains("KL listed block", Assert.Single(await ListAsync<TasksController>("/MobileDeviceTasks/All")).GetProperty("Parameters").GetString());
+        Assert.Equal(8, Assert.Single(await ListAsync<AgentsController>("/MobileAgents/AllNotifications")).GetProperty("NotificationType").GetInt32());
+    }
+
+    [Fact]
     public async Task MobileAgents_RegistrationWithoutALicence_IsRefused_ButTheConfigurationIsSavedAndItsCodesShown()
     {
         // A device reporting its inventory as the AndroidInventory route hands it on: a new one needs a free licence slot, a known one is updated.

@@ -98,11 +98,9 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(dataSourceResult);
         }
         [AuthorizePolice(ModulePermission.MDM)]
-        public async Task<JsonResult> AllNotifications([DataSourceRequest] DataSourceRequest request, Guid? agentId)
+        public async Task<JsonResult> AllNotifications([DataSourceRequest] DataSourceRequest request, Guid? id)
         {
-            // agentId is nullable but read with .Value, so a request without it throws
-            // InvalidOperationException before any call is made.
-            var response = await apiContext.AgentClient.GetMobileDeviceNotificationList(Request, agentId.Value);
+            var response = await apiContext.AgentClient.GetMobileDeviceNotificationList(Request, id.Value);
             List<MobileDeviceNotificationVM> mobileDeviceNotificationVMs = new List<MobileDeviceNotificationVM>();
             response.Content.ForEach(x =>
             {

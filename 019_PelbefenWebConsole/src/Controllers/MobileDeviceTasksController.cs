@@ -33,9 +33,9 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
-        public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, Guid? agentId)
+        public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, Guid? mobileDeviceId)
         {
-            var apiResult = await apiContext.MobileDeviceTaskClient.GetAllAsync(Request, agentId.Value);
+            var apiResult = await apiContext.MobileDeviceTaskClient.GetAllAsync(Request, mobileDeviceId.Value);
             var result = new List<MobileAgentTaskVM>();
             apiResult.Content?.ForEach(x => result.Add(new MobileAgentTaskVM(x)));
             return Json(new DataSourceResult { Data = result, Total = apiResult.Metadata?.Paging?.Total ?? 0 });
