@@ -246,7 +246,7 @@ public class AgentsConsoleTests
         Assert.Equal(HttpStatusCode.BadRequest, offline.StatusCode);
 
         using var hub = await ConnectHubAsync(token);
-        var (invocation, execute) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentCommandLine/Execute?agentId={agentId}", command);
+        var (invocation, execute) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(command));
         Assert.Equal("ExecuteCommandLine", invocation.Value<string>("target"));
         Assert.Equal("hostname", invocation["arguments"]![0]!.Value<string>("command"));
         await HubSendAsync(hub, new JObject
@@ -270,12 +270,105 @@ public class AgentsConsoleTests
         Assert.Equal(HttpStatusCode.BadRequest, (await browser.PostAsync($"/AgentChat/Send?agentId={agentId}", new FormUrlEncodedContent(message))).StatusCode);
 
         using var hub = await ConnectHubAsync(token);
-        var (invocation, send) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentChat/Send?agentId={agentId}", message);
+        var (invocation, send) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentChat/Send?agentId={agentId}", new FormUrlEncodedContent(message));
         Assert.Equal("SendChatMessage", invocation.Value<string>("target"));
         Assert.Equal("Hello from the console", invocation["arguments"]![0]!.Value<string>("text"));
         await HubSendAsync(hub, new JObject { ["type"] = 3, ["invocationId"] = invocation["invocationId"], ["result"] = new JObject { ["commandStatus"] = 200 } }.ToString(Newtonsoft.Json.Formatting.None));
 
         Assert.Equal(HttpStatusCode.OK, (await send).StatusCode);
+    }
+
+    [Fact]
+    public async Task ConnectedAgent_IsSentTheMsiOfTheConsolesDialog_ReadsItsBytes_AndItsResultIsAnswered()
+    {
+        var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = DashboardsReportsConsoleTests.FormFields(await browser.GetStringAsync($"/Agents/MsiInstallation?agentId={agentId}"));
+        form["VerboseLogging"] = "true";
+        form["Timeout"] = "600";
+        var withoutFile = await browser.PostAsync("/AgentMsiInstallation/Install", new FormUrlEncodedContent(form));
+        Assert.Equal((HttpStatusCode.BadRequest, "MSI file is required"), (withoutFile.StatusCode, await withoutFile.Content.ReadAsStringAsync()));
+        var package = Guid.NewGuid().ToByteArray();
+        var fields = new MultipartFormDataContent { { new ByteArrayContent(package), "File", "setup.msi" } };
+        foreach (var (name, value) in form)
+            fields.Add(new StringContent(value), name);
+
+        using var hub = await ConnectHubAsync(token);
+        // The API's MSI route asks the hub for no connection (an agent not yet counted in fails there
+        // with a server error), so the test waits until the hub counts the agent in.
+        while (console.Api.Services.GetRequiredService<Pelbefen.Web.API.Hubs.ConnectionMapper>().GetConnectionId(agentId.ToString()) == null)
+            await Task.Delay(100);
+        var (invocation, install) = await PostUntilTheHubReceivesAsync(hub, browser, "/AgentMsiInstallation/Install", fields);
+        var request = invocation["arguments"]![0]!;
+        Assert.Equal(("InstallMsi", "setup.msi", true, true, true, 600), (invocation.Value<string>("target"), request.Value<string>("fileName"),
+            request.Value<bool>("silentMode"), request.Value<bool>("noRestart"), request.Value<bool>("verboseLogging"), request.Value<int>("timeoutSeconds")));
+        await HubSendAsync(hub, new JObject { ["type"] = 4, ["invocationId"] = "package", ["target"] = "StreamUploadFile", ["arguments"] = new JArray(request["transferId"]!) }.ToString(Newtonsoft.Json.Formatting.None));
+        Assert.Equal(package, Convert.FromBase64String(JObject.Parse(await HubReceiveAsync(hub))["item"]!.Value<string>("content")!));
+        await HubSendAsync(hub, new JObject
+        {
+            ["type"] = 3, ["invocationId"] = invocation["invocationId"], ["result"] = new JObject { ["commandStatus"] = 200, ["data"] = new JObject { ["exitCode"] = 3010 } },
+        }.ToString(Newtonsoft.Json.Formatting.None));
+
+        var response = await install;
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, body);
+        Assert.Contains("3010", body);
+    }
+
+    [Fact]
+    public async Task ConnectedAgent_IsBrowsedThroughTheConsolesFileBrowser_UploadAndDownloadIncluded()
+    {
+        var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var page = await browser.GetStringAsync($"/Agents/FileBrowser?agentId={agentId}");
+        string Url(string operation) => WebUtility.HtmlDecode(Regex.Match(page, $"data-{operation}-url=\"([^\"]*)\"").Groups[1].Value);
+        var read = new FormUrlEncodedContent(new Dictionary<string, string> { ["target"] = @"C:\Loopback" });
+        Assert.Equal(HttpStatusCode.BadRequest, (await browser.PostAsync(Url("read"), read)).StatusCode);
+
+        using var hub = await ConnectHubAsync(token);
+        Task AnswerAsync(JObject invocation, JToken data) => HubSendAsync(hub, new JObject
+        {
+            ["type"] = 3, ["invocationId"] = invocation["invocationId"], ["result"] = new JObject { ["commandStatus"] = 200, ["data"] = data },
+        }.ToString(Newtonsoft.Json.Formatting.None));
+        var (invocation, request) = await PostUntilTheHubReceivesAsync(hub, browser, Url("read"), read);
+        Assert.Equal(("ReadFiles", @"C:\Loopback"), (invocation.Value<string>("target"), invocation["arguments"]![0]!.Value<string>("target")));
+        await AnswerAsync(invocation, new JArray(new JObject { ["name"] = "notes.txt", ["path"] = @"C:\Loopback\notes.txt", ["size"] = 16 }));
+        Assert.Equal(@"C:\Loopback\notes.txt", JArray.Parse(await (await request).Content.ReadAsStringAsync()).Single().Value<string>("Path"));
+
+        foreach (var (operation, target, fields) in new (string, string, Dictionary<string, string>)[]
+        {
+            ("create", "CreateDirectory", new() { ["target"] = @"C:\Loopback", ["name"] = "Reports" }),
+            ("update", "RenameFileSystemEntry", new() { ["path"] = @"C:\Loopback\Reports", ["name"] = "Archive" }),
+            ("destroy", "DeleteFileSystemEntry", new() { ["path"] = @"C:\Loopback\Archive" }),
+        })
+        {
+            (invocation, request) = await PostUntilTheHubReceivesAsync(hub, browser, Url(operation), new FormUrlEncodedContent(fields));
+            Assert.Equal(target, invocation.Value<string>("target"));
+            Assert.All(fields, field => Assert.Equal(field.Value, invocation["arguments"]![0]!.Value<string>(field.Key)));
+            await AnswerAsync(invocation, new JObject { ["name"] = fields.GetValueOrDefault("name") });
+            Assert.Equal(HttpStatusCode.OK, (await request).StatusCode);
+        }
+
+        // The agent answers the download's start, then hands its chunks in through the hub.
+        var content = Guid.NewGuid().ToByteArray();
+        var download = browser.GetAsync(Url("download") + "&path=" + Uri.EscapeDataString(@"C:\Loopback\notes.txt"));
+        invocation = JObject.Parse(await HubReceiveAsync(hub));
+        var transfer = invocation["arguments"]![0]!;
+        Assert.Equal(("StartDownloadFile", @"C:\Loopback\notes.txt"), (invocation.Value<string>("target"), transfer.Value<string>("path")));
+        await AnswerAsync(invocation, JValue.CreateNull());
+        await HubSendAsync(hub, new JObject { ["type"] = 1, ["target"] = "StreamDownloadFile", ["arguments"] = new JArray(transfer["transferId"]!), ["streamIds"] = new JArray("chunks") }.ToString(Newtonsoft.Json.Formatting.None));
+        await HubSendAsync(hub, new JObject { ["type"] = 2, ["invocationId"] = "chunks", ["item"] = new JObject { ["content"] = Convert.ToBase64String(content) } }.ToString(Newtonsoft.Json.Formatting.None));
+        await HubSendAsync(hub, """{"type":3,"invocationId":"chunks"}""");
+        Assert.Equal(content, await (await download).Content.ReadAsByteArrayAsync());
+
+        var upload = new MultipartFormDataContent { { new StringContent(@"C:\Loopback"), "target" }, { new ByteArrayContent(content), "file", "upload.bin" } };
+        (invocation, request) = await PostUntilTheHubReceivesAsync(hub, browser, Url("upload"), upload);
+        transfer = invocation["arguments"]![0]!;
+        Assert.Equal(("UploadFile", "upload.bin", @"C:\Loopback"), (invocation.Value<string>("target"), transfer.Value<string>("fileName"), transfer.Value<string>("target")));
+        await HubSendAsync(hub, new JObject { ["type"] = 4, ["invocationId"] = "upload", ["target"] = "StreamUploadFile", ["arguments"] = new JArray(transfer["transferId"]!) }.ToString(Newtonsoft.Json.Formatting.None));
+        Assert.Equal(content, Convert.FromBase64String(JObject.Parse(await HubReceiveAsync(hub))["item"]!.Value<string>("content")!));
+        await AnswerAsync(invocation, new JObject { ["name"] = "upload.bin" });
+        Assert.Equal(HttpStatusCode.OK, (await request).StatusCode);
     }
 
     [Fact]
@@ -367,12 +460,12 @@ public class AgentsConsoleTests
     /// refused as for an offline agent, and the console tries again. Gives the invocation the agent
     /// receives and the request that waits for its answer.
     /// </summary>
-    private static async Task<(JObject Invocation, Task<HttpResponseMessage> Request)> PostUntilTheHubReceivesAsync(ClientWebSocket hub, HttpClient browser, string url, Dictionary<string, string> form)
+    private static async Task<(JObject Invocation, Task<HttpResponseMessage> Request)> PostUntilTheHubReceivesAsync(ClientWebSocket hub, HttpClient browser, string url, HttpContent form)
     {
         var received = HubReceiveAsync(hub);
         while (true)
         {
-            var request = browser.PostAsync(url, new FormUrlEncodedContent(form));
+            var request = browser.PostAsync(url, form);
             if (await Task.WhenAny(request, received) == received)
                 return (JObject.Parse(await received), request);
             Assert.Equal(HttpStatusCode.BadRequest, (await request).StatusCode);

@@ -84,4 +84,22 @@ public class AgentHub : Hub<IAgentClient>
     {
         return transferStore.Read(transferId, cancellationToken);
     }
+
+    /// <summary>
+    /// Lets a connected agent hand a download's chunks in by transfer id; the transfer ends with
+    /// the agent's stream, or with its error.
+    /// </summary>
+    public async Task StreamDownloadFile(Guid transferId, IAsyncEnumerable<RemoteFileManagerFileChunkDto> chunks)
+    {
+        try
+        {
+            await foreach (RemoteFileManagerFileChunkDto chunk in chunks)
+                await transferStore.WriteChunk(transferId, chunk);
+            transferStore.Complete(transferId);
+        }
+        catch (Exception exception)
+        {
+            transferStore.Complete(transferId, exception);
+        }
+    }
 }
