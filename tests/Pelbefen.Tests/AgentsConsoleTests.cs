@@ -665,7 +665,7 @@ public class AgentsConsoleTests
     /// AddNewWindowsAgent: pending, no credential yet) registers with its challenge and password,
     /// gets the signed answer and signs in, which approves it.
     /// </summary>
-    private async Task<(Guid AgentId, string Token)> RegisterAndSignInAgentAsync(string tag)
+    internal async Task<(Guid AgentId, string Token)> RegisterAndSignInAgentAsync(string tag)
     {
         var tenantId = await console.Api.GetDefaultTenantIdAsync();
         var agentId = await AddPendingAgentAsync(tenantId, tag);
@@ -686,7 +686,7 @@ public class AgentsConsoleTests
     }
 
     /// <summary>The agent row a registration adds past the licence's endpoint limit (AddNewWindowsAgent): pending, no credential yet.</summary>
-    private async Task<Guid> AddPendingAgentAsync(Guid tenantId, string serviceTag)
+    internal async Task<Guid> AddPendingAgentAsync(Guid tenantId, string serviceTag)
     {
         var id = Guid.NewGuid();
         await using var connection = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}");
@@ -702,7 +702,7 @@ public class AgentsConsoleTests
         return id;
     }
 
-    private async Task<JObject> AgentCallAsync(HttpMethod method, string url, string? token, object body)
+    internal async Task<JObject> AgentCallAsync(HttpMethod method, string url, string? token, object body)
     {
         using var request = new HttpRequestMessage(method, url) { Content = JsonContent.Create(body) };
         if (token != null)

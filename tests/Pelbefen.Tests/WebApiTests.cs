@@ -7,11 +7,14 @@ using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using DralaDex.Web.API.Services;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using Pelbefen.Web.API;
 using Pelbefen.Web.API.Helpers;
 using Pelbefen.Web.API.Models;
+using Pelbefen.Web.API.Services;
+using Pelbefen.Shared.WorkSchedules;
 using Xunit;
 
 namespace Pelbefen.Tests;
@@ -142,23 +145,9 @@ public class WebApiTests
     [Fact]
     public async Task ApiClient_WithApiPermissions_ReadsTheRoutesWhoseQueriesHadNoHandler_AndServerInfoGivesItsDescription()
     {
-        // A role holding every permission its dialog offers (the API ones too), given to a new login.
-        using var admin = await programs.CreateSignedInBrowserAsync();
-        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, "API reader role");
-        var offered = System.Text.RegularExpressions.Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\"");
-        var grant = offered.Select(x => ("grantedPermissions", x.Groups[1].Value)).Prepend(("roleId", role)).ToArray();
-        Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", UsersAccessConsoleTests.Form(grant))).StatusCode);
-        await UsersAccessConsoleTests.CreateLoginAsync(admin, "api.reader", role);
+        var call = await SignInWithApiPermissionsAsync("api.reader");
         var tenantId = await api.GetDefaultTenantIdAsync();
-        var token = JObject.Parse(await (await api.SignInAsync(tenantId, "api.reader", UsersAccessConsoleTests.Password)).Content.ReadAsStringAsync()).Value<string>("authenticationToken");
-        async Task<(HttpStatusCode Status, JObject Body)> GetAsync(string route)
-        {
-            using var request = new HttpRequestMessage(HttpMethod.Get, route);
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-            var response = await api.Client.SendAsync(request);
-            var text = await response.Content.ReadAsStringAsync();
-            return (response.StatusCode, text.StartsWith("{") ? JObject.Parse(text) : new JObject { ["text"] = text });
-        }
+        Task<(HttpStatusCode Status, JObject Body)> GetAsync(string route) => call(HttpMethod.Get, route, null);
 
         var info = await GetAsync("/api/serverinfo");
         Assert.Equal("dev", (string?)info.Body["description"]?["environment"]);
@@ -201,6 +190,154 @@ public class WebApiTests
         // The service-category lookups answer a one-item list, null where nothing matches.
         Assert.Equal(JTokenType.Null, Assert.Single((await GetAsync($"/api/HelpDesk/ServiceCategories/GetServiceCategoryCodeByCategoryId?ServiceCategoryId={Guid.NewGuid()}")).Body["_data"]!).Type);
         Assert.Equal(JTokenType.Null, Assert.Single((await GetAsync("/api/HelpDesk/ServiceCategories/GetServiceCategoryIdByFullPath?FullPath=none")).Body["_data"]!).Type);
+    }
+
+    [Fact]
+    public async Task ApiClient_WithApiPermissions_ReadsByIdTheRowsOfTheRoutesWhoseReadsHadNoHandler_AMissingIdAnswers404_AndTheScannedNames()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.byid");
+        Task<(HttpStatusCode Status, JObject Body)> GetAsync(string route) => call(HttpMethod.Get, route, null);
+
+        // An agent pushes a software and a hardware scan, which the API's pushers (started here, as
+        // Services:Autostart starts them) store, and a task for it is scheduled.
+        var agents = new AgentsConsoleTests(programs);
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var (agentId, agentToken) = await agents.RegisterAndSignInAgentAsync(tag);
+        await agents.AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/WindowsAgents/SendWindowsHardwareScan", agentToken, new { agentId = -1, pelbefenAgentId = agentId, processors = new[] { new { name = "CPU " + tag, numberOfLogicalProcessors = 2 } } });
+        await agents.AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/WindowsAgents/SendWindowsSoftwareScan", agentToken, new { agent_id = -1, pelbefenAgentId = agentId, arp = new[] { new { name = "Editor " + tag, version = "2.0" } } });
+        HostedService[] pushers =
+        [
+            ActivatorUtilities.CreateInstance<ScanHardwareDatabasePusherBackgroundService>(api.Services),
+            ActivatorUtilities.CreateInstance<ScanSoftwareDatabasePusherBackgroundService>(api.Services),
+        ];
+        foreach (var pusher in pushers)
+        {
+            await pusher.StartAsync(CancellationToken.None);
+            api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(pusher.WorkerType);
+        }
+        JToken? software = null, processor = null;
+        for (var i = 0; i < 30 && (software == null || processor == null); i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            software = (await GetAsync($"/api/AgentsInventory/ScanSoftware?AgentId={agentId}")).Body["_data"]?.FirstOrDefault();
+            processor = (await GetAsync($"/api/AgentsInventory/ScanWindowsProcessor?AgentId={agentId}")).Body["_data"]?.FirstOrDefault();
+        }
+        foreach (var pusher in pushers)
+            await pusher.StopAsync(CancellationToken.None);
+        var path = (string?)(await call(HttpMethod.Post, "/api/AgentsInventory/AgentTaskPath", new { name = "Path " + tag, description = "d" })).Body["_data"]![0]!["Id"];
+        var definition = (string?)(await call(HttpMethod.Post, "/api/AgentsInventory/AgentTaskDefinition", new { type = 0, agentTaskPathId = path, agentIds = new[] { agentId }, scheduledExecutionDate = DateTime.Now })).Body["_data"]![0]!["Id"];
+        var scheduled = (await GetAsync("/api/AgentsInventory/AgentTaskScheduled")).Body["_data"]!.Single(x => (string?)x["agentTaskDefinitionId"] == definition);
+
+        // A Jira priority, which only a Jira synchronization stores, by SQL; the pushed application's unique id.
+        await using var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}");
+        await db.OpenAsync();
+        var priority = Guid.NewGuid();
+        await using var sql = new NpgsqlCommand("INSERT INTO \"JiraIssuePriority\" (\"Id\", \"JiraId\", \"DralaDexId\") VALUES (@id, '134', @tenant); SELECT \"Id\" FROM \"UniqueARP\" WHERE \"ARPName\" = @name", db);
+        sql.Parameters.AddWithValue("id", priority);
+        sql.Parameters.AddWithValue("tenant", await api.GetDefaultTenantIdAsync());
+        sql.Parameters.AddWithValue("name", "Editor " + tag);
+        var application = (Guid)(await sql.ExecuteScalarAsync())!;
+
+        // Each route reads its row by id (a seeded CI type form attribute among them) and answers 404 for an id that is none.
+        foreach (var (route, id) in new[] { ("AgentsInventory/ScanSoftware", software?["id"]), ("AgentsInventory/ScanWindowsProcessor", processor?["id"]), ("AgentsInventory/AgentTaskScheduled", scheduled["id"]),
+            ("cmdb/assetciTypeFormAttributes", (await GetAsync("/api/cmdb/assetciTypeFormAttributes")).Body["_data"]!.First()["id"]), ("HelpDesk/JiraIssuePriorities", priority.ToString()) })
+        {
+            var (status, body) = await GetAsync($"/api/{route}/{id}");
+            Assert.True(status == HttpStatusCode.OK, route + ": " + body);
+            Assert.Equal((string?)id, (string?)body["_data"]![0]!["id"]);
+            Assert.Equal(HttpStatusCode.NotFound, (await GetAsync($"/api/{route}/{Guid.NewGuid()}")).Status);
+        }
+
+        // The names of the scanned applications, asked for by their unique ids as the assets list asks.
+        var names = await call(HttpMethod.Post, "/api/AgentsInventory/ScanSoftware/GetSoftwareScanNames", new { softwareScanIds = new[] { application } });
+        Assert.True(names.Status == HttpStatusCode.OK, names.Body.ToString());
+        Assert.Equal("Editor " + tag, (string?)((JObject)names.Body["_data"]![0]!).Properties().Single().Value);
+    }
+
+    [Fact]
+    public async Task ApiClient_WithApiPermissions_CreatesUpdatesAndDeletesThroughTheRoutesWhoseCommandsHadNoHandler()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.writer");
+        Task<(HttpStatusCode Status, JObject Body)> GetAsync(string route) => call(HttpMethod.Get, route, null);
+
+        // A queued rule action and a report type are made, read, updated and deleted, then read no more.
+        foreach (var route in new[] { "/api/HelpDesk/RuleActionQueue", "/api/Reports/ReportDefinitionTypes" })
+        {
+            var created = await call(HttpMethod.Post, route, new { });
+            Assert.True(created.Status == HttpStatusCode.Created, route + ": " + created.Body);
+            var id = (string?)created.Body["_data"]![0]!["Id"];
+            Assert.Equal(id, (string?)(await GetAsync($"{route}/{id}")).Body["_data"]![0]!["id"]);
+            Assert.Equal(HttpStatusCode.OK, (await call(HttpMethod.Put, $"{route}/{id}", new { })).Status);
+            Assert.Equal(HttpStatusCode.NoContent, (await call(HttpMethod.Delete, $"{route}/{id}", null)).Status);
+            Assert.Equal(HttpStatusCode.NotFound, (await GetAsync($"{route}/{id}")).Status);
+        }
+
+        // An agent (as a registration past the licence's limit adds it) is updated through both agent
+        // routes, and the log of a run of a task scheduled for it is made, read and deleted.
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var agentId = await new AgentsConsoleTests(programs).AddPendingAgentAsync(await api.GetDefaultTenantIdAsync(), tag);
+        foreach (var route in new[] { "Agents", "MobileAgents" })
+            Assert.Equal(HttpStatusCode.OK, (await call(HttpMethod.Put, $"/api/AgentsInventory/{route}/{agentId}", new { })).Status);
+        Assert.Equal(tag, (string?)(await GetAsync($"/api/AgentsInventory/Agents/{agentId}")).Body["_data"]![0]!["serviceTag"]);
+        var path = (string?)(await call(HttpMethod.Post, "/api/AgentsInventory/AgentTaskPath", new { name = "Path " + tag, description = "d" })).Body["_data"]![0]!["Id"];
+        var definition = (string?)(await call(HttpMethod.Post, "/api/AgentsInventory/AgentTaskDefinition", new { type = 0, agentTaskPathId = path, agentIds = new[] { agentId }, scheduledExecutionDate = DateTime.Now })).Body["_data"]![0]!["Id"];
+        var scheduled = (string?)(await GetAsync("/api/AgentsInventory/AgentTaskScheduled")).Body["_data"]!.Single(x => (string?)x["agentTaskDefinitionId"] == definition)["id"];
+        var log = await call(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledLog", new { agentId, agentTaskScheduledId = scheduled, status = 1 });
+        Assert.True(log.Status == HttpStatusCode.Created, log.Body.ToString());
+        var logId = (string?)log.Body["_data"]![0]!["Id"];
+        Assert.Equal(1, (int)(await GetAsync($"/api/AgentsInventory/AgentTaskScheduledLog/{logId}")).Body["_data"]![0]!["status"]!);
+        Assert.Equal(HttpStatusCode.NoContent, (await call(HttpMethod.Delete, $"/api/AgentsInventory/AgentTaskScheduledLog/{logId}", null)).Status);
+        Assert.Equal(HttpStatusCode.NotFound, (await GetAsync($"/api/AgentsInventory/AgentTaskScheduledLog/{logId}")).Status);
+
+        // An attribute not yet on a CI type's form is put on it by the form's update, changed by it, then taken off.
+        await using var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}");
+        await db.OpenAsync();
+        await using var sql = new NpgsqlCommand("SELECT f.\"AssetCITypeId\", a.\"Id\" FROM \"AssetCITypeFormAttribute\" f, \"AttributeDefinition\" a WHERE NOT EXISTS (SELECT 1 FROM \"AssetCITypeFormAttribute\" o WHERE o.\"AssetCITypeId\" = f.\"AssetCITypeId\" AND o.\"AttributeId\" = a.\"Id\") LIMIT 1", db);
+        Guid type, attribute;
+        await using (var reader = await sql.ExecuteReaderAsync())
+        {
+            Assert.True(await reader.ReadAsync());
+            (type, attribute) = (reader.GetGuid(0), reader.GetGuid(1));
+        }
+        async Task<JToken?> FormRowAsync() => (await GetAsync($"/api/cmdb/assetciTypeFormAttributes?ciTypeId={type}")).Body["_data"]!.SingleOrDefault(x => (Guid?)x["attributeId"] == attribute);
+        foreach (var label in new[] { "Label 134", "Label 134 changed" })
+        {
+            var put = await call(HttpMethod.Put, $"/api/cmdb/assetciTypeFormAttributes/{type}", new { cTypeId = type, attributes = new[] { new { ciTypeId = type, attributeId = attribute, layoutSectionNumber = 1, layoutOrderIndex = 40, label } } });
+            Assert.Equal(HttpStatusCode.OK, put.Status);
+            Assert.Equal(label, (string?)(await FormRowAsync())?["label"]);
+        }
+        var formRow = (string?)(await FormRowAsync())!["id"];
+        Assert.Equal(HttpStatusCode.NoContent, (await call(HttpMethod.Delete, $"/api/cmdb/assetciTypeFormAttributes/{formRow}", null)).Status);
+        Assert.Null(await FormRowAsync());
+
+        // A contract billing rate made through its route is deleted.
+        Assert.Equal(HttpStatusCode.Created, (await call(HttpMethod.Post, "/api/core/organizationContractsBillingRate", new { name = "Rate " + tag, organizationIds = Array.Empty<Guid>() })).Status);
+        var rate = (string?)(await GetAsync("/api/core/organizationContractsBillingRate")).Body["_data"]!.Single(x => (string?)x["name"] == "Rate " + tag)["id"];
+        Assert.Equal(HttpStatusCode.NoContent, (await call(HttpMethod.Delete, $"/api/core/organizationContractsBillingRate/{rate}", null)).Status);
+        Assert.Equal(HttpStatusCode.NotFound, (await GetAsync($"/api/core/organizationContractsBillingRate/{rate}")).Status);
+    }
+
+    /// <summary>
+    /// A role holding every permission its dialog offers (the API ones too), given to a new login;
+    /// answers a call of the API as that login.
+    /// </summary>
+    private async Task<Func<HttpMethod, string, object?, Task<(HttpStatusCode Status, JObject Body)>>> SignInWithApiPermissionsAsync(string login)
+    {
+        using var admin = await programs.CreateSignedInBrowserAsync();
+        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, login + " role");
+        var offered = System.Text.RegularExpressions.Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\"");
+        var grant = offered.Select(x => ("grantedPermissions", x.Groups[1].Value)).Prepend(("roleId", role)).ToArray();
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", UsersAccessConsoleTests.Form(grant))).StatusCode);
+        await UsersAccessConsoleTests.CreateLoginAsync(admin, login, role);
+        var token = JObject.Parse(await (await api.SignInAsync(await api.GetDefaultTenantIdAsync(), login, UsersAccessConsoleTests.Password)).Content.ReadAsStringAsync()).Value<string>("authenticationToken");
+        return async (method, route, body) =>
+        {
+            using var request = new HttpRequestMessage(method, route) { Content = body == null ? null : JsonContent.Create(body) };
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            var response = await api.Client.SendAsync(request);
+            var text = await response.Content.ReadAsStringAsync();
+            return (response.StatusCode, text.StartsWith("{") ? JObject.Parse(text) : new JObject { ["text"] = text });
+        };
     }
 
     [Fact]

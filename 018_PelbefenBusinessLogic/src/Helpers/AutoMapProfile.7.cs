@@ -61,11 +61,15 @@ namespace Pelbefen.BusinessLogic.Helpers
             CreateMap<ReportDefinition, ReportDefinitionDto>();
 
             CreateMap<ReportDefinitionType, ReportDefinitionTypeDto>().ReverseMap();
+            CreateMap<Web.DTO.Reports.ReportDefinitionType.Commands.CreateReportDefinitionTypeCommand, ReportDefinitionType>();
+            CreateMap<Web.DTO.Reports.ReportDefinitionType.Commands.UpdateReportDefinitionTypeCommand, ReportDefinitionType>();
         }
         private void MapAgentsInventoryObjects()
         {
             //Agents
             CreateMap<Domain.Entities.AgentsInventory.Agent, AgentDto>();
+            CreateMap<CreateAgentCommand, Domain.Entities.AgentsInventory.Agent>();
+            CreateMap<UpdateAgentCommand, Domain.Entities.AgentsInventory.Agent>();
             // Both the domain Agent and the data-access AgentEF map to AgentDto, so either source
             // can be returned through the same contract. Keep their member names aligned with the
             // DTO.

@@ -133,6 +133,8 @@ namespace Pelbefen.BusinessLogic.Helpers {
             // Queue records are only read out, so there is no reverse map from the DTO.
             CreateMap<RuleActionQueue, Web.DTO.HelpDesk.RuleActionQueue.RuleActionQueueDto>();
             CreateMap<HttpRequestActionQueue, HttpRequestActionQueueDto>();
+            CreateMap<Web.DTO.HelpDesk.RuleActionQueue.Commands.CreateRuleActionQueueCommand, RuleActionQueue>();
+            CreateMap<Web.DTO.HelpDesk.RuleActionQueue.Commands.UpdateRuleActionQueueCommand, RuleActionQueue>();
 
 
             CreateMap<ConfigurationOverride, Web.DTO.Settings.ConfigurationOverrides.ConfigurationOverrideDto>();

@@ -1,0 +1,16 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Web.DTO.Extensions.Jira.Queries;
+
+namespace Pelbefen.BusinessLogic.Extensions.AtlassianJira.QueryHandlers;
+
+/// <summary>
+/// One stored Jira issue priority by id, read through the shared get handler.
+/// </summary>
+public class GetJiraIssuePrioritiesQueryHandler(DAOContext context, IMapper mapper) : GetQueryHandler<GetJiraIssuePrioritiesQuery, JiraIssuePriority>(context, mapper)
+{
+    protected override IReadDAORepository<JiraIssuePriority> GetReadDAORepository() => _context.JiraIssuePriorityRepository;
+}
