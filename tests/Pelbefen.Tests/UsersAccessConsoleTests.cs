@@ -286,6 +286,32 @@ public class UsersAccessConsoleTests
         Assert.Contains(rows, x => x.GetProperty("User").ValueKind == JsonValueKind.Object && x.GetProperty("User").GetProperty("UserLogins").GetString() == "admin");
     }
 
+    [Fact]
+    public async Task Account_RegisteredForAnOrganization_SignsInWithItsPasswordOnceGivenARole_AndItsUserNameIsThenTaken()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var tenant = Regex.Match(await console.CreateBrowser().GetStringAsync("/Accounts/Login"), "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+        var organizationType = Regex.Match(await admin.GetStringAsync("/Organizations/Create"), "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value;
+        var organization = (await PostJsonAsync(admin, "/Organizations/Create", ("Name", "FK registration organization"), ("OrganizationTypeId", organizationType), ("ImageUpload.DralaDexId", tenant)))
+            .GetProperty("localId").GetString()!;
+
+        using var visitor = console.CreateBrowser();
+        var register = $"/Accounts/RegisterAccount?tenantId={tenant}&organizationId={organization}";
+        var account = new Dictionary<string, string> { ["UserName"] = "fk.registered@example.com", ["Password"] = Password, ["RepeatedPassword"] = Password };
+        Assert.Contains("name=\"DralaDexId\"", (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, register, "/Accounts/RegisterAccount", account))["Html"]!);
+
+        // The new person stands in the organization with its login, which signs in with its password once it holds a role.
+        var members = JsonDocument.Parse(await admin.GetStringAsync($"/Persons/AllForList?organizationId={organization}")).RootElement.GetProperty("Data");
+        Assert.Equal("fk.registered@example.com", Assert.Single(members.EnumerateArray()).GetProperty("Login").GetString());
+        var identity = (await RowsAsync(admin, "/UserIdentities/All")).Single(x => x.GetProperty("UserLoginName").GetString() == "fk.registered@example.com");
+        var role = await CreateRoleAsync(admin, "FK registered role");
+        Assert.True((await PostJsonAsync(admin, "/UserIdentities/Edit", ("Identity.Id", identity.GetProperty("Id").GetString()!), ("Identity.PersonId", identity.GetProperty("PersonId").GetString()!),
+            ("Identity.Name", "#Default"), ("SelectedRoles", role), ("ImageUpload.DralaDexId", tenant))).GetProperty("isValid").GetBoolean());
+        using (await SignInAsync("fk.registered@example.com", Password)) { }
+
+        Assert.Contains("Given username is already taken!", (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, register, "/Accounts/RegisterAccount", account))["Html"]!);
+    }
+
     internal static async Task<string> CreateRoleAsync(HttpClient admin, string name)
     {
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/Roles/Create")).StatusCode);

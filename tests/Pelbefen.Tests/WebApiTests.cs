@@ -204,6 +204,39 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
+    {
+        // A login holding every API permission its role's dialog offers, keyed as a users import keys it.
+        using var admin = await programs.CreateSignedInBrowserAsync();
+        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, "API external key role");
+        var offered = System.Text.RegularExpressions.Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\"");
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", UsersAccessConsoleTests.Form(offered.Select(x => ("grantedPermissions", x.Groups[1].Value)).Prepend(("roleId", role)).ToArray()))).StatusCode);
+        var login = await UsersAccessConsoleTests.CreateLoginAsync(admin, "api.keyed", role);
+        await using (var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}"))
+        {
+            await db.OpenAsync();
+            await using var update = new NpgsqlCommand("UPDATE \"UserLogin\" SET \"ExternalKey\" = 'FK-KEY-1' WHERE \"Id\" = @login", db);
+            update.Parameters.AddWithValue("login", login);
+            await update.ExecuteNonQueryAsync();
+        }
+        var tenantId = await api.GetDefaultTenantIdAsync();
+        var token = JObject.Parse(await (await api.SignInAsync(tenantId, "api.keyed", UsersAccessConsoleTests.Password)).Content.ReadAsStringAsync()).Value<string>("authenticationToken");
+        async Task<HttpResponseMessage> SetAsync(string key)
+        {
+            using var request = new HttpRequestMessage(HttpMethod.Post, "/api/Core/Accounts/SetPasswordByLoginExternalKey") { Content = JsonContent.Create(new { accountIdentifier = key, password = "Keyed789!Keyed789!" }) };
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            return await api.Client.SendAsync(request);
+        }
+
+        var unknown = await SetAsync("FK-KEY-NONE");
+        Assert.Equal(HttpStatusCode.NotFound, unknown.StatusCode);
+        Assert.Contains("Account with the given identifier was not found!", await unknown.Content.ReadAsStringAsync());
+        Assert.Equal(HttpStatusCode.OK, (await SetAsync("FK-KEY-1")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await api.SignInAsync(tenantId, "api.keyed", "Keyed789!Keyed789!")).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await api.SignInAsync(tenantId, "api.keyed", UsersAccessConsoleTests.Password)).StatusCode);
+    }
+
+    [Fact]
     public async Task WrongPassword_IsRefused_WithoutAToken()
     {
         var tenantId = await api.GetDefaultTenantIdAsync();
