@@ -652,7 +652,7 @@ public class SettingsConsoleTests
     }
 
     /// <summary>The fields the last form of a screen posts as it stands (checked boxes only, first option of a plain list).</summary>
-    private static async Task<List<KeyValuePair<string, string>>> ReadFormAsync(HttpClient browser, string path)
+    internal static async Task<List<KeyValuePair<string, string>>> ReadFormAsync(HttpClient browser, string path)
     {
         var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(path));
         Assert.Equal(HttpStatusCode.OK, status);

@@ -312,6 +312,35 @@ public class UsersAccessConsoleTests
         Assert.Contains("Given username is already taken!", (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, register, "/Accounts/RegisterAccount", account))["Html"]!);
     }
 
+    [Fact]
+    public async Task PasswordReset_RequestedOnItsPage_QueuesTheMailedLink_WhichSetsTheNewPasswordOnce()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        const string user = "fk.reset@example.com", newPassword = "Reset456!Reset456!";
+        await CreateLoginAsync(admin, user, await CreateRoleAsync(admin, "FK reset role"));
+        // The reset switched on, and the console's own address as the base of the links mailed.
+        foreach (var (page, name, value) in new[] { ("/Configurations/Authentication", "IsResetPasswordOn", "true"), ("/Configurations/General", "BaseURL", admin.BaseAddress!.ToString()) })
+        {
+            await admin.PostAsync(page, new FormUrlEncodedContent((await SettingsConsoleTests.ReadFormAsync(admin, page)).Where(x => x.Key != name).Append(new(name, value))));
+        }
+
+        using var visitor = console.CreateBrowser();
+        Dictionary<string, string> Reset(string userName) => new() { ["UserName"] = userName, ["NewPassword"] = newPassword, ["RepeatedNewPassword"] = newPassword };
+        Assert.Contains("Given username was not found!", (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, "/Accounts/ResetPassword", "/Accounts/ResetPassword", Reset("fk.nobody@example.com")))["Html"]!);
+        Assert.Equal($"Password reset confirmation link has been sent to {user}.",
+            (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, "/Accounts/ResetPassword", "/Accounts/ResetPassword", Reset(user)))["Html"]!);
+
+        var mail = (await RowsAsync(admin, "/NotificationQueue/All")).Single(x => x.GetProperty("RecipientAddresses").GetString() == user).GetProperty("Message").GetString()!;
+        var link = Regex.Match(mail, "href=\"([^\"]+)\"").Groups[1].Value;
+        Assert.StartsWith(admin.BaseAddress + "Accounts/ConfirmResetPassword?token=", link);
+        Assert.Contains("/Accounts/Login", (await visitor.GetAsync(link)).Headers.Location!.OriginalString);
+
+        using (await SignInAsync(user, newPassword)) { }
+        var (_, signIn) = await WebConsoleTests.FollowAsync(visitor, await visitor.GetAsync("/Accounts/Login"));
+        Assert.Contains("Wrong user or password!", await (await WebConsoleTests.SignInAsync(visitor, signIn, user, Password)).Content.ReadAsStringAsync());
+        Assert.Equal("The password reset link is not valid or has already been used!", await visitor.GetStringAsync(link));
+    }
+
     internal static async Task<string> CreateRoleAsync(HttpClient admin, string name)
     {
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/Roles/Create")).StatusCode);

@@ -31,8 +31,10 @@ public class AccountsController : BaseController
 
     /// <summary>
     /// The reset flow spans this request, ConfirmResetPassword and SetPasswordByLoginExternalKey,
-    /// each sent to its own handler.
+    /// each sent to its own handler. The reset request and its confirmation are open to anonymous
+    /// callers, as registration is: the visitor who asks for them cannot sign in.
     /// </summary>
+    [AllowAnonymous]
     [HttpPost("ResetPassword")]
     public virtual async Task<IActionResult> ResetPassword([FromBody] ResetPasswordCommand command)
     {
@@ -46,6 +48,7 @@ public class AccountsController : BaseController
         var result = await _mediator.Send(command);
         return GetResult(result);
     }
+    [AllowAnonymous]
     [HttpPost("ConfirmResetPassword")]
     public virtual async Task<IActionResult> ConfirmResetPassword([FromBody] ConfirmResetPasswordCommand command)
     {
