@@ -286,6 +286,61 @@ public class UsersAccessConsoleTests
         Assert.Contains(rows, x => x.GetProperty("User").ValueKind == JsonValueKind.Object && x.GetProperty("User").GetProperty("UserLogins").GetString() == "admin");
     }
 
+    [Fact]
+    public async Task Account_RegisteredForAnOrganization_SignsInWithItsPasswordOnceGivenARole_AndItsUserNameIsThenTaken()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var tenant = Regex.Match(await console.CreateBrowser().GetStringAsync("/Accounts/Login"), "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+        var organizationType = Regex.Match(await admin.GetStringAsync("/Organizations/Create"), "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value;
+        var organization = (await PostJsonAsync(admin, "/Organizations/Create", ("Name", "FK registration organization"), ("OrganizationTypeId", organizationType), ("ImageUpload.DralaDexId", tenant)))
+            .GetProperty("localId").GetString()!;
+
+        using var visitor = console.CreateBrowser();
+        var register = $"/Accounts/RegisterAccount?tenantId={tenant}&organizationId={organization}";
+        var account = new Dictionary<string, string> { ["UserName"] = "fk.registered@example.com", ["Password"] = Password, ["RepeatedPassword"] = Password };
+        Assert.Contains("name=\"DralaDexId\"", (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, register, "/Accounts/RegisterAccount", account))["Html"]!);
+
+        // The new person stands in the organization with its login, which signs in with its password once it holds a role.
+        var members = JsonDocument.Parse(await admin.GetStringAsync($"/Persons/AllForList?organizationId={organization}")).RootElement.GetProperty("Data");
+        Assert.Equal("fk.registered@example.com", Assert.Single(members.EnumerateArray()).GetProperty("Login").GetString());
+        var identity = (await RowsAsync(admin, "/UserIdentities/All")).Single(x => x.GetProperty("UserLoginName").GetString() == "fk.registered@example.com");
+        var role = await CreateRoleAsync(admin, "FK registered role");
+        Assert.True((await PostJsonAsync(admin, "/UserIdentities/Edit", ("Identity.Id", identity.GetProperty("Id").GetString()!), ("Identity.PersonId", identity.GetProperty("PersonId").GetString()!),
+            ("Identity.Name", "#Default"), ("SelectedRoles", role), ("ImageUpload.DralaDexId", tenant))).GetProperty("isValid").GetBoolean());
+        using (await SignInAsync("fk.registered@example.com", Password)) { }
+
+        Assert.Contains("Given username is already taken!", (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, register, "/Accounts/RegisterAccount", account))["Html"]!);
+    }
+
+    [Fact]
+    public async Task PasswordReset_RequestedOnItsPage_QueuesTheMailedLink_WhichSetsTheNewPasswordOnce()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        const string user = "fk.reset@example.com", newPassword = "Reset456!Reset456!";
+        await CreateLoginAsync(admin, user, await CreateRoleAsync(admin, "FK reset role"));
+        // The reset switched on, and the console's own address as the base of the links mailed.
+        foreach (var (page, name, value) in new[] { ("/Configurations/Authentication", "IsResetPasswordOn", "true"), ("/Configurations/General", "BaseURL", admin.BaseAddress!.ToString()) })
+        {
+            await admin.PostAsync(page, new FormUrlEncodedContent((await SettingsConsoleTests.ReadFormAsync(admin, page)).Where(x => x.Key != name).Append(new(name, value))));
+        }
+
+        using var visitor = console.CreateBrowser();
+        Dictionary<string, string> Reset(string userName) => new() { ["UserName"] = userName, ["NewPassword"] = newPassword, ["RepeatedNewPassword"] = newPassword };
+        Assert.Contains("Given username was not found!", (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, "/Accounts/ResetPassword", "/Accounts/ResetPassword", Reset("fk.nobody@example.com")))["Html"]!);
+        Assert.Equal($"Password reset confirmation link has been sent to {user}.",
+            (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(visitor, "/Accounts/ResetPassword", "/Accounts/ResetPassword", Reset(user)))["Html"]!);
+
+        var mail = (await RowsAsync(admin, "/NotificationQueue/All")).Single(x => x.GetProperty("RecipientAddresses").GetString() == user).GetProperty("Message").GetString()!;
+        var link = Regex.Match(mail, "href=\"([^\"]+)\"").Groups[1].Value;
+        Assert.StartsWith(admin.BaseAddress + "Accounts/ConfirmResetPassword?token=", link);
+        Assert.Contains("/Accounts/Login", (await visitor.GetAsync(link)).Headers.Location!.OriginalString);
+
+        using (await SignInAsync(user, newPassword)) { }
+        var (_, signIn) = await WebConsoleTests.FollowAsync(visitor, await visitor.GetAsync("/Accounts/Login"));
+        Assert.Contains("Wrong user or password!", await (await WebConsoleTests.SignInAsync(visitor, signIn, user, Password)).Content.ReadAsStringAsync());
+        Assert.Equal("The password reset link is not valid or has already been used!", await visitor.GetStringAsync(link));
+    }
+
     internal static async Task<string> CreateRoleAsync(HttpClient admin, string name)
     {
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/Roles/Create")).StatusCode);

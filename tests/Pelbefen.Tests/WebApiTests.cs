@@ -341,6 +341,29 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
+    {
+        // A login holding the API permissions, keyed as a users import keys it.
+        var call = await SignInWithApiPermissionsAsync("api.keyed");
+        await using (var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}"))
+        {
+            await db.OpenAsync();
+            await using var update = new NpgsqlCommand("UPDATE \"UserLogin\" SET \"ExternalKey\" = 'FK-KEY-1' WHERE \"Username\" = @login", db);
+            update.Parameters.AddWithValue("login", "api.keyed");
+            await update.ExecuteNonQueryAsync();
+        }
+        var tenantId = await api.GetDefaultTenantIdAsync();
+        Task<(HttpStatusCode Status, JObject Body)> SetAsync(string key) => call(HttpMethod.Post, "/api/Core/Accounts/SetPasswordByLoginExternalKey", new { accountIdentifier = key, password = "Keyed789!Keyed789!" });
+
+        var unknown = await SetAsync("FK-KEY-NONE");
+        Assert.Equal(HttpStatusCode.NotFound, unknown.Status);
+        Assert.Contains("Account with the given identifier was not found!", unknown.Body.ToString());
+        Assert.Equal(HttpStatusCode.OK, (await SetAsync("FK-KEY-1")).Status);
+        Assert.Equal(HttpStatusCode.OK, (await api.SignInAsync(tenantId, "api.keyed", "Keyed789!Keyed789!")).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await api.SignInAsync(tenantId, "api.keyed", UsersAccessConsoleTests.Password)).StatusCode);
+    }
+
+    [Fact]
     public async Task WrongPassword_IsRefused_WithoutAToken()
     {
         var tenantId = await api.GetDefaultTenantIdAsync();
