@@ -324,7 +324,7 @@ public class WebApiTests
     private async Task<Func<HttpMethod, string, object?, Task<(HttpStatusCode Status, JObject Body)>>> SignInWithApiPermissionsAsync(string login)
     {
         using var admin = await programs.CreateSignedInBrowserAsync();
-        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, login + " role");
+        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, $"API {login} role");
         var offered = System.Text.RegularExpressions.Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\"");
         var grant = offered.Select(x => ("grantedPermissions", x.Groups[1].Value)).Prepend(("roleId", role)).ToArray();
         Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", UsersAccessConsoleTests.Form(grant))).StatusCode);
