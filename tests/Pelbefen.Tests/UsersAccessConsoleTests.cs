@@ -291,8 +291,8 @@ public class UsersAccessConsoleTests
     {
         using var admin = await console.CreateSignedInBrowserAsync();
         var tenant = Regex.Match(await console.CreateBrowser().GetStringAsync("/Accounts/Login"), "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
-        // Not of the type "our organization", whose first organization other screens take as the seeded one.
-        var organizationType = Regex.Match(await admin.GetStringAsync("/Organizations/Create"), $"<option value=\"(?!{Pelbefen.Shared.OrganizationTypeCode.OurOrganization})([0-9a-f-]{{36}})\">").Groups[1].Value;
+        // A client ("Klient", as seeded), not "our organization", whose first organization other screens take as the seeded one.
+        var organizationType = Regex.Match(await admin.GetStringAsync("/Organizations/Create"), "<option value=\"([0-9a-f-]{36})\">Klient<").Groups[1].Value;
         var organization = (await PostJsonAsync(admin, "/Organizations/Create", ("Name", "FK registration organization"), ("OrganizationTypeId", organizationType), ("ImageUpload.DralaDexId", tenant)))
             .GetProperty("localId").GetString()!;
 
