@@ -130,7 +130,7 @@ namespace Pelbefen.BusinessLogic.Helpers {
             CreateMap<CreateConfigurationGroupCommand, ConfigurationGroup>();
             CreateMap<UpdateConfigurationGroupCommand, ConfigurationGroup>();
             CreateMap<ConfigurationGroup, ConfigurationGroupDto>();
-            // Queue records are only read out, so there is no reverse map from the DTO.
+            // Queue records are read out with no reverse map from the DTO; the rule-action queue is written from its create and update commands.
             CreateMap<RuleActionQueue, Web.DTO.HelpDesk.RuleActionQueue.RuleActionQueueDto>();
             CreateMap<HttpRequestActionQueue, HttpRequestActionQueueDto>();
             CreateMap<Web.DTO.HelpDesk.RuleActionQueue.Commands.CreateRuleActionQueueCommand, RuleActionQueue>();

@@ -9,7 +9,6 @@ using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.API.Helpers;
 using Pelbefen.Web.API.Hubs;
 using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
-using System.Threading.Channels;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory
 {
@@ -89,10 +88,16 @@ namespace Pelbefen.Web.API.Controllers.AgentsInventory
                 FileName = System.IO.Path.GetFileName(file.FileName),
                 RequestAuthor = await this.GetRequestAuthor(),
             });
-            var writerTask = WriteFileChunks(file, writer);
+            var writerTask = AgentMsiInstallationController.WriteFileChunks(file, writer, this.HttpContext.RequestAborted);
             var response = await responseTask;
             this.transferStore.Complete(transferId);
-            await writerTask;
+            try
+            {
+                await writerTask;
+            }
+            catch
+            {
+            }
             return GetResult(new CommandResult(response.CommandStatus));
         }
 
@@ -131,22 +136,6 @@ namespace Pelbefen.Web.API.Controllers.AgentsInventory
         private bool IsConnected(Guid agentId) => this.agentHubService.GetConnectedAgentIds(new List<Guid> { agentId }).Count > 0;
 
         private IActionResult NotConnected() => GetResult(new CommandResult(ResultStatus.InternalServerError, "Agent is not connected"));
-
-        private static async Task WriteFileChunks(IFormFile file, ChannelWriter<RemoteFileManagerFileChunkDto> writer)
-        {
-            var buffer = new byte[128 * 1024];
-            try
-            {
-                await using var inputStream = file.OpenReadStream();
-                for (int length; (length = await inputStream.ReadAsync(buffer.AsMemory())) > 0;)
-                    await writer.WriteAsync(new RemoteFileManagerFileChunkDto() { Content = buffer[..length] });
-                writer.TryComplete();
-            }
-            catch (Exception exception)
-            {
-                writer.TryComplete(exception);
-            }
-        }
 
         private async Task<string> GetRequestAuthor()
         {

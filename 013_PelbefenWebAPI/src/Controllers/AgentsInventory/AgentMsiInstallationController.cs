@@ -124,7 +124,7 @@ namespace Pelbefen.Web.API.Controllers.AgentsInventory
             return result;
         }
 
-        private static async Task WriteFileChunks(Microsoft.AspNetCore.Http.IFormFile file, System.Threading.Channels.ChannelWriter<RemoteFileManagerFileChunkDto> writer, CancellationToken cancellationToken)
+        internal static async Task WriteFileChunks(Microsoft.AspNetCore.Http.IFormFile file, System.Threading.Channels.ChannelWriter<RemoteFileManagerFileChunkDto> writer, CancellationToken cancellationToken)
         {
             var buffer = new byte[128 * 1024];
             try
