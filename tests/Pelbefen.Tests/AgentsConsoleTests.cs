@@ -279,6 +279,54 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task AgentsChatReply_PostedThroughTheClientWithItsSessionToken_ReachesTheBrowsersOfItsConversationOnly()
+    {
+        var (_, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        var cookies = new CookieContainer();
+        using var browser = console.CreateBrowser(cookies);
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(browser, await WebConsoleTests.SignInAsync(browser, page, "admin", "admin"));
+        var (conversation, other) = (Guid.NewGuid(), Guid.NewGuid());
+        using var operatorHub = await JoinConsoleChatAsync(conversation);
+        using var otherHub = await JoinConsoleChatAsync(other);
+        // The agent's own client: no console request and no service account, only its session's token.
+        var client = ActivatorUtilities.CreateInstance<Pelbefen.Web.ApiClient.Client.WebApiClient>(console.Services, true);
+        client.SetBaseAddress(console.Api.Client.BaseAddress!.ToString());
+        client.SetAuthenticationToken(token);
+        var agentChat = new Pelbefen.Web.ApiClient.AgentChatClient(client);
+
+        // The console's passthrough joins the API's conversation group once it is connected: the
+        // agent posts again until the browser receives its reply.
+        async Task<JObject> ReplyUntilReceivedAsync(ClientWebSocket hub, Guid conversationId, string text)
+        {
+            var received = HubReceiveAsync(hub);
+            for (var i = 0; i < 30 && !received.IsCompleted; i++)
+            {
+                Assert.True((await agentChat.Receive(conversationId, text, "Agent user")).IsSuccess);
+                await Task.WhenAny(received, Task.Delay(1000));
+            }
+            return JObject.Parse(await received);
+        }
+        var reply = await ReplyUntilReceivedAsync(operatorHub, conversation, "Hello from the agent");
+        Assert.Equal("RemoteChatMessageReceived", reply.Value<string>("target"));
+        Assert.Equal(new JArray(conversation, "Agent user", "Hello from the agent").ToString(), reply["arguments"]!.ToString());
+        // The other conversation's browser receives its own reply first, none of the first one.
+        Assert.Equal("Reply elsewhere", (await ReplyUntilReceivedAsync(otherHub, other, "Reply elsewhere"))["arguments"]![2]!.Value<string>());
+
+        async Task<ClientWebSocket> JoinConsoleChatAsync(Guid conversationId)
+        {
+            var hub = new ClientWebSocket();
+            hub.Options.SetRequestHeader("Cookie", cookies.GetCookieHeader(browser.BaseAddress!));
+            await hub.ConnectAsync(new Uri($"ws://{browser.BaseAddress!.Authority}/itemChangeHub"), CancellationToken.None);
+            await HubSendAsync(hub, """{"protocol":"json","version":1}""");
+            Assert.Equal("{}", await HubReceiveAsync(hub));
+            await HubSendAsync(hub, new JObject { ["type"] = 1, ["invocationId"] = "1", ["target"] = "JoinRemoteChatMessageReceivedGroup", ["arguments"] = new JArray(conversationId) }.ToString(Newtonsoft.Json.Formatting.None));
+            Assert.Equal("3", JObject.Parse(await HubReceiveAsync(hub)).Value<string>("type"));
+            return hub;
+        }
+    }
+
+    [Fact]
     public async Task ConnectedAgent_IsSentTheMsiOfTheConsolesDialog_ReadsItsBytes_AndItsResultIsAnswered()
     {
         var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);

@@ -36,6 +36,7 @@ public sealed class WebConsoleFixture : WebApplicationFactory<ConsoleProgram>, I
 
     private Uri apiAddress = null!;
     private string apiThumbprint = null!;
+    private X509Certificate2? trustedApiCertificate;
 
     public WebConsoleFixture()
     {
@@ -48,9 +49,15 @@ public sealed class WebConsoleFixture : WebApplicationFactory<ConsoleProgram>, I
         await Api.InitializeAsync();
         apiAddress = Api.Client.BaseAddress!;
         var apiConfiguration = Api.Services.GetRequiredService<IConfiguration>();
-        apiThumbprint = X509CertificateLoader.LoadPkcs12FromFile(
+        var apiCertificate = X509CertificateLoader.LoadPkcs12FromFile(
             apiConfiguration["Kestrel:Endpoints:Https:Certificate:Path"]!,
-            apiConfiguration["Kestrel:Endpoints:Https:Certificate:Password"]).Thumbprint;
+            apiConfiguration["Kestrel:Endpoints:Https:Certificate:Password"]);
+        apiThumbprint = apiCertificate.Thumbprint;
+        // The console's hub passthrough connects to the API once its certificate is trusted, as the
+        // README has it trusted: the tests' user trusts it while the programs run.
+        trustedApiCertificate = X509CertificateLoader.LoadCertificate(apiCertificate.RawData);
+        using (var root = new X509Store(StoreName.Root, StoreLocation.CurrentUser, OpenFlags.ReadWrite))
+            root.Add(trustedApiCertificate);
 
         // Program.cs reads the user secrets as not optional: an empty store is made when there is none.
         var secrets = Microsoft.Extensions.Configuration.UserSecrets.PathHelper.GetSecretsPathFromSecretsId("pelbefen-web-console");
@@ -153,6 +160,11 @@ public sealed class WebConsoleFixture : WebApplicationFactory<ConsoleProgram>, I
     {
         await base.DisposeAsync();
         await Api.DisposeAsync();
+        if (trustedApiCertificate != null)
+        {
+            using var root = new X509Store(StoreName.Root, StoreLocation.CurrentUser, OpenFlags.ReadWrite);
+            root.Remove(trustedApiCertificate);
+        }
     }
 }
 

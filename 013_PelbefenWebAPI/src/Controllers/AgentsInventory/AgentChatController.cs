@@ -3,6 +3,8 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Shared;
+using Pelbefen.Utilities;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.API.Helpers;
 using Pelbefen.Web.API.Hubs;
@@ -12,7 +14,8 @@ namespace Pelbefen.Web.API.Controllers.AgentsInventory
 {
     /// <summary>
     /// Sends a chat message to a connected agent through its hub (the route the console's
-    /// AgentChatClient calls); an agent that is not connected answers a server error.
+    /// AgentChatClient calls); an agent that is not connected answers a server error. An agent's
+    /// reply, posted to Receive with its session's token, goes to the conversation's operators.
     /// </summary>
     [Route("api/AgentsInventory/[controller]")]
     [Authorize]
@@ -33,6 +36,13 @@ namespace Pelbefen.Web.API.Controllers.AgentsInventory
             request.RequestAuthor = person?.FullName ?? this.User.Identity?.Name;
             var response = await this.agentHubService.SendChatMessage(agentId, request);
             return GetResult(new CommandResult(response.CommandStatus));
+        }
+
+        [HttpPost("Receive")]
+        public async Task<IActionResult> Receive([FromServices] IItemChangeHubService itemChangeHubService, [FromBody] RemoteChatMessageDto message)
+        {
+            await itemChangeHubService.RemoteChatMessageReceived(message.ConversationId, message.AuthorName, message.Text, message.SentAt);
+            return GetResult(new CommandResult(ResultStatus.OK));
         }
     }
 }

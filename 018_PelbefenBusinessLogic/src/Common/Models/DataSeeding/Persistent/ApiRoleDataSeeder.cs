@@ -107,7 +107,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Persistent
 
                 "api/AgentsInventory/AgentTaskScheduledLog/StartForQueue/POST",
                 "api/agentsinventory/agenttaskscheduledlog/{id}/PUT",
-                "api/AgentsInventory/AgentTaskScheduledActionLog/POST"
+                "api/AgentsInventory/AgentTaskScheduledActionLog/POST",
+
+                "api/AgentsInventory/AgentChat/Receive/POST"
             );
 
             #endregion
