@@ -7,7 +7,7 @@ public static class AssemblyAttributes
 {
     public static string? InformationalVersion => AssemblyAttributes.GetInformationalVersion(DeclaringAssembly);
     public static string? Description => AssemblyAttributes.GetDescription(DeclaringAssembly);
-    private static Type DeclaringType => new StackTrace().GetFrame(1)!.GetMethod()!.DeclaringType!;
+    private static Type DeclaringType => new StackTrace().GetFrame(3)!.GetMethod()!.DeclaringType!;
     private static Assembly DeclaringAssembly => DeclaringType.Assembly;
 
     private static string? GetInformationalVersion(Type type)
