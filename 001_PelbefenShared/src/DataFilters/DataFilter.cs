@@ -23,8 +23,8 @@ namespace Pelbefen.Shared.DataFilters
         public virtual string GetFormattedString() => JsonConvert.SerializeObject(this);
 
 		/// <summary>
-		/// Keys are matched against class names; an unmatched key leaves filter null and the Key
-		/// assignment throws.
+		/// Keys are matched against class names; an unmatched key, or a value that deserializes
+		/// to null, returns null.
 		/// </summary>
 		public static DataFilter CreateFromKeyValue(string key, string value)
 		{
@@ -49,7 +49,8 @@ namespace Pelbefen.Shared.DataFilters
 			}
 
             // Restores the key dropped by JsonIgnore.
-            filter.Key = key;
+            if (filter != null)
+                filter.Key = key;
 
             return filter;
 		}
