@@ -92,7 +92,7 @@ public class DataMigrator
                         ProduceProgressBar(i, setCount, chunkSize);
                         // No-tracking reads give detached instances, which the destination context
                         // can insert without clashing with the source context.
-                        var destEntities = await sourceSet.Skip(i).Take(chunkSize).IgnoreQueryFilters()
+                        var destEntities = await OrderByKey(sourceContext, sourceSet).Skip(i).Take(chunkSize).IgnoreQueryFilters()
                                                 .AsNoTracking().ToListAsync();
                         List<dynamic> mapped = new List<dynamic>();
                         foreach (var setEntity in destEntities)
@@ -154,7 +154,7 @@ public class DataMigrator
                     for (int i = 0; i < sourceCount; i += chunkSize)
                     {
                         ProduceProgressBar(i, sourceCount, chunkSize);
-                        var destEntities = await sourceSet.Skip(i).Take(chunkSize)
+                        var destEntities = await OrderByKey(sourceContext, sourceSet).Skip(i).Take(chunkSize)
                                                 .IgnoreQueryFilters()
                                                 .AsNoTracking().ToListAsync();
                         List<dynamic> mapped = new List<dynamic>();
@@ -162,6 +162,9 @@ public class DataMigrator
                         foreach (var setEntity in destEntities)
                         {
                             entityProcessor(setEntity);
+                            if (dralaDexId != null)
+                                if (setEntity is IHorizonBase dynSetEntityWithHorizon)
+                                    dynSetEntityWithHorizon.DralaDexId = (Guid)dralaDexId;
                             mapped.Add(setEntity);
                         }
 
@@ -196,6 +199,26 @@ public class DataMigrator
             destContext?.Dispose();
             sourceContext.Dispose();
         }
+    }
+
+    private static IQueryable<dynamic> OrderByKey(EntityContext context, IQueryable<dynamic> set)
+    {
+        var key = context.Model.FindEntityType(set.ElementType)?.FindPrimaryKey();
+        if (key == null) return set;
+        var parameter = Expression.Parameter(set.ElementType, "x");
+        var efProperty = typeof(EF).GetMethod(nameof(EF.Property))!;
+        IQueryable query = set;
+        bool first = true;
+        foreach (var property in key.Properties)
+        {
+            var body = Expression.Call(efProperty.MakeGenericMethod(property.ClrType),
+                Expression.Convert(parameter, typeof(object)), Expression.Constant(property.Name));
+            var call = Expression.Call(typeof(Queryable), first ? nameof(Queryable.OrderBy) : nameof(Queryable.ThenBy),
+                new[] { set.ElementType, property.ClrType }, query.Expression, Expression.Quote(Expression.Lambda(body, parameter)));
+            query = query.Provider.CreateQuery(call);
+            first = false;
+        }
+        return (IQueryable<dynamic>)query;
     }
 
     /// <summary>
