@@ -7,8 +7,6 @@ using Pelbefen.DataAccess.Entities.Models;
 namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(MSSQLEntityContext))]
-    [Migration("20260410090219_Add_AgentTaskDefinitionType_Policy")]
     public partial class Add_AgentTaskDefinitionType_Policy : Migration
     {
         /// <inheritdoc />
