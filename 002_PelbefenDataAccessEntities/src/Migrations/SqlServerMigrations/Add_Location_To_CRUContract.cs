@@ -17,9 +17,9 @@ public partial class Add_Location_To_CRUContract : Migration {
 		// set.
 		migrationBuilder.AddColumn<string>(
 			name: "CRU_Location",
-			schema: "public",
-			table: "Contract",
-			type: "character varying(100)",
+			schema: "dbo",
+			table: "CRUContract",
+			type: "nvarchar(100)",
 			maxLength: 100,
 			nullable: true);
 	}
@@ -30,7 +30,7 @@ public partial class Add_Location_To_CRUContract : Migration {
 		// contracts empty.
 		migrationBuilder.DropColumn(
 			name: "CRU_Location",
-			schema: "public",
-			table: "Contract");
+			schema: "dbo",
+			table: "CRUContract");
 	}
 }
