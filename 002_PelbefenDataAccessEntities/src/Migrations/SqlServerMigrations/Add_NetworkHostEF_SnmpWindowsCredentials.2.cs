@@ -44,23 +44,38 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
         {
             // Rolling back discards the values stored in these columns, including any saved
             // credentials.
+            DropDefaultConstraint(migrationBuilder, "EFSnmpVersion");
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [EFSnmpVersion];");
 
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [EFSnmpCommunityRO];");
 
+            DropDefaultConstraint(migrationBuilder, "EFSnmpTimeoutSeconds");
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [EFSnmpTimeoutSeconds];");
 
+            DropDefaultConstraint(migrationBuilder, "WindowsMgmtEnabled");
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [WindowsMgmtEnabled];");
 
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [WindowsMgmtUsernameEncrypted];");
 
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [WindowsMgmtPasswordEncrypted];");
 
+            DropDefaultConstraint(migrationBuilder, "WindowsMgmtUseHttps");
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [WindowsMgmtUseHttps];");
 
+            DropDefaultConstraint(migrationBuilder, "WindowsMgmtOperationTimeout");
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [WindowsMgmtOperationTimeout];");
 
             migrationBuilder.Sql("ALTER TABLE [NetworkHost] DROP COLUMN [WindowsMgmtWinRmPort];");
+        }
+
+        private static void DropDefaultConstraint(MigrationBuilder migrationBuilder, string column)
+        {
+            migrationBuilder.Sql(
+                "DECLARE @name sysname; " +
+                "SELECT @name = [d].[name] FROM [sys].[default_constraints] [d] " +
+                "INNER JOIN [sys].[columns] [c] ON [d].[parent_column_id] = [c].[column_id] AND [d].[parent_object_id] = [c].[object_id] " +
+                "WHERE [d].[parent_object_id] = OBJECT_ID(N'[NetworkHost]') AND [c].[name] = N'" + column + "'; " +
+                "IF @name IS NOT NULL EXEC(N'ALTER TABLE [NetworkHost] DROP CONSTRAINT ' + QUOTENAME(@name) + N';');");
         }
     }
 }
