@@ -21,15 +21,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 nullable: true,
                 defaultValue: 0L);
 
-            // Only rows with UniqueItem = 0 are checked. Among them, each project, VLAN,
-            // configuration version and deletion state combination may appear once, and SQL Server
-            // counts NULL VlanIds as equal.
+            // Only rows with UniqueItem = 0 and a VlanId are checked. Among them, each project, VLAN,
+            // configuration version and deletion state combination may appear once; rows whose
+            // VlanId is NULL are left out.
             migrationBuilder.CreateIndex(
                 name: "IX_VirtualNetwork_ProjectId_VlanId_ConfigurationVersion_Deleted",
                 table: "VirtualNetwork",
                 columns: new[] { "ProjectId", "VlanId", "ConfigurationVersion", "Deleted" },
                 unique: true,
-                filter: "[UniqueItem] = 0");
+                filter: "[UniqueItem] = 0 AND [VlanId] IS NOT NULL");
         }
 
         /// <inheritdoc />
