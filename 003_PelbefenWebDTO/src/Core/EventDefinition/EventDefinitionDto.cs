@@ -15,11 +15,12 @@ public class EventDefinitionDto : BaseDto
 
     /// <summary>
     /// Looks up the numeric Code as a resource key and falls back to the stored Name when the
-    /// localizer returns null.
+    /// localizer finds no resource for it.
     /// </summary>
     public string GetNameTranslated(IStringLocalizer localizer)
     {
-        return localizer[Code.ToString()]?.Value ?? Name;
+        var localized = localizer[Code.ToString()];
+        return localized == null || localized.ResourceNotFound ? Name : localized.Value;
     }
 
     /// <summary>
