@@ -15,9 +15,9 @@ namespace Pelbefen.Web.DTO.HelpDesk.IssueComment;
 public class IssueCommentWidgetDataDto : BaseDto
 {
     /// <summary>
-    /// A public field, not a property; serializers that read only properties will leave it out.
+    /// Identifier of the comment.
     /// </summary>
-    public Guid Id;
+    public Guid Id { get; set; }
     public string Content { get; set; }
     /// <summary>
     /// Plain text form of Content, kept beside it.
