@@ -58,7 +58,7 @@ namespace Pelbefen.Web.DTO.Settings.ActiveDirectory.DirectoryObject
 
                 if (IdentifyingProperty.DataType == DirectoryServiceDataType.SID)
                 {
-                    return this.Property<SecurityIdentifier>(this.IdentifyingProperty.Name).ToString();
+                    return this.Property<SecurityIdentifier>(this.IdentifyingProperty.Name)?.ToString();
                 }
 
                 if (IdentifyingProperty.DataType == DirectoryServiceDataType.GUID)
@@ -68,7 +68,8 @@ namespace Pelbefen.Web.DTO.Settings.ActiveDirectory.DirectoryObject
 
                 if (IdentifyingProperty.DataType == DirectoryServiceDataType.GUID_OCTETSTRING)
                 {
-                    return this.Property<byte[]>(this.IdentifyingProperty.Name).ToString();
+                    var octets = this.Property<byte[]>(this.IdentifyingProperty.Name);
+                    return octets == null ? null : new Guid(octets).ToString();
                 }
 
                 // Any data type not listed above falls back to the objectGUID attribute read as a
