@@ -125,6 +125,7 @@ public class IssueGeneralConfigurationDto : ConfigurationModelDto
         issueGeneralConfigurationDto.UpdateCategoriesInEntireConfigurationAfterChanged = values.GetValueOrDefault(ConfigurationKey.UpdateCategoriesInEntireConfigurationAfterChanged) == true.ToString();
         issueGeneralConfigurationDto.UpdateKnowledgeBaseCategoriesInEntireConfigurationAfterChanged = values.GetValueOrDefault(ConfigurationKey.UpdateKnowledgeBaseCategoriesInEntireConfigurationAfterChanged) == true.ToString();
         issueGeneralConfigurationDto.InheritThePermissiosOfSubstitutedPerson = values.GetValueOrDefault(ConfigurationKey.InheritThePermissiosOfSubstitutedPerson) == true.ToString();
+        issueGeneralConfigurationDto.AutomaticAddingGeneratedProtocolsAsIssueAttachmentsEnabled = values.GetValueOrDefault("ServiceDeskAutomaticAddingGeneratedProtocolsAsIssueAttachmentsEnabled") == true.ToString();
         // A missing mask reads as an empty string, never null.
         issueGeneralConfigurationDto.IssueNumberMask = values.GetValueOrDefault(ConfigurationKey.IssueNumberMask, string.Empty);
         // These two form ids use literal keys instead of ConfigurationKey constants, and must stay
