@@ -28,9 +28,16 @@ namespace Pelbefen.Web.ApiClient
 
         public async Task<ApiResponse<DirectoryNodeDto?>> GetOrganizationalStructure(string @base, Guid domainControllerId, bool skipProperties = false, bool skipChildren = false)
         {
-            // Sets the timeout on the shared HttpClient, which also affects every later request
-            // made through it.
-            client.httpClient.Timeout = TimeSpan.FromMinutes(10);
+            // Sets the timeout on the shared HttpClient while it has not sent a request yet, which
+            // also affects every later request made through it.
+            try
+            {
+                client.httpClient.Timeout = TimeSpan.FromMinutes(10);
+            }
+            catch (InvalidOperationException)
+            {
+                // The client has already sent a request, so its timeout can no longer change.
+            }
             // The base path travels as LDAPPath, and the two flags are always sent because bools
             // are never null.
             var url = $"{routeUri}/GetOrganizationalStructure".SetQueryParams(new
