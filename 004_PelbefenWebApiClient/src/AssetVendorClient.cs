@@ -21,9 +21,17 @@ public class AssetVendorClient : NewBaseClient<AssetVendorDto, Pelbefen.Web.DTO.
 
     public async Task<List<AssetVendorDto>> GetAll(string vendorName)
     {
+        var previousVendorName = _queryDto.VendorName;
         _queryDto.VendorName = vendorName;
-        // Sends the whole shared query, including any With expansions set before.
-        return await _client.GetAsync<List<AssetVendorDto>>(_routeUri.SetQueryParams(_queryDto));
+        try
+        {
+            // Sends the whole shared query, including any With expansions set before.
+            return await _client.GetAsync<List<AssetVendorDto>>(_routeUri.SetQueryParams(_queryDto));
+        }
+        finally
+        {
+            _queryDto.VendorName = previousVendorName;
+        }
     }
 
     public async Task<List<AssetVendorModelDto>> GetAllModelsForVendor(string vendorName)
