@@ -85,7 +85,8 @@ public class AssetCITypeFormAttributeClient(WebApiClient apiClient)
 
     public async Task<List<AssetCITypeFormAttributeDto>?> GetBySystemCodeAsync(Guid systemCode)
     {
-        // The ciTypeId set by an earlier call stays on the query and also applies here.
+        // Clears any ciTypeId set by an earlier call so only the system code applies here.
+        _queryDto.ciTypeId = default;
         _queryDto.SystemCode = systemCode;
         return await base.GetAllAsync();
     }
