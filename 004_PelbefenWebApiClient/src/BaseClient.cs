@@ -55,17 +55,29 @@ public class BaseClient<TDto, TCreateDto, TUpdateDto, TQueryDto> where TDto : Ba
         return await _client.GetAsync<List<TDto>>(_routeUri.SetQueryParams(_queryDto));
     }
 
-    public Task<List<TDto>> GetAllAsync(DataSourceRequest dataSourceRequest)
+    public async Task<List<TDto>> GetAllAsync(DataSourceRequest dataSourceRequest)
     {
-        // Kendo pages start at 1, and the values are passed on unchanged.
-        _queryDto.Page = dataSourceRequest.Page;
-        _queryDto.PageSize = dataSourceRequest.PageSize;
-        // Each grid sort becomes a member and direction pair; anything other than ascending counts
-        // as descending.
-        _queryDto.Sort = dataSourceRequest.Sorts
-            .Select(s => new QuerySortDto(s.Member, s.SortDirection == ListSortDirection.Ascending ? "asc" : "desc"))
-            .ToList();
-        return GetAllAsync();
+        var previousPage = _queryDto.Page;
+        var previousPageSize = _queryDto.PageSize;
+        var previousSort = _queryDto.Sort;
+        try
+        {
+            // Kendo pages start at 1, and the values are passed on unchanged.
+            _queryDto.Page = dataSourceRequest.Page;
+            _queryDto.PageSize = dataSourceRequest.PageSize;
+            // Each grid sort becomes a member and direction pair; anything other than ascending counts
+            // as descending.
+            _queryDto.Sort = dataSourceRequest.Sorts
+                .Select(s => new QuerySortDto(s.Member, s.SortDirection == ListSortDirection.Ascending ? "asc" : "desc"))
+                .ToList();
+            return await GetAllAsync();
+        }
+        finally
+        {
+            _queryDto.Page = previousPage;
+            _queryDto.PageSize = previousPageSize;
+            _queryDto.Sort = previousSort;
+        }
     }
 
     public void SetAuthenticationToken(string authenticationToken)
