@@ -24,7 +24,7 @@ public class CIRelationTypesClient(WebApiClient apiClient)
     public async Task<List<CIRelationTypeDto>> GetPossibleRelationsForConfigurationItem(Guid configurationItemId)
         => await _client.GetAsync<List<CIRelationTypeDto>>(_routeUri
             .AppendPathSegment("PossibleRelationsForConfigurationItem")
-            .SetQueryParam(configurationItemId.ToString()));
+            .SetQueryParam("configurationItemId", configurationItemId));
 
     /// <summary>
     /// Gets all CI relation types where the specified SystemAssetCiType code is allowed.
