@@ -132,15 +132,24 @@ namespace Pelbefen.Web.ApiClient.Client
         }
 
         /// <summary>
-        /// async void: the caller cannot await it, so errors may be added to modelState after the
-        /// caller moves on, and exceptions are not observed by the caller. Expects a 4xx body
+        /// Reads the body synchronously, so errors are in modelState when it returns; a body that
+        /// does not parse adds no errors. Expects a 4xx body
         /// shaped as field name to list of messages.
         /// </summary>
-        public async void ApplyModelErrorsAsync(ModelStateDictionary modelState)
+        public void ApplyModelErrorsAsync(ModelStateDictionary modelState)
         {
             if ((int)this._message.StatusCode >= 400 && (int)this._message.StatusCode < 500)
             {
-                var errorresult = JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(await this._message.Content.ReadAsStringAsync());
+                Dictionary<string, List<string>> errorresult;
+                try
+                {
+                    errorresult = JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(this._message.Content.ReadAsStringAsync().GetAwaiter().GetResult());
+                }
+                catch (JsonException)
+                {
+                    return;
+                }
+                if (errorresult == null) return;
 
                 foreach (var validationMessage in errorresult)
                 {

@@ -72,8 +72,8 @@ namespace Pelbefen.Web.Console.Controllers
 					DatabaseConnection = model.GetManipulationDTO()
 				};
 				var response = await apiContext.DatabaseConnectionClient.CreateAsync(command);
-				// The result of ApplyModelErrorsAsync is not awaited, so the IsValid check that
-				// follows may run before the backend's field errors are added to ModelState.
+				// ApplyModelErrorsAsync adds the backend's field errors to ModelState before it
+				// returns, so the IsValid check that follows sees them.
 				response.ApplyModelErrorsAsync(this.ModelState);
 				if (!this.ModelState.IsValid)
 					return await JsonNotSucceedCreatePartial(model);

@@ -81,8 +81,8 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var input = mapper.Map<CreateDomainControllerCommand>(model.DomainController);
                 var response = await apiContext.DomainControllers.CreateAsync(input);
-                // The returned task is not awaited; the method then returns isValid true whatever
-                // errors were copied into ModelState.
+                // ModelState is not checked afterwards; the method returns isValid true whatever
+                // errors were copied into it.
                 response.ApplyModelErrorsAsync(ModelState);
             }
             catch (Exception ex)
