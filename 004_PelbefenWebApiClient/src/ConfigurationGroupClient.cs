@@ -30,12 +30,10 @@ namespace Pelbefen.Web.ApiClient
         public Task<List<ConfigurationGroupDto>> GetAllForParentAsync(Guid? parentId)
         {
             // A null parent asks for root groups only; otherwise the query is filtered by the
-            // given parent id. The flag or id stays set on the shared query for later calls on
-            // this instance.
-            if (parentId == null)
-                _queryDto.OnlyRoots = true;
-            else
-                _queryDto.ParentId = parentId;
+            // given parent id. Both the flag and the id are set on the shared query on every
+            // call, so nothing from an earlier call on this instance carries over.
+            _queryDto.OnlyRoots = parentId == null;
+            _queryDto.ParentId = parentId;
 
             return GetAllAsync();
         }
