@@ -28,6 +28,7 @@ namespace Pelbefen.Web.ApiClient
             // A null ParentAttributeId here selects the attributes that sit at the top level of
             // the form.
             _queryDto.ParentAttributeId = null;
+            _queryDto.IgnoreParentAttributeId = false;
             return GetAllAsync();
         }
         /// <summary>
@@ -39,6 +40,7 @@ namespace Pelbefen.Web.ApiClient
             AddWith("Attribute");
             _queryDto.FormId = formId;
             _queryDto.ParentAttributeId = parentAttributeId;
+            _queryDto.IgnoreParentAttributeId = false;
             return GetAllAsync();
         }
         public Task<List<FormAttributeDto>> GetAllAttributesAsync(Guid? formId)
@@ -146,6 +148,7 @@ namespace Pelbefen.Web.ApiClient
         {
             AddWith("Attribute");
             _queryDto.FormId = id;
+            _queryDto.DefaultForm = false;
             return GetAllAsync();
         }
 
