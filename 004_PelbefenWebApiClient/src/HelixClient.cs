@@ -27,7 +27,7 @@ namespace Pelbefen.Web.ApiClient
             var result = await apiClient.GetAsync<List<Guid>>((baseUrl + "/GetRemoteConnectionId").SetQueryParams(query).ToString());
             // The first id wins if several come back. Returns null when the list is empty, since
             // the default of Guid? is null. A null Content would throw here.
-            return result.Content.FirstOrDefault();
+            return result.Content.Select(id => (Guid?)id).FirstOrDefault();
         }
     }
 }
