@@ -42,27 +42,34 @@ namespace Pelbefen.Web.ApiClient
 
         public virtual Task<ApiResponse<List<TDto>>> GetAllAsync(HttpRequest request, Dictionary<string, string> customUrlParameters)
         {
+            var baseRouteUri = _routeUri;
             if (customUrlParameters != null)
             {
                 foreach (var (name, value) in customUrlParameters)
                 {
-                    // This writes back into _routeUri, so these parameters stay on the route for
-                    // every later call on the same instance.
+                    // This writes into _routeUri for this call only; the route is restored below.
                     _routeUri = _routeUri.SetQueryParam(name, value);
                 }
             }
-            return GetAllAsync(request);
+            try
+            {
+                return GetAllAsync(request);
+            }
+            finally
+            {
+                _routeUri = baseRouteUri;
+            }
         }
 
         public virtual Task<ApiResponse<List<TDto>>> GetAllAsync(HttpRequest request)
         {
             // Grid paging, sorting, grouping and filtering come from the posted form; fields that
             // are absent are sent as null.
+            string routeUri = _routeUri;
             if (request.HasFormContentType)
             {
-                // Assigning back to _routeUri keeps these values for later calls on the same
-                // instance as well.
-                _routeUri = _routeUri.SetQueryParams(new
+                // These values go on a local copy of the route, for this call only.
+                routeUri = routeUri.SetQueryParams(new
                 {
                     group = request.Form.TryGetValue("group", out var groupValues) ? groupValues.First() : null,
                     page = request.Form.TryGetValue("page", out var pageValues) ? pageValues.First() : null,
@@ -75,11 +82,11 @@ namespace Pelbefen.Web.ApiClient
             {
                 // All customFilters values are passed on, so repeated keys become repeated query
                 // parameters.
-                _routeUri = _routeUri.SetQueryParam("customFilters", request.Query["customFilters"].ToList());
+                routeUri = routeUri.SetQueryParam("customFilters", request.Query["customFilters"].ToList());
             }
             // The shared query object, including any AddWith includes, is added last and goes with
             // every list request.
-            return _client.GetAsync<List<TDto>>(_routeUri.SetQueryParams(_queryDto).ToString());
+            return _client.GetAsync<List<TDto>>(routeUri.SetQueryParams(_queryDto).ToString());
         }
 
         public void SetAuthenticationToken(string authenticationToken)
