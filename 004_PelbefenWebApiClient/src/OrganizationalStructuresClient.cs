@@ -79,7 +79,7 @@ namespace Pelbefen.Web.ApiClient
                 DataSourceRequest = request2
             };
             var response = await _client.GetAsync<List<OrganizationalStructureDto>>($"{_routeUri}/GetAllForGrid".SetQueryParams(request.GetDataSourceRequestAsQueryParams()).SetQueryParams(query));
-            return response;
+            return response.Content;
         }
 
         public async Task<List<OrganizationalStructureDto>> GetAllAsync(Guid? organizationId)
