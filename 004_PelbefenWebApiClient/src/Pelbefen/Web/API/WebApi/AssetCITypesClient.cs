@@ -69,7 +69,7 @@ namespace Pelbefen.Web.API.WebApi
             // Sends a separate GET to "fullpathname" with the id as a query parameter; null query
             // values are dropped from the URL.
             var ce = await _client.GetAsync<AssetCITypeDto>(_routeUri.AppendPathSegment("fullpathname", false).SetQueryParams(new GetAssetCITypeFullPathNameQuery { Id = id }, NullValueHandling.Remove));
-            return ce;
+            return ce.Content;
         }
     }
 }
