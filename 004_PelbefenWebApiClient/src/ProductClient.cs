@@ -39,10 +39,18 @@ namespace Pelbefen.Web.ApiClient
         /// <returns></returns>
         public async Task<List<ProductDto>?> GetAllRelatedToIssue(Guid issueId)
         {
-            // Writes into the shared query object, so the issue filter stays set for later calls
-            // on this client instance.
+            // Writes into the shared query object for this call only; the previous issue filter
+            // is restored afterwards.
+            var previousIssueId = _queryDto.AssignedToIssueId;
             _queryDto.AssignedToIssueId = issueId;
-            return await base.GetAllAsync();
+            try
+            {
+                return await base.GetAllAsync();
+            }
+            finally
+            {
+                _queryDto.AssignedToIssueId = previousIssueId;
+            }
         }
         /// <summary>
         /// Gets a list of products with less details. Good for picking venders and so on.
