@@ -19,10 +19,18 @@ public class ProjectClient : NewBaseClient<ProjectDto, CreateProjectCommand, Upd
 
     public async Task<List<ProjectDto>> GetAllRelatedToIssue(Guid issueId)
     {
-        // Mutates the shared query object, so this filter stays set for later calls on the same
-        // client instance.
+        // Sets the filter on the shared query object for this call only, then restores the
+        // previous value on the same client instance.
+        var previous = _queryDto.AssignedToIssueId;
         _queryDto.AssignedToIssueId = issueId;
-        return await base.GetAllAsync();
+        try
+        {
+            return await base.GetAllAsync();
+        }
+        finally
+        {
+            _queryDto.AssignedToIssueId = previous;
+        }
     }
 
     public async Task<ApiResponse<List<ProjectListInlineDto>>> GetAllForList(HttpRequest request, List<Guid> projectIds = null)
