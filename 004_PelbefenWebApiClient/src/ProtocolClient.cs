@@ -19,19 +19,35 @@ namespace Pelbefen.Web.ApiClient
         }
 
         /// <summary>
-        /// Sets the data-type filter on the shared query before delegating, so the filter persists
-        /// for later list calls on this instance.
+        /// Sets the data-type filter on the shared query before delegating, and restores the
+        /// previous filter afterwards for later list calls on this instance.
         /// </summary>
         public async Task<ApiResponse<List<ProtocolDefinitionDto>>> GetAllForDataType(HttpRequest request, List<ProtocolDataType> protocolDataTypes)
         {
+            var previousDataTypes = _queryDto.ProtocolDataTypes;
             _queryDto.ProtocolDataTypes = protocolDataTypes;
-            return await base.GetAllAsync(request);
+            try
+            {
+                return await base.GetAllAsync(request);
+            }
+            finally
+            {
+                _queryDto.ProtocolDataTypes = previousDataTypes;
+            }
         }
 
         public async Task<List<ProtocolDefinitionDto>> GetAllForDataType(List<ProtocolDataType> protocolDataTypes)
         {
+            var previousDataTypes = _queryDto.ProtocolDataTypes;
             _queryDto.ProtocolDataTypes = protocolDataTypes;
-            return await base.GetAllAsync();
+            try
+            {
+                return await base.GetAllAsync();
+            }
+            finally
+            {
+                _queryDto.ProtocolDataTypes = previousDataTypes;
+            }
         }
 
         public async Task<ApiResponse<ProtocolDefinitionDto>> UpdateProtocolFileAsync(UpdateProtocolDefinitionFileCommand c, Guid id)
