@@ -36,7 +36,9 @@ namespace Pelbefen.Web.ApiClient
 
         public Task<List<ScanWindowsBiosDto>?> GetByScanId(Guid scanId)
         {
-            // Scan id persists on the query DTO alongside any earlier agent or structure filter.
+            // Scan id persists on the query DTO; earlier agent or structure filters are cleared.
+            this._queryDto.AgentId = default;
+            this._queryDto.FilterOrganizationalStructures = default;
             this._queryDto.ScanId = scanId;
             return base.GetAllAsync();
         }
