@@ -99,7 +99,7 @@ namespace Pelbefen.Web.ApiClient
         {
             // Grid paging, sorting, grouping and filter values are read only from a form post. A
             // form key with several values passes on only its first value, and a missing key is
-            // dropped rather than sent empty. groupType is sent only on this form path.
+            // dropped rather than sent empty. groupType is always sent.
             if (request.HasFormContentType)
             {
                 this._routeUri = this._routeUri.SetQueryParams(new
@@ -108,8 +108,7 @@ namespace Pelbefen.Web.ApiClient
                     page = request.Form.TryGetValue("page", out StringValues page) ? page.First() : null,
                     pageSize = request.Form.TryGetValue("pageSize", out StringValues pageSize) ? pageSize.First() : null,
                     sort = request.Form.TryGetValue("sort", out StringValues sort) ? sort.First() : null,
-                    filter = request.Form.TryGetValue("filter", out StringValues filter) ? filter.First() : null,
-                    groupType = groupType
+                    filter = request.Form.TryGetValue("filter", out StringValues filter) ? filter.First() : null
                 }, NullValueHandling.Ignore);
             }
             // Unlike the grid values, customFilters is read from the query string, and all of its
@@ -118,7 +117,7 @@ namespace Pelbefen.Web.ApiClient
             {
                 this._routeUri = this._routeUri.SetQueryParam("customFilters", request.Query["customFilters"].ToList(), NullValueHandling.Ignore);
             }
-            return await this._client.GetAsync<List<UserGroupDto>>(this._routeUri.SetQueryParams(this._queryDto, NullValueHandling.Ignore));
+            return await this._client.GetAsync<List<UserGroupDto>>(this._routeUri.SetQueryParam("groupType", groupType).SetQueryParams(this._queryDto, NullValueHandling.Ignore));
         }
 
         public async Task<List<Guid>> GetUserGroupMemberIds(Guid userGroupId)
