@@ -56,13 +56,21 @@ public class UserIdentityClient : NewBaseClient<UserIdentityDto, CreateUserIdent
     }
 
     /// <summary>
-    /// Sets LoginId on the shared _queryDto before the list call. The value stays on this instance
-    /// for later calls.
+    /// Sets LoginId on the shared _queryDto before the list call. The previous value is restored
+    /// once the call finishes.
     /// </summary>
     public async Task<List<UserIdentityDto>> GetAllForLoginAsync(Guid loginId)
     {
+        var previousLoginId = _queryDto.LoginId;
         _queryDto.LoginId = loginId;
-        return await GetAllAsync();
+        try
+        {
+            return await GetAllAsync();
+        }
+        finally
+        {
+            _queryDto.LoginId = previousLoginId;
+        }
     }
 
     public async Task<List<UserIdentityDto>> GetAllForPersonAsync(Guid personId)
