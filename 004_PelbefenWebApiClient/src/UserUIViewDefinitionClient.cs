@@ -52,6 +52,7 @@ public class UserUIViewDefinitionClient : NewBaseClient<UIViewDefinitionDto, Cre
         _queryDto.WithouthAssetCITypeView = withouthAssetCITypeView;
         _queryDto.WithouthDocumentTypeView = withouthDocumentTypeView;
         _queryDto.WithouthCITypeView = withouthCITypeView;
+        _queryDto.AllViewCodes = false;
         return GetAllAsync();
     }
 
@@ -62,6 +63,7 @@ public class UserUIViewDefinitionClient : NewBaseClient<UIViewDefinitionDto, Cre
     public Task<List<UIViewDefinitionDto>> GetByKeyAndDefaultCodeAsync(string key, Guid defaultCode, bool defaultTemplate = false)
     {
         _queryDto.DeafultTemplate = defaultTemplate;
+        _queryDto.AllViewCodes = false;
         _queryDto.ViewCode = key;
         _queryDto.DefaultCode = defaultCode;
         return GetAllAsync();
