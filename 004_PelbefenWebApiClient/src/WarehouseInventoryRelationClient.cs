@@ -23,20 +23,24 @@ public class WarehouseInventoryRelationClient : NewBaseReadClient<WarehouseInven
         return await base.GetAllAsync(request);
     }
     /// <summary>
-    /// Only WarehouseInventoryId is set here, so an OnlyNonAssetProducts value or location filter
-    /// from an earlier call still applies.
+    /// Sets WarehouseInventoryId and resets OnlyNonAssetProducts and the location filter
+    /// from an earlier call.
     /// </summary>
     public virtual async Task<ApiResponse<List<WarehouseInventoryRelationDto>>> GetAllForInventoryAsync(Guid warehouseInventoryId, HttpRequest request)
     {
+        _queryDto.OnlyNonAssetProducts = false;
+        _queryDto.WarehouseInventoryLocationId = default;
         _queryDto.WarehouseInventoryId = warehouseInventoryId;
         return await base.GetAllAsync(request);
     }
     /// <summary>
-    /// Adds the location filter without clearing WarehouseInventoryId, so a value from an earlier
-    /// call narrows the result further.
+    /// Sets the location filter and resets WarehouseInventoryId and OnlyNonAssetProducts
+    /// from an earlier call.
     /// </summary>
     public virtual async Task<ApiResponse<List<WarehouseInventoryRelationDto>>> GetAllForLocationAsync(Guid warehouseInventoryLocationId, HttpRequest request)
     {
+        _queryDto.OnlyNonAssetProducts = false;
+        _queryDto.WarehouseInventoryId = null;
         _queryDto.WarehouseInventoryLocationId = warehouseInventoryLocationId;
         return await base.GetAllAsync(request);
     }
