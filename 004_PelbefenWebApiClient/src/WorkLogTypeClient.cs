@@ -28,22 +28,22 @@ public class WorkLogTypeClient : NewBaseClient<WorkLogTypeDto, CreateWorkLogType
     #region Datasource Queries
 
     /// <summary>
-    /// Reassigns _routeUri with this request's paging, sorting and filters, so the parameters stay
-    /// on the field for later calls on the same instance.
+    /// Builds a local route with this request's paging, sorting and filters, so the parameters are
+    /// not kept on _routeUri for later calls on the same instance.
     /// </summary>
     public virtual Task<ApiResponse<List<WorkLogTypeDto>>> GetAllAsync(HttpRequest request)
     {
         var query = request.GetDataSourceRequestAsQueryParams();
-        _routeUri = _routeUri
+        Url route = new Url(_routeUri.ToString())
                             .SetQueryParams(query);
         // Every customFilters value is forwarded as a repeated parameter, so a request carrying
         // several keeps them all.
         if (request.Query.ContainsKey("customFilters"))
         {
-            _routeUri = _routeUri
+            route = route
                         .SetQueryParam("customFilters", request.Query["customFilters"].ToList());
         }
-        string ql = _routeUri
+        string ql = route
            .SetQueryParams(_queryDto)
            .ToString();
         return _client.GetAsync<List<WorkLogTypeDto>>(ql);
