@@ -64,8 +64,8 @@ namespace Pelbefen.Utilities.Kendos
                 mainComposite.FilterDescriptors.Add(descriptor);
             }
 
-            // Only direct children of the top composite are normalized. Array values inside nested
-            // groups are left as JArray.
+            // Direct children of the top composite are normalized again here. Filters inside nested
+            // groups are normalized as they are created.
             foreach (FilterDescriptor filterDescriptor in mainComposite.FilterDescriptors.OfType<FilterDescriptor>())
             {
                 NormalizeFilterValue(filterDescriptor);
@@ -205,8 +205,51 @@ namespace Pelbefen.Utilities.Kendos
             }
             else
             {
-                return CreateSimpleFilterDescriptor(f);
+                IFilterDescriptor range = CreateDateRangeDescriptor(f);
+                if (range != null)
+                {
+                    return range;
+                }
+                FilterDescriptor simple = CreateSimpleFilterDescriptor(f);
+                NormalizeFilterValue(simple);
+                return simple;
             }
+        }
+
+        /// <summary>
+        /// Builds a two-bound date range for the keywords that name a span of days, or null. Both
+        /// bounds are inclusive (gte and lte), so a whole day ends at its last tick.
+        /// </summary>
+        private static IFilterDescriptor CreateDateRangeDescriptor(KendoFilterDescriptor f)
+        {
+            DateTime now = DateTime.Now;
+            DateTime today = now.Date;
+            (DateTime From, DateTime To)? range = f.Operator switch
+            {
+                "next3" => (now, now.AddDays(3)),
+                "next7" => (now, now.AddDays(7)),
+                "next14" => (now, now.AddDays(14)),
+                "next30" => (now, now.AddDays(30)),
+                "yesterday" => (today.AddDays(-1), today.AddTicks(-1)),
+                "today" => (today, today.AddDays(1).AddTicks(-1)),
+                "tomorrow" => (today.AddDays(1), today.AddDays(2).AddTicks(-1)),
+                _ => null
+            };
+
+            if (range == null)
+            {
+                return null;
+            }
+
+            return new CompositeFilterDescriptor
+            {
+                LogicalOperator = FilterCompositionLogicalOperator.And,
+                FilterDescriptors =
+                {
+                    new FilterDescriptor { Member = f.Field, Operator = FilterOperator.IsGreaterThanOrEqualTo, Value = range.Value.From },
+                    new FilterDescriptor { Member = f.Field, Operator = FilterOperator.IsLessThanOrEqualTo, Value = range.Value.To }
+                }
+            };
         }
 
         private FilterDescriptor CreateSimpleFilterDescriptor(KendoFilterDescriptor f)
@@ -229,42 +272,12 @@ namespace Pelbefen.Utilities.Kendos
                     f.Operator = "gte";
                     f.Value = DateTime.Now.AddDays(-30);
                     break;
-                case "next3":
-                    f.Operator = "gte";
-                    f.Value = DateTime.Now.AddDays(3);
-                    break;
-                case "next7":
-                    f.Operator = "gte";
-                    f.Value = DateTime.Now.AddDays(7);
-                    break;
-                case "next14":
-                    f.Operator = "gte";
-                    f.Value = DateTime.Now.AddDays(14);
-                    break;
-                case "next30":
-                    f.Operator = "gte";
-                    f.Value = DateTime.Now.AddDays(30);
-                    break;
-                case "yesterday":
-                    f.Operator = "eq";
-                    // "eq" with DateTime.Now compares the full timestamp including the time, not
-                    // only the calendar day.
-                    f.Value = DateTime.Now.AddDays(-1);
-                    break;
-                case "today":
-                    f.Operator = "eq";
-                    f.Value = DateTime.Now.AddDays(0);
-                    break;
-                case "tomorrow":
-                    f.Operator = "eq";
-                    f.Value = DateTime.Now.AddDays(1);
-                    break;
                 case "currentMonth":
                     f.Operator = "gte";
                     // Subtracting the current day number and adding 1 lands on the 1st of the
-                    // month. For example, on the 15th, AddDays(-15 + 1) gives the 1st at the
-                    // current time of day.
-                    f.Value = DateTime.Now.AddDays((-DateTimeExtensions.CurrentDay()) + 1);
+                    // month. For example, on the 15th, AddDays(-15 + 1) gives the 1st at
+                    // midnight.
+                    f.Value = DateTime.Today.AddDays((-DateTimeExtensions.CurrentDay()) + 1);
                     break;
                 case "previousMonthStartDate":
                     f.Operator = "gte";
@@ -278,8 +291,8 @@ namespace Pelbefen.Utilities.Kendos
                     break;
                 case "currentWeek":
                     f.Operator = "gte";
-                    // Moves back to Monday of the current week, keeping the time of day.
-                    f.Value = DateTime.Now.AddDays(-DateTimeExtensions.DaysSinceMonday());
+                    // Moves back to Monday of the current week, at midnight.
+                    f.Value = DateTime.Today.AddDays(-DateTimeExtensions.DaysSinceMonday());
                     break;
                 case "previousWeekStartDate":
                     f.Operator = "gte";
@@ -295,7 +308,7 @@ namespace Pelbefen.Utilities.Kendos
                     f.Operator = "gte";
                     // Goes back to the first day of the current quarter. On the 10th day of a
                     // quarter this is AddDays(-10 + 1).
-                    f.Value = DateTime.Now.AddDays(-DateTimeExtensions.GetDaysInCurrentQuarter() + 1);
+                    f.Value = DateTime.Today.AddDays(-DateTimeExtensions.GetDaysInCurrentQuarter() + 1);
                     break;
                 case "previousQuarterStartDate":
                     f.Operator = "gte";
@@ -309,7 +322,7 @@ namespace Pelbefen.Utilities.Kendos
                     f.Operator = "gte";
                     // Goes back to 1 January. For example, on day 40 of the year this is
                     // AddDays(-39).
-                    f.Value = DateTime.Now.AddDays(-(DateTimeExtensions.NumberOfDayInCurrentYear() - 1));
+                    f.Value = DateTime.Today.AddDays(-(DateTimeExtensions.NumberOfDayInCurrentYear() - 1));
                     break;
                 case "lastYear":
                     f.Operator = "lte";
