@@ -9,8 +9,8 @@ namespace Pelbefen.ExternalCommunication.GUSAndVIES.Models
 
         public override string ToString()
         {
-            // Throws when Address is null. Line breaks in a VIES address are flattened to commas.
-            return CountryCode + " " + VatNumber + ": " + Name + ", " + Address.Replace("\n", ", ");
+            // A null Address is rendered as empty text. Line breaks in a VIES address are flattened to commas.
+            return CountryCode + " " + VatNumber + ": " + Name + ", " + Address?.Replace("\n", ", ");
         }
     }
 }
