@@ -18,10 +18,10 @@ namespace Pelbefen.Domain.Entities.AssetManagement.AssetCITypes
         public Guid AssetCITypeId { get; set; }
 
         /// <summary>
-        /// The foreign key is declared on AttributeId but names AttributeDefinition, while the
-        /// navigation is called Attribute.
+        /// The foreign key is declared on AttributeId and names the navigation, which is
+        /// called Attribute.
         /// </summary>
-        [ForeignKey(nameof(AttributeDefinition))]
+        [ForeignKey(nameof(Attribute))]
         public Guid AttributeId { get; set; }
         [JsonIgnore]
         public AttributeDefinition Attribute { get; set; }
