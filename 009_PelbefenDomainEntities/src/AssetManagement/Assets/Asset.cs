@@ -1141,11 +1141,12 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 			}
 			else if (code == SystemAttributeCode.AssetUsedBy)
 			{
-				UsedById = a.IdValue;
-				// The assignment date is stamped with the current UTC time whenever a non-null
-				// user is given, even when it is the same user as before. Clearing the user clears
+				// The assignment date is stamped with the current UTC time only when a different
+				// non-null user is given; the same user keeps the existing date. Clearing the user clears
 				// the date. OldUsedById is not touched here.
-				UsedByAssignmentDate = (DateTime?)(a.IdValue != null ? DateTime.UtcNow : null);
+				if (UsedById != a.IdValue)
+					UsedByAssignmentDate = (DateTime?)(a.IdValue != null ? DateTime.UtcNow : null);
+				UsedById = a.IdValue;
 			}
 			else if (code == SystemAttributeCode.AssetReceiptConfirmationBy)
 			{
