@@ -236,6 +236,7 @@ public class ConfigurationItemToEdit : BaseModel, IAttributeModel
         }
         else
         {
+            this.AttributeValues ??= new List<ConfigurationItemAttributeValue>();
             // Multi-value attributes keep one stored row per selected value. The new selection is
             // reconciled against the existing rows: missing values are added and rows no longer
             // selected are removed.
