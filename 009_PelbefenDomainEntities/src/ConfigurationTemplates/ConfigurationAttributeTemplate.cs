@@ -24,14 +24,14 @@ namespace Pelbefen.Domain.Entities.ConfigurationTemplates
         public string? DefaultValue { get; set; }
 
         /// <summary>
-        /// Name is read without a null check, unlike Description, so a template built without a
-        /// name fails here.
+        /// Name is read with a null check, like Description, so a template built without a
+        /// name converts with a null name translation.
         /// </summary>
         public ConfigurationAttributeTemplateDto ToDto(LanguageCode languageCode)
         {
             return new ConfigurationAttributeTemplateDto
             {
-                NameTranslated = Name.GetText(languageCode),
+                NameTranslated = Name?.GetText(languageCode),
                 DescriptionTranslated = Description?.GetText(languageCode),
                 Key = Key,
                 CanOverride = CanOverride,
