@@ -67,11 +67,11 @@ namespace Pelbefen.Domain.Entities.Core.Documents
         public string Description { get => description; set => UpdateAttribute(ref description, value, SystemAttributeCode.DocumentDescription); }
         string color;
         /// <summary>
-        /// This setter logs under SystemAttributeCode.AssetColor, while UpdateAttributeValue
-        /// reaches it through DocumentColor. History entries for this field therefore carry the
-        /// AssetColor code.
+        /// This setter logs under SystemAttributeCode.DocumentColor, the same code through which
+        /// UpdateAttributeValue reaches it. History entries for this field therefore carry the
+        /// DocumentColor code.
         /// </summary>
-        public string Color { get => color; set => UpdateAttribute(ref color, value, SystemAttributeCode.AssetColor); }
+        public string Color { get => color; set => UpdateAttribute(ref color, value, SystemAttributeCode.DocumentColor); }
         string phoneNumber;
         public string PhoneNumber { get => phoneNumber; set => UpdateAttribute(ref phoneNumber, value, SystemAttributeCode.DocumentPhoneNumber); }
         DateTime? dateOfWriting;
