@@ -34,8 +34,20 @@ internal class HourlyRecurrenceType : RecurrenceType
     /// <inheritdoc/>
     public override DateTime? Previous(DateTime before)
     {
-        // This does not snap back to the grid. It subtracts X hours from the given time, and only
-        // when that time falls on a later calendar day than Starting.
-        return (before.Date > Starting.Date) ? before.AddHours(-this.X) : null;
+        // The count starts from the whole hours elapsed and steps back to the last multiple of X
+        // that is strictly before the given time. Nothing precedes Starting itself.
+        if (before <= Starting)
+        {
+            return null;
+        }
+
+        long k = (long)(before - Starting).TotalHours;
+
+        while (k > 0 && (k % X != 0 || Starting.AddHours(k) >= before))
+        {
+            k -= 1;
+        }
+
+        return Starting.AddHours(k);
     }
 }
