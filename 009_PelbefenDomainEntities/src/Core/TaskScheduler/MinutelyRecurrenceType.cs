@@ -33,8 +33,17 @@ internal class MinutelyRecurrenceType : RecurrenceType
     /// <inheritdoc/>
     public override DateTime? Previous(DateTime before)
     {
-        // This subtracts X minutes from the given time without aligning to the grid. It returns
-        // null whenever the time falls on Starting's own calendar day or earlier.
-        return (before.Date > Starting.Date) ? before.AddMinutes(-this.X) : null;
+        // This works like Next but backwards. It gives the last occurrence on the X-minute grid
+        // from Starting that is strictly before the given time and not after Ending, or null
+        // when there is none.
+        long k = (long)(before - Starting).TotalMinutes;
+
+        while (k >= 0 && (k % X != 0 || Starting.AddMinutes(k) >= before
+            || (Ending.HasValue && Starting.AddMinutes(k) > Ending.Value)))
+        {
+            k -= 1;
+        }
+
+        return k >= 0 ? Starting.AddMinutes(k) : null;
     }
 }
