@@ -1677,7 +1677,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
                 {
                     // List and combo dictionary values keep one row per selected id. Rows whose id
                     // is no longer selected are collected first.
-                    var delList = AttributeValues.Where(c => c.AttributeId == item.AttributeId && !item.DictionaryValueIds.Any(y => y == c.DictionaryValueId)).ToList();
+                    var delList = AttributeValues.Where(c => c.AttributeId == item.AttributeId && !(item.DictionaryValueIds?.Any(y => y == c.DictionaryValueId) ?? false)).ToList();
 
                     foreach (var id in item.DictionaryValueIds ?? new List<Guid>())
                     {
@@ -1717,7 +1717,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
 
                     // Multi-value text keeps one row per string, matched by exact equality. Rows
                     // whose text is not in the new list are removed.
-                    var delList = AttributeValues.Where(c => c.AttributeId == item.AttributeId && !item.StringValueList.Any(y => c.StringValue == y)).ToList();
+                    var delList = AttributeValues.Where(c => c.AttributeId == item.AttributeId && !(item.StringValueList?.Any(y => c.StringValue == y) ?? false)).ToList();
 
 
                     foreach (var val in item.StringValueList ?? new List<string>())
