@@ -95,7 +95,8 @@ namespace Pelbefen.Domain.Entities.HelpDesk
             "password", "passwd", "pwd", "secret", "clientSecret", "client_secret",
             "apiKey", "api_key", "accessToken", "access_token", "refreshToken", "refresh_token",
             "token", "bearerToken", "bearer_token", "jwt", "privateKey", "private_key",
-            "certificatePassword", "certificate_password"
+            "certificatePassword", "certificate_password",
+            "authorization", "proxy-authorization", "x-api-key", "api-key"
         };
 
         /// <summary>
