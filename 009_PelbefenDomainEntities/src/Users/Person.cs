@@ -30,15 +30,16 @@ public class Person
         AttributeValues = new List<PersonAttributeValue>();
     }
     /// <summary>
-    /// Unlike the parameterless constructor, this one leaves AttributeValues null.
-    /// UpdateAttributeValue's generic paths would then throw, and MapDictionaryAttributes skips its
-    /// work.
+    /// Like the parameterless constructor, this one starts AttributeValues as an empty list.
+    /// UpdateAttributeValue's generic paths can then add rows to it, and MapDictionaryAttributes
+    /// has nothing to group until rows exist.
     /// </summary>
     public Person(string firstName,string lastName,Guid dralaDexId)
     {
         OrganizationPerson = new List<OrganizationPerson>();
         UserIdentity = new List<UserIdentity>();
         UserGroupMember = new List<UserGroupMember>();
+        AttributeValues = new List<PersonAttributeValue>();
         FirstName = firstName;
         LastName = lastName;
         this.Id = Guid.NewGuid();
