@@ -233,15 +233,15 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
                 .DistinctBy(x => x)
                 .ToList();
 
-            // AssetId and ChildAssetId are read from the same column, so each key in
-            // childrenByParent maps to entries carrying its own id.
+            // AssetId is the parent side and ChildAssetId the child side of each row, so each key
+            // in childrenByParent maps to the entries of its children.
             var allProcessNodes = await Context.Set<AssetHierarchyEF>()
                 .AsNoTracking()
                 .Where(h => h.Type != null && h.Type.Id == processId)
                 .Select(h => new
                 {
-                    AssetId = h.Assets!.Id,
-                    AssetLabel = h.Assets.Caption,
+                    AssetId = h.Type!.Id,
+                    AssetLabel = h.Assets!.Caption,
                     ChildAssetId = h.Assets.Id,
                     ChildAssetLabel = h.Assets.Caption
                 })
@@ -638,15 +638,13 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
 
             var assetRows = await query.ToListAsync(ct);
 
-            // Groups are keyed by parent type, parent asset and whether a plant is set.
-            // ToDictionary throws on a duplicate parent type id, so one parent type occurring with
-            // two parent assets or mixed plant presence raises ArgumentException.
+            // Groups are keyed by parent type and whether a plant is set. Both come from the parent
+            // type, so each parent type id yields a single group.
             var grouped = assetRows
                 .GroupBy(h => new
                 {
                     HAssetId = h.HType!.Id,
                     HAssetLabel = h.HType!.Name,
-                    HAssetInternalId = h.AssetType.Id,
                     HasPlant = h.HType.AssetsPlant != null
                 })
                 .ToDictionary(
@@ -668,12 +666,12 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
                                   items = string.Join(';', x.GroupBy(x => x.Asset!.Id).Select(x => $"{x.Key.ToString()},{x.FirstOrDefault()?.Asset!.Caption}"))
                               });
 
-                        // The node's items holds the parent asset as "internalId,label". Only its
-                        // Key and children are copied into the result.
+                        // The node's items holds the group's first parent asset as "internalId,label".
+                        // Only its Key and children are copied into the result.
                         var current = new AssetRelationsTreeGrid
                         {
                             Key = g.Key.HAssetLabel,
-                            items = $"{g.Key.HAssetInternalId},{g.Key.HAssetLabel}",
+                            items = $"{g.First().AssetType.Id},{g.Key.HAssetLabel}",
                             children = childNodes.ToList()
                         };
 
@@ -717,15 +715,21 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
     {
        
 
-        // Everything, including the nested groupings and DistinctBy, must translate to SQL because
-        // the query runs through ToListAsync.
-        var result = await Context.Set<AssetHierarchyEF>()
-            .AsNoTracking()
+        // The hierarchy rows and their related data are loaded first. The nested groupings and
+        // DistinctBy then run in memory on the shared entity instances.
+        var hierarchies = await Context.Set<AssetHierarchyEF>()
+            .AsNoTrackingWithIdentityResolution()
+            .Include("Assets.AssetType")
+            .Include("Assets.AssetHierarchy.Type")
+            .Include("Assets.AssetHierarchy.Assets.AssetType")
+            .Include("Assets.AttributeValues.Attribute.AttributeFormat.ListValues")
             // tylko hierarchie bezpośrednio powiązane z procesem
-            .Where(h => h.Type != null && h.Type.Id == processId)
+            .Where(h => h.Type != null && h.Type.Id == processId && h.Assets != null)
+            .ToListAsync(ct);
 
+        var result = hierarchies
             // grupowanie po assetcie
-            .GroupBy(h => h.Assets)
+            .GroupBy(h => h.Assets!)
 
             // kolekcja dzieci poza processId
             .Select(g => new AssetProjectionDto
@@ -739,9 +743,9 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
                         Id = g.Key.AssetType.Id,
                         Name = g.Key.AssetType.Name
                     },
-                ChildItemsCount = g.Key.AssetHierarchy!.Count(h => h.Type!.Id != processId),
+                ChildItemsCount = g.Key.AssetHierarchy!.Count(h => h.Type?.Id != processId),
                 Children = g.Key.AssetHierarchy!
-                    .Where(h => h.Type!.Id != processId)
+                    .Where(h => h.Type != null && h.Type.Id != processId)
                     .GroupBy(h => h.Type)
                     .Select(h => new AssetHierarchicalProjectionDto
                     {
@@ -784,17 +788,17 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
                                 }).ToList()
                             }
                     })
-                    .DistinctBy(x => x.Value + x.Type!.Id)
+                    .DistinctBy(x => x.Value + x.Type?.Id)
                     .ToList()
             })
             .DistinctBy(x => x.Id)
-            .ToListAsync(ct);
+            .ToList();
 
         return result;
     }
     /// <summary>
     /// A nodeId has the form "kind:id", for example "type:{guid}". A blank nodeId returns the root
-    /// nodes. A missing, leading or trailing colon throws ArgumentException. An id that is not a
+    /// nodes. A missing or leading colon throws ArgumentException. An id that is not a
     /// Guid makes Guid.Parse throw FormatException for kinds that parse it.
     /// </summary>
     public async Task<List<AssetTreeGridNodeDto>> GetAssetTreeGridNodesAsync(Guid? organizationId, Guid? workerId, string nodeId, CancellationToken ct)
@@ -805,7 +809,7 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
         var trimmed = nodeId.Trim();
         var colonIndex = trimmed.IndexOf(':');
 
-        if (colonIndex <= 0 || colonIndex >= trimmed.Length - 1)
+        if (colonIndex <= 0)
             throw new ArgumentException("Invalid tree node id", nameof(nodeId));
 
         var kind = trimmed[..colonIndex];
