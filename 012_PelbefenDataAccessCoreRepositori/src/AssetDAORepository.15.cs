@@ -43,10 +43,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 // related asset matching: any parent asset matches OR any child asset matches
                 directMatches += await assetsQuery
-                    .Where(x => x.AssetRelation.Any(r => r.ParentAssetId != null &&
+                    .Where(x => !x.DisplayValue.ToUpper().Contains(s) && (x.AssetRelation.Any(r => r.ParentAssetId != null &&
                         r.ParentAsset.DisplayValue.ToUpper().Contains(s)) ||
                         x.AssetRelationParent.Any(r => r.AssetId != null &&
-                        r.Asset.DisplayValue.ToUpper().Contains(s)))
+                        r.Asset.DisplayValue.ToUpper().Contains(s))))
                     .CountAsync();
             }
             return directMatches;
