@@ -125,8 +125,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .AddHorizonAttribiutesFilterHandlers();
             ApplyDataSourceRequestFilter(dataFilterBuilder, horizonAttributes);
             ApplyDataSourceRequestSort(dataFilterBuilder, horizonAttributes);
-            ApplyHorizonFilter(dataFilterBuilder, userId, dataQuery.DataSourceRequest);
-            dataFilterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
+            if (dataQuery != null)
+            {
+                ApplyHorizonFilter(dataFilterBuilder, userId, dataQuery.DataSourceRequest);
+                dataFilterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
+            }
 
             // The query is returned unexecuted, so the caller controls when it runs.
             return analyticsDataSource;
