@@ -52,7 +52,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             List<string> ts(string? value)
             {
                 // Serials are split on ';' and trimmed, and matching ignores case.
-                return value?.Split(';').Select(x => x.Trim().ToUpper()).ToList();
+                return value?.Split(';').Select(x => x.Trim().ToUpper()).Where(x => x.Length > 0).ToList();
             }
 
             // A null value gives an empty list, so the result is false.
