@@ -459,7 +459,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 throw new CannotRemoveSystemObjectException();
             }
-            var result = await this.GetAsync(id);
+            var dataQuery = new DataQuery();
+            dataQuery.AddWith(nameof(Domain.Entities.Core.CRUContract.Changes));
+            dataQuery.AddWith(nameof(Domain.Entities.Core.CRUContract.Parties));
+            var result = await this.GetAsync(id, dataQuery);
             var entity = result.Data.FirstOrDefault();
 
             entity.RemovedByUserId = await this._context.QueryUserIdentityId();
