@@ -102,7 +102,7 @@ public class ConfigurationGroupDAORepository : TreeStructureDAORepository<Config
 		async Task Get(ConfigurationGroupEF configurationGroup, bool keyValue = false)
 		{
 			ConfigurationEF? cfg = await _context.Configuration
-				.FirstOrDefaultAsync(x => (configurationGroup.ParentId == null || x.ConfigurationGroupId == configurationGroup.Id) && x.Key == configurationKey);
+				.FirstOrDefaultAsync(x => (x.ConfigurationGroupId == configurationGroup.Id || (configurationGroup.ParentId == null && x.ConfigurationGroupId == null)) && x.Key == configurationKey);
 
 			if (cfg != null)
 			{
@@ -147,7 +147,7 @@ public class ConfigurationGroupDAORepository : TreeStructureDAORepository<Config
 		async Task Get(ConfigurationGroupEF configurationGroup, string? textValue = null)
 		{
 			ConfigurationEF? cfg = await _context.Configuration
-				.FirstOrDefaultAsync(x => (configurationGroup.ParentId == null || x.ConfigurationGroupId == configurationGroup.Id) && x.Key == configurationKey);
+				.FirstOrDefaultAsync(x => (x.ConfigurationGroupId == configurationGroup.Id || (configurationGroup.ParentId == null && x.ConfigurationGroupId == null)) && x.Key == configurationKey);
 
 			if (cfg != null)
 			{
@@ -218,7 +218,7 @@ public class ConfigurationGroupDAORepository : TreeStructureDAORepository<Config
 		result.SetPage(dataQuery.DataSourceRequest?.Page ?? 1);
 		// Without a page size, the page size equals the total count, so the result reads as one
 		// page.
-		result.SetPageSize(dataQuery.DataSourceRequest?.PageSize ?? count);
+		result.SetPageSize(shouldCount ? (dataQuery.DataSourceRequest?.PageSize ?? count) : count);
 		result.SetTotalCount(count);
 
 		return result;
