@@ -212,7 +212,6 @@ public partial class ConfigurationItemDAORepository
         query = query
             .Where(x => x.Id == id)
             .Include(x => x.RelatedIdResults)
-            .Include(x => x.Disabled)
             .Include(x => x.ReferencedItem)
             .ThenInclude(x => x.ReferencedItem);
 
@@ -249,6 +248,8 @@ public partial class ConfigurationItemDAORepository
             if (efBo.SubCiTypeId.HasValue)
             {
                 SubCITypeEF? subCiType = await _context.SubCITypes.AsNoTracking()
+                    .Include(s => s.ConfigurationItemClassification)
+                    .ThenInclude(c => c.ConfigurationItems)
                     .FirstOrDefaultAsync(s => s.Id == efBo.SubCiTypeId);
 
                 // The identifier depends on the type's PersistentIdLogic. Any value not listed
@@ -436,13 +437,13 @@ public partial class ConfigurationItemDAORepository
                 bool isServerClassification = lol.Any(x => x == subci.Id);
                 if (isServerClassification)
                 {
-                    // Throws when no related CI type matches the type's PersistentIdLogic, because
-                    // relatedci is then null.
-                    efBo.DisplayValue = $"Server {subci.Name} [{relatedci.BlueprintName ?? relatedci.Name}]";
+                    // When no related CI type matches the type's PersistentIdLogic, the bracket is
+                    // left empty.
+                    efBo.DisplayValue = $"Server {subci.Name} [{relatedci?.BlueprintName ?? relatedci?.Name}]";
                 }
                 else
                 {
-                    efBo.DisplayValue = $"{subci.Name} [{relatedci.BlueprintName ?? relatedci.Name}]";
+                    efBo.DisplayValue = $"{subci.Name} [{relatedci?.BlueprintName ?? relatedci?.Name}]";
                 }
             }
         }
@@ -507,14 +508,14 @@ public partial class ConfigurationItemDAORepository
                     .ToList();
 
 
-                // ToList never returns null, so this branch always runs. With no children the list
-                // is empty and DisableRecursive does nothing.
-                if (childCiIds != null)
+                // ToList never returns null, so this branch runs whenever the item is disabled.
+                // With no children the list is empty and DisableRecursive does nothing.
+                if (childCiIds != null && (bool)entity.Disabled)
                 {
                     List<ConfigurationItemEF> newConfigurationItems = await query.AsNoTracking()
                         .Where(x => childCiIds.Any(y => y == x.Id)).ToListAsync();
 
-                    // Children are disabled even when Disabled is false, so re-enabling an item
+                    // Children are disabled only when the item is disabled; re-enabling an item
                     // does not re-enable its children.
                     await DisableRecursive(newConfigurationItems, null);
                 }
@@ -660,13 +661,13 @@ public partial class ConfigurationItemDAORepository
     }
 
     /// <summary>
-    /// Walks the relationship graph downward and marks items Disabled. An item is handled only when
-    /// some item in the current set is its child. Recursion follows child links, so a cycle in the
+    /// Walks the relationship graph downward and marks items Disabled. Recursion continues only into
+    /// items of the current set that are children of the item. Recursion follows child links, so a cycle in the
     /// relationships would never end. guidFilter keeps one id from being treated as a child.
     /// </summary>
     public async Task DisableRecursive(IQueryable<ConfigurationItemEF> configurationItems, Guid? guidFilter)
     {
-        foreach (ConfigurationItemEF configurationItem in configurationItems)
+        foreach (ConfigurationItemEF configurationItem in configurationItems.ToList())
         {
             IQueryable<Guid?> parentCiIds = _context?.ConfigurationItemsRelationships?.AsNoTracking()
                 .Where(x => x.ConfigurationItemFromId == configurationItem.Id)
@@ -677,13 +678,6 @@ public partial class ConfigurationItemDAORepository
                             (guidFilter == null || x.Id != guidFilter))
                 .ToListAsync();
 
-            // Items that have no child inside the current set are skipped entirely and are not
-            // disabled themselves.
-            if (newConfigurationItems.Count == 0)
-            {
-                continue;
-            }
-
             // Its source systems stop feeding unification before the item is disabled.
             foreach (var sourceSystem in _context?.SourceSystems?.Where(x => x.ConfigurationItem.Id == configurationItem.Id))
             {
@@ -692,9 +686,14 @@ public partial class ConfigurationItemDAORepository
                 _context?.SourceSystems?.Update(sourceSystem);
             }
 
-            await DisableRecursive(configurationItems
-                .Where(x => (parentCiIds == null || parentCiIds.Any(m => m == x.Id)) &&
-                            (guidFilter == null || x.Id != guidFilter)), guidFilter);
+            // Items that have no child inside the current set are still disabled; only the
+            // recursion is skipped for them.
+            if (newConfigurationItems.Count > 0)
+            {
+                await DisableRecursive(configurationItems
+                    .Where(x => (parentCiIds == null || parentCiIds.Any(m => m == x.Id)) &&
+                                (guidFilter == null || x.Id != guidFilter)), guidFilter);
+            }
 
             // The items were loaded without tracking, so Update is what attaches them for the
             // save.
