@@ -59,11 +59,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // filter only needed logins
                 .Where(x => uniqueLogins.Contains(x.Login, StringComparer.OrdinalIgnoreCase))
                 // first CI wins for duplicate logins
-                .GroupBy(x => x.Login)
-                .ToDictionary(g => g.Key, g => g.First().Id);
+                .GroupBy(x => x.Login, StringComparer.OrdinalIgnoreCase)
+                .ToDictionary(g => g.Key, g => g.First().Id, StringComparer.OrdinalIgnoreCase);
 
-            // Keys are the tokens as stored in UserLogins, not the uppercased input, and grouping
-            // is case-sensitive, so "ann" and "Ann" on different items give two keys. Which item
+            // Keys are the tokens as stored in UserLogins, not the uppercased input; grouping and
+            // lookup ignore case, so "ann" and "Ann" on different items share one key. Which item
             // wins a duplicate login depends on query order, which is unspecified here.
             return tokensWithItems;
         }
