@@ -44,8 +44,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         /// <summary>
-        /// Unlike the single-id overload, this projection leaves DeploymentDate unset, so items
-        /// read through this path carry the default value for it.
+        /// Like the single-id overload, this projection fills DeploymentDate from the stored
+        /// value.
         /// </summary>
         public override async Task<DataAccessResult<ConfigurationItem>> GetAsync(List<Guid> ids)
         {
@@ -73,7 +73,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                  LocationStructureId = x.LocationStructureId,
                  Disabled = x.Disabled,
                  RemovedDate = x.RemovedDate,
-                 RemovedById = x.RemovedById
+                 RemovedById = x.RemovedById,
+                 DeploymentDate = x.DeploymentDate
              }).ToListAsync());
         }
 
