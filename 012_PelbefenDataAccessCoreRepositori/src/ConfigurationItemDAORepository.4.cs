@@ -222,7 +222,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
 			return await _context.ConfigurationItem
 				.Where(x => x.PersonId.HasValue && x.PersonId == id)
-				.Select(x => x.Id)
+				.Select(x => (Guid?)x.Id)
 				.FirstOrDefaultAsync();
 		}
 		#endregion Private methods
