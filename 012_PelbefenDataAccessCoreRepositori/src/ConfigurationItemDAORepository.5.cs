@@ -344,8 +344,9 @@ public partial class ConfigurationItemDAORepository : CRUDDAORepository<Configur
         {
             // RelatedCTypeNameRelationExists set to null means "must have such a related child".
             // False selects items that have none.
+            var relatedTypeNames = query.RelatedCTypeName.Select(n => n?.ToLower()).ToList();
             entitiesQuery = entitiesQuery.Where(ci => ci.RelatedConfigurationItems.Any(rci =>
-                rci.ChildNodes.Any(childCi => query.RelatedCTypeName.Contains(childCi.ChildNode.Type.Name, StringComparer.OrdinalIgnoreCase))) ==
+                rci.ChildNodes.Any(childCi => relatedTypeNames.Contains(childCi.ChildNode.Type.Name.ToLower()))) ==
                 (query.RelatedCTypeNameRelationExists ?? true));
         }
 
@@ -735,6 +736,7 @@ public partial class ConfigurationItemDAORepository : CRUDDAORepository<Configur
             .Where(x => assetIds.Contains(x.Id))
             .Include(x => x.Asset)
             .ThenInclude(x => x.AssetStatus)
+            .ThenInclude(x => x.NSState)
             .AsNoTracking().ToListAsync();
 
         foreach (var item in connectedConfigurationItems)
