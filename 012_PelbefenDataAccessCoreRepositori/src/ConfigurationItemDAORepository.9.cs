@@ -38,6 +38,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // we have to use context here because the GetProject implementation is very limited
             var table = this._dbContext
                 .ConfigurationItems
+                .Include(ci => ci.CiType)
                 .AsNoTracking()
                 .AsQueryable();
 
