@@ -73,7 +73,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     groupingExpressions = new Func<Document, object>[]
                         {
-                    x => GetPropValue(x,categoryField) == null ? DateTime.Now : (GetPropValue(x, categoryField) as DateTime?)?.Date
+                    x => GetPropValue(x,categoryField) == null ? (DateTime?)null : (GetPropValue(x, categoryField) as DateTime?)?.Date
                         };
                 }
                 else if (categoryField.Contains(COST_CENTERS_ATTRIUBUTE_NAME))
