@@ -33,10 +33,19 @@ public partial class DocumentDAORepository : CRUDDAORepository<Document, Documen
         {
             return query;
         }
-        // Either lookup gives null when its ID is null or not in the list. A side that compares
-        // against today needs no definition, so its variable may stay null.
+        // Either lookup gives null when its ID is null. An ID not in the list gets a definition with
+        // no system code, so its date is read from the document's attribute values. A side that
+        // compares against today needs no definition, so its variable may stay null.
         var leftAttribute = attributes.FirstOrDefault(x => x.Id == documentFilter.LeftSubstractionAttributeId);
         var rightAttribute = attributes.FirstOrDefault(x => x.Id == documentFilter.RightSubstractionAttributeId);
+        if (documentFilter.LeftSubstractionAttributeId != null && leftAttribute is null)
+        {
+            leftAttribute = new AttributeDefinitionEF();
+        }
+        if (documentFilter.RightSubstractionAttributeId != null && rightAttribute is null)
+        {
+            rightAttribute = new AttributeDefinitionEF();
+        }
         // The chosen helper filters the query lazily. Nothing runs until the caller enumerates the
         // result, so "today" is taken at execution time, not when the filter is built.
         if (documentFilter.Operator == "=")
