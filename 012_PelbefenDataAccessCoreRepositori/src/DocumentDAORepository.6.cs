@@ -35,7 +35,7 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
                 // boundaries crossed from the first argument to the second. The result here is
                 // right minus left: left 1 March 23:00 and right 10 March 01:00 gives 9. A NULL
                 // date makes DATEDIFF NULL, so the comparison is not true and the row drops out.
-                query = query.Where(x => (x.AttributeValues.Any(y => y.DefinitionId == documentFilter.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null) && x.AttributeValues.Any(y => y.DefinitionId == documentFilter.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null) && EF.Functions.DateDiffDay(
+                query = query.Where(x => (x.AttributeValues.Any(y => y.DefinitionId == documentFilter.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null) && (x.AttributeValues.Any(y => y.DefinitionId == documentFilter.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null) && EF.Functions.DateDiffDay(
                 leftAttribute.SystemAttributeCode == SystemAttributeCode.DocumentDateOfWriting
                     ? x.DateOfWriting
                     : leftAttribute.SystemAttributeCode == SystemAttributeCode.DocumentPostedDate
@@ -105,7 +105,7 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
         {
             if (documentFilter.RightSubstractionAttributeId != null)
             {
-                query = query.Where(x => (x.AttributeValues.Any(y => y.DefinitionId == documentFilter.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null) && x.AttributeValues.Any(y => y.DefinitionId == documentFilter.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null) && EF.Functions.DateDiffDay(
+                query = query.Where(x => (x.AttributeValues.Any(y => y.DefinitionId == documentFilter.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null) && (x.AttributeValues.Any(y => y.DefinitionId == documentFilter.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null) && EF.Functions.DateDiffDay(
                 leftAttribute.SystemAttributeCode == SystemAttributeCode.DocumentDateOfWriting
                     ? x.DateOfWriting
                     : leftAttribute.SystemAttributeCode == SystemAttributeCode.DocumentPostedDate
