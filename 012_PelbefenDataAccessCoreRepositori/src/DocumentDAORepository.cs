@@ -148,7 +148,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return GetAllAsync(
                 _context.Document.Where(
-                    x => x.DocumentRelationDocument.Any(y => y.PersonId == personId)
+                    x => !x.RemovedDate.HasValue && x.DocumentRelationDocument.Any(y => y.PersonId == personId)
                 ).OrderByDescending(x => x.DateOfWriting),
                 dataQuery);
         }
