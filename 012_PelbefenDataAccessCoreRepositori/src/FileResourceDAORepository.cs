@@ -105,7 +105,7 @@ public class FileResourceDAORepository : CRUDDAORepository<FileResource, FileRes
     }
 
     /// <summary>
-    /// When the record has a repository id, a new FileResource is built from the bytes on disk.
+    /// When the record is in a DIR repository, a new FileResource is built from the bytes on disk.
     /// Otherwise the record is returned as loaded from the database. Only content, content type and
     /// name are carried over in the disk case.
     /// </summary>
@@ -118,7 +118,7 @@ public class FileResourceDAORepository : CRUDDAORepository<FileResource, FileRes
             throw new Exception($"File with ID {fileId} was not found in FileResource");
         }
 
-        if (fileResource.FileRepositoryId.HasValue)
+        if (fileResource.FileRepositoryId.HasValue && fileResource.FileRepository?.Type == FileRepositoryType.DIR)
         {
             var configuration =
                 JsonConvert.DeserializeObject<PhysicalPathConfigurationDto>(fileResource.FileRepository
@@ -432,11 +432,11 @@ public class FileResourceDAORepository : CRUDDAORepository<FileResource, FileRes
                                                 x.Attachments.Any(x => !x.ContentAttachment))
             .Select(x => x.Id).ToListAsync();
 
-        // If no comment has this id, FirstOrDefault returns null and AddRange throws.
+        // If no comment has this id, FirstOrDefault returns null and nothing is added.
         var attachments = _context.IssueComments.Where(x => x.Id == commentId).Select(
             x => x.Attachments.Select(y => y.FileResource.Id))
             .ToList().FirstOrDefault();
-        fileResources.AddRange(attachments);
+        fileResources.AddRange(attachments ?? Enumerable.Empty<Guid>());
 
         return fileResources;
     }
