@@ -631,11 +631,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         };
                     }
 
-                    // The term list is lower-case, so a prefix with an upper-case letter never
-                    // matches here.
-                    if (allFilterTerms.Any(x => x.Trim().ToLower().StartsWith("actionType:")))
+                    // The term list is lower-case, so the prefix is matched in lower case
+                    // here.
+                    if (allFilterTerms.Any(x => x.Trim().ToLower().StartsWith("actiontype:")))
                     {
-                        var value = allFilterTerms.Where(x => x.Trim().ToLower().StartsWith("actionType:")).FirstOrDefault();
+                        var value = allFilterTerms.Where(x => x.Trim().ToLower().StartsWith("actiontype:")).FirstOrDefault();
                         if (value is not null)
                         {
                             expression = x => x.ActionType.ToString() == value.Split(':')[1].Trim().ToLower();
@@ -674,7 +674,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                             item.IssueRelation.ConfigurationItem.DisplayValue.ToLower().Contains(next)))));
                     }
                     else
-                        predicate = predicate!.And(expression);
+                        predicate = expression;
                 }
             }
 
