@@ -25,7 +25,7 @@ public partial class IssueApprovalDAORepository : CRUDDAORepository<IssueApprova
                 && x.CanceledDate == null
                 && x.ApprovedOrRejectedDate == null)
             .Where(x => x.CreatedDate == _context.IssueApproval
-                .Where(a => a.IssueId == x.IssueId)
+                .Where(a => a.IssueId == x.IssueId && a.CanceledDate == null && a.ApprovedOrRejectedDate == null)
                 .Select(a => a.CreatedDate)
                 .Max())
             .GroupBy(x => x.ApprovalById)
