@@ -164,13 +164,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
       public async Task<Guid?> GetLastRemovedApprovalPersonId(Guid issueId)
       {
         // The projection is not nullable, so when no removed approval exists the query yields
-        // Guid.Empty, not null.
+        // Guid.Empty, which is returned as null.
         var result = await _context.IssueApproval
           .IgnoreQueryFilters()
           .Where(x => x.IssueId == issueId && x.RemovedDate != null)
           .OrderBy(x => x.RemovedDate)
           .Select(x => x.ApprovalById)
           .LastOrDefaultAsync();
+        if (result == Guid.Empty)
+          return null;
 
         return result;
       }
