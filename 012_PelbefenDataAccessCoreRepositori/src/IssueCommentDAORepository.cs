@@ -43,17 +43,19 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // simply the number of rows loaded.
             var isPageRequest = (dataQuery?.DataSourceRequest?.PageSize ?? 0) != 0;
 
-            var query = _context.IssueComments
-                .Where(x => x.IssueId == issueId)
-                .OrderBy(x => x.CreatedDate)
-                .ApplyDataQuery(dataQuery);
+            IQueryable<IssueCommentEF> baseQuery = _context.IssueComments
+                .Where(x => x.IssueId == issueId);
 
-            // This filter is applied after the data query, so the separate page count below also
-            // leaves out internal notes for non-agents.
+            // This filter is applied before the data query, so both the page and the separate
+            // count below leave out internal notes for non-agents.
             if (!isAgent)
             {
-                query = query.Where(x => !x.IsInternalEntry);
+                baseQuery = baseQuery.Where(x => !x.IsInternalEntry);
             }
+
+            var query = baseQuery
+                .OrderBy(x => x.CreatedDate)
+                .ApplyDataQuery(dataQuery);
 
             // The projection loads only the listed columns and attachment file fields, never file
             // content, and nothing is tracked.
@@ -97,8 +99,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (isPageRequest)
             {
                 // For paged requests the loaded list holds one page, so the total comes from a
-                // second count query built on the same filtered query.
-                totalCount = await query.ApplySorts(dataQuery.DataSourceRequest?.Sorts)
+                // second count query built on the filtered query before paging.
+                totalCount = await baseQuery.ApplySorts(dataQuery.DataSourceRequest?.Sorts)
                          .ApplyFilter(dataQuery.DataSourceRequest?.Filters)
                          .ApplyIncludes(dataQuery.With)
                          .CountAsync();
