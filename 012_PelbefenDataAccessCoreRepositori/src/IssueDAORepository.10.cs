@@ -246,9 +246,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // increment is tried.
             int lastNumber = Convert.ToInt32(config.Value);
             int attemps = 0;
-            // Up to 10 save attempts. The counter is bumped again on every attempt, and the entity
-            // is not reloaded after a conflict, so a stored value of 41 that fails twice is then
-            // saved as 44.
+            // Up to 10 save attempts. After a conflict the entity is reloaded, so the next attempt
+            // increments the value that is currently stored.
             while (attemps < 10)
             {
                 try
@@ -262,11 +261,14 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 catch (DbUpdateConcurrencyException)
                 {
                     attemps++;
+                    if (attemps >= 10)
+                        throw;
+                    await _context.Entry(config).ReloadAsync();
+                    lastNumber = Convert.ToInt32(config.Value);
                 }
             }
             
-            // Reached only after ten concurrency failures; the number returned was never saved, so
-            // callers cannot tell it apart from a number that was issued.
+            // Not reached in practice: the tenth concurrency failure is rethrown above.
             return lastNumber;
         }
     }
