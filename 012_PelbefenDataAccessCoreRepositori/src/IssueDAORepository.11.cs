@@ -49,10 +49,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 year = Convert.ToInt32(keyYear.Value);
             }
 
-            // A missing counter row is created holding "1" and 1 is returned, without looking at
-            // the year check below.
+            // A missing counter row is created holding "1" and 1 is returned; a stored year row
+            // that differs from the clock's year is brought up to date in the same save.
             var item = await _context.Configuration.FirstOrDefaultAsync(x => x.Key == key);
             if (null == item) {
+                if (year != DateTime.Now.Year)
+                    keyYear.Value = DateTime.Now.Year.ToString() ?? "";
                 await _context.Configuration.AddAsync(new ConfigurationEF() { Id = Guid.NewGuid(), DralaDexId = _context.DralaDexId, Key = key, Value = "1" });
                 await _context.SaveChangesAsync();
                 return 1;
@@ -69,9 +71,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 await _context.SaveChangesAsync();
                 lastNumber = 0;
             }
-            // A concurrency conflict leaves item.Value unsaved and lastNumber already advanced, so
-            // the next attempt tries the following number. After ten conflicts the last tried
-            // number is returned even though it was not stored.
+            // A concurrency conflict reloads the counter row, so the next attempt continues from
+            // the stored number. The tenth conflict is rethrown, so no unsaved number is returned.
             int attemps = 0;
             while (attemps < 10)
             {
@@ -82,9 +83,14 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     await _context.SaveChangesAsync();
                     return lastNumber;
                 }
-                catch (DbUpdateConcurrencyException)
+                catch (DbUpdateConcurrencyException ex)
                 {
                     attemps++;
+                    if (attemps >= 10)
+                        throw;
+                    foreach (var entry in ex.Entries)
+                        await entry.ReloadAsync();
+                    lastNumber = Convert.ToInt32(item.Value);
                 }
             }
             return lastNumber;
