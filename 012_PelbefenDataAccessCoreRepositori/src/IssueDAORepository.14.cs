@@ -27,8 +27,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // the default DateTime, which would otherwise be compared as if it were a real
                 // change time.
                 query = query.Where(x => x.IssueHistory.Any(x => x.AttributeDefinition.SystemAttributeCode == SystemAttributeCode.IssueStatus)
-                    && DateTime.UtcNow.AddDays(-(double)issueFilter.ThresholdValue)
-                    == x.IssueHistory.Where(x => x.AttributeDefinition.SystemAttributeCode == SystemAttributeCode.IssueStatus).OrderByDescending(x => x.ModifiedAt).Select(z => z.ModifiedAt).FirstOrDefault());
+                    && DateTime.UtcNow.AddDays(-(double)issueFilter.ThresholdValue).Date
+                    == x.IssueHistory.Where(x => x.AttributeDefinition.SystemAttributeCode == SystemAttributeCode.IssueStatus).OrderByDescending(x => x.ModifiedAt).Select(z => z.ModifiedAt.Value.Date).FirstOrDefault());
             }
             else if (issueFilter.Operator == "<")
             {
