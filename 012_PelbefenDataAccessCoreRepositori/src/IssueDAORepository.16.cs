@@ -122,10 +122,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                 return dateValue == null ? "-" : dateValue.Value.Date.ToString("yyyy.MM.dd");
                             case Aggregate.Week:
                                 var myCI = CultureInfo.CurrentCulture;
-                                // Weeks start on Monday and week 1 is the first full week, but the
-                                // label uses the calendar year. Early January days can then get a
-                                // high week number with the new year, e.g. "2021 W53".
-                                return dateValue == null ? "-" : dateValue.Value.Date.Year.ToString() + " W" + myCI.Calendar.GetWeekOfYear(dateValue.Value.Date, CalendarWeekRule.FirstFullWeek, DayOfWeek.Monday).ToString("00");
+                                // Weeks start on Monday and week 1 is the first full week. Early
+                                // January days before it belong to the last week of the previous
+                                // year and are labelled with that year.
+                                if (dateValue == null) return "-";
+                                var weekNo = myCI.Calendar.GetWeekOfYear(dateValue.Value.Date, CalendarWeekRule.FirstFullWeek, DayOfWeek.Monday);
+                                return (dateValue.Value.Month == 1 && weekNo >= 52 ? dateValue.Value.Year - 1 : dateValue.Value.Year).ToString() + " W" + weekNo.ToString("00");
                             case Aggregate.Month:
                                 return dateValue == null ? "-" : dateValue.Value.Date.ToString("yyyy.MM");
                             case Aggregate.Quarter:
@@ -152,6 +154,30 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 if (!string.IsNullOrEmpty(_params.ChartField) && _params.ChartCategoryField != _params.ChartField)
                 {
                     Func<Issue, object> subfunction = x => GetPropValue(x, _params.ChartField, dictionaries, _context.UserLanguage);
+                    if (_params.ChartField.Contains("Date"))
+                    {
+                        subfunction = x =>
+                        {
+                            var subDate = (DateTime?)GetPropValue(x, _params.ChartField, dictionaries, _context.UserLanguage);
+                            if (subDate == null) return "-";
+                            switch (_params.DateAggregate)
+                            {
+                                case Aggregate.Day:
+                                    return subDate.Value.Date.ToString("yyyy.MM.dd");
+                                case Aggregate.Week:
+                                    var subWeek = CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(subDate.Value.Date, CalendarWeekRule.FirstFullWeek, DayOfWeek.Monday);
+                                    return (subDate.Value.Month == 1 && subWeek >= 52 ? subDate.Value.Year - 1 : subDate.Value.Year).ToString() + " W" + subWeek.ToString("00");
+                                case Aggregate.Month:
+                                    return subDate.Value.Date.ToString("yyyy.MM");
+                                case Aggregate.Quarter:
+                                    return subDate.Value.Date.Year.ToString() + " Q" + (((subDate.Value.Date.Month + 2) / 3).ToString());
+                                case Aggregate.Year:
+                                    return subDate.Value.Date.Year.ToString();
+                                default:
+                                    return subDate.Value.Date.ToString("yyyy.MM.dd");
+                            }
+                        };
+                    }
                     grouping = [function, subfunction];
                     subHeaderField = _params.ChartField.EndsWith("Id") ? _params.ChartField.Substring(0, _params.ChartField.Length - 2) : _params.ChartField;
                 }
@@ -203,7 +229,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                     break;
                                 case Aggregate.Week:
                                     var myCI = CultureInfo.CurrentCulture;
-                                    header = ((DateTime?)val)?.ToString("yyyy") + " W" + myCI.Calendar.GetWeekOfYear(((DateTime?)val).Value, CalendarWeekRule.FirstFullWeek, DayOfWeek.Monday).ToString("00");
+                                    var headerWeek = myCI.Calendar.GetWeekOfYear(((DateTime?)val).Value, CalendarWeekRule.FirstFullWeek, DayOfWeek.Monday);
+                                    header = (((DateTime?)val).Value.Month == 1 && headerWeek >= 52 ? ((DateTime?)val).Value.Year - 1 : ((DateTime?)val).Value.Year).ToString() + " W" + headerWeek.ToString("00");
                                     break;
                                 case Aggregate.Month:
                                     header = ((DateTime?)val)?.ToString("yyyy.MM");
@@ -260,9 +287,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                             object subval = GetPropValue(subSubItems.FirstOrDefault(), subHeaderField, dictionaries, _context.UserLanguage);
                             string subheader = "-";
 
-                            // Sub-headers follow the same rules as headers. Date bucketing is not
-                            // applied to the series field, so a date series value that is not a
-                            // string stays "-".
+                            // Sub-headers follow the same rules as headers. A date series field
+                            // is bucketed by the grouping, so its bucket key is the sub-header.
                             if (subval == null && !subHeaderField.Contains("Attribute"))
                             {
                                 subheader = "-";
@@ -270,6 +296,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
                             else if (subval is string)
                             {
                                 subheader = (string)subval;
+                            }
+                            else if (_params.ChartField.Contains("Date") && subitem.Key is string)
+                            {
+                                subheader = (string)subitem.Key;
                             }
                             else if (subHeaderField.Contains("Attribute") && subitem.Key is string)
                             {

@@ -102,6 +102,30 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                 if (!string.IsNullOrEmpty(_params.ChartField) && _params.ChartCategoryField != _params.ChartField)
                 {
                     Func<IssueDAORepository.UserDefinedServiceDeskReportDataItem, object> groupSelector2 = x => GetUserDefinedPropertyValue(x, _params.ChartField);
+                    // A date series is grouped by the same period string as a date category, not by
+                    // the raw DateTime.
+                    if (_params.ChartField.Contains("Date"))
+                    {
+                        groupSelector2 = x =>
+                        {
+                            var date = (System.DateTime?)GetUserDefinedPropertyValue(x, _params.ChartField);
+                            if (!date.HasValue)
+                                return "-";
+                            switch (_params.DateAggregate)
+                            {
+                                case Aggregate.Week:
+                                    return $"{System.Globalization.ISOWeek.GetYear(date.Value)} W{System.Globalization.ISOWeek.GetWeekOfYear(date.Value):00}";
+                                case Aggregate.Month:
+                                    return date.Value.Date.ToString("yyyy.MM");
+                                case Aggregate.Quarter:
+                                    return date.Value.Date.Year.ToString() + " Q" + ((date.Value.Date.Month + 2) / 3).ToString();
+                                case Aggregate.Year:
+                                    return date.Value.Date.Year.ToString();
+                                default:
+                                    return date.Value.Date.ToString("yyyy.MM.dd");
+                            }
+                        };
+                    }
                     selectors = new Func<IssueDAORepository.UserDefinedServiceDeskReportDataItem, object>[] { groupSelector, groupSelector2 };
                     fieldName = (_params.ChartField.EndsWith("Id") && _params.ChartField.StartsWith("Attribute"))
                             ? _params.ChartField.Substring(0, _params.ChartField.Length - 2)
@@ -268,7 +292,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                                 }
                                 else
                                 {
-                                    if (fieldName.Contains("Attribute") && subItem.Key is string)
+                                    if ((fieldName.Contains("Attribute") || _params.ChartField.Contains("Date")) && subItem.Key is string)
                                     {
                                         subfieldKey = subItem.Key as string;
                                     }
