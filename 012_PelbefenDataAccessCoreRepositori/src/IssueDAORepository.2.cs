@@ -31,8 +31,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             int result = 0;
             var item = await GetEntityRepository().FindAsync(issueId);
-            // Uses local time, while the resume, cancel and unconfirm paths use UTC.
-            item.ClosedDate = DateTime.Now;
+            // Uses UTC, like the resume, cancel and unconfirm paths.
+            item.ClosedDate = DateTime.UtcNow;
             item.ResumedDate = null;
             item.ResumedById = null;
             // Two saves, not one transaction: if the history save fails, the issue stays closed

@@ -96,9 +96,9 @@ namespace Pelbefen.Web.API.Services
             if (confIsOn == false.ToString())
                 return;
 
-            // Elapsed time is measured in fractional days from local now, e.g. closed 5.2 days ago
-            // with confDays 5 qualifies, 4.9 does not.
-            var closedIssues = context.IssueRepository.GetAllClosedToConfirm().Result.Data.Where(x => (DateTime.Now - x.ClosedDate!.Value).TotalDays >= confDays);
+            // Elapsed time is measured in fractional days from UTC now, as the closed date is stored
+            // in UTC, e.g. closed 5.2 days ago with confDays 5 qualifies, 4.9 does not.
+            var closedIssues = context.IssueRepository.GetAllClosedToConfirm().Result.Data.Where(x => (DateTime.UtcNow - x.ClosedDate!.Value).TotalDays >= confDays);
 
             var svc = new IssueConfirmationService(context, callingUserService, serviceProvider);
             foreach (var issue in closedIssues)
