@@ -161,7 +161,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 			if (targetType.HasFlag(HelpDeskNotificationTargetsContacts.UserOnItsGroup))
 			{
 				// find link to group, alternatively it was targetted directly(scenario by @byte param)
-				var hdGroup = this.context.HdewSettingsAssigneeGroupModels.Include(t => t.WUserManagerGroup).FirstOrDefault(t => t.Id == groupId);
+				var hdGroup = this.context.HdewSettingsAssigneeGroupModels.Include(t => t.WUserManagerGroup).ThenInclude(t => t.WUserManagerUserGroupLinks).ThenInclude(t => t.User).FirstOrDefault(t => t.Id == groupId);
 				if (hdGroup != null)
 				{
 					if (hdGroup.WUserManagerGroup != null)
@@ -425,7 +425,10 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 			.Include(x => x.VersionLinks)
 			.Include(x => x.RelatedIssueLinks)
 			.Include(x => x.AssignedToGroup)
-			.Include(x => x.AssignedToUser);
+			.Include(x => x.AssignedToUser)
+			.Include(x => x.CreatedByNavigation)
+				.ThenInclude(x => x.Role)
+				  .ThenInclude(x => x.WMainMenuItemModels);
 		// All matching issues are loaded at once. The averages and grouping below run in memory.
 		var issues = q.ToList();
 
