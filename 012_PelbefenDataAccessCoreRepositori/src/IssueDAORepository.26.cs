@@ -52,12 +52,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 WHERE AGENDA = 'ADHOC'",
                 (issueCategoryAuto + 1).ToString());
 
-            // Runs last so it uses the pre-update maximum. Only ADHOC issues with no number yet
+            // Runs last so it uses the pre-update maximum plus one. Only ADHOC issues with no number yet
             // (0) receive it, and issues that already have a number keep it.
             await _efContext.Issues
                 .Where(i => i.Agenda == "ADHOC" && i.AutoChangeNumber == 0)
                 .ExecuteUpdateAsync(x =>
-                    x.SetProperty(p => p.AutoChangeNumber, globalAuto));
+                    x.SetProperty(p => p.AutoChangeNumber, globalAuto + 1));
         }
         /// <summary>
         /// Loads the issues under one parent that the user may see, then attaches the linked
@@ -857,9 +857,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 ia.Asset.AssetCode,
                 ia.Asset.SerialNumber,
                 ia.Asset.Name,
-                Value = ia.Asset.Hardware!.TypeDefinition!.Name != null ? ia.Asset.Hardware!.TypeDefinition!.Name : "" + " | " +
-                ia.Asset.Hardware!.ManufacturerDefinition!.Name != null ? ia.Asset.Device!.ManufacturerDefinition!.Name : "" +
-                ia.Asset.Hardware!.ModelDefinition!.Name != null ? ia.Asset.Device!.ModelDefinition!.Name : ""
+                Value = (ia.Asset.Hardware!.TypeDefinition!.Name != null ? ia.Asset.Hardware!.TypeDefinition!.Name : "") + " | " +
+                (ia.Asset.Hardware!.ManufacturerDefinition!.Name != null ? ia.Asset.Hardware!.ManufacturerDefinition!.Name : "") +
+                (ia.Asset.Hardware!.ModelDefinition!.Name != null ? ia.Asset.Hardware!.ModelDefinition!.Name : "")
             }).ToList();
 
             // The key ignores the issue, so assets with the same serial number and value text are
@@ -885,10 +885,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     if (entity.Id == item.Item1)
                     {
-                        // Dictionary.Add throws if the row already has a "Sestava" entry, either
-                        // from an attribute with that name or from a second group for the same
-                        // issue.
-                        entity.Values!.Add(item.Item2, item.Item3);
+                        // If the row already has a "Sestava" entry, either from an attribute
+                        // with that name or from a second group for the same issue, the text is
+                        // appended to it.
+                        if (entity.Values!.TryGetValue(item.Item2, out var existing))
+                            entity.Values[item.Item2] = existing + ", " + item.Item3;
+                        else
+                            entity.Values!.Add(item.Item2, item.Item3);
                     }
                 }
             }
