@@ -70,7 +70,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             {
                 x.DocumentsFormatted += warehouseDoc;
             }
-            else
+            else if (!string.IsNullOrEmpty(warehouseDoc))
             {
                 x.DocumentsFormatted += "," + warehouseDoc;
             }
@@ -80,7 +80,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             {
                 x.DocumentsFormattedIds += warehouseDocId;
             }
-            else
+            else if (!string.IsNullOrEmpty(warehouseDocId))
             {
                 x.DocumentsFormattedIds += "," + warehouseDocId;
             }
@@ -92,7 +92,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             {
                 x.DocumentsFormattedKinds = warehouseDocKindsId;
             }
-            else
+            else if (!string.IsNullOrEmpty(warehouseDocKindsId))
             {
                 x.DocumentsFormattedKinds += "," + warehouseDocKindsId;
             }
