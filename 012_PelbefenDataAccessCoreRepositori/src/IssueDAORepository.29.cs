@@ -73,6 +73,11 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
                 .Where(x => x.Id == issueId || issueId == id)
                 .Where(x => missingSyncTypes == null || !x.Notes.Any(x => missingSyncTypes.Contains(x.OriginType))).OrderByDescending(x => x.Updated)
                         .AsTracking();
+        // The field names are pasted into a Dynamic LINQ string, so only identifier-like paths and
+        // asc/desc words are let through. Entries that fail the check are dropped without error.
+        // An empty Order is left to the Dynamic LINQ default, which is ascending.
+        order = order?.Where(x => x.FieldName is not null && Regex.IsMatch(x.FieldName, @"^[A-Za-z_][A-Za-z0-9_.]*$")
+                                  && (string.IsNullOrEmpty(x.Order) || Regex.IsMatch(x.Order, "^(asc|ascending|desc|descending)$", RegexOptions.IgnoreCase))).ToList();
         // Two-step paging for deep pages. The page of ids is read first with the filter applied.
         // The main query is then narrowed to those ids, so the later Skip/Take run over at most
         // one page.
@@ -92,6 +97,16 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             }
             // Example: offset 120 and select 20 read ids 121–140 in Updated order. Then offset
             // becomes 0 and select becomes the id count.
+            if (filterTransferred)
+            {
+                tquery = filter.IsTransferred == true
+                    ? tquery.Where(x => x.ExternalSourceType == Domain.Enums.ExternalSourceType.Jira)
+                    : tquery.Where(x => x.ExternalSourceType == null || x.ExternalSourceType != Domain.Enums.ExternalSourceType.Jira);
+            }
+            if (order is not null && order.Any())
+            {
+                tquery = tquery.OrderBy(string.Join(", ", order.Select(x => $"o.{x.FieldName} {x.Order}")));
+            }
             var tempData = await tquery.Skip(offset).Take(select).Select(x => x.Id).ToListAsync();
             if (tempData.Count == 0)
             {
@@ -119,11 +134,6 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
                 ? query.Where(x => x.ExternalSourceType == Domain.Enums.ExternalSourceType.Jira)
                 : query.Where(x => x.ExternalSourceType == null || x.ExternalSourceType != Domain.Enums.ExternalSourceType.Jira);
         }
-        // The field names are pasted into a Dynamic LINQ string, so only identifier-like paths and
-        // asc/desc words are let through. Entries that fail the check are dropped without error.
-        // An empty Order is left to the Dynamic LINQ default, which is ascending.
-        order = order?.Where(x => x.FieldName is not null && Regex.IsMatch(x.FieldName, @"^[A-Za-z_][A-Za-z0-9_.]*$")
-                                  && (string.IsNullOrEmpty(x.Order) || Regex.IsMatch(x.Order, "^(asc|ascending|desc|descending)$", RegexOptions.IgnoreCase))).ToList();
         // A valid order replaces the default Updated-descending order. Example: ("Created","desc")
         // and ("NumericId","") become "o.Created desc, o.NumericId ". Skip runs after ordering, so
         // the offset counts rows in the final order.
@@ -220,7 +230,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             ReporterIsClient = x.ReporterOrganizationId == x.ServiceRecipientId,
             ReporterNameWithEntryCode = (x.EntryCode != null ? @"[" + x.EntryCode + @"] "
                 : x.ExternalKey != null ? @"[" + x.ExternalKey + @"] "
-                : "") + x.AttributeValues.Where(x => x.ParentAttributeValueId == null && x.AttributeValueAttachment == null && x.AttributeDefinition != null && x.AttributeDefinition.Name == UI_DISPLAY_NAME_ATTRIBUTE_NAME).FirstOrDefault().Value ?? x.Reporter.FirstName + " " + x.Reporter.LastName,
+                : "") + (x.AttributeValues.Where(x => x.ParentAttributeValueId == null && x.AttributeValueAttachment == null && x.AttributeDefinition != null && x.AttributeDefinition.Name == UI_DISPLAY_NAME_ATTRIBUTE_NAME).FirstOrDefault().Value ?? x.Reporter.FirstName + " " + x.Reporter.LastName),
             ReporterName = x.AttributeValues.Where(x => x.ParentAttributeValueId == null && x.AttributeValueAttachment == null && x.AttributeDefinition != null && x.AttributeDefinition.Name == UI_DISPLAY_NAME_ATTRIBUTE_NAME).FirstOrDefault().Value ?? x.Reporter.FirstName + " " + x.Reporter.LastName,
             AuthorName = x.Author.FirstName + " " + x.Author.LastName,
             AuthorPhotoId = x.Author.PhotoId,
@@ -283,6 +293,13 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         // IgnoreAutoFilters lets names resolve for people the default filters would hide. A
         // missing id just leaves the name null.
         var personDict = await context.Persons.IgnoreAutoFilters().Where(x => distinctPersonIds.Contains(x.Id)).Select(x => new { x.Id, FullName = x.FirstName + " " + x.LastName, x.PhotoId }).ToDictionaryAsync(x => x.Id, x => new { x.FullName, x.PhotoId });
+        // A null visibleColumns means every column is wanted, so every column filled below is listed.
+        bool allColumnsVisible = visibleColumns is null;
+        visibleColumns ??= [REPORTER_NAME_ATTRIBUTE_NAME, AUTHOR_NAME_ATTRIBUTE_NAME, SERVICE_RECIPIENT, "ResumingName", "JiraTransferredBy", "ReporterMangerName", "CanceledByName",
+            REPORTER_USER_GROUP, ASSIGNEE_GROUP_NAME_ATTRIBUTE_NAME, REPORTER_ORGANIZATION_NAME_ATTRIBUTE_NAME, REPORTER_ORGANIZATIONAL_STRUCTURE_NAME_ATTRIBUTE_NAME, REPORTER_ORGANIZATIONAL_STRUCTURE_FULL_NAME_ATTRIBUTE_NAME,
+            "ServiceRecipientOrganizationalStructureName", "ServiceRecipientOrganizationalStructureFullName", REPORTER_LOCATION_STRUCTURE_NAME_ATTRIBUTE_NAME, REPORTER_LOCATION_STRUCTURE_FULL_NAME_ATTRIBUTE_NAME,
+            PERORTER_LOCATION_STRUCTURE_TERRITORIAL_CODE, "ServiceRecipientLocationStructureName", "ServiceRecipientLocationStructureFullName", "MailBoxConfigurationName", "MailBoxConfigurationIncomingMailServer",
+            WORKFLOW, WORKFLOWSTAGE, "JiraIssueStatusId", "JiraIssuePriorityId", "IssueTypeName", "IssuePriorityId", "IssueStatusId", "IssueUrgencyId", "IssueImpactId"];
         // Overwrites the person names projected in SQL with the looked-up full name and photo,
         // only for the requested columns.
         issues.ForEach(issue =>
@@ -339,13 +356,15 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         });
 
         List<Guid> reporterIds = issues.Where(x => x.ReporterId != null).Select(x => x.ReporterId.Value).ToList();
-        // Maps each reporter id to the PersonId of its manager-attribute value. Only the first
+        // Maps each reporter id to the ReferenceValue of its manager-attribute value. Only the first
         // joined row per reporter is kept, so one reporter never yields duplicate keys. An empty
         // reporter list skips the query and gives an empty map.
         Dictionary<Guid?, Guid?> personManagers = reporterIds.Any() ? context.Persons.IgnoreAutoFilters().Where(x => reporterIds.Contains(x.Id)).Join(context.AttributeValues, e => (Guid?)e.Id, m => m.PersonId, (e, m) => new { Managers = m, Cooworkers = e }).Join(context.AttributeDefinitions.Where(x => x.Name == MANAGER_FIRST_AND_LAST_NAME_ATTRIBUTE_NAME), e => e.Managers.AttributeDefinitionId, m => (Guid?)m.Id, (a, d) => new { Managers = a.Managers, Cooworkers = a.Cooworkers })
-                .Select(x => new { x.Cooworkers.Id, x.Managers.PersonId, x.Managers.ReferenceValue }).GroupBy(x => new { x.Id }).Select(x => x.FirstOrDefault()).ToDictionary(key => (Guid?)key.Id, value => value.PersonId) : [];
+                .Select(x => new { x.Cooworkers.Id, x.Managers.PersonId, x.Managers.ReferenceValue }).GroupBy(x => new { x.Id }).Select(x => x.FirstOrDefault()).ToDictionary(key => (Guid?)key.Id, value => (Guid?)value.ReferenceValue) : [];
+        var managerIds = personManagers.Values.Where(x => x != null).Select(x => x.Value).Distinct().ToList();
+        var managerNames = managerIds.Any() ? await context.Persons.IgnoreAutoFilters().Where(x => managerIds.Contains(x.Id)).Select(x => new { x.Id, FullName = x.FirstName + " " + x.LastName }).ToDictionaryAsync(x => x.Id, x => x.FullName) : new Dictionary<Guid, string>();
         // Reporters without a manager value get an empty string rather than null.
-        issues.ForEach(issue => issue.ReporterMangerName = issue.ReporterId != null && personManagers.ContainsKey(issue.ReporterId) ? personManagers[issue.ReporterId].ToString() : "");
+        issues.ForEach(issue => issue.ReporterMangerName = issue.ReporterId != null && personManagers.GetValueOrDefault(issue.ReporterId) is Guid managerId ? managerNames.GetValueOrDefault(managerId) ?? "" : "");
 
         // Runs in memory after the page is loaded, so a page can come back shorter than select.
         // The match is on the serialized offer JSON text, so it depends on the exact property
@@ -356,10 +375,10 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
                 issues = issues.Where(x => x.OffersJsonStr.Contains($"", StringComparison.OrdinalIgnoreCase)).ToList();
                 break;
             case OfferParticipationType.AsProvider:
-                issues = issues.Where(x => x.OffersJsonStr.Contains($@"""OfferOrganizationId"" :""{organizationId}""")).ToList();
+                issues = issues.Where(x => x.OffersJsonStr.Contains($@"""OrganizationId"":""{organizationId}""")).ToList();
                 break;
             case OfferParticipationType.AsCLient:
-                issues = issues.Where(x => x.OffersJsonStr.Contains($@"""OfferOrganizationId"" :""{organizationId}""") && !x.OffersJsonStr.Contains($@"OfferOrganizationId"" :""{organizationId}""")).ToList();
+                issues = issues.Where(x => x.OffersJsonStr.Contains(@"""OrganizationId"":") && !x.OffersJsonStr.Contains($@"""OrganizationId"":""{organizationId}""")).ToList();
                 break;
         }
 
@@ -606,7 +625,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         // A null visibleColumns loads every attribute definition. Otherwise only the definitions
         // whose name is a requested column are loaded.
         var attributes = includeAdditionalAttributes
-            ? await context.AttributeDefinitions.Where(x => visibleColumns == null || visibleColumns.Contains(x.Name)).ToListAsync()
+            ? await context.AttributeDefinitions.Where(x => allColumnsVisible || visibleColumns.Contains(x.Name)).ToListAsync()
             : new List<AttributeDefinitionEF>();
         var attributeIds = attributes.Select(x => x.Id).ToList();
         // Both auto and query filters are bypassed. The values kept are top-level, non-attachment,
