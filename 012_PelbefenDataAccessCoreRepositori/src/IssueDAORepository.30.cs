@@ -251,7 +251,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 				// And union that with relationships where the other is the source and our issue is the target
 				.Union(
                     _context.Set<IssueRelatedIssueEF>()
-                        .Where(r => r.RelatedIssueId == query.RelatedIssueId && r.IssueId != query.IssueId)
+                        .Where(r => r.RelatedIssueId == query.IssueId && r.IssueId != query.RelatedIssueId)
                         .Select(r => new
                         {
                             ConnectedIssueId = r.IssueId,
@@ -680,7 +680,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 				.Select(x => new Web.DTO.HelpDesk.Issue.OrderContext.OrderedItemDto
 				{
 					Id = x.First().Id,
-					Title = x.Key.NameTranslation.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage && !e.Translation.DeletedAt.HasValue && !e.DeletedAt.HasValue).Text ?? "",
+					Title = x.Key.NameTranslation.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage && !e.Translation.DeletedAt.HasValue && !e.DeletedAt.HasValue)?.Text ?? "",
 					MENumber = GetAttribute(Attributes.MENumber, x.Key._CustomAttributes),
 					PLCodeNumber = GetAttribute(Attributes.PLCode, x.Key._CustomAttributes),
 					RepairCode = GetAttribute(Attributes.RepairCode, x.Key._CustomAttributes),
@@ -704,7 +704,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 					return new Web.DTO.HelpDesk.Issue.OrderContext.OrderedItemDto
 					{
 						Id = x.Id,
-						Title = asset.NameTranslation.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage && !e.Translation.DeletedAt.HasValue && !e.DeletedAt.HasValue).Text ?? "",
+						Title = asset.NameTranslation.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage && !e.Translation.DeletedAt.HasValue && !e.DeletedAt.HasValue)?.Text ?? "",
 						MENumber = GetAttribute(Attributes.MENumber, asset._CustomAttributes),
 						PLCodeNumber = GetAttribute(Attributes.PLCode, asset._CustomAttributes),
 						RepairCode = GetAttribute(Attributes.RepairCode, asset._CustomAttributes),
@@ -721,7 +721,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			.Concat(otherChildren.Select(i => i.AccessAsset).Distinct().Select(x => new Web.DTO.HelpDesk.Issue.OrderContext.OrderedItemDto
 			{
 				Id = x.Id,
-				Title = x.NameTranslation.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage && !e.Translation.DeletedAt.HasValue && !e.DeletedAt.HasValue).Text ?? "",
+				Title = x.NameTranslation.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage && !e.Translation.DeletedAt.HasValue && !e.DeletedAt.HasValue)?.Text ?? "",
 				MENumber = GetAttribute(Attributes.MENumber, x._CustomAttributes),
 				PLCodeNumber = GetAttribute(Attributes.PLCode, x._CustomAttributes),
 				RepairCode = GetAttribute(Attributes.RepairCode, x._CustomAttributes),
