@@ -460,15 +460,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var endPoint = dataQuery.TimeInterval;
 
             // Only steps that began inside the window count. A step is kept when it is still open
-            // (DateTo null) or when it ends after it began, judged first by day of month and then
+            // (DateTo null) or when it ends after it began, judged first by date and then
             // by time of day.
             var issueWorkflowSteps = _context.Entities<WorkflowStepEF>()
              .Where(e => e.DateFrom >= startPoint && e.DateFrom <= endPoint)
                 .Where(e =>
                         e.DateTo == null ||
-                        e.DateTo.Value.Day > e.DateFrom.Day ||
+                        e.DateTo.Value.Date > e.DateFrom.Date ||
                         (
-                            e.DateTo.Value.Day == e.DateFrom.Day &&
+                            e.DateTo.Value.Date == e.DateFrom.Date &&
                             e.DateTo.Value.TimeOfDay > e.DateFrom.TimeOfDay
                         )
                     )
@@ -989,7 +989,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                     return true;
                                 }
                             }
-                        }).FirstOrDefault();
+                        }).FirstOrDefault() ?? result.CurrentChosenAccess;
 
                 }
 
