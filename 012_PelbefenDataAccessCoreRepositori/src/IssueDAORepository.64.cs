@@ -215,12 +215,13 @@ public partial class IssueDAORepository : CRUDDAORepository<Pelbefen.Domain.Enti
 
         var itemDataIds = dynamicItemAttributes.Select(x => x.Id).Distinct();
 
-        // Value rows are loaded for every item of the tenant carrying these definitions, not just
-        // this issue's items, and grouping happens in memory.
+        // Value rows are loaded only for this issue's items carrying these definitions, and
+        // grouping happens in memory.
         Dictionary<Guid, (Guid TextId, Guid GuidId)> pairsTest = (await _dbContext.ItemData
             .Where(x =>
                 x.CompanyId == _tenantProvider.TenantId &&
-                itemDataIds.Contains(x.AttributeDefinitionId))
+                itemDataIds.Contains(x.AttributeDefinitionId) &&
+                dynamicItemData.Contains(x.ItemId))
             .ToListAsync())
         .GroupBy(x => x.AttributeDefinitionId)
         .Select(g => new
