@@ -39,7 +39,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			Dictionary<Guid, List<Guid>> issueIdToUserIds = await GetIssueToUserIdDictionaryAsync(baseQuery);
 
 			/* Securing only Relevant Users for faster operations */
-			List<Guid> relevantUserIds = issueIdToUserIds.Values.SelectMany(x => x).ToList();
+			List<Guid> relevantUserIds = issueIdToUserIds.Values.SelectMany(x => x).Distinct().ToList();
 
 
 			/* That Is a wast of space becouse by now it's not really nesccesery to have like 5 context . But for the future If there will be more complex spec we will need to have this !!!!  */
