@@ -46,12 +46,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 using var context = this._dbContextProvider.Context(false);
 
                 var moduleRequestIds = await this.GetIssueCurrentModule(context, request.Issue?.Id)
-                    .Select(x => x.IssueModuleId).ToArrayAsync();
+                    .Select(x => x.Id).ToArrayAsync();
                 // Having no current module is an error rather than an empty result. The work-time
                 // query would otherwise match nothing.
                 if(moduleRequestIds.Length == 0) return dataAccessResult.AddMessage(ExceptionHandling.IssueWithoutModuleErrorMessage.Replace("{Id}", request.Issue.Id.ToString()), Pelbefen.Shared.Enums.ApplicationErrorType.EmptyResponseData);
 
-                // Rows are matched on IssueModelId against the current modules' IssueModuleId
+                // Rows are matched on IssueModelId against the current modules' Id
                 // values.
                 var issueWorkTime = await context.Context.IssueWorkTimeEFs.Where(x => moduleRequestIds.Contains(x.IssueModelId))
                     .Select(x => new IssueWorkTimeDataDto
@@ -201,12 +201,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     .Select(im => new {im.Id, im.IssueModuleId}).ToArrayAsync();
 
                 // Re-keys the spans from module id to issue id. Single throws when a module id has
-                // no matching IssueModuleEF row. ToDictionary throws when two modules resolve to
-                // the same issue id. Either exception lands in the catch block, so no conflicts
+                // no matching IssueModuleEF row. Spans of modules that resolve to the same issue id
+                // are merged. That exception lands in the catch block, so no conflicts
                 // are returned.
-                var issueIdByModule = userIdIssues.ToDictionary(
-     k => issueModules.Where(nn => nn.Id == k.IssueModelId).Select(nn => nn.IssueModuleId).Single(),
-     v => new { v.Start, v.End });
+                var issueIdByModule = userIdIssues.GroupBy(
+     k => issueModules.Where(nn => nn.Id == k.IssueModelId).Select(nn => nn.IssueModuleId).Single())
+     .ToDictionary(g => g.Key, g => new { Start = g.Min(v => v.Start), End = g.Max(v => v.End) });
 
                 // Keeps only issues that have a span and whose span overlaps the booking, touching
                 // ends included. Span 08:00–12:00 against booking 12:00–14:00 counts as a
