@@ -142,6 +142,10 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 			entity.IssueCategoryId = null;
 		if (entity.IssueImpactId == default(Guid))
 			entity.IssueImpactId = null;
+		if (entity.IssueStatusId == default(Guid))
+			entity.IssueStatusId = null;
+		if (entity.IssuePriorityId == default(Guid))
+			entity.IssuePriorityId = null;
 		if (entity.IssueUrgencyId == default(Guid))
 			entity.IssueUrgencyId = null;
 		#endregion
