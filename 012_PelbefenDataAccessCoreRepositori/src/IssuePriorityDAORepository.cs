@@ -53,7 +53,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		{
 			return await this._context.IssuePriority
 				.Where(x => x.Name.Entries.First(y => y.LanguageCode == language).Text == name)
-				.Select(x => x.Id)
+				.Select(x => (Guid?)x.Id)
 				.FirstOrDefaultAsync();
 		}
 		public Task<DataAccessResult<IssuePriority>> GetAllByCategory(Guid issueCategoryId, DataQuery dataQuery)

@@ -223,7 +223,7 @@ public class VELTATIAService
 
         Guid? incidentTypeId = await context.IssueTypeRepository.GetIssueTypeIdBySystemCode(IssueTypeCode.Incident);
         Guid? priorityId = await context.IssuePriorityRepository.GetPriorityIdForNameAsync(priority, context.UserLanguage);
-        bool hasPriority = priorityId != Guid.Empty;
+        bool hasPriority = priorityId.HasValue;
         if (!hasPriority)
         {
             logger.LogWarning($"[{nameof(VELTATIAService)}] [RegisterIssue] Priority for requested name '{priority} does not exist in database!' - skipping");
