@@ -35,7 +35,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<IssueRelationContext>> GetAllAsync(string name, int relationType)
         {
-            return base.GetAllAsync(this.GetEntityRepository().Where(x => x.RelationType == relationType), new DataQuery());
+            return base.GetAllAsync(this.GetEntityRepository().Where(x => x.Name == name && x.RelationType == relationType), new DataQuery());
         }
 
         public Task<DataAccessResult<IssueRelationContext>> GetBySystemCodeAsync(Guid systemCode)
