@@ -107,8 +107,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
 				}
 				if (property == "Description")
 				{
-					// Every operator other than Contains is treated as "does not contain".
+					// Every operator other than Contains, IsEqualTo and StartsWith is treated as "does not contain".
 					if (filter.Operator == FilterOperator.Contains) return (y) => y.Description.ToUpper().Contains(v);
+					if (filter.Operator == FilterOperator.IsEqualTo) return (y) => y.Description.ToUpper() == v;
+					if (filter.Operator == FilterOperator.StartsWith) return (y) => y.Description.ToUpper().StartsWith(v);
 					else return (y) => !y.Description.ToUpper().Contains(v);
 				}
 			}
