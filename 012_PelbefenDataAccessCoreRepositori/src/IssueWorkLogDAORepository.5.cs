@@ -693,6 +693,7 @@ public partial class IssueWorkLogDAORepository : CRUDDAORepository<IssueWorkLog,
     {
         var report = await context.ReportDefinition
             .AsNoTracking()
+            .Include(x => x.ReportDefinitionConfig)
             .Where(x => x.Id == reportDefinitionId)
             .FirstOrDefaultAsync();
 
