@@ -21,6 +21,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<int> EditIssueWorkflowFormFillingDate(Guid id)
         {
             var entity = await GetEntityRepository().FindAsync(id);
+            if (entity == null)
+            {
+                return 0;
+            }
             // Stores the time in UTC and sets it again even when the form already has a filling
             // date.
             entity.FillingDate = DateTime.UtcNow;
