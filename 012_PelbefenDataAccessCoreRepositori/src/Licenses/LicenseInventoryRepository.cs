@@ -357,11 +357,15 @@ public class LicenseInventoryRepository(EntityContext context, IMapper mapper) :
         /// <returns></returns>
         private async Task<string> QueryGetPersonFullName(Guid? id)
         {
-            // A missing person gives a null result here, so the property reads below depend on the
-            // person existing.
+            // A missing person gives a null result here, and the name returned is then null.
             var person = await _context.Person.Where(x => x.Id == id)
                 .Select(x => new { x.FirstName, x.LastName, x.DisplayName })
                 .FirstOrDefaultAsync();
+
+            if (person == null)
+            {
+                return null;
+            }
 
             // A non-empty display name takes precedence; otherwise first and last names are joined
             // with one space, which leaves a stray space when either part is empty.
