@@ -99,8 +99,13 @@ public static partial class QueryableExtensions {
 	}
 
 	private static IEnumerable<IFilterDescriptor> DateNotInRange(string member, DateTime start, DateTime end) {
-		yield return new FilterDescriptor(member, FilterOperator.IsLessThan, start);
-		yield return new FilterDescriptor(member, FilterOperator.IsGreaterThanOrEqualTo, end);
+		yield return new CompositeFilterDescriptor {
+			LogicalOperator = FilterCompositionLogicalOperator.Or,
+			FilterDescriptors = {
+				new FilterDescriptor(member, FilterOperator.IsLessThan, start),
+				new FilterDescriptor(member, FilterOperator.IsGreaterThanOrEqualTo, end)
+			}
+		};
 	}
 	#endregion
 }
