@@ -29,8 +29,8 @@ namespace Pelbefen.DataAccess.Core.Helpers
             // reconciles it, which keeps existing child instances rather than replacing the list.
             mapping.ForMember(collectionToMappingExpression, m => m.Ignore()).AfterMap((from, to, context) =>
             {
-                // A source collection that is not a List becomes null here.
-                var fromCollection = collectionFromMapping(from) as List<TCollectionFromItem>;
+                // The source collection is copied into a List; a null source is treated as empty.
+                var fromCollection = collectionFromMapping(from)?.ToList() ?? new List<TCollectionFromItem>();
                 var toCollection = collectionToMapping(to) as ICollection<TCollectionToItem>;
 
                 if (toCollection == null)
