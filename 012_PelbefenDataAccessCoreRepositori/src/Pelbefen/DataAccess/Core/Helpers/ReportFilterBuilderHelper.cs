@@ -211,8 +211,7 @@ public static class ReportFilterBuilderHelper
     }
 
     /// <summary>
-    /// Same rules applied to DueDate. The week case is built from weekOfYear + 1, so "2024 W10"
-    /// selects the range that starts on the Monday of ISO week 11.
+    /// Same rules applied to DueDate.
     /// </summary>
     public static IQueryable<IssueEF> QueryDueDateToAggregate(this IQueryable<IssueEF> query, Aggregate aggregate, string dateValue)
     {
@@ -229,7 +228,7 @@ public static class ReportFilterBuilderHelper
                 var weekYear = int.Parse(parts[0]);
                 var weekOfYear = int.Parse(parts[1]);
 
-                var firstDayOfWeek = FirstDateOfISOWeek(weekYear, weekOfYear: weekOfYear + 1);
+                var firstDayOfWeek = FirstDateOfISOWeek(weekYear, weekOfYear: weekOfYear);
                 var lastDayOfWeek = firstDayOfWeek.AddDays(6);
 
                 return query.Where(x =>
@@ -264,7 +263,7 @@ public static class ReportFilterBuilderHelper
     }
 
     /// <summary>
-    /// Same rules applied to DueDateSLA, including the weekOfYear + 1 offset in the week case.
+    /// Same rules applied to DueDateSLA.
     /// </summary>
     public static IQueryable<IssueEF> QueryDueDateSLAToAggregate(this IQueryable<IssueEF> query, Aggregate aggregate, string dateValue)
     {
@@ -281,7 +280,7 @@ public static class ReportFilterBuilderHelper
                 var weekYear = int.Parse(parts[0]);
                 var weekOfYear = int.Parse(parts[1]);
 
-                var firstDayOfWeek = FirstDateOfISOWeek(weekYear, weekOfYear: weekOfYear + 1);
+                var firstDayOfWeek = FirstDateOfISOWeek(weekYear, weekOfYear: weekOfYear);
                 var lastDayOfWeek = firstDayOfWeek.AddDays(6);
 
                 return query.Where(x =>
