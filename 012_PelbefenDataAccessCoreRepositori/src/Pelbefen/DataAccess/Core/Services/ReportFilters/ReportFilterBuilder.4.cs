@@ -201,11 +201,10 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
 
                             if (colOptions != null)
                             {
-                                // Only the option value is lowered; field is compared as given. So
-                                // a field with upper-case letters never matches an option and
-                                // monthVal stays equal to field.
+                                // Both the option value and field are lowered, so the match
+                                // ignores case. Without a match monthVal stays equal to field.
                                 var option = colOptions.FirstOrDefault(option =>
-                                    option.Value.ToLower().Equals(field));
+                                    option.Value.ToLower().Equals(field.ToLower()));
                                 if (option != null) monthVal = option.Id.ToString();
                             }
 
