@@ -78,8 +78,8 @@ public class PersonAbsenceDAORepository : CRUDDAORepository<PersonAbsence, Perso
     // Strict comparisons count an absence as overlapping only when the intervals truly intersect.
     // An absence that ends exactly when the range starts is excluded.
     var query = _context.PersonAbsence.Where(x => x.PersonId == personId &&
-                                                  absenceStart < x.AbsenceEnd &&
-                                                  absenceEnd > x.AbsenceStart);
+                                                  (x.AbsenceEnd == null || absenceStart < x.AbsenceEnd) &&
+                                                  (absenceEnd == null || absenceEnd > x.AbsenceStart));
 
     return GetAllAsync(query, new DataQuery());
   }
