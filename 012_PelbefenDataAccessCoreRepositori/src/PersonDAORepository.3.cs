@@ -88,7 +88,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                            .Select(x => x.Id)
                                            .FirstOrDefaultAsync();
 
-            return id;
+            return id == Guid.Empty ? null : id;
         }
 
         public Task<DataAccessResult<Person>> GetByDomainObjectIdAsync(string domainUserId, DataQuery dataQuery)
