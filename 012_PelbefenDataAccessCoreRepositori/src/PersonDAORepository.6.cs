@@ -84,6 +84,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var filterBuilder = new DataFilterBuilder<PersonEF>().AddPersonFiltersAndSorts(_context);
             filterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
 
+            var countQuery = q;
             q = q.ApplyDataQuery(dataQuery);
 
             var entities = await q.Select(x => new AssignablePerson()
@@ -127,7 +128,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             // The total is counted separately from the fetched page, so it can be larger than the
             // number of entries returned.
-            var total = await q.ApplySorts(dataQuery.DataSourceRequest?.Sorts)
+            var total = await countQuery.ApplySorts(dataQuery.DataSourceRequest?.Sorts)
                 .ApplyFilter(dataQuery.DataSourceRequest?.Filters)
                 .ApplyIncludes(dataQuery.With)
                 .CountAsync();
@@ -214,6 +215,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var filterBuilder = new DataFilterBuilder<PersonEF>().AddPersonFiltersAndSorts(_context);
             filterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
 
+            var countQuery = q;
             q = q.ApplyDataQuery(dataQuery);
 
             var entities = await q.Select(x => new PersonWithAbsenceInlineDto()
@@ -233,7 +235,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             })
             .ToListAsync();
 
-            var total = await q.ApplySorts(dataQuery.DataSourceRequest?.Sorts)
+            var total = await countQuery.ApplySorts(dataQuery.DataSourceRequest?.Sorts)
                 .ApplyFilter(dataQuery.DataSourceRequest?.Filters)
                 .ApplyIncludes(dataQuery.With)
                 .CountAsync();
