@@ -52,8 +52,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public virtual Task<DataAccessResult<PersonDuty>> GetAllAsync(Guid personId, DateTime dutyStart, DateTime? dutyEnd)
         {
             // Overlap test with strict bounds: a duty that ends exactly at dutyStart is excluded.
-            // A null dutyEnd makes the comparison false, so no row matches.
-            var query = _context.PersonDuty.Where(x => x.PersonId == personId && dutyStart < x.DutyEnd && dutyEnd > x.DutyStart);
+            // A null end on either side is treated as open-ended.
+            var query = _context.PersonDuty.Where(x => x.PersonId == personId && (!x.DutyEnd.HasValue || dutyStart < x.DutyEnd) && (!dutyEnd.HasValue || dutyEnd > x.DutyStart));
             return GetAllAsync(query, new DataQuery());
         }
 
