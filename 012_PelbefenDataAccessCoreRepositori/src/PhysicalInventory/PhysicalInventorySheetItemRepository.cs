@@ -54,10 +54,15 @@ namespace Pelbefen.DataAccess.Core.Repositories.PhysicalInventory
             // sorts for the computed grid columns that ApplySorts and ApplyFilter then read.
             filterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
 
+            var pageSize = dataQuery.DataSourceRequest?.PageSize ?? 0;
+            var skip = pageSize > 0 ? Math.Max(dataQuery.DataSourceRequest!.Page - 1, 0) * pageSize : 0;
+
             var list = await baseQuery
                 .ApplySorts(dataQuery.DataSourceRequest?.Sorts)
                 .ApplyFilter(dataQuery.DataSourceRequest?.Filters)
                 .ApplyIncludes(dataQuery.With)
+                .Skip(skip)
+                .Take(pageSize > 0 ? pageSize : int.MaxValue)
                 .Select(x => new PhysicalInventorySheetItemGridInlineDto
                 {
                     Id = x.Id,
