@@ -90,7 +90,7 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
                 // user's language. Other members fall through to the shared providers added below.
                 if (descriptor.Member == "Name")
                 {
-                    var v = descriptor.ConvertedValue.ToString().ToUpper();
+                    var v = (descriptor.ConvertedValue?.ToString() ?? "").ToUpper();
                     // A product with no entry in the user's language has a null Text here.
                     return (x) => x.Name.Entries.Where((x) => x.LanguageCode == _context.UserLanguage).FirstOrDefault().Text.ToUpper().Contains(v);
                 }
