@@ -25,9 +25,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<Guid?> GetFirstId()
         {
-            var id = await _context.Person.Select(x => x.Id).FirstOrDefaultAsync();
+            var id = await _context.Project.Select(x => x.Id).FirstOrDefaultAsync();
             // An empty table gives Guid.Empty from FirstOrDefault, and that is returned as null.
-            // This reads Person, not Project.
             return id != default ? id : null;
         }
 
@@ -80,7 +79,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     {
                         // This uses ConvertedValue, while the other providers use Value. It
                         // matches on the shared member name "Name".
-                        string textValue = descriptor.ConvertedValue.ToString().ToUpper();
+                        string textValue = descriptor.ConvertedValue?.ToString()?.ToUpper() ?? "";
                         return x => x.Name.ToUpper().Contains(textValue);
                     }
                     return null;
@@ -90,11 +89,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
             filterBuilder = ApplyDataSourceRequestFilter(filterBuilder);
             filterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
 
-            var entities = await query.ApplyDataQuery(dataQuery).Select(x => new ProjectListInlineDto()
+            var entities = await query.OrderBy(x => x.Name).ApplyDataQuery(dataQuery).Select(x => new ProjectListInlineDto()
             {
                 Id = x.Id,
                 Name = x.Name,
-            }).OrderBy(x => x.Name).ToListAsync();
+            }).ToListAsync();
 
             var result = new DataAccessResult<ProjectListInlineDto>(entities);
 
