@@ -105,7 +105,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // These columns do not map directly onto AssetHistoryEF properties.
             filterBuilder = ApplyDataSourceRequestFilter(filterBuilder);
             filterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
-            var result = await assetHistoryQuery.Select(x => new HardwareIssuanceReportItemDto
+            var listQuery = assetHistoryQuery.ApplySorts(dataQuery.DataSourceRequest?.Sorts).
+                ApplyFilter(dataQuery.DataSourceRequest?.Filters);
+            if (dataQuery.DataSourceRequest != null && dataQuery.DataSourceRequest.PageSize > 0)
+            {
+                listQuery = listQuery.Skip(Math.Max(dataQuery.DataSourceRequest.Page - 1, 0) * dataQuery.DataSourceRequest.PageSize).Take(dataQuery.DataSourceRequest.PageSize);
+            }
+            var result = await listQuery.Select(x => new HardwareIssuanceReportItemDto
             {
                 AssetId = x.AssetId,
                 AssetType = x.Asset.AssetType.Name.Entries.FirstOrDefault(x => (int)x.LanguageCode == (int)_context.UserLanguage)!.Text,
@@ -167,7 +173,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var filterBuilder = new DataFilterBuilder<AssetHistoryEF>();
             filterBuilder = ApplyDataSourceRequestFilter(filterBuilder);
             filterBuilder.BuildAndApply(dataQuery.DataSourceRequest);
-            var result = await assetHistoryQuery.Select(x => new HardwareReturnReportItemDto
+            var listQuery = assetHistoryQuery.ApplySorts(dataQuery.DataSourceRequest?.Sorts).
+                ApplyFilter(dataQuery.DataSourceRequest?.Filters);
+            if (dataQuery.DataSourceRequest != null && dataQuery.DataSourceRequest.PageSize > 0)
+            {
+                listQuery = listQuery.Skip(Math.Max(dataQuery.DataSourceRequest.Page - 1, 0) * dataQuery.DataSourceRequest.PageSize).Take(dataQuery.DataSourceRequest.PageSize);
+            }
+            var result = await listQuery.Select(x => new HardwareReturnReportItemDto
             {
                 AssetId = x.AssetId,
                 AssetType = x.Asset.AssetType.Name.Entries.FirstOrDefault(x => (int)x.LanguageCode == (int)_context.UserLanguage)!.Text,
