@@ -72,7 +72,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
           {
             // Upper-casing both sides makes the Contains match case-insensitive, so "abc" finds
             // "ABC".
-            var value = filter.Value!.ToString()!.ToUpper();
+            var value = filter.Value?.ToString()?.ToUpper() ?? string.Empty;
             if(filter.Member == "NameTranslated")
             {
               return sla => sla.Name.Entries
