@@ -55,7 +55,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 // VulnerabilitiesMaxScore is computed in the projection and is not a column, so
                 // ApplyDataQuery cannot sort by it. The sort is taken out of the request and
-                // applied in memory afterwards. Only the first such sort entry is used.
+                // applied to the projected query before paging. Only the first such sort entry is used.
                 if (dataQuery.DataSourceRequest.Sorts.Any(x => x.Member == "VulnerabilitiesMaxScore"))
                 {
                     var vulnerabilitiesMaxScore = dataQuery.DataSourceRequest.Sorts.Where(x => x.Member == "VulnerabilitiesMaxScore").FirstOrDefault();
@@ -85,8 +85,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // The max score is the highest of the CVSS 3.1, 3.0 and 2 scores, with a missing score
             // counted as 0. For example, 3.1 null, 3.0 at 7.5 and 2 at 5.0 gives 7.5; all null
             // gives 0.
-            List<ScanArpVulnerabilityDto> items = await q
-                .ApplyDataQuery(dataQuery)
+            IQueryable<ScanARPRelationEF> sourceQuery = needSortMaxScore
+                ? q.ApplyFilter(dataQuery.DataSourceRequest?.Filters)
+                : q.ApplyDataQuery(dataQuery);
+            IQueryable<ScanArpVulnerabilityDto> projected = sourceQuery
                 .Select(vul => new ScanArpVulnerabilityDto()
                 {
                     Id = vul.Id,
@@ -97,8 +99,21 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     Description = vul.VulnerabilitiesCveRecord.Description,
                     VulnerabilitiesMaxScore = Math.Max(vul.VulnerabilitiesCveRecord.CvssV31Score ?? 0.0,
                         Math.Max(vul.VulnerabilitiesCveRecord.CvssV30Score ?? 0.0, vul.VulnerabilitiesCveRecord.CvssV2Score ?? 0.0))
-                })
-                .ToListAsync();
+                });
+
+            if (needSortMaxScore)
+            {
+                projected = sortDirection == ListSortDirection.Ascending
+                    ? projected.OrderBy(x => x.VulnerabilitiesMaxScore)
+                    : projected.OrderByDescending(x => x.VulnerabilitiesMaxScore);
+                int pageSize = dataQuery.DataSourceRequest.PageSize;
+                if (pageSize > 0)
+                {
+                    projected = projected.Skip(Math.Max(dataQuery.DataSourceRequest.Page - 1, 0) * pageSize).Take(pageSize);
+                }
+            }
+
+            List<ScanArpVulnerabilityDto> items = await projected.ToListAsync();
 
             // Manual sorting logic for VulnerabilitiesMaxScore
             if (needSortMaxScore)
