@@ -58,7 +58,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (page != null && rowsPerPage != null && rowsPerPage > 0)
             {
                 // paging
-                getFilesQuery = getFilesQuery.Skip((page.Value - 1) * rowsPerPage.Value);
+                getFilesQuery = getFilesQuery.OrderBy(f => f.FileName).ThenBy(f => f.Path).Skip((page.Value - 1) * rowsPerPage.Value);
                 getFilesQuery = getFilesQuery.Take(rowsPerPage.Value);
             }
 
