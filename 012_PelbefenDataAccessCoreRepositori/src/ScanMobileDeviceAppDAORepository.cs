@@ -66,8 +66,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 Applications = list
             });
-            // The total is the number of items returned by the base call.
-            dataQueryResult.SetTotalCount(dtos.Data.Count);
+            // The total is the base call's count of matching items before paging.
+            dataQueryResult.SetTotalCount(dtos.GetTotalCount());
 
             return dataQueryResult;
         }
