@@ -47,7 +47,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<Guid> GetLastScanByAgentId(Guid agentId)
         {
-            return (await _context.ScanSoftware.Where(x => x.AgentId == agentId).OrderByDescending(oe => oe.ScanDate).FirstOrDefaultAsync()).Id;
+            return await _context.ScanSoftware.Where(x => x.AgentId == agentId).OrderByDescending(oe => oe.ScanDate).Select(x => x.Id).FirstOrDefaultAsync();
         }
 
         public async Task<List<Guid>> GetLastScanForAgents()
