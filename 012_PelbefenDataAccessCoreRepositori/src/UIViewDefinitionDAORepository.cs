@@ -76,11 +76,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
            if (withouthAssetCITypeView)
             {
-                return GetAllAsync(_context.UIViewDefinition.Where(e => (e.UserIdentityId == userIdentityId && !_context.AssetCIType.Any(x => x.Id == e.DefaultCode)) || (!e.UserIdentityId.HasValue && e.ViewCode == viewCode && !_context.AssetCIType.Any(x => x.Id == e.DefaultCode) && e.IsUser == true)), dataQuery);
+                return GetAllAsync(_context.UIViewDefinition.Where(e => (e.UserIdentityId == userIdentityId && e.ViewCode == viewCode && !_context.AssetCIType.Any(x => x.Id == e.DefaultCode)) || (!e.UserIdentityId.HasValue && e.ViewCode == viewCode && !_context.AssetCIType.Any(x => x.Id == e.DefaultCode) && e.IsUser == true)), dataQuery);
             }
             else if (withouthDocumentTypeView)
             {
-                return GetAllAsync(_context.UIViewDefinition.Where(e => ((e.UserIdentityId == userIdentityId && !_context.DocumentType.Any(x => x.Id == e.DefaultCode)) || (!e.UserIdentityId.HasValue && e.ViewCode == viewCode && !_context.DocumentType.Any(x => x.Id == e.DefaultCode) && e.IsUser == true))), dataQuery);
+                return GetAllAsync(_context.UIViewDefinition.Where(e => ((e.UserIdentityId == userIdentityId && e.ViewCode == viewCode && !_context.DocumentType.Any(x => x.Id == e.DefaultCode)) || (!e.UserIdentityId.HasValue && e.ViewCode == viewCode && !_context.DocumentType.Any(x => x.Id == e.DefaultCode) && e.IsUser == true))), dataQuery);
             }
             else
             {
