@@ -131,7 +131,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     }
                     else if (descriptor.Member == "Disabled" && descriptor.Value is bool bitValue)
                     {
-                        return group => group.Disabled == bitValue ? false : true;
+                        return group => group.Disabled == bitValue;
                     }
                     return null;
                 })
