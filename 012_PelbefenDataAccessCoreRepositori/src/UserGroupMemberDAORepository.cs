@@ -70,7 +70,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Select(x => x.PersonId)
                 .FirstOrDefaultAsync();
 
-            return personId;
+            return personId != Guid.Empty ? personId : null;
         }
 
         public Task<DataAccessResult<UserGroupMember>> GetDomainMemberList(Guid userGroupId, Guid domainControllerId) => GetAllAsync(_context.UserGroupMember
