@@ -67,10 +67,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<string> GetFirstPersonLogin(Guid personId)
         {
-            // All() is also true for a login with no identity links, so such logins match any
-            // personId.
+            // All() is also true for a login with no identity links, so at least one link is
+            // required as well.
             return await _context.UserLogin
-                .Where(e => !e.RemovedDate.HasValue && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId))
+                .Where(e => !e.RemovedDate.HasValue && e.UserIdentityLogin.Any() && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId))
                 .Select(x => x.Username).FirstOrDefaultAsync();
         }
 
@@ -123,12 +123,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         /// <summary>
-        /// Same rule as above: logins without identity links are included for every person.
+        /// Same rule as above: logins without identity links are excluded.
         /// </summary>
         public Task<DataAccessResult<UserLogin>> GetAllForPersonAsync(Guid personId, DataQuery dataQuery)
         {
             var query = GetEntityRepository().Where(e =>
-                !e.RemovedDate.HasValue && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId));
+                !e.RemovedDate.HasValue && e.UserIdentityLogin.Any() && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId));
             return GetAllAsync(query, dataQuery);
         }
 
@@ -218,7 +218,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             var findBy = await GetEntityRepository()
                  .AsNoTracking()
-                 .Where(e => !e.RemovedDate.HasValue && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId))
+                 .Where(e => !e.RemovedDate.HasValue && e.UserIdentityLogin.Any() && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId))
                  .ToListAsync();
 
             return mapper.Map<List<UserLogin>>(findBy);
@@ -253,7 +253,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<List<string>> GetAllPersonLoginsWithDomain(Guid personId)
         {
             var findBy = await GetEntityRepository()
-                 .Where(e => !e.RemovedDate.HasValue && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId))
+                 .Where(e => !e.RemovedDate.HasValue && e.UserIdentityLogin.Any() && e.UserIdentityLogin.All(x => x.UserIdentity.PersonId == personId))
                  .Select(x => x.DomainControllerId.HasValue ? x.DomainController.Name + "\\" + x.Username : x.Username).ToListAsync();
             return findBy;
         }
@@ -262,7 +262,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // Only the first identity link of each login is used, so a login linked to several
             // persons maps to just one of them.
-            var list = await _context.UserLogin.Select(x => new { x.Username, x.UserIdentityLogin.FirstOrDefault().UserIdentity.PersonId }).ToListAsync();
+            var list = await _context.UserLogin.Where(x => x.UserIdentityLogin.Any()).Select(x => new { x.Username, x.UserIdentityLogin.FirstOrDefault().UserIdentity.PersonId }).ToListAsync();
             // Usernames that differ only by case collapse into one entry, and the first row read
             // wins its PersonId. The key is lower-cased, but lookups ignore case anyway.
             return list.GroupBy(x => x.Username, StringComparer.OrdinalIgnoreCase).ToDictionary(x => x.Key.ToLower(), x => x.First().PersonId, StringComparer.OrdinalIgnoreCase);
@@ -376,14 +376,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<UserLoginListInlineDto>> GetAllForList(DataQuery request)
         {
-            var query = _context.UserLogin;
+            IQueryable<UserLoginEF> query = _context.UserLogin;
 
             var builder = new DataFilterBuilder<UserLoginEF>()
                 .AddUserLoginFiltersAndSorts(_context);
 
             builder.BuildAndApply(request.DataSourceRequest);
-
-            var dataQuery = query.ApplyDataQuery(request);
 
             // Only the list query type carries PersonId. Other DataQuery types return logins of
             // every person.
@@ -391,10 +389,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 if (query2.PersonId != null)
                 {
-                    dataQuery = dataQuery
+                    query = query
                         .Where(x => x.UserIdentityLogin.Any(l => l.UserIdentity.PersonId == query2.PersonId));
                 }
             }
+
+            var dataQuery = query.ApplyDataQuery(request);
 
             var result = new DataAccessResult<UserLoginListInlineDto>(
                 await dataQuery.Select(x => new UserLoginListInlineDto
@@ -403,8 +403,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     Username = x.Username,
                 }).ToListAsync());
 
-            // The PersonId filter is applied only to the data query and not to this count, so the
-            // total can be higher than the filtered rows.
+            // The PersonId filter is applied to this count as well, so the total matches the
+            // filtered rows.
             result.SetTotalCount(
                 await query
                     .ApplySorts(request.DataSourceRequest?.Sorts)
