@@ -62,7 +62,7 @@ public class VNetworkRepository(EntityContext context, IMapper mapper) : CRUDDAO
             Id = x.Id,
             Name = x.Name,
             VirtualizationSource = x.VirtualizationSource,
-            VlanId = x.VInfrastructureElementNetwork.Select(x => x.VlanId).FirstOrDefault()
+            VlanId = x.VInfrastructureElementNetwork.Where(x => x.VInfrastructureElementId == vIElementId).Select(x => x.VlanId).FirstOrDefault()
         }).ToListAsync();
     }
 
