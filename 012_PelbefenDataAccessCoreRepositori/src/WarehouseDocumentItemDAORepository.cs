@@ -92,7 +92,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             ef.WarehouseDocumentId = _do.WarehouseDocumentId;
             ef.DocumentPositionNumber = _do.DocumentPositionNumber;
             ef.ProductId = _do.ProductId;
-            ef.Product = mapper.Map<ProductEF>(ef.Product);
+            ef.Product = mapper.Map<ProductEF>(_do.Product);
             ef.Quantity = _do.Quantity;
             ef.Unit = _do.Unit;
             ef.NetPrice = _do.NetPrice;
