@@ -163,9 +163,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var filterValue = (x.Value?.ToString() ?? "").ToUpper();
             if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseInventoryRelationDto.WarehouseInventoryLocationName))
             {
-                // Any operator other than Contains is handled as its negation, not only
-                // DoesNotContain.
-                if (x.Operator == FilterOperator.Contains)
+                // Only DoesNotContain is handled as a negation; any other operator is matched as
+                // Contains.
+                if (x.Operator != FilterOperator.DoesNotContain)
                 {
                     return y => y.WarehouseInventoryLocation.Name.ToUpper().Contains(filterValue);
                 }
@@ -175,7 +175,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseInventoryRelationDto.ProductName))
             {
-                if (x.Operator == FilterOperator.Contains)
+                if (x.Operator != FilterOperator.DoesNotContain)
                 {
                     // The product name is matched in the current user's language only; a product
                     // without an entry in that language has no text to match.
