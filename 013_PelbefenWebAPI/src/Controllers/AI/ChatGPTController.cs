@@ -37,6 +37,6 @@ public class ChatGPTController : BaseController
     public virtual async Task<IActionResult> UploadFileForFileTune([FromBody] UploadFileForFileTuneCommand c)
     {
         var result = await _mediator.Send(c);
-        return StatusCode(500, result);
+        return StatusCode(200, result);
     }
 }
