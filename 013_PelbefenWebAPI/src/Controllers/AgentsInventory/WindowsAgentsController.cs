@@ -125,13 +125,14 @@ public class WindowsAgentsController : BaseController
 
             if (System.IO.File.Exists(physicalFileFullPath))
             {
+                var tempFile = Path.Combine(tempDir, Path.GetRandomFileName());
+                System.IO.File.Copy(physicalFileFullPath, tempFile);
                 try
                 {
-                    using (var database = new WixToolset.Dtf.WindowsInstaller.Database(physicalFileFullPath, DatabaseOpenMode.Direct))
+                    using (var database = new WixToolset.Dtf.WindowsInstaller.Database(tempFile, DatabaseOpenMode.Direct))
                     {
-                        // Direct mode writes into the stored installer file itself, so every
-                        // download re-stamps and commits the same four properties to the shared
-                        // copy on disk.
+                        // Direct mode writes into a private temp copy of the stored installer, so
+                        // each download stamps and commits the four properties to its own copy.
                         database.Execute($"UPDATE Property SET Value='{this._context.DralaDexId}' WHERE Property='PELBEFEN_API_DRALADEX_ID'");
                         // The base URL and the fingerprint are bound as record parameters, so
                         // quotes in those values cannot break the statement.
@@ -148,13 +149,15 @@ public class WindowsAgentsController : BaseController
                 catch (Exception ex)
                 {
                     logger.LogError(ex, "Cannot edit msi database");
+                    System.IO.File.Delete(tempFile);
                     return GetResult(new CommandResult(ResultStatus.BadRequest, "Cannot edit msi database"));
                 }
 
 
                 // The bytes are read only after the database is disposed, so the response holds
                 // the committed changes.
-                var data = System.IO.File.ReadAllBytes(physicalFileFullPath);
+                var data = System.IO.File.ReadAllBytes(tempFile);
+                System.IO.File.Delete(tempFile);
 
                 return this.File(data, file.ContentType, file.Name);
             }
@@ -323,7 +326,7 @@ public class WindowsAgentsController : BaseController
     }
 
     [HttpGet("GetAllAvailableRDOptionsWithConnectionParameters")]
-    public async Task<IActionResult> GetAllAvailableRDOptionsWithConnectionParameters(GetAllAvailableRDOptionsWithConnectionParametersQuery q)
+    public async Task<IActionResult> GetAllAvailableRDOptionsWithConnectionParameters([FromQuery] GetAllAvailableRDOptionsWithConnectionParametersQuery q)
     {
         var result = await _mediator.Send(q);
         return GetResult(result);
