@@ -36,6 +36,11 @@ namespace Pelbefen.Web.API.Controllers.CMDB
         {
             var res = await _mediator.Send(command);
 
+            if (res.CommandStatus != ResultStatus.OK)
+            {
+                return StatusCode((int)res.CommandStatus, PrepareResult(res));
+            }
+
             return Ok();
         }
 
