@@ -196,6 +196,8 @@ namespace Pelbefen.Web.API.Controllers.Core
                 logger.LogInformation($"No new version found");
 
                 await itemChangeHub.ProgressReport(reportProgressId, $"No new version found");
+
+                return Guid.Empty;
             }
 
             logger.LogInformation($"New version found");
@@ -247,7 +249,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                             totalRead += bytesRead;
                             streamToWriteTo.Write(buffer, 0, bytesRead);
 
-                            var newPercentage = (int)(((double)totalRead / (double)lenght) * 100);
+                            var newPercentage = lenght > 0 ? (int)(((double)totalRead / (double)lenght) * 100) : percentage;
 
                             if (((newPercentage / 10)) > (percentage / 10))
                             {
