@@ -967,7 +967,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                     {
                         try
                         {
-                            var identity = (await context.UserIdentityRepository.GetWithPermissionsAsync(managedUser.Id)).Data.FirstOrDefault();
+                            var identity = (await horizonContext.UserIdentityRepository.GetWithPermissionsAsync(managedUser.Id)).Data.FirstOrDefault();
                             await CacheUserConditionalGroups(new UserLogin(), identity, horizonContext);
                         }
                         catch (Exception ex)
