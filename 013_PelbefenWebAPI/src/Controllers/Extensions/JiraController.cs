@@ -1,5 +1,6 @@
 using MediatR;
 using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
@@ -124,16 +125,13 @@ namespace Pelbefen.Web.API.Controllers.Extensions
         }
         private IActionResult CreateResult(ICommandResult result)
         {
-            // Only an Ok status produces 201 Created with a Location header; every other status
+            // Only an Ok status produces 201 Created; every other status
             // falls through to the plain status-code response.
             if (result.CommandStatus == ResultStatus.OK)
             {
-                // CreatedAtAction looks for an action named "Get" on this controller to build the
-                // Location, passing the result id as "id".
-                return this.CreatedAtAction("Get", new
-                {
-                    id = result.Id
-                }, BaseController.PrepareResult(result));
+                // This controller has no single lookup action to point a Location at, so the
+                // result body is returned with the 201 status alone.
+                return this.StatusCode(StatusCodes.Status201Created, BaseController.PrepareResult(result));
             }
             return this.StatusCode((int)result.CommandStatus, BaseController.PrepareResult(result));
         }
