@@ -77,6 +77,10 @@ public class RuleDefinitionsController : NewCRUDController<
 	public virtual async Task<IActionResult> InvokeRule(Guid ruleId, Guid issueId)
 	{
 		var issue = (await _issueRepository.GetAsync(issueId)).Data.FirstOrDefault();
+		if (issue == null)
+		{
+			return NotFound();
+		}
 		// Rules are not run on an issue that is already closed or confirmed; the caller gets 409.
 		if (issue.IsClosedOrConfirmed())
 		{
