@@ -15,7 +15,7 @@ namespace Pelbefen.Web.API.Helpers
             this.modelMetadataProvider = modelMetadataProvider ?? throw new ArgumentNullException(nameof(modelMetadataProvider));
         }
 
-        public Task BindModelAsync(ModelBindingContext bindingContext)
+        public async Task BindModelAsync(ModelBindingContext bindingContext)
         {
             ValueProviderResult typeValueResult = bindingContext.ValueProvider.GetValue(ModelNames.CreatePropertyModelName(bindingContext.ModelName, "Type"));
 
@@ -34,16 +34,16 @@ namespace Pelbefen.Web.API.Helpers
                       bindingContext.ModelName);
 
                     // Do the binding and set the result
-                    _ = modelBinder.BindModelAsync(concreteModelBindingContext);
+                    await modelBinder.BindModelAsync(concreteModelBindingContext);
                     bindingContext.Result = concreteModelBindingContext.Result;
 
-                    return Task.CompletedTask;
+                    return;
                 }
             }
 
             bindingContext.Result = ModelBindingResult.Failed();
 
-            return Task.CompletedTask;
+            return;
         }
     }
 }

@@ -13,7 +13,7 @@ public class AbstractModelBinder : IModelBinder
         this.modelBuilderByType = modelBuilderByType ?? throw new System.ArgumentNullException(nameof(modelBuilderByType));
         this.modelMetadataProvider = modelMetadataProvider ?? throw new System.ArgumentNullException(nameof(modelMetadataProvider));
     }
-    public System.Threading.Tasks.Task BindModelAsync(ModelBindingContext bindingContext)
+    public async System.Threading.Tasks.Task BindModelAsync(ModelBindingContext bindingContext)
     {
         // Get Value
         var type = bindingContext.ValueProvider.GetValue(ModelNames.CreatePropertyModelName(bindingContext.ModelName, "Type")).FirstValue;
@@ -23,12 +23,11 @@ public class AbstractModelBinder : IModelBinder
             if (valueType != null && modelBuilderByType.TryGetValue(valueType, out var modelBuilder))
             {
                 var subTypeModelBindingContext = DefaultModelBindingContext.CreateBindingContext(bindingContext.ActionContext, bindingContext.ValueProvider, modelMetadataProvider.GetMetadataForType(valueType), null, bindingContext.ModelName);
-                modelBuilder.BindModelAsync(subTypeModelBindingContext);
+                await modelBuilder.BindModelAsync(subTypeModelBindingContext);
                 bindingContext.Result = subTypeModelBindingContext.Result;
-                return System.Threading.Tasks.Task.CompletedTask;
+                return;
             }
         }
         bindingContext.Result = ModelBindingResult.Failed();
-        return System.Threading.Tasks.Task.CompletedTask;
     }
 }
