@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Mvc.Filters;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Utilities.Others;
 using Pelbefen.Shared;
@@ -20,14 +21,26 @@ namespace Pelbefen.Web.API.Helpers
             if (context.HttpContext.Request.Method.Equals("get", StringComparison.OrdinalIgnoreCase) || context.HttpContext.Request.Method.Equals("delete", StringComparison.OrdinalIgnoreCase)) return;
 
             int processedObjects = 0; // Inicjalizacja licznika przetworzonych obiektów
-            foreach (var arg in context.ActionArguments.Values)
+            foreach (var key in context.ActionArguments.Keys.ToList())
             {
+                var arg = context.ActionArguments[key];
                 if (arg == null) continue;
 
                 var type = arg.GetType();
                 // Argument types marked SanitizeIgnore are passed through untouched.
                 var ignore = type.GetCustomAttribute<SanitizeIgnoreAttribute>();
                 if (ignore != null) continue;
+
+                if (arg is string argStr)
+                {
+                    // Only a string read from the request body is replaced; query, route and form
+                    // strings are passed through as before.
+                    if (context.ActionDescriptor.Parameters.Any(p => p.Name == key && p.BindingInfo?.BindingSource == BindingSource.Body))
+                    {
+                        context.ActionArguments[key] = HtmlSanitizer.SanitizeHtmlMail(argStr);
+                    }
+                    continue;
+                }
 
                 // Each argument starts its own depth count.
                 processedObjects = 0;
@@ -93,7 +106,7 @@ namespace Pelbefen.Web.API.Helpers
 
 
                 // Przetwarzanie właściwości typu string
-                if (property.CanRead && property.PropertyType == typeof(string))
+                if (property.CanRead && property.CanWrite && property.PropertyType == typeof(string))
                 {
                     var value = (string)property.GetValue(obj);
                     if (!string.IsNullOrEmpty(value))
