@@ -15,8 +15,8 @@ namespace Pelbefen.Web.API.Helpers
         {
             var filters = new Dictionary<string, string>();
 
-            // First throws when customFilters is absent.
-            var q = bindingContext.ActionContext.HttpContext.Request.Query.First(q => q.Key == "customFilters");
+            // When customFilters is absent the default pair has no values, so no filters result.
+            var q = bindingContext.ActionContext.HttpContext.Request.Query.FirstOrDefault(q => q.Key == "customFilters");
 
             foreach (var item in q.Value)
             {
