@@ -147,17 +147,16 @@ public class PersonAbsentMarkingService
 
         await context.CommitAsync();
 
-        if (inheritThePermissiosOfSubstitutedPerson)
         {
-            // remove inherited deputy managers
+            // remove inherited deputy managers; with inheritance switched off, all of them are removed
             var deputyManagerAbsences = (await context.DeputyManagerRepository.GetAllTemporal(new Utilities.DataQueries.DataQuery())).Data;
             foreach (var absence in deputyManagerAbsences)
             {
-                // A temporary deputy is kept only if an active absence of its manager matches it.
+                // A temporary deputy is kept only if inheritance is enabled and an active absence of its manager matches it.
                 // Either both deputy and substitute are null, or both are set and equal. For
                 // example, manager M with deputy D is removed once M's only active absence names
                 // substitute E or no substitute.
-                var add =     absences.Any(x => (x.PersonId == absence.ManagerId)
+                var add = inheritThePermissiosOfSubstitutedPerson && absences.Any(x => (x.PersonId == absence.ManagerId)
                                                                   && (
                                                                       ((
                                                                           (absence.DeputyId == null)
