@@ -233,13 +233,10 @@ namespace Pelbefen.Web.API
                 {
                     var authHeader = context.Request.Headers.Authorization.ToString();
                     var loginId = "anonymous";
-                    if (!string.IsNullOrWhiteSpace(authHeader) && authHeader.StartsWith("Bearer "))
+                    if (!string.IsNullOrWhiteSpace(authHeader) && authHeader.StartsWith("Bearer ")
+                        && context.User.Identity?.IsAuthenticated == true)
                     {
-                        var token = authHeader.Substring("Bearer ".Length).Trim();
-                        var handler = new JwtSecurityTokenHandler();
-                        var jwtToken = handler.ReadJwtToken(token);
-
-                        loginId = jwtToken.Claims.FirstOrDefault(c => c.Type == "LoginId")?.Value ?? "anonymous";
+                        loginId = context.User.FindFirst("LoginId")?.Value ?? "anonymous";
                     }
                     var routeId = context.Request.RouteValues["id"]?.ToString() ?? "";
                     // Partition key is login plus route id, e.g. login 42 on article 7 gives
@@ -701,23 +698,6 @@ namespace Pelbefen.Web.API
                 });
             }
 
-            // Routing must come first so the rate limiter, CORS and authorization can see the
-            // selected endpoint and its policies. CORS sits between routing and authentication.
-            app.UseRouting();
-            app.UseRateLimiter();
-            app.UseHttpsRedirection();
-
-            var allowedOrigins = _configuration.GetSection("AllowedOrigins")
-                ?.Get<List<string>>()?.Where(x => !string.IsNullOrWhiteSpace(x)).ToList();
-
-            if (allowedOrigins?.Any() == true)
-            {
-                app.UseCors("AllowConfiguredOrigins");
-            }
-
-            app.UseAuthentication();
-            app.UseAuthorization();
-
             var forwardedOptions = _configuration.GetSection("ForwardedHeaders");
             var forwardedHeaderOptions = new ForwardedHeadersOptions
             {
@@ -740,6 +720,23 @@ namespace Pelbefen.Web.API
             }
 
             app.UseForwardedHeaders(forwardedHeaderOptions);
+
+            app.UseHttpsRedirection();
+            // Routing must come before the rate limiter, CORS and authorization so they can see the
+            // selected endpoint and its policies. CORS sits between routing and authentication.
+            app.UseRouting();
+
+            var allowedOrigins = _configuration.GetSection("AllowedOrigins")
+                ?.Get<List<string>>()?.Where(x => !string.IsNullOrWhiteSpace(x)).ToList();
+
+            if (allowedOrigins?.Any() == true)
+            {
+                app.UseCors("AllowConfiguredOrigins");
+            }
+
+            app.UseAuthentication();
+            app.UseAuthorization();
+            app.UseRateLimiter();
 
             app.Use(async (context, next) =>
             {
