@@ -48,7 +48,7 @@ public class HyperVInventoryService : VMInventoryServiceBase
                         Id = d.Id,
                         Name = d.Name,
                         Capacity = (long)d.TotalSizeBytes,
-                        FreeSpace = (long)(d.TotalSizeBytes -  d.FreeSpaceBytes)
+                        FreeSpace = (long)d.FreeSpaceBytes
                     });
                 }
             }
