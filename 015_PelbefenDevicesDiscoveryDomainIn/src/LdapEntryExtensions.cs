@@ -14,7 +14,7 @@ namespace Pelbefen.DevicesDiscovery.Domain.Infrastructure
             return attribute.StringValueArray.ToList();
         }
 
-        public static bool IsPerson(this LdapEntry entry) => userClasses.All(GetObjectClasses(entry).Contains);
+        public static bool IsPerson(this LdapEntry entry) => userClasses.All(GetObjectClasses(entry).Contains) && !IsWorkstation(entry);
 
         public static bool IsWorkstation(this LdapEntry entry) => workstationClasses.All(GetObjectClasses(entry).Contains);
 
