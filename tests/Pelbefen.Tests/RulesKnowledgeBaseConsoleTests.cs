@@ -234,6 +234,19 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task RuleDiagram_StartsWithTheStoredNameOfItsTriggeringEvent()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var newIssue = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync()).Single(x => x["Code"]!.Value<int>() == 66);
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Diagram start BL", ["TriggeringEventId"] = newIssue["Id"]!.ToString(), ["IsActive"] = "false" }))["Id"]!.ToString();
+
+        // The event codes have no resource text, so the start element shows the event's stored name, not its code.
+        var start = (await RowsAsync(browser, $"/RuleDefinitions/AllElements?ruleId={rule}")).Single(x => x["Id"]!.ToString() == rule);
+        Assert.Equal(newIssue["Name"]!.ToString(), start["Name"]!.ToString());
+    }
+
+    [Fact]
     public async Task UserManagementRule_TakesAConditionAddedThroughItsConditionDialog()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
