@@ -13,6 +13,7 @@ public class UtilitiesTests
     {
         public string Name { get; set; }
         public int Age { get; set; }
+        public DateTime Date { get; set; }
     }
 
     [Fact]
@@ -37,6 +38,17 @@ public class UtilitiesTests
 
         Assert.Equal(1, result.Total);
         Assert.Equal("Anna", Assert.Single(result.Data.Cast<Row>()).Name);
+    }
+
+    [Fact]
+    public void KendoFilterFactory_TodayKeyword_SelectsTheRowsOfTheWholeDay()
+    {
+        const string json = """{"logic":"and","filters":[{"field":"Date","operator":"today","value":""}]}""";
+        var rows = new List<Row> { new() { Name = "early", Date = DateTime.Today.AddMinutes(1) }, new() { Name = "yesterday", Date = DateTime.Today.AddMinutes(-1) } };
+
+        var result = rows.ToDataSourceResult(new DataSourceRequest { Filters = new KendoFilterFactory(null).Build(json) });
+
+        Assert.Equal("early", Assert.Single(result.Data.Cast<Row>()).Name);
     }
 
     [Fact]
