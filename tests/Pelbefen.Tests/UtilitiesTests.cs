@@ -52,6 +52,17 @@ public class UtilitiesTests
     }
 
     [Fact]
+    public void KendoFilterFactory_IdListInANestedGroup_BecomesACommaListAndSelectsTheRow()
+    {
+        const string json = """{"logic":"and","filters":[{"logic":"or","filters":[{"field":"Age","operator":"eq","value":[31]}]}]}""";
+        var rows = new List<Row> { new() { Name = "Anna", Age = 31 }, new() { Name = "Jan", Age = 25 } };
+
+        var result = rows.ToDataSourceResult(new DataSourceRequest { Filters = new KendoFilterFactory(null).Build(json) });
+
+        Assert.Equal("Anna", Assert.Single(result.Data.Cast<Row>()).Name);
+    }
+
+    [Fact]
     public void HtmlSanitizer_RemovesScriptsAndInlineHandlers_AndKeepsText()
     {
         var html = HtmlSanitizer.SanitizeHtmlMail("<html><body><p onclick=\"steal()\">Hello</p><script>alert(1)</script><a href=\"javascript:x()\">link</a></body></html>");
