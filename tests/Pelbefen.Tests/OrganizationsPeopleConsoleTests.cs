@@ -402,6 +402,24 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task CruContract_WithItsParties_Removed_AddsNoVersionToItsHistory()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var contract = new Dictionary<string, string> { ["Organizations[0].PartyType"] = "0", ["Number"] = "U/8/2026", ["Subject"] = "Najem", ["DateOfConclusion"] = "2026-12-01", ["SubjectValue"] = "500", ["PeriodNumber"] = "6", ["PeriodUnitTime"] = "Month" };
+        foreach (var prefix in new[] { "OurOrganization.", "Organizations[0]." })
+        {
+            foreach (var (field, value) in new[] { ("Name", "Strona"), ("NIP", "5260250274"), ("AddressCity", "Warszawa"), ("AddressZipCode", "00-001"), ("AddressStreet", "Prosta"), ("AddressPropertyNumber", "1"), ("AddressProvince", "mazowieckie"), ("AddressCommune", "Warszawa"), ("AddressCounty", "Warszawa"), ("AddressCountry", "PL") })
+                contract[prefix + field] = value;
+        }
+        var id = (await PostFormAsync(browser, "/CRUContracts/Create", "/CRUContracts/Create", contract)).GetProperty("Data").GetString()!;
+        Assert.Single(await RowsAsync(browser, $"/CRUContracts/AllHistory?contractId={id}"));
+
+        // The removal stamps alone are no change of the contract, so its history keeps the one version.
+        Assert.True(JsonDocument.Parse(await browser.GetStringAsync($"/CRUContracts/Remove?id={id}&number=U%2F8%2F2026")).RootElement.GetProperty("Succeed").GetBoolean());
+        Assert.Single(await RowsAsync(browser, $"/CRUContracts/AllHistory?contractId={id}"));
+    }
+
+    [Fact]
     public async Task CruContractDisclosureDialog_AnswersItsFilledFields_AndAnEmptySubjectWithTheDialogAndItsMessage()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
