@@ -500,6 +500,19 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task IssueReport_WithADateSeries_LabelsEachRowWithItsDay()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await CreateIssueAsync(browser, "Dated series");
+        await CreateIssueAsync(browser, "Dated series too");
+
+        // The series is bucketed by day like a date category, so every row's Field is a day, not "-".
+        var run = await PostFormAsync(browser, "/Issues/AllReportData?categoryField=IssueCategoryId&field=CreatedDate&metricsItem=Issue", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.NotEmpty(run["Data"]!);
+        Assert.All(run["Data"]!, x => Assert.Matches(@"^\d{4}\.\d{2}\.\d{2}$", x.Value<string>("Field")));
+    }
+
+    [Fact]
     public async Task IssueReport_FilteredToOneCategoryThroughItsDialog_ChartsAndExportsThatCategoryOnly()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
