@@ -1102,6 +1102,17 @@ public class FormsDocumentsConsoleTests
         => Options(html, name).GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
 
     [Fact]
+    public async Task DocumentReport_ByADateTheDocumentsLack_CountsThemInOneDashRow()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await CreateDocumentAsync(browser, "Unposted " + Guid.NewGuid().ToString("N")[..6]);
+        await CreateDocumentAsync(browser, "Unposted " + Guid.NewGuid().ToString("N")[..6]);
+
+        var rows = await GridAsync(browser, "/Documents/AllReportData?categoryField=PostedDate&metricsItem=Document&aggregateFunctionType=Count");
+        Assert.True(Assert.Single(rows, x => x.GetProperty("CategoryField").GetString() == "-").GetProperty("Data").GetDouble() >= 2);
+    }
+
+    [Fact]
     public async Task DocumentDetailsPanels_EachPanelType_ShowsTheDocumentsDataOfThatPanel()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
