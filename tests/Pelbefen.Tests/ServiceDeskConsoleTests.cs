@@ -679,6 +679,29 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task RelationContext_AddedAfterAnotherOfItsType_IsRenamed()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var names = new[] { "Blocks " + Guid.NewGuid().ToString("N")[..6], "Follows " + Guid.NewGuid().ToString("N")[..6] };
+        foreach (var name in names)
+        {
+            var form = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueRelationContexts/Create"))).Body);
+            Set(form, "Name", name);
+            Assert.True((await PostAsync(browser, "/IssueRelationContexts/Create", form)).RootElement.GetProperty("Succeed").GetBoolean());
+        }
+        var ids = (await PostAsync(browser, "/IssueRelationContexts/All", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray()
+            .Where(c => names.Contains(c.GetProperty("Name").GetString())).OrderBy(c => Array.IndexOf(names, c.GetProperty("Name").GetString())).Select(c => c.GetProperty("Id").GetString()).ToList();
+
+        // The rename is checked against the contexts holding the new name, not against the first context of the type.
+        var edit = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueRelationContexts/Edit/{ids[1]}"))).Body);
+        Set(edit, "Name", names[1] + " 2");
+        var edited = await PostAsync(browser, "/IssueRelationContexts/Edit", edit);
+        Assert.True(edited.RootElement.GetProperty("Succeed").GetBoolean(), edited.RootElement.ToString());
+        foreach (var id in ids)
+            Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/IssueRelationContexts/Remove/{id}")).StatusCode);
+    }
+
+    [Fact]
     public async Task IssueDetails_GeneralParametersShowTheImpactAndUrgencyChosenOnTheForm()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
