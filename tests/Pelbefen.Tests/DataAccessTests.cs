@@ -60,4 +60,61 @@ public class DataAccessTests
             await drop.ExecuteNonQueryAsync();
         }
     }
+
+    [Fact]
+    public async Task PersonsGrid_NotEqualDateFilter_ReturnsThePersonsOfOtherDays()
+    {
+        await WithDatabase(async (factory, tenant) =>
+        {
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                await context.PersonDAORepository.AddAsync(new Person("Anna", "Zielinska", tenant) { EmploymentStart = new DateTime(2024, 1, 10, 9, 0, 0) });
+                await context.PersonDAORepository.AddAsync(new Person("Marek", "Zawada", tenant) { EmploymentStart = new DateTime(2024, 1, 11) });
+                await context.CommitAsync();
+            }
+
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                var query = new GetPersonGridInlineListQuery
+                {
+                    DataSourceRequest = new DataSourceRequest
+                    {
+                        Filters = [new FilterDescriptor("EmploymentStart", FilterOperator.IsNotEqualTo, new DateTime(2024, 1, 10))],
+                        Page = 1,
+                        PageSize = 10,
+                    }
+                };
+                var page = await context.PersonDAORepository.GetAllForGrid(query, null);
+
+                Assert.Equal(new[] { "Marek" }, page.Data.Select(x => x.FirstName));
+            }
+        });
+    }
+
+    static async Task WithDatabase(Func<DAOContextFactory, Guid, Task> body)
+    {
+        var database = "pelbefen_dao_" + Guid.NewGuid().ToString("N");
+        var connectionString = $"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={database}";
+        var mapper = new MapperConfiguration(cfg => cfg.AddProfile<DataAccess.Core.Helpers.AutoMapProfile>()).CreateMapper();
+        var factory = new DAOContextFactory(new EntityContextFactory(Guid.NewGuid(), connectionString, "PostgreSQL", DatabaseTenancyMode.MultiTenant_SingleDatabase, null), mapper);
+        var tenant = Pelbefen.Domain.Entities.DralaDex.CreateDefault();
+        try
+        {
+            using (var context = factory.CreateContextForHorizon(tenant.Id))
+            {
+                await context.InitializeDatastore();
+                await context.DralaDexRepository.AddAsync(tenant);
+                await context.CommitAsync();
+            }
+            await body(factory, tenant.Id);
+        }
+        finally
+        {
+            NpgsqlConnection.ClearAllPools();
+            await using var connection = new NpgsqlConnection("Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database=postgres");
+            await connection.OpenAsync();
+            await using var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{database}\" WITH (FORCE)", connection);
+            await drop.ExecuteNonQueryAsync();
+        }
+    }
 }
