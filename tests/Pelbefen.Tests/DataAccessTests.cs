@@ -5,6 +5,7 @@ using Npgsql;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Contexts;
 using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.PersonAbsences;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Core.Person.Queries;
@@ -87,6 +88,30 @@ public class DataAccessTests
                 var page = await context.PersonDAORepository.GetAllForGrid(query, null);
 
                 Assert.Equal(new[] { "Marek" }, page.Data.Select(x => x.FirstName));
+            }
+        });
+    }
+
+    [Fact]
+    public async Task OpenEndedAbsence_OverlapsALaterRange()
+    {
+        await WithDatabase(async (factory, tenant) =>
+        {
+            var anna = new Person("Anna", "Zielinska", tenant);
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                await context.PersonDAORepository.AddAsync(anna);
+                var type = new PersonAbsenceType { Id = Guid.NewGuid(), DralaDexId = tenant, NameOld = "Leave" };
+                await context.PersonAbsenceTypeRepository.AddAsync(type);
+                await context.PersonAbsenceRepository.AddAsync(new PersonAbsence { DralaDexId = tenant, PersonId = anna.Id, AbsenceTypeId = type.Id, AbsenceStart = new DateTime(2025, 3, 1), Comment = "", CreatedBy = "test", CreatedDate = DateTime.UtcNow });
+                await context.CommitAsync();
+            }
+
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                var absences = await context.PersonAbsenceRepository.GetAllAsync(anna.Id, new DateTime(2025, 4, 1), new DateTime(2025, 4, 2));
+
+                Assert.Single(absences.Data);
             }
         });
     }
