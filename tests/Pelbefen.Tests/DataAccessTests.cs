@@ -8,6 +8,7 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.PersonAbsences;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
+using Pelbefen.Web.DTO.CMDB.Person.Queries;
 using Pelbefen.Web.DTO.Core.Person.Queries;
 using Xunit;
 
@@ -112,6 +113,38 @@ public class DataAccessTests
                 var absences = await context.PersonAbsenceRepository.GetAllAsync(anna.Id, new DateTime(2025, 4, 1), new DateTime(2025, 4, 2));
 
                 Assert.Single(absences.Data);
+            }
+        });
+    }
+
+    [Fact]
+    public async Task PersonsWithAbsences_FirstPage_CountsAllMatches()
+    {
+        await WithDatabase(async (factory, tenant) =>
+        {
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                foreach (var (first, last) in new[] { ("Anna", "Zielinska"), ("Marek", "Zawada"), ("Ewa", "Nowak"), ("Olga", "Zych") })
+                    await context.PersonDAORepository.AddAsync(new Person(first, last, tenant));
+                await context.CommitAsync();
+            }
+
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                var query = new GetPersonsWithAbsencesListQuery
+                {
+                    AbsenceStart = new DateTime(2025, 4, 1),
+                    DataSourceRequest = new DataSourceRequest
+                    {
+                        Filters = [new FilterDescriptor("LastName", FilterOperator.StartsWith, "Z")],
+                        Page = 1,
+                        PageSize = 2,
+                    }
+                };
+                var page = await context.PersonDAORepository.GetAllWithAbsencesAsync(query);
+
+                Assert.Equal(2, page.Data.Count);
+                Assert.Equal(3, page.GetTotalCount());
             }
         });
     }
