@@ -3,6 +3,7 @@ extern alias WebConsole;
 using System.Net;
 using System.Text.Json;
 using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
@@ -228,6 +229,29 @@ public class OrganizationsPeopleConsoleTests
 
         await PostFormAsync(browser, "/PersonDuties/Create", "/PersonDuties/Create", new() { ["PersonId"] = admin, ["Comment"] = "dyżur nocny" });
         Assert.Contains(await RowsAsync(browser, "/PersonDuties/All"), d => d.GetProperty("Comment").GetString() == "dyżur nocny");
+    }
+
+    [Fact]
+    public async Task TemporaryDeputy_LeftFromAnEarlierAbsence_IsRemovedByTheAbsenceMarking_WhileInheritingPermissionsIsOff()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var manager = Guid.Parse((await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Marek", ["LastName"] = "Kierownik" })).GetProperty("id").GetString()!);
+        var deputy = Guid.Parse((await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Zofia", ["LastName"] = "Zastepca" })).GetProperty("id").GetString()!);
+        var tenantId = await console.Api.GetDefaultTenantIdAsync();
+        var contexts = console.Api.Services.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>();
+        // A temporary deputy as the service made it while inheriting was on; the setting is off (its default) now.
+        using (var context = contexts.CreateContextForHorizon(tenantId))
+        {
+            await context.DeputyManagerRepository.TryAddAsync(new() { Id = Guid.NewGuid(), DralaDexId = tenantId, ManagerId = manager, DeputyId = deputy, IsTemporal = true });
+            await context.CommitAsync();
+        }
+
+        await console.Api.Services.GetRequiredService<Pelbefen.Web.API.Services.PersonAbsentMarkingService>().DoWorkAsync(CancellationToken.None, new IntegrationsConsoleTests.OnePassHost());
+
+        using (var context = contexts.CreateContextForHorizon(tenantId))
+        {
+            Assert.DoesNotContain((await context.DeputyManagerRepository.GetAllTemporal(new Pelbefen.Utilities.DataQueries.DataQuery())).Data, x => x.ManagerId == manager);
+        }
     }
 
     [Fact]
