@@ -364,6 +364,16 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task InvokeRule_OnAnIssueThatDoesNotExist_Answers404()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.rules");
+
+        var invoked = await call(HttpMethod.Post, $"/api/HelpDesk/RuleDefinitions/InvokeRule?ruleId={Guid.NewGuid()}&issueId={Guid.NewGuid()}", null);
+
+        Assert.Equal(HttpStatusCode.NotFound, invoked.Status);
+    }
+
+    [Fact]
     public async Task WrongPassword_IsRefused_WithoutAToken()
     {
         var tenantId = await api.GetDefaultTenantIdAsync();
