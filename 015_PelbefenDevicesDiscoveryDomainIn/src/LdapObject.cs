@@ -110,7 +110,12 @@ namespace Pelbefen.DevicesDiscovery.Domain.Infrastructure
             }
         }
 
-        public string SID => Property<string>("objectSid");
+        // objectSid is binary (revision, sub-authority count, 48-bit big-endian authority, then
+        // 32-bit little-endian sub-authorities); it is written out as S-1-5-21-... here because
+        // SecurityIdentifier works on Windows only.
+        public string SID => Property<byte[]>("objectSid") is byte[] b && b.Length >= 8
+            ? $"S-{b[0]}-{b.Skip(2).Take(6).Aggregate(0L, (a, x) => (a << 8) | x)}" + string.Concat(Enumerable.Range(0, Math.Min((int)b[1], (b.Length - 8) / 4)).Select(i => "-" + BitConverter.ToUInt32(b, 8 + 4 * i)))
+            : null;
 
         public Dictionary<string, string> Properties => entry.GetAttributeSet().ToArray()
             .Select(o => o.Value).ToDictionary(k => k.Name, v => v.StringValue);
