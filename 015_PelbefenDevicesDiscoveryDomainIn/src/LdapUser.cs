@@ -34,7 +34,7 @@ namespace Pelbefen.DevicesDiscovery.Domain.Infrastructure
             328194,
             328226
         };
-                if (addControlsFlagIntValsThatImplyDisabled.Contains(this.userAccountControl))
+                if (addControlsFlagIntValsThatImplyDisabled.Contains(this.userAccountControl) || (this.userAccountControl & 0x2) != 0)
                 {
                     return true;
                 }
