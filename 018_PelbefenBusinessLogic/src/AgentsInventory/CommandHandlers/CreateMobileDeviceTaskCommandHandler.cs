@@ -91,6 +91,10 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
                 var parameters = JsonConvert.DeserializeObject<ProfileParams>(entity.Parameters);
 
                 var profile = (await _context.MobileDeviceProfileRepository.GetAsync(parameters.ProfileId)).Data.FirstOrDefault();
+                if (profile == null)
+                {
+                    return new CommandResult(ResultStatus.Conflict, "Profile does not exist");
+                }
 
                 // Localization, KioskMode and APN profiles may be assigned once per agent; a
                 // second one of the same type yields CONFLICT.
