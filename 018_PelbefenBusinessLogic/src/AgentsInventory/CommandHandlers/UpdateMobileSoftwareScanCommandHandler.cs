@@ -46,6 +46,9 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
 				UniqueMobileDeviceAppId = appId.Value
 			};
 
+			await GetCRUDDAORepository().AddAsync(entity);
+			await _context.CommitAsync();
+
 			return new CommandResult(request.Id);
 		}
 
