@@ -30,6 +30,11 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.CommandHandelrs
             // Loaded only for the SystemCode check; the actual delete is left to the base handler.
             var protoDef = (await _context.ProtocolDefinitionRepository.GetAsync(request.Id)).Data.FirstOrDefault();
 
+            if (protoDef == null)
+            {
+                return new CommandResult(ResultStatus.NotFound, "");
+            }
+
             //if system defined return forbidden
             if (protoDef.SystemCode.HasValue)
             {
