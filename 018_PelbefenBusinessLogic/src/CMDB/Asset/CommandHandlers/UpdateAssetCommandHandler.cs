@@ -131,17 +131,14 @@ using AssetHistory = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistor
 
             var oldLocStructureId = asset.LocationStructureId;
             var updatedLocStructureId = GetIdValue(request, assetAttributes, SystemAttributeCode.AssetLocationStructure);
-            // Unlike used-by, managed-by and org structure, this compares against the raw request
-            // value with no fallback to the current value, so a request that omits the location
-            // attribute counts as a change whenever the asset already has a location, and the
-            // location rule fires.
-            bool locStructureChanged = oldLocStructureId != updatedLocStructureId;
+            // Only a location attribute sent in the request can change it: omitting it is no
+            // change, sending it empty clears the location and counts as one.
+            bool locStructureChanged = Sent(request, assetAttributes, SystemAttributeCode.AssetLocationStructure) && oldLocStructureId != updatedLocStructureId;
 
             var oldInventoryNo = asset.InventoryNo;
             var updatedinvNo = GetStringValue(request, assetAttributes, SystemAttributeCode.AssetInventoryNo);
-            // Same raw comparison as location: omitting the inventory number from the request
-            // counts as a change when the asset has one.
-            bool inventoryNoChanged = oldInventoryNo != updatedinvNo;
+            // Same as location: omitting the inventory number from the request is no change.
+            bool inventoryNoChanged = Sent(request, assetAttributes, SystemAttributeCode.AssetInventoryNo) && oldInventoryNo != updatedinvNo;
 
             var oldState = asset.AssetStateId;
             var updatedState = GetIdValue(request, assetAttributes, SystemAttributeCode.AssetState);
@@ -150,15 +147,13 @@ using AssetHistory = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistor
 
             var oldAssetName = asset.Name;
             var updatedName = GetStringValue(request, assetAttributes, SystemAttributeCode.AssetName);
-            // Compared against the raw request value, not the merged assetName above, so omitting
-            // the name attribute raises a name-changed event whenever the asset has a name.
-            bool assetNameChanged = oldAssetName != updatedName;
+            // Same as location: omitting the name attribute raises no name-changed event.
+            bool assetNameChanged = Sent(request, assetAttributes, SystemAttributeCode.AssetName) && oldAssetName != updatedName;
 
             var oldDescription = asset.Description;
             var updatedDescription = GetStringValue(request, assetAttributes, SystemAttributeCode.AssetDescription);
-            // Same raw comparison as the name, so omitting the description raises a
-            // description-changed event when one is stored.
-            bool descriptionChanged = oldDescription != updatedDescription;
+            // Same as location: omitting the description raises no description-changed event.
+            bool descriptionChanged = Sent(request, assetAttributes, SystemAttributeCode.AssetDescription) && oldDescription != updatedDescription;
 
             var removedUsedBy = ExistNullValue(request, assetAttributes, SystemAttributeCode.AssetUsedBy) && asset.UsedById != null;
             var removedManagedBy = ExistNullValue(request, assetAttributes, SystemAttributeCode.AssetManagedBy) && asset.ManagedById != null;
@@ -418,6 +413,16 @@ using AssetHistory = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistor
             return request.AttributeValueList.FirstOrDefault(
                 x => x.AttributeId == assetAttributes.FirstOrDefault(
                     y => y.SystemAttributeCode == attributeCode)?.Id)?.StringValue;
+        }
+
+        /// <summary>
+        /// True when the attribute is present in the request, whatever its value.
+        /// </summary>
+        private bool Sent(UpdateAssetCommand request, List<AttributeDefinition> assetAttributes, Guid attributeCode)
+        {
+            return request.AttributeValueList.Any(
+                x => x.AttributeId == assetAttributes.FirstOrDefault(
+                    y => y.SystemAttributeCode == attributeCode)?.Id);
         }
 
         /// <summary>
