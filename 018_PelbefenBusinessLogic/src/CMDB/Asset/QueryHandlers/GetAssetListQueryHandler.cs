@@ -85,18 +85,18 @@ public class GetAssetListQueryHandler : GetListQueryHandler<GetAssetListQuery, D
                 foreach (var attribute in asset.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
                     // A single dictionary value resolves to the matching entry's Value text.
-                    attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
+                    attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values?.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
 
                 // This runs after the single-value pass, so for single/multi-select and checkbox-list
                 // attributes it overwrites that text with the multi-value join.
                 foreach (var attribute in asset.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
                 {
-                    var dictValues = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
+                    var dictValues = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
 
                     // The join keeps the ID order and skips unknown IDs: IDs [b, a] against values
                     // {a:"X", b:"Y"} give "Y,X"; null IDs give "".
-                    attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(dictValues, id => id, val => val.Id, (id, val) => val.Value));
+                    attribute.StringValue = dictValues == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? []).Join(dictValues, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
                 foreach (var attribute in asset.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
