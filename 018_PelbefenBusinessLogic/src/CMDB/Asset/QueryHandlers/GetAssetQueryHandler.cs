@@ -88,9 +88,9 @@ public class GetAssetQueryHandler : GetQueryHandler<GetAssetQuery, Domain.Entiti
             {
                 attribute.StringValue = dictionaries
                     .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)
-                    .Values
+                    ?.Values
                     .FirstOrDefault(y => y.Id == attribute.DictionaryValueId)
-                    .FullPathValue;
+                    ?.FullPathValue;
             }
 
             // Multi-value lookups: StringValue becomes the full paths of the selected ids joined
@@ -103,9 +103,9 @@ public class GetAssetQueryHandler : GetQueryHandler<GetAssetQuery, Domain.Entiti
             {
                 var vals = dictionaries
                     .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)
-                    .Values;
+                    ?.Values;
 
-                attribute.StringValue = string.Join(",",
+                attribute.StringValue = vals == null ? string.Empty : string.Join(",",
                     (attribute.DictionaryValueIds ?? new List<Guid>())
                     .Join(
                         vals,
