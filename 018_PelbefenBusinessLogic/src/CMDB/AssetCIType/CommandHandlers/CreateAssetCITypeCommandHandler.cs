@@ -66,7 +66,7 @@ public class CreateAssetCITypeCommandHandler : CreateCommandHandler<CreateAssetC
                                  .Select(parentEntry => new TranslationEntryDto
                                  {
                                      LanguageCode = parentEntry.LanguageCode,
-                                     Text = parentEntry.Text + " \\ " + request.Name.GetTextOrDefault(parentEntry.LanguageCode),
+                                     Text = parentEntry.Text + " \\ " + request.Name?.GetTextOrDefault(parentEntry.LanguageCode),
                                  })
                                  .ToList(),
             };
@@ -102,9 +102,9 @@ public class CreateAssetCITypeCommandHandler : CreateCommandHandler<CreateAssetC
                         {
                             Id = Guid.NewGuid(),
                         };
-        // The form is named from the name translation in the user's language, so name must be
-        // non-null when this line runs.
-        other.Name = string.Format(lang, name.GetText(_context.UserLanguage)) ?? "unknown";
+        // The form is named from the name translation in the user's language, or "unknown" when
+        // there is no name translation.
+        other.Name = string.Format(lang, name?.GetText(_context.UserLanguage) ?? "unknown") ?? "unknown";
         other.Module = (int)MHModule.CMDB;
         other.BusinessObject = (int)BusinessObjectType.AssetCIType;
         other.Default = false;
