@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
 
             var result = daoContext.AssetCITypesRepository.GetChildsRecuresive(request.ParentCITypeId);
 
-            result.Convert<AssetCITypeDto>(x =>
+            var converted = result.Convert<AssetCITypeDto>(x =>
             {
                 var map = mapper.Map<AssetCITypeDto>(x);
 
@@ -50,7 +50,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
                 return map;
             });
 
-            return new CommandResult(result);
+            return new CommandResult(converted);
         }
     }
 }
