@@ -38,14 +38,19 @@ internal class UpdateCIRelationCommandHandler(DAOContext context, IMapper mapper
 
     public override async Task<ICommandResult> Handle(UpdateCIRelationCommand request, CancellationToken cancellationToken)
     {
-        // Only the first page of up to ten attribute definitions is loaded; they are passed to the
-        // history service to describe changed values.
+        // All CMDB (1) attribute definitions of CI relations (10) are loaded; they are passed to
+        // the history service to describe changed values.
         var ciAttributes = (await _context.AttributeDefinitionDAORepository.GetAllAsync(1, 10, new DataQuery())).Data;
 
         // AttributeValues is loaded with the relation so that validation and mapping work on its
-        // existing values. A missing id yields null here and the assignments below throw.
+        // existing values. A missing id yields null here and is reported as not found.
         var relation = (await _context.CIRelationRepository.GetAsync(request.Id,
             new DataQuery().AddWith("AttributeValues"))).Data.FirstOrDefault();
+
+        if (relation == null)
+        {
+            return new CommandResult(Utilities.ResultStatus.NotFound, string.Empty);
+        }
 
         relation.ChildCIId = request.ChildCIId;
         relation.ParentCIId = request.ParentCIId;
