@@ -48,15 +48,15 @@ public class GetCIRelationQueryHandler(
 			relation.MapDictionaryAttributes();	
 			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
 			{
-				var value = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
+				var value = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
 				attribute.StringValue = value;
 			}
 
 			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
 			{
-				List<DictionaryValue> dictionaryValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
+				List<DictionaryValue> dictionaryValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
 
-				attribute.StringValue = string.Join(",",
+				attribute.StringValue = dictionaryValue == null ? string.Empty : string.Join(",",
 				(attribute.DictionaryValueIds ?? new List<Guid>()).Join(
 					dictionaryValue,
 					id => id,
@@ -74,8 +74,11 @@ public class GetCIRelationQueryHandler(
 		return new CommandResult(result.Convert((x) =>
 		{
 			var ciRelation = mapper.Map<CIRelationDto>(x);
-			ciRelation.RelationType.NameTranslated = x.RelationType?.Name?.GetText(_context.UserLanguage);
-			ciRelation.RelationType.InverseNameTranslated = x.RelationType?.InverseName?.GetText(_context.UserLanguage);
+			if (ciRelation.RelationType != null)
+			{
+				ciRelation.RelationType.NameTranslated = x.RelationType?.Name?.GetText(_context.UserLanguage);
+				ciRelation.RelationType.InverseNameTranslated = x.RelationType?.InverseName?.GetText(_context.UserLanguage);
+			}
 			return ciRelation;
 		}));
 	}
