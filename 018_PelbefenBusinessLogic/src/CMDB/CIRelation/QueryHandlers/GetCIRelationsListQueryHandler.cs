@@ -41,7 +41,7 @@ public class GetCIRelationsListQueryHandler(
 		if (request.Recursive)
 		{
 			List<Domain.Entities.CMDB.Relations.CIRelation> relations = new List<Domain.Entities.CMDB.Relations.CIRelation>();
-			await GetRelationsRecursiveAsync(request.configurationItemId.Value, relations, request, recurence: 1, accessLevels: accessLevels);
+			await GetRelationsRecursiveAsync(request.configurationItemId.Value, relations, request, accessLevels: accessLevels);
 			data = new DataAccessResult<Domain.Entities.CMDB.Relations.CIRelation>(relations);
 		}
 		else
