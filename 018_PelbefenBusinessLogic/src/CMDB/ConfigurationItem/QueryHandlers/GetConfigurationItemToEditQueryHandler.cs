@@ -48,7 +48,7 @@ public class GetConfigurationItemToEditQueryHandler(DAOContext context, UserCond
             // are dropped; order follows DictionaryValueIds, e.g. ids [b, a] give "B,A".
             foreach (var attribute in ci.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup)))
             {
-                var values = allDictionaries!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values!;
+                var values = allDictionaries!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values ?? [];
                 attribute.StringValue = string.Join(',', (attribute.DictionaryValueIds ?? []).Join(values, id => id, val => val.Id, (id, val) => val.Value));
             }
 
