@@ -46,7 +46,10 @@ public class UpdateConfigurationItemNoteCommandHandler : UpdateCommandHandler<Up
 		var result = await GetCRUDDAORepository().GetAsync(request.Id, new DataQuery().AddWith("Attachments"));
 		var ciNoteToEdit = result.Data.FirstOrDefault();
 
-		if (ciNoteToEdit != null && ciNoteToEdit.ConfigurationItemId != request.ConfigurationItemId)
+		if (ciNoteToEdit == null)
+			return new CommandResult(ResultStatus.NotFound);
+
+		if (ciNoteToEdit.ConfigurationItemId != request.ConfigurationItemId)
 			return new CommandResult(ResultStatus.Forbidden);
 		
 		ciNoteToEdit.UpdatedByUserId = userIdentityId;
