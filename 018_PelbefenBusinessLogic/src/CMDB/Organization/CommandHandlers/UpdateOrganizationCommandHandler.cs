@@ -63,6 +63,9 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.CommandHandlers
 
             var organization = model.Data.FirstOrDefault();
 
+            if (organization == null)
+                return new CommandResult(Pelbefen.Utilities.ResultStatus.NotFound);
+
             organization!.OrganizationTypeId = request.OrganizationTypeId;
             organization.OrganizationType = new Domain.Entities.Organizations.OrganizationType { Id = request.OrganizationTypeId };
             organization.LogoFileResourceId = request.LogoFileResourceId;
