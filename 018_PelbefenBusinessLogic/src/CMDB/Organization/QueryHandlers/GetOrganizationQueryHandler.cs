@@ -64,11 +64,11 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers {
                 }
                 //DICTIONARY multiselect
                 foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect))) { 
-                    // If no definition matches, values is null and the Join below throws.
+                    // If no definition matches, values is null and StringValue becomes null.
                     var values = dictionaries.FirstOrDefault(x=>x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the stored ids and skips ids with no matching value;
                     // a null id list gives an empty string.
-                    attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds??new List<Guid>()).Join(values, id => id, val=> val.Id, (id, val) => { return val.Value;}));
+                    attribute.StringValue = values == null ? null : string.Join(",", (attribute.DictionaryValueIds??new List<Guid>()).Join(values, id => id, val=> val.Id, (id, val) => { return val.Value;}));
                 }
                 //List multiselect
                 foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect))) { 
