@@ -173,14 +173,14 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
 
                 foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
-                    attribute.StringValue = dictionaryModels!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values
-                        .FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!.Value;
+                    attribute.StringValue = dictionaryModels?.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values
+                        .FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
 
                 foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
-                    var values = dictionaryModels!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values;
-                    attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id, val => val.Id, (id, val) => val.Value));
+                    var values = dictionaryModels!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
+                    attribute.StringValue = values == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
                 foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
