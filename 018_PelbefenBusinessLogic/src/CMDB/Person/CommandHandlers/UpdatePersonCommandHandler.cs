@@ -49,6 +49,10 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.CommandHandlers
 
             var e = await GetCRUDDAORepository().GetAsync(request.Id, new DataQuery().AddWith("AttributeValues.Attribute").AddWith("DeputyManagers"));
             var person = e.Data.FirstOrDefault();
+            if (person == null)
+            {
+                return new CommandResult(ResultStatus.NotFound, "Person not found.");
+            }
             // Names are trimmed before saving; a null first or last name in the request throws
             // here.
             person.FirstName = request.FirstName.Trim();
