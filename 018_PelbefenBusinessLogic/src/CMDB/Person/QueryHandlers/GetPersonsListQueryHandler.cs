@@ -113,11 +113,11 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
                     person.MapDictionaryAttributes();
                     foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                     {
-                        attribute.StringValue = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
+                        attribute.StringValue = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values?.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                     }
                     foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                     {
-                        var catalog = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
+                        var catalog = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values ?? [];
                         attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(catalog, id => id, val => val.Id, (id, val) => val.Value));
                     }
                     foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
