@@ -27,7 +27,9 @@ namespace Pelbefen.BusinessLogic.CMDB.Role.CommandHandlers
         public override async Task<ICommandResult> Handle(DeleteRoleCommand request, CancellationToken cancellationToken)
         {
             var daoResult = await GetCRUDDAORepository().GetAsync(request.Id, new DataQuery());
-            var role = daoResult.Data!.FirstOrDefault();
+            var role = daoResult.Data?.FirstOrDefault();
+            if (role == null)
+                return new CommandResult(ResultStatus.NotFound);
             // Roles that have a SystemCode cannot be deleted.
             if (role.SystemCode != null)
                 return new CommandResult(ResultStatus.Unauthorized); //Forbidden
