@@ -375,9 +375,12 @@ using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.Confi
             }
             else if (destinationAttribute.SystemAttributeCode == SystemAttributeCode.AssetId)
             {
-                // Guid.Parse throws a FormatException on text that is not a GUID, including an
-                // empty cell, and the exception leaves this method.
-                propertyValue = Guid.Parse(propertyValueString);
+                // Text that is not a GUID, including an empty cell, leaves the Id untouched.
+                if (!Guid.TryParse(propertyValueString, out var assetId))
+                {
+                    return true;
+                }
+                propertyValue = assetId;
             }
             else if (destinationAttribute.DataType == AttributeDataType.DateTime)
             {
