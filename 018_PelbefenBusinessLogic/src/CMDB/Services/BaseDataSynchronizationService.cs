@@ -252,6 +252,11 @@ using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.Confi
                 return asset;
             }
 
+            if (GetNoIdentification())
+            {
+                return asset;
+            }
+
             var identificationParameters = GetIdentificationParameters(o).FirstOrDefault();
             // Only the first identification pair is used; a null or empty source value throws and
             // the caller skips the record without logging.

@@ -146,7 +146,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             }
 
             // If no agent then use other identification parameters
-            if (agent != null)
+            if (agent != null || config.ObjectsIdentification.NoIdentification == true)
             {
                 return agent;
             }
