@@ -262,8 +262,6 @@ using Person = Pelbefen.Domain.Entities.Users.Person;
                 Id = Guid.NewGuid(),
             };
 
-            MapFields(sourceObject, result, mappings);
-
             if (!await MapFields(sourceObject, result, mappings)) {
                 return null;
             }
