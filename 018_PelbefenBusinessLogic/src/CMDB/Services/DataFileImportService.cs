@@ -115,9 +115,9 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 			var rowIndex = 2;
 			foreach (var c in content)
 			{
-				// Empty rows are skipped before rowIndex advances, so after a blank line the
-				// colour lands one row above the matching row.
-				if (RowIsEmpty(c)) continue;
+				// Empty rows are skipped, but rowIndex still advances so colours stay on the
+				// matching row.
+				if (RowIsEmpty(c)) { rowIndex++; continue; }
 				processedRecords++;
 				var importTuple = await TryProcessObject(c, rowIndex);
 				// Only a thrown exception makes result false; ordinary failures are counted in
@@ -153,7 +153,7 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 
 		/// <summary>
 		/// Counters are moved into importResult only after a successful commit. On a failed commit
-		/// they keep their values and are added again with the next batch that commits.
+		/// the exception is logged and rethrown, so the import ends with an error.
 		/// </summary>
 		private async Task TryCommitAsync()
 		{
@@ -170,6 +170,7 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 			catch (Exception ex)
 			{
 				logger.LogError("DataFileImportService 140 " + ex.ToString(), ex);
+				throw;
 			}
 		}
 
@@ -334,8 +335,7 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 			ITMBaseAction.ResourceAddOrUpdateParams workstationResource = null;
 			ITMBaseAction.ResourceRelationAddOrUpdateParams workstationRelation = null;
 			var _models = new List<BaseModel>();
-			// A model matching more than one identification parameter is added once per parameter.
-			// That counts as several matches, so such a row is skipped.
+			// A model matching more than one identification parameter is added only once.
 			foreach (var identificationParam in GetIdentificationParameters(rowValues))
 			{
 				foreach (var model in models)
@@ -354,7 +354,7 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 					}
 						
 
-					if (nestedValues.Any(val => val != null && val.Equals(deqValue)))
+					if (nestedValues.Any(val => val != null && val.Equals(deqValue)) && !_models.Contains(model))
 						_models.Add(model);
 				}
 			}
@@ -817,7 +817,8 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 		/// </summary>
 		private void AddToVendorModelsToAddOrUpdateDictionary(string vendor, string model)
 		{
-			// A null vendor throws here, because ToUpper is called before any null check.
+			// A missing vendor adds nothing.
+			if (string.IsNullOrEmpty(vendor)) return;
 			var uniqueVendor = vendorModelsToAddOrUpdate.Where(x => x.Key.ToUpper() == vendor.ToUpper()).Select(x => x.Key).FirstOrDefault();
 			if (!string.IsNullOrEmpty(vendor) && string.IsNullOrEmpty(uniqueVendor))
 			{
