@@ -375,12 +375,17 @@ public class IssueCategoryDataFileImportService : DataFileImportService
         }
         else if ((destinationAttribute.Name == "Position"))
         {
-            (destinationObject as IssueCategory).OrderIndex = int.Parse(strValueSource);
+            if (int.TryParse(strValueSource, out var position))
+            {
+                (destinationObject as IssueCategory).OrderIndex = position;
+            }
         }
         else if ((destinationAttribute.Name == "IssueType"))
         {
-            (destinationObject as IssueCategory).IssueTypeId =
-                new Guid((propertyValue?.ToString() ?? "").Trim());
+            if (propertyValue is Guid issueTypeId)
+            {
+                (destinationObject as IssueCategory).IssueTypeId = issueTypeId;
+            }
         }
         else if ((destinationAttribute.Name == "IssueCategoryIcon"))
         {
