@@ -353,7 +353,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                     if (attributeValue != null)
                         agentToEdit.AttributeValues.Add(attributeValue);
                 }
-                else if (!hasAttributeCustomAttribute && isAttributeCoreProp)
+                else if (!hasAttributeCustomAttribute && isAttributeCoreProp && hasCoreAttribute)
                 {
                     UpdateAgentProperty(agentToEdit, agentPropName, item, source);
                 }
@@ -361,15 +361,15 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 {
                     var sourceAttributeValue = typeof(KaseyaAgentItem).GetProperty(source).GetValue(item, null);
 
-                    if (sourceAttributeValue.GetType() != typeof(string))
+                    if (sourceAttributeValue != null && sourceAttributeValue.GetType() != typeof(string))
                     {
                         LogError($"Agent attribute value expects value of type string from Kaseya agent");
+                        continue;
                     }
 
-                    // The cast runs even after the type error is logged, so a non-string source
-                    // property still throws InvalidCastException here. A null property value
-                    // throws earlier, at GetType.
-                    var attributeValue = await GetOrUpdateAgentAttributeValue(agentToEdit, destinationAttributeId, (string)sourceAttributeValue);
+                    // Only string or null values reach this cast; non-string source values are
+                    // skipped above.
+                    var attributeValue = await GetOrUpdateAgentAttributeValue(agentToEdit, destinationAttributeId, (string?)sourceAttributeValue);
 
                     if (attributeValue != null)
                         agentToEdit.AttributeValues.Add(attributeValue);
