@@ -133,8 +133,10 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 			else if (destinationAttribute.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.LicenseInventoryLicenseKind)
 			{
 				// Passing through float truncates toward zero, so "2.9" becomes 2. A null from
-				// GetNumeric is not defaulted here, unlike the quantity fields.
-				propertyValue = (int)(float)GetNumeric(strValue);
+				// GetNumeric leaves the kind unset, unlike the quantity fields.
+				var kindValue = GetNumeric(strValue);
+				if (kindValue == null) return true;
+				propertyValue = (int)(float)kindValue;
 			}
 			else if (destinationAttribute.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.LicenseInventorySoftwareProduct)
 			{
