@@ -134,7 +134,7 @@ using Organization = Pelbefen.Domain.Entities.Organizations.Organization;
 				// entry itself.
 				if (paths.Count > 2)
 				{
-					Parent = locationStructures.Where(x => x.Name == paths[1] && x.OrganizationId == actOrganization.Id).FirstOrDefault();
+					Parent = locationStructures.Where(x => x.Name == paths[1] && x.ParentId == null && x.OrganizationId == actOrganization.Id).FirstOrDefault();
 					if (Parent != null)
 					{
 
