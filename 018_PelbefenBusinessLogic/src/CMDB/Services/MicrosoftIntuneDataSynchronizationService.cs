@@ -68,9 +68,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 ? d.EthernetMacAddress
                 : d.WiFiMacAddress,
 
-            [WiFiMacAddressSource] = d => !string.IsNullOrWhiteSpace(d.EthernetMacAddress)
-                ? d.EthernetMacAddress
-                : d.WiFiMacAddress,
+            [WiFiMacAddressSource] = d => d.WiFiMacAddress,
 
             [PhysicalMemoryInMegabytesSource] = d => d.PhysicalMemoryInBytes / 1024 / 1024,
         };
