@@ -125,7 +125,7 @@ using OrganizationalStructure = Pelbefen.Domain.Entities.Organizations.Organizat
                 // the organization and has no parent.
                 if(paths.Count > 2)
                 {
-                    retVal = organizationalStructures.Where(x => x.Name == paths[1] && x.OrganizationId == actOrganization.Id).FirstOrDefault();
+                    retVal = organizationalStructures.Where(x => x.Name == paths[1] && x.ParentId == null && x.OrganizationId == actOrganization.Id).FirstOrDefault();
                     if(retVal != null)
                     {
                         for (int i = 2; i < paths.Count - 1; i++)
