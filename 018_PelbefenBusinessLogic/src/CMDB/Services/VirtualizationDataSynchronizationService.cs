@@ -160,6 +160,7 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
         // Clusters are synchronized with their hosts first, so those hosts get ParentId set to the
         // cluster. The standalone host list that follows edits hosts that already exist, and
         // EditHost never overwrites ParentId.
+        await this.SynchronizeClusterHostCategories(clusters);
         await this.SynchronizeClustersWithHostList(clusters, virtualizationType);
         this.LogDebug($"Synchronize clusters with host list has been completed!");
 
@@ -253,10 +254,28 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
         }
     }
 
+    private async Task SynchronizeClusterHostCategories(List<Cluster> clusters)
+    {
+        var categories = new List<VCategoryTagValue>();
+        foreach (var h in clusters.SelectMany(x => x.Hosts))
+        {
+            var tags = (h.Tags ?? new List<VTagValue>()).Concat(h.Machines.SelectMany(m => m.Tags ?? new List<VTagValue>()));
+            foreach (var t in tags)
+            {
+                if (t.Category != null && !categories.Any(c => t.Category.VIdUrn == c.VIdUrn))
+                {
+                    categories.Add(t.Category);
+                }
+            }
+        }
+
+        await this.SynchronizeCategoriesTags(categories);
+    }
+
     /// <summary>
     /// Categories are collected before any host is saved, because SynchronizeCategoriesTags writes
     /// each stored category Guid back into v.Id, which new tags then use as VCategoryId. VM tags
-    /// are read only for hosts whose own Tags list is non-null.
+    /// are read for every host, and null tag lists are skipped.
     /// </summary>
     private async Task SynchronizeHostsWithVirtualMachineList(List<VMHost> hosts, VirtualizationType virtualizationType)
     {
@@ -272,15 +291,15 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
                         categories.Add(t.Category);
                     }
                 }
+            }
 
-                foreach (var m in h.Machines)
+            foreach (var m in h.Machines)
+            {
+                foreach (var t in m.Tags ?? new List<VTagValue>())
                 {
-                    foreach (var t in m.Tags)
+                    if (t.Category != null && !categories.Any(c => t.Category.VIdUrn == c.VIdUrn))
                     {
-                        if (t.Category != null && !categories.Any(c => t.Category.VIdUrn == c.VIdUrn))
-                        {
-                            categories.Add(t.Category);
-                        }
+                        categories.Add(t.Category);
                     }
                 }
             }
@@ -328,8 +347,8 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
     }
 
     /// <summary>
-    /// The element's children are synchronized and committed together. clusterId is applied only
-    /// when the host is new.
+    /// The element's children are synchronized and committed together. clusterId is applied
+    /// whenever it is given.
     /// </summary>
     private async Task<Guid?> SynchronizeHost(VMHost h, VirtualizationType virtualizationType, Guid? clusterId = null)
     {
@@ -339,6 +358,10 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
             var infrastructureHost = (await context.VInfrastructureElementRepository.GetAsync(hostId.Value)).Data.FirstOrDefault();
 
             this.EditHost(infrastructureHost, h, virtualizationType);
+            if (clusterId != null)
+            {
+                infrastructureHost.ParentId = clusterId;
+            }
 
             await context.VInfrastructureElementRepository.EditAsync(infrastructureHost);
         }
