@@ -19,13 +19,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // below still runs.
             switch (context.UserLanguage)
             {
-                // Apart from the first, these texts mark the insertion point with the
+                // These texts mark the insertion point with the
                 // '%CommentContent%' token. Callers that fill in the text must recognise the same
                 // token.
                 case LanguageCode.EN_US:
                     await context.AIPromptDefinitionRepository.AddAsync(new AIPromptDefinition()
                     {
-                        Text = "Write a knowledge base article for the Service Desk system based on the user's comment: '{0}'.",
+                        Text = "Write a knowledge base article for the Service Desk system based on the user's comment: '%CommentContent%'.",
                         ShortcutText = "Write a knowledge base article",
                         ShortcutIcon = "fa-duotone fa-pen-to-square"
                     });
