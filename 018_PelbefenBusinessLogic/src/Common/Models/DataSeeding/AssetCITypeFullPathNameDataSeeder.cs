@@ -23,9 +23,10 @@ public class AssetCITypeFullPathNameDataSeeder : IDataSeeder
 
         // A pass can only fill children whose parent already has a path, so repeating covers one
         // more level per pass. A type whose parent is missing from the list, or whose chain loops,
-        // never gets a path, and this loop then never ends.
+        // never gets a path, so the loop stops once a pass leaves no fewer types without a path.
         while (types.Any(x => string.IsNullOrEmpty(x.FullPathName?.GetText(context.UserLanguage))))
         {
+            var remaining = types.Count(x => string.IsNullOrEmpty(x.FullPathName?.GetText(context.UserLanguage)));
             foreach (var type in types.Where(x => string.IsNullOrEmpty(x.FullPathName?.GetText(context.UserLanguage))))
             {
                 // The parent is looked up in the in-memory list, so a path set earlier in the same
@@ -58,6 +59,11 @@ public class AssetCITypeFullPathNameDataSeeder : IDataSeeder
                     );
                     await context.AssetCITypesRepository.EditAsync(type);
                 }
+            }
+
+            if (types.Count(x => string.IsNullOrEmpty(x.FullPathName?.GetText(context.UserLanguage))) >= remaining)
+            {
+                break;
             }
         }
 
