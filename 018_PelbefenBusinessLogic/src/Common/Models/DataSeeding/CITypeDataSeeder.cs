@@ -151,13 +151,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 SystemTypeCode = SystemAssetCITypeCode.DataSet,
                 Name = Translation.Create(
-                    key: "AssetCIType_ITSystem_Name",
+                    key: "AssetCIType_DataSet_Name",
                     en: "Data set",
                     pl: "Zbiór danych",
                     de: "Datensatz",
                     es: "Conjunto de datos"),
                 FullPathName = Translation.Create(
-                    key: "AssetCIType_Workstation_FullPathName",
+                    key: "AssetCIType_DataSet_FullPathName",
                     en: "Data set",
                     pl: "Zbiór danych",
                     de: "Datensatz",
