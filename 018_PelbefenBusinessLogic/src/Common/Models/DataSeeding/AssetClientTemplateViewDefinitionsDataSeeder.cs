@@ -19,10 +19,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var views = viewDefinitionRepositoryResult.Data;
 
             var repositoryResult = await context.AssetCITypesRepository.GetAllAsync(new Utilities.DataQueries.DataQuery().AddWith("Name.Entries"));
-            // The result is never used below; the fallback lookup throws if no user exists at all.
+            // The result is never used below; it is null if no user exists at all.
             Guid? firstUserId =
                 (await context.UserIdentityRepository.GetFirstOrDefaultAsync("admin")).Data.FirstOrDefault()?.Id
-                ?? (await context.UserIdentityRepository.GetAllAsync()).Data.FirstOrDefault().Id;
+                ?? (await context.UserIdentityRepository.GetAllAsync()).Data.FirstOrDefault()?.Id;
 
             var types = repositoryResult.Data;
 
