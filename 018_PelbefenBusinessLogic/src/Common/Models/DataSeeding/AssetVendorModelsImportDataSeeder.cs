@@ -84,9 +84,8 @@ public class AssetVendorModelsImportDataSeeder : IDataSeeder
         var csvString = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "AssetVendorModels.csv"));
 
         var i = -1;
-        // Rows are split on CRLF only; a file with LF line endings reads as a single header row
-        // and yields nothing.
-        foreach (var row in csvString.Split("\r\n"))
+        // Rows are split on CRLF or LF line endings.
+        foreach (var row in csvString.Replace("\r\n", "\n").Split("\n"))
         {
             i++;
             // The first row is a header and is skipped.

@@ -438,9 +438,8 @@ public class LicensesDataSeeder : IDataSeeder
         string resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources", "SoftwareProducts.csv");
         string csv = File.ReadAllText(resourcesPath);
         int i = -1;
-        // Rows are split on "\r\n" only. A file with bare "\n" line endings reads as a single
-        // header row, so the result is an empty list.
-        foreach (string row in csv.Split("\r\n"))
+        // Rows are split on "\r\n" or "\n" line endings.
+        foreach (string row in csv.Replace("\r\n", "\n").Split("\n"))
         {
             i++;
             // The first row is a header and is skipped.
