@@ -13,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            // All three fields are created as unique, shown on forms and not user defined.
+            // The fax number field is created as unique; all three are shown on forms and not user defined.
             var attributes = new AttributeDefinition[]
             {
                 // ContactFaxNumber
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     "Datum des Beschäftigungsbeginns",
                     "Fecha de inicio de empleo",
                     required: false,
-                    unique: true,
+                    unique: false,
                     awaiableForForm: true),
 
                 // PersonNotes
@@ -64,7 +64,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     "Personennotizen",
                     "Notas de la persona",
                     required: false,
-                    unique: true,
+                    unique: false,
                     awaiableForForm: true),
             };
 
