@@ -30,7 +30,7 @@ public class CIDescriptionAttributeDataSeeder : IDataSeeder
             AttributeDataType.String,
             AttributeControlType.MultiLineText,
             SystemAttributeCode.CIDescription,
-            "CIType",
+            "CIDescription",
             "Opis",
             "Description",
             "Beschreibung",
