@@ -33,9 +33,8 @@ public class CIRelationTypeFormDefinitionDataSeeder : IDataSeeder
             _ => ""
         };
 
-        // Name.Entries is loaded so the names can be translated, but InverseName is not requested
-        // here.
-        var ciRelationTypes = (await context.CIRelationTypesRepository.GetAllAsync(new DataQuery().AddWith("Name.Entries"))).Data;
+        // Name.Entries and InverseName.Entries are loaded so both names can be translated.
+        var ciRelationTypes = (await context.CIRelationTypesRepository.GetAllAsync(new DataQuery().AddWith("Name.Entries").AddWith("InverseName.Entries"))).Data;
 
         // Relation types seeded after this runs get no default form from it.
         foreach (var ciRelationType in ciRelationTypes)
