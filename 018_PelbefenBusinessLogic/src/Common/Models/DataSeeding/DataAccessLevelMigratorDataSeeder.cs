@@ -4,6 +4,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
+using System.Runtime.CompilerServices;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
@@ -23,13 +24,15 @@ public class DataAccessLevelMigratorDataSeeder : IDataSeeder
         {
             // The same mapping is applied to both kinds of level so they end up with matching
             // types.
-            level.AccessLevelType = GetDataAccessLevel(level.Module.Value, level.BusinessObject.Value, level.SubObject);
+            try { level.AccessLevelType = GetDataAccessLevel(level.Module.Value, level.BusinessObject.Value, level.SubObject); }
+            catch (SwitchExpressionException) { continue; }
             await context.UserConditionalDataAccessLevelRepository.EditAsync(level);
         }
 
         foreach (var level in concreteLevels.Where(x => x.Module.HasValue && x.BusinessObject.HasValue))
         {
-            level.AccessLevelType = GetDataAccessLevel(level.Module.Value, level.BusinessObject.Value, level.SubObject);
+            try { level.AccessLevelType = GetDataAccessLevel(level.Module.Value, level.BusinessObject.Value, level.SubObject); }
+            catch (SwitchExpressionException) { continue; }
             await context.UserConcreteDataAccessLevelRepository.EditAsync(level);
         }
 
@@ -39,7 +42,7 @@ public class DataAccessLevelMigratorDataSeeder : IDataSeeder
 
     /// <summary>
     /// The switches have no default arms, so a combination not listed throws
-    /// SwitchExpressionException; one unmapped level stops the run before the commit.
+    /// SwitchExpressionException; the seeder skips such a level and leaves it untouched.
     /// </summary>
     public DataAccessLevelType GetDataAccessLevel(MHModule module, BusinessObjectType objectType, BusinessObjectType? subObjectType)
     {
