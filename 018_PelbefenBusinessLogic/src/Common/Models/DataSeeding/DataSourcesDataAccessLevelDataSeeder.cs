@@ -67,7 +67,7 @@ public class DataSourcesDataAccessLevelDataSeeder : IDataSeeder
         {
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
-            CheckMode = UserConditionalGroupCheckMode.Any,
+            CheckMode = UserConditionalGroupCheckMode.All,
             Name = adminGroupName,
             SystemTypeCode = SystemTypeCode.UserConditionalGroup_UserIsAdmin,
             ConditionDefinitions = new List<UserConditionDefinition>
