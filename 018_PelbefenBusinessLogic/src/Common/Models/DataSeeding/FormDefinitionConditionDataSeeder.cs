@@ -37,13 +37,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
                 await context.FormDefinitionRepository.EditAsync(incidentDefaultForm);
 
-                // The condition below reads incidentIssueType.Id directly, so an incident form
-                // without a matching issue type stops the seeding.
+                // The condition below reads incidentIssueType.Id, so it is only added when a
+                // matching issue type exists.
                 var incidentIssueType = types.FirstOrDefault(x => x.SystemTypeCode == IssueTypeCode.Incident);
 
                 // RightOperandValue holds issue type ids as JSON, and only tickets whose
                 // IssueType.Id is in that list match the condition.
-                var incidentDefaultFormCondition = new FormDefinitionCondition()
+                var incidentDefaultFormCondition = incidentIssueType == null ? null : new FormDefinitionCondition()
                 {
                     Id = System.Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
@@ -60,7 +60,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
                 // A new condition with a fresh Guid is added on each run; nothing checks for one
                 // made by an earlier run.
-                await context.FormDefinitionCondition.AddAsync(incidentDefaultFormCondition);
+                if (incidentDefaultFormCondition != null)
+                    await context.FormDefinitionCondition.AddAsync(incidentDefaultFormCondition);
             }
 
             var taskDefaultForm = issueforms.FirstOrDefault(x => x.SystemFormCode == SystemFormCode.ToDoTask);
@@ -73,10 +74,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
                 await context.FormDefinitionRepository.EditAsync(taskDefaultForm);
 
-                // As with incidents, taskIssueType.Id is read without a null check.
+                // As with incidents, the condition is only added when taskIssueType exists.
                 var taskIssueType = types.FirstOrDefault(x => x.SystemTypeCode == IssueTypeCode.Task);
 
-                var taskDefaultFormCondition = new FormDefinitionCondition()
+                var taskDefaultFormCondition = taskIssueType == null ? null : new FormDefinitionCondition()
                 {
                     Id = System.Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
@@ -91,7 +92,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     FormDefinitionId = taskDefaultForm.Id
                 };
 
-                await context.FormDefinitionCondition.AddAsync(taskDefaultFormCondition);
+                if (taskDefaultFormCondition != null)
+                    await context.FormDefinitionCondition.AddAsync(taskDefaultFormCondition);
             }
 
             
