@@ -38,9 +38,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Informer
                 {
                     transl1 = "Anonymer Bericht";
                     transl2 = "Problem";
-                    // The DE branch reuses the Polish subject text, so German users get a Polish
-                    // default subject.
-                    transl3 = "Wniosek dot.naruszeń prawa";
+                    // The DE branch sets a German default subject.
+                    transl3 = "Meldung von Rechtsverstößen";
                 }
 
             // The null-forgiving Value below throws if no Incident issue type exists, so issue
