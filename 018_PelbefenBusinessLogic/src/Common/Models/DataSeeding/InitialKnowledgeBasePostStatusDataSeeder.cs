@@ -75,7 +75,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             foreach (var post in knowledgeBasePosts)
             {
                 // Maps each post's existing enum Status to the new status row; a post with a null
-                // Status throws at .Value.
+                // Status is left unlinked.
+                if (post.Status == null) continue;
                 post.PostStatusId = languages[post.Status.Value].Id;
                 await context.KnowledgeBasePostRepository.EditAsync(post);
             }
