@@ -14,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 		public async Task SeedDataAsync(DAOContext context)
 		{
 			var resolveDescription = IssueCommentType.CreateSystem("ResolveDescription", "Opis rozwiązania", "Resolve", "Lösen", "Descripción de la solución", "", "", "", "", SystemIssueCommentTypeCode.ResolveDescription);
-			var issueCommentType_CloseDescription = IssueCommentType.CreateSystem("CloseDescription", "Opis zamknięcia", "Resolve", "Lösen", "Descripción de cierre", "", "", "", "", SystemIssueCommentTypeCode.CloseDescription);
+			var issueCommentType_CloseDescription = IssueCommentType.CreateSystem("CloseDescription", "Opis zamknięcia", "Close", "Schließen", "Descripción de cierre", "", "", "", "", SystemIssueCommentTypeCode.CloseDescription);
 			await context.IssueCommentTypeRepository.AddAsync(resolveDescription);
 			await context.IssueCommentTypeRepository.AddAsync(issueCommentType_CloseDescription);
 			// Both inserts are saved together in one commit, after both adds.
