@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 					{
 						// Past the right edge the widget moves down a row, so a widget wider than
 						// eight columns ends up below all others.
-						if (widget.X + widget.Width > columns)
+						if (widget.X + widget.Width >= columns)
 						{
 							widget.Y++;
 							widget.X = 0;
