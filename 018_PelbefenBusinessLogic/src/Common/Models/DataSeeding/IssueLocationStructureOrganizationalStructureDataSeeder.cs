@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Struktura lokalizacyjna",
                 "Location structure",
                 "Standortstruktur",
-                "Plantilla de tareas",
+                "Estructura de ubicación",
                 AttributeDataType.List,
                 SystemAttributeCode.IssueLocationStructure,
                 AttributeControlType.LocationStructure);
