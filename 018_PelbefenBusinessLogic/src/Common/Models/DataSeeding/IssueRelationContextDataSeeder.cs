@@ -13,13 +13,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             var userLanguge = context.UserLanguage;
 
-            // All labels stay empty for any language other than en_US, pl_PL or de_DE.
-            string observerLabel = "";
-            string assigneeLabel = "";
-            string newPersonLabel = "";
-            string subcontractorLabel = "";
-            string organizationLabel = "";
-            string attachmentContentLabel = "";
+            // All labels default to English for any language other than en_US, pl_PL or de_DE.
+            string observerLabel = "Observer";
+            string assigneeLabel = "Assignee";
+            string newPersonLabel = "New person";
+            string subcontractorLabel = "Subcontractor";
+            string organizationLabel = "Organization";
+            string attachmentContentLabel = "Attachment (content)";
 
             if (userLanguge == LanguageCode.EN_US)
             {
