@@ -37,7 +37,7 @@ public class IssueTypeDataSeeder : IDataSeeder
             Id = serviceId,
             DralaDexId = context.DralaDexId,
             Mask = "%yyyy%/%Auto%",
-            Name = Translation.CreateSystem("IssueType_Incydent", "Request", "Usługa", "Anfrage", "Solicitud"),
+            Name = Translation.CreateSystem("IssueType_Request", "Request", "Usługa", "Anfrage", "Solicitud"),
             OrderIndex = 1,
             SystemTypeCode = IssueTypeCode.Request,
         };
@@ -46,7 +46,7 @@ public class IssueTypeDataSeeder : IDataSeeder
             Id = toDoTaskId,
             DralaDexId = context.DralaDexId,
             Mask = "%yyyy%/%Auto%",
-            Name = Translation.CreateSystem("IssueType_Incydent", "Task", "Zadanie", "Aufgabe", "Tarea"),
+            Name = Translation.CreateSystem("IssueType_Task", "Task", "Zadanie", "Aufgabe", "Tarea"),
             OrderIndex = 2,
             SystemTypeCode = IssueTypeCode.Task,
         };
