@@ -11,15 +11,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 public class ObserverEventDataSeeder : IDataSeeder
 {
     /// <summary>
-    /// Adds an event definition with code 26 in module 0 and renames the inner-process comment
-    /// event, using names in the context's user language.
+    /// Adds an event definition with code 26 in module 0 and renames the assign-observer event,
+    /// using names in the context's user language.
     /// </summary>
     public async Task SeedDataAsync(DAOContext context)
     {
         var langugage = context.UserLanguage;
-        string defIssue = "";
-        string transl2 = "";
-        // For any language other than English, Polish or German both names stay empty strings.
+        string defIssue = "Assigning oneself as an observer to a ticket";
+        string transl2 = "Assign an observer to the report";
+        // For any language other than English, Polish or German both names use the English text.
         if (langugage == LanguageCode.EN_US)
         {
             defIssue = "Assigning oneself as an observer to a ticket";
@@ -39,7 +39,7 @@ public class ObserverEventDataSeeder : IDataSeeder
         // This always adds a new row, so running the seeder again adds a second definition with
         // code 26.
         await context.EventDefinitionRepository.AddAsync(New(26, 0, defIssue));
-        var eventDef10 = (await context.EventDefinitionRepository.GetByCode((int)Pelbefen.Shared.EventType.AddedCommnetToIssue))
+        var eventDef10 = (await context.EventDefinitionRepository.GetByCode((int)Pelbefen.Shared.EventType.AssignIssueObserver))
             .Data.FirstOrDefault();
         // The rename is skipped when no event with that code exists; the new definition is still
         // added.
