@@ -70,12 +70,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // FullAccessToServicedeskConfigurationDictionaries
             var parentHelpdeskConfigurationId = helpdeskConfigurationPermissionId;
 
-            await context.Permissions.AddAsync(new Permission((int)PermissionCode.FullAccessToServicedeskConfigurationDictionaries, PermissionCode.FullAccessToServicedeskConfigurationDictionaries.ToString(), context.DralaDexId) { ParentId = parentHelpdeskConfigurationId.Value });
+            var servicedeskConfigurationDictionaries = new Permission((int)PermissionCode.FullAccessToServicedeskConfigurationDictionaries, PermissionCode.FullAccessToServicedeskConfigurationDictionaries.ToString(), context.DralaDexId) { Id = Guid.NewGuid(), ParentId = parentHelpdeskConfigurationId.Value };
+            await context.Permissions.AddAsync(servicedeskConfigurationDictionaries);
 
             // subpermissions
             var issueSourcePermisison = new Permission((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId)
             {
-                ParentId = parentHelpdeskConfigurationId.Value,
+                ParentId = servicedeskConfigurationDictionaries.Id,
                 Children = new List<Permission>()
                 {
                     new Permission((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(),context.DralaDexId),
@@ -87,7 +88,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var issueCommentTypePermisison = new Permission((int)PermissionCode.FullAccessToIssueTypes, PermissionCode.FullAccessToIssueTypes.ToString(), context.DralaDexId)
             {
-                ParentId = parentHelpdeskConfigurationId.Value,
+                ParentId = servicedeskConfigurationDictionaries.Id,
                 Children = new List<Permission>()
                 {
                     new Permission((int)PermissionCode.AccessToPreviewIssueTypeList, PermissionCode.AccessToPreviewIssueTypeList.ToString(),context.DralaDexId),
