@@ -81,6 +81,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                 .Where(x => x.Name.ToLower() == name.ToLower()),
                                dataQuery);
         }
+        public virtual Task<DataAccessResult<UserConditionalDataAccessGroup>> GetBySystemCode(DataQuery dataQuery, Guid systemCode)
+        {
+            return GetAllAsync(GetEntityRepository().Where(x => x.SystemTypeCode == systemCode), dataQuery);
+        }
         public virtual Task<DataAccessResult<UserConditionalDataAccessGroup>> GetAllBySystemTypeCodeAsNoTracking(DataQuery dataQuery, Guid systemTypeCode)
         {
             return GetAllAsync(GetEntityRepository()

@@ -225,12 +225,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // 4. SEED / SYNC ACCESS LEVELS (Data Access Groups)
             // ==========================================
 
-            var adminLevel = (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), adminReadWriteLevelName)).Data?.FirstOrDefault();
-            // Access levels are looked up only by localized name, never by system code, so a level
-            // renamed after tagging is not found and a new one is added.
-            var agentLevel = (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), agentReadWriteLevelName)).Data?.FirstOrDefault();
-            var nonAgentLevel = (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), clientReadWriteLevelName)).Data?.FirstOrDefault();
-            var nonAgentReadOnlyLevel = (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), clientReadOnlyLevelName)).Data?.FirstOrDefault();
+            var adminLevel = (await context.UserConditionalDataAccessGroupRepository.GetBySystemCode(new DataQuery(), SystemTypeCode.UserConditionalDataAccessGroup_AgentAdminReadWrite)).Data?.FirstOrDefault() ??
+                             (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), adminReadWriteLevelName)).Data?.FirstOrDefault();
+            // Access levels are looked up by system code first and fall back to the localized name,
+            // so a level renamed after tagging is still found.
+            var agentLevel = (await context.UserConditionalDataAccessGroupRepository.GetBySystemCode(new DataQuery(), SystemTypeCode.UserConditionalDataAccessGroup_AgentReadWrite)).Data?.FirstOrDefault() ??
+                             (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), agentReadWriteLevelName)).Data?.FirstOrDefault();
+            var nonAgentLevel = (await context.UserConditionalDataAccessGroupRepository.GetBySystemCode(new DataQuery(), SystemTypeCode.UserConditionalDataAccessGroup_NotAgentReadWrite)).Data?.FirstOrDefault() ??
+                                (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), clientReadWriteLevelName)).Data?.FirstOrDefault();
+            var nonAgentReadOnlyLevel = (await context.UserConditionalDataAccessGroupRepository.GetBySystemCode(new DataQuery(), SystemTypeCode.UserConditionalDataAccessGroup_NotAgentReadOnly)).Data?.FirstOrDefault() ??
+                                        (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), clientReadOnlyLevelName)).Data?.FirstOrDefault();
 
 
             // An existing level keeps its group link and access level; only the system code is
