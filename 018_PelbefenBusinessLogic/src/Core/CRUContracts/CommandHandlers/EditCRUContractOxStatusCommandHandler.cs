@@ -36,6 +36,13 @@ public class EditCRUContractOxStatusCommandHandler : IRequestHandler<EditCRUCont
 
         var resultDto = new PublishCRUContractDto();
 
+        if (item == null)
+        {
+            resultDto.Success = false;
+            resultDto.Message = "Nie udało się zmienić statusu";
+            return new CommandResult(new DataAccessResult<PublishCRUContractDto>(new List<PublishCRUContractDto>() { resultDto }));
+        }
+
         var before = item.OxStatus;
         var action = request.Action;
 
