@@ -175,8 +175,18 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
             contract.OxStatusChangeDate = DateTime.Now;
             contract.PublishedByUserId = this.context.UserIdentityId;
             // A second call fetches the agreement to read its system number, so a failure here
-            // happens after the registry has already accepted the contract, and nothing is saved.
-            contract.CRUSystemNumber = (await client.Agreements.GetAsync(contract.AgreementId.Value, cancellationToken)).NumerSystemowy.ToString();
+            // happens after the registry has already accepted the contract, and the rest is still saved.
+            try
+            {
+                contract.CRUSystemNumber = (await client.Agreements.GetAsync(contract.AgreementId.Value, cancellationToken)).NumerSystemowy.ToString();
+            }
+            catch (Exception ex)
+            {
+                logger.LogWarning(
+                    ex,
+                    "Nie udało się pobrać numeru systemowego umowy z CRU. ContractId={ContractId}",
+                    contract.Id);
+            }
             // An ordinal number is assigned only on first publication and then kept, so
             // republishing never renumbers the contract.
             contract.OxOrdinalNumber = contract.OxOrdinalNumber ?? (await context.CRUContractRepository.GetLatestOrdinalNumber() + 1);
