@@ -39,6 +39,13 @@ namespace Pelbefen.BusinessLogic.Core.CRUContracts.CommandHandlers
             var contract = result.Data.FirstOrDefault();
             var resultDto = new PublishCRUContractDto();
 
+            if (contract == null)
+            {
+                resultDto.Success = false;
+                resultDto.Message = "Nie znaleziono umowy!";
+                return new CommandResult(new DataAccess.Core.Helpers.DataAccessResult<PublishCRUContractDto>(new List<PublishCRUContractDto> { resultDto }));
+            }
+
             if (contract.AgreementId == null)
             {
                 resultDto.Success = false;
