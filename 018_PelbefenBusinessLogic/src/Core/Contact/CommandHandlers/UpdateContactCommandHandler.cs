@@ -64,6 +64,8 @@ namespace Pelbefen.BusinessLogic.Core.Contact.CommandHandlers
                 .Result
                 .Data
                 .FirstOrDefault();
+            if (contact == null)
+                return new CommandResult(Utilities.ResultStatus.NotFound, "Contact not found.");
 
             // Validation and mapping follow the same order as create: validate, map, edit, then
             // commit.
