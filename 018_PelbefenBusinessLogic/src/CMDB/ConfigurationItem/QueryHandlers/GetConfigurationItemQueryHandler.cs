@@ -39,11 +39,11 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
                 conf.MapDictionaryAttributes();
                 foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
-                    attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!.Value;
+                    attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect)))
                 {
-                     List<DictionaryValue> values = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values;
+                     List<DictionaryValue> values = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values ?? [];
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect)))

@@ -106,7 +106,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the selected ids and drops ids with no matching
                     // value, for example ids [b, x] with values {b: "Red"} give "Red".
-                    attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>())
+                    attribute.StringValue = values == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>())
                         .Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 // - handle string multiple

@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Multi-choice dictionary ids are joined into comma-separated text; a null id
                     // list gives an empty string.
-                    attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>())
+                    attribute.StringValue = values == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>())
                         .Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 // - handle string multiple

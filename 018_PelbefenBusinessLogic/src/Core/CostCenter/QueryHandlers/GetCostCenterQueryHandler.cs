@@ -72,17 +72,17 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
                     // Single-value dictionary attribute: StringValue becomes the display text of
                     // the selected value, for example DictionaryValueId pointing at the value
                     // "North" gives StringValue "North".
-                    attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
+                    attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 // Multi-value dictionary attributes are handled after the single-value pass, so
                 // their joined text replaces anything that pass wrote.
                 foreach (var attribute in costCenter.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
                 {
-                    var dictionaryValues = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
+                    var dictionaryValues = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Inner join keeps only ids found in the definition, in the order of
                     // DictionaryValueIds; ids [a, b] with values a="X", b="Y" give "X,Y". A null
                     // id list gives an empty string.
-                    attribute.StringValue = String.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryValues, id => id, val => val.Id, (id, val) => val.Value));
+                    attribute.StringValue = dictionaryValues == null ? string.Empty : String.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryValues, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 foreach (var attribute in costCenter.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.SingleSelect || x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect)))
                 {

@@ -99,7 +99,7 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
                 && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
                     var definitionValues = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
-                    attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(definitionValues, id => id, val => val.Id, (id, val) => val.Value));
+                    attribute.StringValue = definitionValues == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(definitionValues, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String
                 && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))

@@ -261,19 +261,19 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
             {
                 foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                 {
-                    // Every single-value dictionary attribute must point to a loaded definition
-                    // that holds the chosen value. If either lookup finds nothing, this throws.
-                    attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
+                    // A single-value dictionary attribute takes the text of its chosen value; if
+                    // the definition or the value is not found, StringValue is set to null.
+                    attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
 
                 foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                 {
-                    var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
+                    var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
 
                     // The join keeps the order of the stored ids and drops ids with no matching
                     // value. For example, ids [b, a] with values a="Red" and b="Blue" give
                     // "Blue,Red", and null ids give "".
-                    attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
+                    attribute.StringValue = dictionaryDefinition == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
                 foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
@@ -288,14 +288,14 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                     {
                         foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                         {
-                            attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
+                            attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                         }
 
                         foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                         {
-                            var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
+                            var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
 
-                            attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
+                            attribute.StringValue = dictionaryDefinition == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
                         }
 
                         foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))

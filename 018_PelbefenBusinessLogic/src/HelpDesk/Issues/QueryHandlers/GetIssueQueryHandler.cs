@@ -220,15 +220,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
 
                 foreach (var issue in issues)
                 {
-                    // Single-value dictionary attributes take the text of their chosen value. Both
-                    // lookups use null-forgiving operators, so a definition or value id with no
-                    // match throws here.
+                    // Single-value dictionary attributes take the text of their chosen value; a
+                    // definition or value id with no match leaves it null.
                     foreach (var attribute in issue.AttributeValues.Where(x =>
                                  x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                     {
                         attribute.StringValue = dictionaries
-                            .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!
-                            .Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!
+                            .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?
+                            .Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?
                             .Value;
                     }
                     // Single, multi-select and checkbox dictionary attributes turn their value ids into
@@ -240,9 +239,9 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                                  (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                   x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                     {
-                        var values = dictionaries.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!
+                        var values = dictionaries.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?
                             .Values;
-                        attribute.StringValue = string.Join(",",
+                        attribute.StringValue = values == null ? string.Empty : string.Join(",",
                             (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id,
                                 val => val.Id, (id, val) => val.Value));
                     }
@@ -268,8 +267,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                             {
                                 attribute.StringValue = dictionaries.FirstOrDefault(x =>
                                         x.Id ==
-                                        attribute.Attribute.DictionaryDefinitionId)!
-                                    .Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!
+                                        attribute.Attribute.DictionaryDefinitionId)?
+                                    .Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?
                                     .Value;
                             }
                             foreach (var attribute in relatedIssue.AttributeValues.Where(x =>
@@ -279,9 +278,9 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                             {
                                 var values = dictionaries.FirstOrDefault(x =>
                                         x.Id ==
-                                        attribute.Attribute.DictionaryDefinitionId)!
+                                        attribute.Attribute.DictionaryDefinitionId)?
                                     .Values;
-                                attribute.StringValue = string.Join(",",
+                                attribute.StringValue = values == null ? string.Empty : string.Join(",",
                                     (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id,
                                         val => val.Id, (id, val) => val.Value));
                             }
