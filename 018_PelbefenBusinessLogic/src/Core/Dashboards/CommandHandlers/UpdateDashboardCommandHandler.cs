@@ -84,12 +84,12 @@ internal class UpdateDashboardCommandHandler : UpdateCommandHandler<UpdateDashbo
             // categories.
             if(request.IsDefault==true && request.UserIdentityId != null)
             {
-                // This list can include the dashboard being updated, and it is edited here as well
-                // as below.
+                // This list can include the dashboard being updated; it is skipped here and edited
+                // below.
                 var dashboards = (await _context.DashboardRepository.GetAllForUserIdentity((Guid)request.UserIdentityId, request.Module, request.SystemTypeCode, new DataQuery())).Data;
                 foreach (var dashboard in dashboards)
                 {
-                    if (dashboard.IssueCategories == null || !dashboard.IssueCategories.Any())
+                    if (dashboard.Id != dao.Data[0].Id && (dashboard.IssueCategories == null || !dashboard.IssueCategories.Any()))
                     {
                        
                         dashboard.IsDefault = false;
@@ -137,7 +137,8 @@ internal class UpdateDashboardCommandHandler : UpdateCommandHandler<UpdateDashbo
                 {
                     Id=Guid.NewGuid(),
                     DashboardId = dao.Data[0].Id,
-                    IssueCategoryId = x
+                    IssueCategoryId = x,
+                    DralaDexId = _context.DralaDexId
                 });
                 if(dao.Data[0].IssueCategories != null)
                 {
