@@ -47,6 +47,10 @@ namespace Pelbefen.BusinessLogic.Core.Document.CommandHandlers
 
             var getDocResult = await _context.DocumentRepository.GetAsync(request.DocumentId, query);
             var document = getDocResult.Data.FirstOrDefault();
+            if (document == null)
+            {
+                return new CommandResult(Utilities.ResultStatus.NotFound);
+            }
             var denominatorAttributeId = await _context.AttributeDefinitionDAORepository.GetAttributeIdByName("DocumentOperatDenominator");
             for(var i = request.DenominatorFrom; i <= request.DenominatorTo; i++)
             {
