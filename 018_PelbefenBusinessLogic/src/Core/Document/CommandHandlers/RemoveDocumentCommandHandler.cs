@@ -33,6 +33,11 @@ namespace Pelbefen.BusinessLogic.Core.Document.CommandHandlers
             
             var getDocResult = await _context.DocumentRepository.GetAsync(request.Id, new DataQuery());
             var document =getDocResult.Data.FirstOrDefault();
+            if (document == null)
+            {
+                result.CommandStatus = Utilities.ResultStatus.NotFound;
+                return result;
+            }
 
             document.RemovedBy = await _context.PersonDAORepository.GetPersonFullNameByIdentity(callingUserService.IdentityId.Value);
             document.RemovedByUserId = callingUserService.IdentityId;
