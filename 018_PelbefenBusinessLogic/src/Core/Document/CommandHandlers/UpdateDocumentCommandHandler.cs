@@ -58,6 +58,10 @@ public class UpdateDocumentCommandHandler : UpdateCommandHandler<UpdateDocumentC
         // on the existing values.
         var document = (await _context.DocumentRepository.GetAsync(request.Id,
             new DataQuery { With = new List<string> { "AttributeValues" } })).Data.FirstOrDefault();
+        if (document == null)
+        {
+            return new CommandResult(ResultStatus.NotFound, "Document not found");
+        }
         // The editor's name, id and UTC time are set before validation, so the update stamp is
         // already on the tracked entity when the attribute values are checked.
         document!.UpdatedBy = await _context.PersonDAORepository.GetPersonFullNameByIdentity(callingUserService.IdentityId!.Value);
