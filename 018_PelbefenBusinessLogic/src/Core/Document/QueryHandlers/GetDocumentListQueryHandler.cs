@@ -239,11 +239,11 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                     doc.MapDictionaryAttributes();
                     foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                     {
-                        // Expects the definition and the chosen value to exist; if either is
-                        // missing, FirstOrDefault gives null and reading Values or Value throws.
+                        // If the definition or the chosen value is missing, StringValue is set
+                        // to null.
                         attribute.StringValue = definitions.FirstOrDefault(x =>
                                     x.Id == attribute.Attribute.DictionaryDefinitionId
-                            ).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
+                            )?.Values?.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                     }
                     // These attributes can also match the loop above; when they do, this
                     // assignment replaces the single value written there.
@@ -253,11 +253,11 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                         {
                             var matchingValues = definitions.FirstOrDefault(x =>
                                         x.Id == attribute.Attribute.DictionaryDefinitionId
-                                ).Values;
+                                )?.Values;
                             // Ids with no matching dictionary value are dropped. The result
                             // follows the order of the ids, for example two ids that resolve to
                             // "A" and "B" give "A,B"; no ids give an empty string.
-                            attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(matchingValues, id => id, val => val.Id, (id, val) => val.Value));
+                            attribute.StringValue = matchingValues == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(matchingValues, id => id, val => val.Id, (id, val) => val.Value));
                         }
                     }
                     foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
