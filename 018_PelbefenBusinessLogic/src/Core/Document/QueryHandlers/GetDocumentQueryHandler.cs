@@ -84,7 +84,7 @@ public class GetDocumentQueryHandler : GetQueryHandler<GetDocumentQuery, Domain.
 			{
 				// Resolves a single selected dictionary value id to its display text; the result
 				// stays null when the definition is not found.
-				attribute.StringValue = dictionaryValues.FirstOrDefault( x => x.Id == attribute.Attribute.DictionaryDefinitionId )?.Values.FirstOrDefault( y => y.Id == attribute.DictionaryValueId ).Value;
+				attribute.StringValue = dictionaryValues.FirstOrDefault( x => x.Id == attribute.Attribute.DictionaryDefinitionId )?.Values.FirstOrDefault( y => y.Id == attribute.DictionaryValueId )?.Value;
 			}
 			foreach ( var attribute in x.AttributeValues.Where( x => x.Attribute.DataType == AttributeDataType.DictionaryValue && ( x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.SingleSelect ) ) )
 			{
@@ -100,7 +100,7 @@ public class GetDocumentQueryHandler : GetQueryHandler<GetDocumentQuery, Domain.
 				// The inner join keeps only ids found in the definition's values, so unknown ids
 				// are dropped. For ids [a, b] where only a maps to "Red", the result is "Red"; a
 				// null id list gives an empty string.
-				attribute.StringValue = string.Join( ",",
+				attribute.StringValue = list == null ? string.Empty : string.Join( ",",
 						( attribute.DictionaryValueIds ?? new List<Guid>() )
 						.Join(
 							list,
@@ -186,7 +186,7 @@ public class GetDocumentQueryHandler : GetQueryHandler<GetDocumentQuery, Domain.
 			}
 		}
 
-		if ( includeContacts )
+		if ( includeContacts || includeContractingOrgContacts )
 		{
 			foreach ( var document in documents )
 			{
