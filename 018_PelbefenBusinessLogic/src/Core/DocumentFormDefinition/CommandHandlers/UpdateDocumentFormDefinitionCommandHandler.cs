@@ -37,6 +37,10 @@ public class UpdateDocumentFormDefinitionCommandHandler : UpdateCommandHandler<U
         query.AddWith(nameof(Domain.Entities.Forms.FormDefinition.DocumentFormDefinition));
         var result = await _context.FormDefinitionRepository.GetAsync(request.FormDefinitionId, query);
         var form = result.Data.FirstOrDefault();
+        if (form == null)
+        {
+            return new CommandResult(Pelbefen.Utilities.ResultStatus.NotFound, string.Empty);
+        }
         // Links whose type is absent from the request are dropped; for example, with existing
         // types A and B and requested B and C, A is removed and C is added.
         var documentFormDefinitionToRemove = form.DocumentFormDefinition
