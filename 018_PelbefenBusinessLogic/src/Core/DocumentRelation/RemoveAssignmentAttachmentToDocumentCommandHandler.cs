@@ -47,7 +47,7 @@ public class RemoveAssignmentAttachmentToDocumentCommandHandler
             // removed in this branch.
             var file = _context.FileResourceRepository.Get(request.FileAttachmentId);
             result.AddErrorMessage(request.DocumentId.ToString(),
-                $"Relationship between this document and attachment {file.Name} does not exist anymore!");
+                $"Relationship between this document and attachment {file?.Name ?? request.FileAttachmentId.ToString()} does not exist anymore!");
         }
 
         // Commits in both branches. When the link is missing, nothing is pending and only the
