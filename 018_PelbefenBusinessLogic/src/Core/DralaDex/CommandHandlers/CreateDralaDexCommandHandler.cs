@@ -66,6 +66,7 @@ public class CreateDralaDexCommandHandler : IRequestHandler<CreateDralaDexComman
 
             // Import data for above created draladex.
             EntityContextFactory.EnableMultitenancy();
+            var horizonSeeded = false;
             try
             {
                 using (var horizonContext = contextFactory.CreateContextForHorizon(createdHorizon.Id, LanguageCode.EN_US))
@@ -124,17 +125,22 @@ public class CreateDralaDexCommandHandler : IRequestHandler<CreateDralaDexComman
 
                     await horizonContext.CommitAsync();
                     await horizonContext.DralaDexRepository.EnableAsync(createdHorizon.Id);
+                    horizonSeeded = true;
                 }
             }
             catch (Exception e)
             {
                 logger.LogError(e, $"Error when seeding data for user created horizon: {createdHorizon.Name}.");
+                throw;
             }
             finally
             {
-                createdHorizon.IsEnabled = true;
-                await systemContext.DralaDexRepository.EditAsync(createdHorizon);
-                await systemContext.CommitAsync();
+                if (horizonSeeded)
+                {
+                    createdHorizon.IsEnabled = true;
+                    await systemContext.DralaDexRepository.EditAsync(createdHorizon);
+                    await systemContext.CommitAsync();
+                }
             }
             var commandResult = new CommandResult(createdHorizon.Id);
             return commandResult;
