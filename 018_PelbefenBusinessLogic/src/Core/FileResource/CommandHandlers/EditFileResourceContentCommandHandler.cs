@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.Core.FileResource.CommandHandlers
             if (!Cryptography.ComputeSha256(picFile.Content ?? []).AsSpan().SequenceEqual(Cryptography.ComputeSha256(request.Content ?? [])))
             {
                 picFile.Content = request.Content;
-                picFile.ContentLength = request.Content!.Length;
+                picFile.ContentLength = request.Content?.Length ?? 0;
 
                 await picService.EditFileResource(picFile);
             }
