@@ -126,6 +126,7 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
                         // The children are copied again for each selected item, because
                         // placeholder expansion below edits this list.
                         var childAttributes = parentAttr.Children.ToList();
+                        var originalLayout = childAttributes.Select(c => (Child: c, c.LayoutOrderIndex, c.LayoutSectionNumber)).ToList();
                         var placeholders = childAttributes.Where(c => c.Attribute.DataType.IsFormPlaceholder()).ToList();
 
                         foreach (var placeholder in placeholders)
@@ -168,10 +169,9 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
                                     var placeholderOrderOffset = cirtForm.Max(x => x.LayoutOrderIndex);
                                     foreach (var subAttribute in cirtForm)
                                     {
-                                        // The cirtForm entities are edited here. This loop runs
-                                        // again for every selected item, so the same shift can be
-                                        // applied more than once to objects that the repository
-                                        // returns again.
+                                        // The cirtForm entities are edited here; the shared
+                                        // children shifted below get their layout back after each
+                                        // selected item.
                                         subAttribute.LayoutOrderIndex += placeholder.LayoutOrderIndex;
                                         subAttribute.LayoutSectionNumber = subAttribute.LayoutOrderIndex % max + 1;
                                     }
@@ -202,6 +202,11 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
                                 VisibleFormAttributes = mapper.Map<List<FormAttributeDto>>(validSubAttributes)
                             }
                         );
+                        foreach (var (child, orderIndex, sectionNumber) in originalLayout)
+                        {
+                            child.LayoutOrderIndex = orderIndex;
+                            child.LayoutSectionNumber = sectionNumber;
+                        }
                     }
                 }
 
