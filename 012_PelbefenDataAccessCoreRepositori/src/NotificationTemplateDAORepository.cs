@@ -61,9 +61,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 items = items.Where(x => x.BusinessObject == request.BusinessObject.Value);
             }
 
-            // An empty DataQuery means the base query runs without any extra paging or sorting
-            // from the caller.
-            return GetAllAsync(items, new DataQuery());
+            // Only the caller's includes are passed on, so the base query runs without any extra
+            // paging or sorting from the caller.
+            return GetAllAsync(items, new DataQuery { With = request.With });
         }
     }
 }

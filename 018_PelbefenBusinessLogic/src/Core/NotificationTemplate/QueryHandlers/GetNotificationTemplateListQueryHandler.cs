@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Core.NotificationTemplate.QueryHandlers
                 return await base.Handle(request, cancellationToken);
             }
 
-            request.AddWith("Title.Entries");
+            request.AddWith("Subject.Entries");
             request.AddWith("Content.Entries");
 
             var contractResult = await _context.NotificationTemplateRepository.GetAll(request);
