@@ -23,8 +23,8 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
         public async Task<Guid?> Handle(GetFirstPersonIdByContactIdQuery request, CancellationToken cancellationToken)
         {
             List<Guid> personIds = await context.PersonDAORepository.GetAllPersonIdsByContact(request.ContactId);
-            // FirstOrDefault on a list of Guid gives Guid.Empty, not null, when no person matches.
-            return personIds.FirstOrDefault();
+            // No matching person gives null, not Guid.Empty.
+            return personIds.Count > 0 ? personIds[0] : (Guid?)null;
         }
     }
 }
