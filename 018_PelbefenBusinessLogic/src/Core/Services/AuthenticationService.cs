@@ -140,7 +140,7 @@ public class AuthenticationService
 
             var binding = new Saml2PostBinding();
 
-            binding.ReadSamlResponse(httpRequest, saml2AuthnResponse);
+            binding.Unbind(httpRequest, saml2AuthnResponse);
 
             if (saml2AuthnResponse.Status != Saml2StatusCodes.Success)
             {
