@@ -278,8 +278,12 @@ public partial class DirectoryServiceSynchronizationService
         // We search the user login mapping and we get the user login of user entiy (domain)
         var userloginmapping = userLoginMappings
             .Where(x => x.DomainField == USER_LOGIN_USER_NAME_PROPERTY_NAME).FirstOrDefault();
-        // Assumes a user-name mapping exists whenever any login mapping is present; without one,
-        // the mapping lookup yields null and reading its field fails.
+        // Without a user-name mapping there is no user name to read, so no login is synchronized.
+        if (userloginmapping == null)
+        {
+            return string.Empty;
+        }
+
         var userLogin = user.Property<string>(userloginmapping.DirectoryServiceField);
         if (string.IsNullOrEmpty(userLogin)) // if he/she doesn't have user name
         {
