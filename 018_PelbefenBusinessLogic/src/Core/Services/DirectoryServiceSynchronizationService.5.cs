@@ -194,15 +194,14 @@ namespace Pelbefen.BusinessLogic.Core.Services
             }
             else if (group.OrganizationalStructureId != null)
             {
-                // FirstOrDefault may return null here. The next line dereferences the result
-                // without checking it.
+                // FirstOrDefault may return null here, in which case no manager is added.
                 var organizationalStructure = (await context.OrganizationalStructuresRepository
                     .GetAsync((Guid)group.OrganizationalStructureId)).Data.FirstOrDefault();
-                if (organizationalStructure.ManagedById.HasValue)
+                if (organizationalStructure?.ManagedById != null)
                 {
                     result.Add(organizationalStructure.ManagedById.Value);
                 }
-                else if (organizationalStructure.ManagedByUserGroupId.HasValue)
+                else if (organizationalStructure?.ManagedByUserGroupId != null)
                 {
                     result.AddRange(await context
                         .UserGroupRepository
@@ -234,11 +233,11 @@ namespace Pelbefen.BusinessLogic.Core.Services
             {
                 var organizationalStructure = (await context.OrganizationalStructuresRepository
                     .GetAsync((Guid)configurationItem.OrganizationalStructureId)).Data.FirstOrDefault();
-                if (organizationalStructure.ManagedById.HasValue)
+                if (organizationalStructure?.ManagedById != null)
                 {
                     result.Add(organizationalStructure.ManagedById.Value);
                 }
-                else if (organizationalStructure.ManagedByUserGroupId.HasValue)
+                else if (organizationalStructure?.ManagedByUserGroupId != null)
                 {
                     result.AddRange(await context
                         .UserGroupRepository
