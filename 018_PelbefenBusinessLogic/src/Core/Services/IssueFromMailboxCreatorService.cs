@@ -263,6 +263,10 @@ namespace Pelbefen.BusinessLogic.Core.Services
                     using var context = contextFactory.CreateContextForHorizon(configuration.DralaDexId);
                     string template = notificationTemplate?.Content.GetText(context.UserLanguage);
 
+                    string originalTo = msg.To?.ToString();
+                    string originalCc = msg.Cc?.ToString();
+                    string originalFrom = msg.From?.ToString();
+
                     //Change message recipients
                     msg.To.Clear();
                     msg.To.Add(InternetAddress.Parse(configuration.RedirectDroppedIncomingMailsTo));
@@ -278,10 +282,10 @@ namespace Pelbefen.BusinessLogic.Core.Services
                     {
                         return txt?.Replace("{ForwardedEmail.Body}", content)
                             .Replace("{ForwardedEmail.Subject}", msg.Subject)
-                            .Replace("{ForwardedEmail.CC}", msg.Cc?.ToString() ?? "-")
+                            .Replace("{ForwardedEmail.CC}", originalCc ?? "-")
                             .Replace("{ForwardedEmail.Date}", msg.Date.Date.ToShortTimeString())
-                            .Replace("{ForwardedEmail.To}", msg.To?.ToString())
-                            .Replace("{ForwardedEmail.From}", msg.From?.ToString());
+                            .Replace("{ForwardedEmail.To}", originalTo)
+                            .Replace("{ForwardedEmail.From}", originalFrom);
                     }
 
                     //If we have a template insert stuff:
@@ -711,7 +715,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             }
 
             //setup comment split at marker
-            if (!string.IsNullOrWhiteSpace(configuration.SplitMarker))
+            if (!string.IsNullOrWhiteSpace(configuration.SplitMarker) && mailContent != null)
             {
                 int splitAt = mailContent.IndexOf(configuration.SplitMarker);
                 if (splitAt != -1)
