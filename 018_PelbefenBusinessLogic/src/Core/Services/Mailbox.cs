@@ -149,9 +149,16 @@ public class Mailbox
             x.QueryParameters.Orderby = ["receivedDateTime desc"];
         }, CancellationToken.None);
 
-        if (response.Value != null)
+        List<Message> pending = [];
+        while (response != null)
         {
-            foreach (Message msg in response.Value)
+            if (response.Value != null) pending.AddRange(response.Value);
+            response = string.IsNullOrEmpty(response.OdataNextLink) ? null : await client.Me.MailFolders["inbox"].Messages.WithUrl(response.OdataNextLink).GetAsync();
+        }
+
+        if (pending.Count > 0)
+        {
+            foreach (Message msg in pending)
             {
                 if (configuration.IssueGenerationTime is null ||
                     (msg.ReceivedDateTime > (DateTimeOffset)DateTime.SpecifyKind(configuration.IssueGenerationTime.Value, DateTimeKind.Utc)))
