@@ -105,12 +105,26 @@ public class LocationStructureService
             );
         }
 
-        // Only blocks a location from being its own parent; deeper cycles are not checked here.
+        // Blocks a location from being its own parent and, by walking up from the new parent,
+        // from being placed under one of its descendants.
         if (location.Id == request.ParentId)
         {
             throw new HttpConflictException(
                 sharedLocalizer["Parent location is invalid!"].Value
             );
+        }
+
+        var ancestorId = request.ParentId;
+        while (ancestorId != null)
+        {
+            if (ancestorId == location.Id)
+            {
+                throw new HttpConflictException(
+                    sharedLocalizer["Parent location is invalid!"].Value
+                );
+            }
+
+            ancestorId = await context.LocationStructureRepository.GetLocationStructureParentId(ancestorId.Value);
         }
 
         location.FullPathName = await GenerateFullPathName(context, location);

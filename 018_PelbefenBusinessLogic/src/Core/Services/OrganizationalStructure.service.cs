@@ -77,10 +77,19 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // NullReferenceException.
             var structure = (await this.context.OrganizationalStructuresRepository.GetAsync(request.Id)).Data.FirstOrDefault();
 
-            // Guards only the direct self-parent case; choosing a descendant as parent is not
-            // checked here.
+            // Guards the direct self-parent case and, by walking up from the new parent, the case
+            // of choosing a descendant as parent.
             if (structure.Id == request.ParentId)
                 throw new HttpConflictException(this.sharedLocalizer["Parent organizational unit is invalid!"].Value);
+
+            var ancestorId = request.ParentId;
+            while (ancestorId != null)
+            {
+                if (ancestorId == structure.Id)
+                    throw new HttpConflictException(this.sharedLocalizer["Parent organizational unit is invalid!"].Value);
+
+                ancestorId = await context.OrganizationalStructuresRepository.GetOrganizationalStructureParentId(ancestorId.Value);
+            }
 
             structure.AssignFromDto(request);
             structure.FullPathName = await GenerateFullPathName(context, structure);
