@@ -71,11 +71,11 @@ namespace Pelbefen.BusinessLogic.Core.UserGroup.CommandHandlers
             // unchanged.
             await personRoleMarkingService.Synchronize(idsToAdd);
 
-            foreach (var item in idsToAdd)
+            if (idsToAdd.Count > 0)
             {
                 IssueUserAccessService helpdeskService = new IssueUserAccessService(_context);
-                // Each new member is passed to AddGroupToQueue.
-                await helpdeskService.AddGroupToQueue(item);
+                // The group that received new members is passed to AddGroupToQueue.
+                await helpdeskService.AddGroupToQueue(request.UserGroupId);
             }
             return result;
         }
