@@ -53,9 +53,9 @@ namespace Pelbefen.BusinessLogic.Core.UserGroup.CommandHandlers
          PersonRoleMarkingService personRoleMarkingService = new PersonRoleMarkingService(_context);
          await personRoleMarkingService.Synchronize(request.PersonId);
          IssueUserAccessService helpdeskService = new IssueUserAccessService(_context);
-         // This queues request.Id, which is a different value from request.PersonId used just
+         // This queues request.PersonId, the same value used just
          // above.
-         await helpdeskService.AddUserToQueue(request.Id);
+         await helpdeskService.AddUserToQueue(request.PersonId);
          return result;
       }
    }
