@@ -6,6 +6,7 @@ namespace Pelbefen.BusinessLogic.Core.UserIdentity.CommandHandlers
     using Pelbefen.Utilities.DataQueries;
     using Pelbefen.Web.DTO.Core.UserIdentity.Commands;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
 
@@ -28,8 +29,12 @@ namespace Pelbefen.BusinessLogic.Core.UserIdentity.CommandHandlers
             };
 
             var identityList = await this.context.UserIdentityRepository.GetAsync(request.UserIdentityId, dataQuery);
-            // Indexing element 0 throws when no identity matches the id, instead of returning
-            // false.
+            // Returns false when no identity matches the id.
+            if (!identityList.Data.Any())
+            {
+                return false;
+            }
+
             var identity = identityList.Data[0];
 
             identity.UpdateRoles(request.RoleIds);
@@ -41,7 +46,7 @@ namespace Pelbefen.BusinessLogic.Core.UserIdentity.CommandHandlers
 
             await new PersonRoleMarkingService(this.context).Synchronize(identity.Id, identity.PersonId);
 
-            // The handler returns true whenever no exception is thrown; it never returns false.
+            // The handler returns true whenever the identity exists and no exception is thrown.
             return true;
         }
     }
