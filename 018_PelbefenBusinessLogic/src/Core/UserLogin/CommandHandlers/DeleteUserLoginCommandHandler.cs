@@ -47,15 +47,18 @@ internal class DeleteUserLoginCommandHandler : DeleteCommandHandler<DeleteUserLo
 
         if (loginRemoved && person != null)
         {
-            // A login without a default identity looks up an empty Guid, and the null identity
-            // then fails.
+            // A login without a default identity looks up an empty Guid and finds no identity to
+            // mark.
             var identity = (await _context.UserIdentityRepository.GetAsync(identityId.GetValueOrDefault())).Data.FirstOrDefault();
-            identity.RemovedById = callingUserService.UserId;
-            identity.RemovedDate = DateTime.UtcNow;
-            // A stub person with only the id is attached so the edit keeps the identity's person
-            // link.
-            identity.Person = new Person() { Id = identity.PersonId };
-            await _context.UserIdentityRepository.EditAsync(identity);
+            if (identity != null)
+            {
+                identity.RemovedById = callingUserService.UserId;
+                identity.RemovedDate = DateTime.UtcNow;
+                // A stub person with only the id is attached so the edit keeps the identity's person
+                // link.
+                identity.Person = new Person() { Id = identity.PersonId };
+                await _context.UserIdentityRepository.EditAsync(identity);
+            }
 
             var loginIds = await _context.UserLoginRepository.GetAllPersonLoginsWithDomain((Guid)person.Id);
             person.UserLogins = string.Join(",", loginIds);
