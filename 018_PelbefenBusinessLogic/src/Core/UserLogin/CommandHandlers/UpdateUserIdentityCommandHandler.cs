@@ -4,6 +4,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
+using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserIdentity.Commands;
 
@@ -29,7 +30,9 @@ internal class UpdateUserIdentityCommandHandler : UpdateCommandHandler<UpdateUse
     public override async Task<ICommandResult> Handle(UpdateUserIdentityCommand request, CancellationToken cancellationToken)
     {
         // A missing person id becomes an empty Guid, so the notice then targets no real person.
-        await itemChangeHubService.UserSessionChanged(request.PersonId.GetValueOrDefault());
-        return await base.Handle(request, cancellationToken);
+        var result = await base.Handle(request, cancellationToken);
+        if (result.CommandStatus == ResultStatus.OK)
+            await itemChangeHubService.UserSessionChanged(request.PersonId.GetValueOrDefault());
+        return result;
     }
 }
