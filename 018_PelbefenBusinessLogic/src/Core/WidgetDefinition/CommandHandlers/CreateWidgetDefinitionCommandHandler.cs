@@ -52,7 +52,9 @@ public class CreateWidgetDefinitionCommandHandler : CreateCommandHandler<CreateW
 
         // validation
 
-        var validation = widgetHandlers.FirstOrDefault(c => c.WidgetTypeName == request.Type).ValidateParameters(request.Parameters);
+        var widgetHandler = widgetHandlers.FirstOrDefault(c => c.WidgetTypeName == request.Type);
+        if (widgetHandler == null) return new CommandResult(ResultStatus.BadRequest);
+        var validation = widgetHandler.ValidateParameters(request.Parameters);
         // An invalid parameter set returns the validator's own result, and nothing is written to
         // the WidgetDefinitionRepository.
         if (validation.CommandStatus != ResultStatus.OK) return validation;

@@ -45,6 +45,8 @@ namespace Pelbefen.BusinessLogic.Core.WidgetDefinition.CommandHandlers
 			// The first handler whose WidgetTypeName matches the request type validates the
 			// parameters; any later matches are ignored.
 			var widgetHandler = widgetHandlers.FirstOrDefault(c => c.WidgetTypeName == request.Type);
+			if (widgetHandler == null)
+				return new CommandResult(ResultStatus.BadRequest);
 			var validationResult = widgetHandler.ValidateParameters(request.Parameters);
 			// Any status other than 200 ends the request with the validator's own result, before
 			// the base handler stores anything.
