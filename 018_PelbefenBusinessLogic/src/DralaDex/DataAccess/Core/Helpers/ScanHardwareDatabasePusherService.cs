@@ -117,11 +117,11 @@ public class ScanHardwareDatabasePusherService
     {
         string json = File.ReadAllText(filePathAndName);
         CreateWindowsHardwareScanCommandWithTenantId? scanObject = JsonConvert.DeserializeObject<CreateWindowsHardwareScanCommandWithTenantId>(json);
-        // A file without a tenant cannot be routed to a tenant database. It is deleted so it is
-        // not retried on every pass.
-        if (scanObject.TenantId == default)
+        // A file without content or without a tenant cannot be routed to a tenant database. It is
+        // deleted so it is not retried on every pass.
+        if (scanObject == null || scanObject.TenantId == default)
         {
-            logger.LogDebug($"[ScanHardwareDatabasePusherService] TenantId IS NULL [AgentId: {scanObject.AgentId}]");
+            logger.LogDebug($"[ScanHardwareDatabasePusherService] TenantId IS NULL [AgentId: {scanObject?.AgentId}]");
             File.Delete(filePathAndName);
             return;
         }
@@ -281,7 +281,7 @@ public class ScanHardwareDatabasePusherService
                 await context.AgentRepository.EditDisallowedUserAccountsWithAdministrativePrivilegesWithoutCommit(agentId.Value, disallowed);
             }
             // All edits are staged and then saved by the single CommitAsync below. A failed commit
-            // is only logged, and the file is still deleted, so that scan is dropped.
+            // is logged and rethrown, so the file stays on disk and is retried next pass.
             await context.AgentRepository.EditLastScanHardwareDataWithoutCommit(agentId.Value, scanHardware.Id, operatingSystems, processors);
             try
             {
@@ -290,6 +290,7 @@ public class ScanHardwareDatabasePusherService
             catch (Exception exception)
             {
                 logger.LogError(exception.ToString());
+                throw;
             }
             File.Delete(filePathAndName);
         }
@@ -319,7 +320,7 @@ public class ScanHardwareDatabasePusherService
         {
             // An account is allowed when both of one mask's patterns match. The first matching
             // mask ends the search. With no masks, every local admin account is disallowed.
-            if (Regex.Match(userAccount.Caption, mask.AccountCaptionMaskToRegex).Success && Regex.Match(computerName, mask.ComputerNameMaskToRegex).Success)
+            if (Regex.Match(userAccount.Caption, @"\A(?:" + mask.AccountCaptionMaskToRegex + @")\z").Success && Regex.Match(computerName, @"\A(?:" + mask.ComputerNameMaskToRegex + @")\z").Success)
             {
                 allowed = true;
                 break;
@@ -435,8 +436,8 @@ public class ScanHardwareDatabasePusherService
             // escape the wildcard's own dot. Example: "PC.*" becomes "PC\..*".
             value = value.Replace(".", @"\.");
             // "*" means any run of characters. Other regex metacharacters such as "?", "+" or "("
-            // are passed through unescaped. The pattern is not anchored, so a mask also matches as
-            // a substring.
+            // are passed through unescaped. The caller anchors the pattern, so a mask must match
+            // the whole value.
             value = value.Replace("*", ".*");
             return value;
         }
