@@ -127,6 +127,13 @@ namespace DralaDex.DataAccess.Core.Helpers
 
 			CreateWindowsSoftwareScanCommandWithTenantId scanObject = JsonConvert.DeserializeObject<CreateWindowsSoftwareScanCommandWithTenantId>(scanFileText);
 
+			if (scanObject == null)
+			{
+				File.Delete(filePathAndName);
+				logger.LogDebug($"Empty file {filePathAndName} has been removed!");
+				return;
+			}
+
 			if (scanObject.Tenant_id == default)
 			{
 				logger.LogDebug($"[ScanSoftwareDatabasePusherService] TenantId IS NULL [AgentId: {scanObject.Agent_id}]");
@@ -203,8 +210,8 @@ namespace DralaDex.DataAccess.Core.Helpers
 
 				await context.AgentRepository.EditLastScanSoftwareIdWithoutCommit(agentId.Value, scanSoftware.Id);
 
-				// A failed commit is only logged, and the file is still deleted below, so that
-				// scan's data is dropped.
+				// A failed commit is logged and rethrown, so the file stays on disk and is
+				// retried next pass.
 				try
 				{
 					await context.CommitAsync();				
@@ -212,6 +219,7 @@ namespace DralaDex.DataAccess.Core.Helpers
 				catch (Exception ex)
 				{
 					logger.LogError(ex.ToString());				
+					throw;
 				}
 
 				File.Delete(filePathAndName);
@@ -275,6 +283,12 @@ namespace DralaDex.DataAccess.Core.Helpers
 		/// </summary>
 		private async Task AddSoftwareScan(DAOContext context, MobileAgentSoftwareScanCommand scan)
 		{
+			if ((await context.AgentRepository.GetAsync(scan.AgentId)).Data.FirstOrDefault() == null)
+			{
+				logger.LogDebug($"[ScanSoftwareDatabasePusherService] Agent IS NULL [AgentId: {scan.AgentId}]");
+				return;
+			}
+
 			ScanSoftware s = new ScanSoftware();
 			s.AgentId = scan.AgentId;
 			s.ScanDate = DateTime.UtcNow;
@@ -355,13 +369,14 @@ namespace DralaDex.DataAccess.Core.Helpers
 				var uniqueFile = (await context.UniqueFileRepository.GetAllAsync()).Data;
 				_uniqeFileHashDict = uniqueFile.ToDictionary(x => x.Hash, x => x);
 				var uniquePath = (await context.UniquePathDAORepository.GetAllAsync()).Data;
-				// On error the caches keep their previous tenant's contents, or stay null if never
-				// built.
+				// On error the exception is rethrown, so no file is processed with stale or
+				// missing caches.
 				_uniqePathDict = uniquePath.ToDictionary(x => x.Path, x => x);
 			}
 			catch (Exception ex)
 			{
 				logger.LogError("Error while creating dictionary of unique records: " + ex.Message);
+				throw;
 			}
 		}
 	}
