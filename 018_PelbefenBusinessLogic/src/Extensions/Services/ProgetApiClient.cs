@@ -62,8 +62,8 @@ namespace Pelbefen.BusinessLogic.Extensions.Services
         }
 
         /// <summary>
-        /// The limit and offset arguments never reach the request, so the call returns whatever the
-        /// service lists by default.
+        /// The limit and offset arguments are sent as query parameters, so the call returns the
+        /// requested page of devices.
         /// </summary>
         public async Task<ProgetData> GetDevices(string authorizationToken, int limit = 20, int offset = 0)
         {
@@ -72,7 +72,7 @@ namespace Pelbefen.BusinessLogic.Extensions.Services
             this.client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", authorizationToken);
 
             //  GET /api/mdm/device
-            var endpoint = "api/mdm/device";
+            var endpoint = $"api/mdm/device?limit={limit}&offset={offset}";
 
             // The Bearer header is set on the shared default headers, so every later request on
             // this instance carries the last token given.
