@@ -37,9 +37,9 @@ namespace Pelbefen.BusinessLogic.Extensions.Services
                 new ("grant_type", "client_credentials")
             ]);
 
-            // Adds a parameter named Content-Type inside the Content-Type header;
+            // Sets the Content-Type header media type explicitly;
             // FormUrlEncodedContent already sets the media type.
-            formContent.Headers.ContentType.Parameters.Add(new System.Net.Http.Headers.NameValueHeaderValue("Content-Type", "application/x-www-form-urlencoded"));
+            formContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
 
             // A base URL ending in a slash gives a double slash in the path.
             string endpoint = $"{this.baseUrl}/oauth/token";
@@ -70,7 +70,7 @@ namespace Pelbefen.BusinessLogic.Extensions.Services
                 new ("deviceStatus", "A"), //Only retrieves Device.deviceStatus "A" - Activated Devices.
             ]);
 
-            formContent.Headers.ContentType.Parameters.Add(new System.Net.Http.Headers.NameValueHeaderValue("Content-Type", "application/x-www-form-urlencoded"));
+            formContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
 
             var endpoint = $"{this.baseUrl}/oapi/device/selectDeviceList";
 
