@@ -31,7 +31,7 @@ public class VulnerabilitiesImporter
         var lastUpdatedDate = await context.LooseData.GetValueByKeyAsync(LooseDataOwner.VulnerabilitiesBaseUpdater, "vulnerabilities last updated year");
         if (lastUpdatedDate != "")
         {
-            startYear = int.Parse(lastUpdatedDate);
+            startYear = Math.Min(int.Parse(lastUpdatedDate), currentYear);
         }
 
         for (int year = startYear; year <= currentYear; year++)
@@ -45,10 +45,10 @@ public class VulnerabilitiesImporter
                 return;
 
 
-            // Stores year + 1, not year: after importing 2023 the key holds "2024", which becomes
-            // startYear on the next run.
+            // Stores year + 1, not year, except for the current year, which is stored as is so it is
+            // read again: after importing 2023 the key holds "2024", which becomes startYear on the next run.
             await context.LooseData.SetValueByKeyAsync(LooseDataOwner.VulnerabilitiesBaseUpdater, "vulnerabilities last updated year",
-                (year + 1).ToString());
+                Math.Min(year + 1, currentYear).ToString());
             await context.CommitAsync();
             
         }
