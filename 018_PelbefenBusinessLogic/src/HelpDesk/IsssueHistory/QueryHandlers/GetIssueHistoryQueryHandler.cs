@@ -26,6 +26,9 @@ public class GetIssueHistoryQueryHandler : GetQueryHandler<GetIssueHistoryQuery,
     /// </summary>
     public async override Task<ICommandResult> Handle(GetIssueHistoryQuery request, CancellationToken cancellationToken) {
         var history = (await GetReadDAORepository().GetAsync(request.Id)).Data.FirstOrDefault();
+        if (history == null) {
+            return await base.Handle(request, cancellationToken);
+        }
         // Access is granted only when the user can read the parent ticket; otherwise Forbidden is
         // returned before the base handler loads the record again.
         if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, history!.IssueId, AccessLevel.Read)) {
