@@ -26,6 +26,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCommentType.CommandHandlers
         {
             var readResult = await GetCRUDDAORepository().GetAsync(request.Id);
             var dbItem = readResult.Data.FirstOrDefault();
+            if (dbItem == null)
+                return new CommandResult(Utilities.ResultStatus.NotFound);
             if (dbItem.SystemCode is not null)
                 return new CommandResult(Utilities.ResultStatus.Conflict, "Cannot remove system comment type");
 
