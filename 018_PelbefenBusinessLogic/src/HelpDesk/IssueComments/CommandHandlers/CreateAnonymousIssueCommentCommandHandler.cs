@@ -100,7 +100,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
             };
 
             var personAbsenceService = new PersonAbsenceService(context);
-            var commentService = new IssueCommentService(request.IssueId, context, callingUserService,serviceProvider);
+            var commentService = new IssueCommentService(request.IssueId, context, userService,serviceProvider);
             // The issue type is passed so the comment service can apply type-specific handling.
             await commentService.AddComment(parameters, issueTypeId);
 
