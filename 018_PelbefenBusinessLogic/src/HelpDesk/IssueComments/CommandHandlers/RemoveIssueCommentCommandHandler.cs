@@ -34,6 +34,10 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
         {
             var result = await GetCRUDDAORepository().GetAsync(request.Id);
             var entry = result.Data.FirstOrDefault();
+            if (entry == null)
+            {
+                return new CommandResult(Utilities.ResultStatus.NotFound);
+            }
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, entry.IssueId, AccessLevel.Read))
             {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
