@@ -54,6 +54,10 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
             }
             var result = await _context.IssueCommentRepository.GetAsync(request.Id, dataQuery);
             var comment = result.Data.FirstOrDefault();
+            if (comment == null)
+            {
+                return new CommandResult(Utilities.ResultStatus.NotFound);
+            }
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, comment.IssueId, AccessLevel.Read))
             {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
