@@ -111,6 +111,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                     Id = Guid.NewGuid(),
                     IssueId = request.IssueId,
                     DocumentId = documentId,
+                    IssueRelationContextId = request.RelationContextId,
                     DralaDexId = this._context.DralaDexId,
                     CreatedDate = DateTime.UtcNow
                 };
