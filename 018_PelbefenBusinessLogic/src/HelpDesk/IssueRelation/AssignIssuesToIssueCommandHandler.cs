@@ -103,6 +103,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                     Id = Guid.NewGuid(),
                     IssueId = request.AddAsParent ? request.IssueId : childIssue,
                     ParentIssueId = request.AddAsParent ? childIssue : request.IssueId,
+                    IssueRelationContextId = request.RelationContextId,
                     DralaDexId = this._context.DralaDexId,
                     CreatedDate = DateTime.UtcNow
                 };
