@@ -49,6 +49,8 @@ public class StartIssueWorkLogCommandHandler
 	{
 		var issueResult = await _context.IssueRepository.GetAsNoTrackingAsync(request.IssueId);
 		var issue = issueResult.Data.FirstOrDefault();
+		if (issue == null)
+			return new CommandResult(Utilities.ResultStatus.NotFound, "Ticket with given id does not exist!");
 
 		// Confirmed or closed tickets reject new work time; the ticket number is put into the
 		// translated message by replacing {0}.
@@ -76,7 +78,7 @@ public class StartIssueWorkLogCommandHandler
 			// Elapsed whole minutes since creation; for example an entry created 95.7 minutes ago
 			// gets 95.
 			wl.WorkTime = (int)(DateTime.Now - wl.CreatedAt).TotalMinutes;
-			wl.WorkStop = dao.WorkDate.AddMinutes(dao.WorkTime);
+			wl.WorkStop = wl.WorkDate.AddMinutes(wl.WorkTime);
 			await GetCRUDDAORepository().EditAsync(wl);
 		}
 		// Stops are committed before any rule runs, so rules see the stopped state.
