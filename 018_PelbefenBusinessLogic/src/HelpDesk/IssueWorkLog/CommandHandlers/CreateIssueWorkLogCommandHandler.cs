@@ -48,6 +48,8 @@ public class CreateIssueWorkLogCommandHandler : CreateCommandHandler<CreateIssue
   protected override ICRUDDAORepository<Domain.Entities.HelpDesk.IssueWorkLog> GetCRUDDAORepository() => _context.IssueWorkLogRepository;
   public override async Task<ICommandResult> Handle(CreateIssueWorkLogCommand request, CancellationToken cancellationToken) {
     var issue = (await _context.IssueRepository.GetAsync(request.IssueId)).Data.FirstOrDefault();
+    if (issue == null)
+      return new CommandResult(ResultStatus.NotFound, "Ticket with given id does not exist!");
 
     if (issue.IsConfirmed())
       return new CommandResult(ResultStatus.Conflict, localizer["Ticket with number {0} is already confirmed!"]

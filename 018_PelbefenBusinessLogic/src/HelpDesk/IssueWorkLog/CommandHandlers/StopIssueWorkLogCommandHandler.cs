@@ -50,6 +50,8 @@ public class StopIssueWorkLogCommandHandler
 	{
 		var issueResult = await _context.IssueRepository.GetAsNoTrackingAsync(request.IssueId);
 		var issue = issueResult.Data.FirstOrDefault();
+		if (issue == null)
+			return new CommandResult(Utilities.ResultStatus.NotFound, "Ticket with given id does not exist!");
 		// Same ticket state checks as when starting: confirmed or closed tickets cannot be
 		// changed.
 		if (issue.IsConfirmed())
