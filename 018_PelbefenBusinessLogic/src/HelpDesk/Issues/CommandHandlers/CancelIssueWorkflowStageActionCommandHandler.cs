@@ -57,6 +57,10 @@ public class CancelIssueWorkflowStageActionCommandHandler : UpdateCommandHandler
 
         var IssueWorkflowStageActionDAO = await _context.IssueWorkflowStageActionRepository.GetAsync(request.IssueWorkflowStageActionId);
         IssueWorkflowStageAction IssueWorkflowStageActionEntity = IssueWorkflowStageActionDAO.Data.FirstOrDefault();
+        if (IssueWorkflowStageActionEntity == null)
+        {
+            return result;
+        }
         WorkflowStageActionDto issueWorkflowStageAction = await _context.WorkflowStageActionRepository.GetByActionId(IssueWorkflowStageActionEntity.WorkflowStageActionId.Value);
 
         if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, IssueWorkflowStageActionEntity.IssueId ?? Guid.Empty, AccessLevel.Read))
