@@ -51,6 +51,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                     return new CommandResult(Utilities.ResultStatus.Forbidden);
                 }
 
+                if (issueApproval.IssueId == null)
+                {
+                    await _context.IssueApprovalRepository.RemoveAsync(issueApproval.Id);
+                    await _context.CommitAsync();
+                    return result;
+                }
+
                 var ap = await _context.PersonDAORepository.GetAsNoTrackingAsync(issueApproval.ApprovalById);
                 var person = ap.Data.FirstOrDefault();
                 var issueHistoryService = new IssueHistoryService(_context, callingUserService, null);
