@@ -43,6 +43,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 issueId = action?.IssueId;
 
 
+                if (action == null)
+                {
+                    return new CommandResult(ResultStatus.NotFound);
+                }
+
                 //check action IssueAccess
                 if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, action.IssueId.GetValueOrDefault()))
                 {
