@@ -69,6 +69,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers {
                 return new CommandResult(ResultStatus.Forbidden);
             }
 
+            if (request.ParentOfIssueId != null
+                && !await dataPermissionService.IsAccessibleAsync(Shared.Common.BusinessObjectType.Issue, request.ParentOfIssueId.Value, Shared.Common.AccessLevel.Read)) {
+                return new CommandResult(ResultStatus.Forbidden);
+            }
+
             var result = request.AssignedToIssueId != null
                 ? (await _context.IssueRepository.GetAllAssociatedWithIssueAsync(request.AssignedToIssueId.Value, request.IsueTypeSystemCode, request))
                 : request.ParentOfIssueId != null
@@ -108,7 +113,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers {
                     foreach ((var attribute, var dictionaryValues) in from attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))
                                                                       let dictionaryValues = dictionaryDictionaryDefinitionRespozitojaList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values
                                                                       select (attribute, dictionaryValues)) {
-                        attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(dictionaryValues, id => id, val => val.Id, (id, val) => val.Value));
+                        attribute.StringValue = dictionaryValues == null ? string.Empty : string.Join(",", (attribute.DictionaryValueIds ?? []).Join(dictionaryValues, id => id, val => val.Id, (id, val) => val.Value));
                     }
 
                     foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))) {
