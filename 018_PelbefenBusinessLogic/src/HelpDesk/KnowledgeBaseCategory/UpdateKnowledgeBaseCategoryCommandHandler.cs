@@ -56,6 +56,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory
 
             var category = (await _context.KnowledgeBaseCategoryRepository.GetAsync(request.Id, new GetIssueCategoryListQuery().AddWith("Name.Entries").AddWith("Description.Entries"))).Data.FirstOrDefault();
 
+            if (category is null)
+            {
+                return new CommandResult(Utilities.ResultStatus.NotFound, "Knowledge base category not found!");
+            }
+
             category.Name.AssignFromDto(request.Name);
 
             if (category.Description != null)
