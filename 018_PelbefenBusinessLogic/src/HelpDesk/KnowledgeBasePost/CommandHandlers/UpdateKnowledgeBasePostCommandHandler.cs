@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
 
     public override async Task<ICommandResult> Handle(UpdateKnowledgeBasePostCommand request, CancellationToken cancellationToken)
     {
-      var hasAccess = await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.KnowledgeBasePost, request.Id, AccessLevel.READ);
+      var hasAccess = await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.KnowledgeBasePost, request.Id, AccessLevel.Write);
       if (!hasAccess)
       {
         return new CommandResult(ResultStatus.Forbidden);
