@@ -1,5 +1,6 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
@@ -22,6 +23,16 @@ public class KnowledgeBasePostStatusDAORepository :
 	public KnowledgeBasePostStatusDAORepository(EntityContext context, IMapper mapper) : base(context, mapper) { }
 
 	protected override DbSet<KnowledgeBasePostStatusEF> GetEntityRepository() => _context.KnowledgeBasePostStatus;
+
+	public Task<DataAccessResult<KnowledgeBasePostStatus>> GetAllWithName(string name)
+	{
+		return GetAllAsync(_context.KnowledgeBasePostStatus.Where(x => x.Name.Entries.Any(e => e.Text == name)), new DataQuery());
+	}
+
+	public bool ExistsType(string name)
+	{
+		return _context.KnowledgeBasePostStatus.Any(x => x.Name.Entries.First(y => (int)y.LanguageCode == (int)_context.UserLanguage).Text == name);
+	}
 
 	/// <summary>
 	/// True only when a status with this id exists and its system code is not null; an unknown id

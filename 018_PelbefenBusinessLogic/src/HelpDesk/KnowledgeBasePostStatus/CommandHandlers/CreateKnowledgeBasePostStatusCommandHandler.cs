@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostStatus.CommandHandler
             var nameText = translation?.GetText(_context.UserLanguage);
             // The duplicate check compares the name in the user's language only, so a name that
             // matches only in another language passes.
-            if (_context.WorkLogTypeRepository.ExistsType(nameText))
+            if (_context.KnowledgeBasePostStatusRepository.ExistsType(nameText))
             {
                 return new CommandResult() { CommandStatus = Utilities.ResultStatus.Conflict }
                                                 .AddErrorMessage("", $"Knowledgebase post stauts type named {nameText} already exists!");
