@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostStatus.CommandHandler
             request.NameId = translation?.Id ?? request.NameId;
 
             var nameText = translation?.GetText(_context.UserLanguage);
-            var all = (await _context.WorkLogTypeRepository.GetAllWithName(nameText)).Data;
+            var all = (await _context.KnowledgeBasePostStatusRepository.GetAllWithName(nameText)).Data;
 
             // A match on this same id is the record being renamed, so only other ids count as a
             // conflict.
