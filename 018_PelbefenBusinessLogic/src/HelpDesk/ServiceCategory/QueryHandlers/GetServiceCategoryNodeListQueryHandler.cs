@@ -47,7 +47,7 @@ public class GetServiceCategoryNodeListQueryHandler : GetListQueryHandler<GetSer
         // queries.
         foreach (var item in dtoResult.Data)
         {
-            item.HasChilderen = await _context.IssueCategoryRepository.HasCategoryChildren(item.Id);
+            item.HasChilderen = await _context.ServiceCategoryRepository.HasCategoryChildren(item.Id);
         }
         return new CommandResult(dtoResult);
     }
