@@ -175,6 +175,8 @@ public class IssueApprovalService : IssueWorkflowNodeService
         int iterationNumber)
     {
         var approval = await GetNewIssueApproval(personId, _approvalId, _workflowStageId, iterationNumber);
+        approval.AcceptanceFormId = _params.AcceptanceFormId;
+        approval.RejectionFormId = _params.RejectionFormId;
         if (_params.RequireOnlyOneApprovalOrRejection)
         {
             approval.CancelOthersPendingAfterApproveOrReject = true;
