@@ -609,6 +609,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                     // People assigned before the window start a new stint at the reopen time.
                     foreach (var assignedPerson in await context.IssueHistoryRepository.GetAllAssignedToIssueAssigneePersonId(record.IssueId, lastAggregationTime))
                     {
+                        if (newRecords.Any(x => x.AssigneeAggregateId == assignedPerson.GetValueOrDefault()))
+                            continue;
                         aggregatePersons.Add(this.CreateNewAssigneeAggregate(assignedPerson.GetValueOrDefault(), record.ModifiedAt.Value.ToUniversalTime()));
                     }
                 }
