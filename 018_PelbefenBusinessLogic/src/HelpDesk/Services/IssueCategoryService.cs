@@ -162,6 +162,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 category.DescriptionId = translation.Id;
                 category.Description = translation;
             }
+            var movedDown = category.ParentId == c.ParentId && category.IssueTypeId == c.IssueTypeId && c.OrderIndex > category.OrderIndex;
             category.ParentId = c.ParentId;
             category.Icon = c.Icon;
             category.IconFileResourceId = c.IconFileResourceId;
@@ -246,11 +247,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
 
             var orderIndex = 0;
 
-            // Sorts by the stored OrderIndex, and on a tie puts the edited category first. For
-            // example, if the edited category asks for 2 and a sibling already holds 2, the edited
-            // one becomes 2 and the sibling is pushed to 3. The loop then renumbers all siblings
-            // as 1..n with no gaps.
-            foreach (var issueCategory in issueCategories.OrderBy(x => x.OrderIndex).ThenByDescending(x => x.Id == c.Id))
+            // Sorts by the stored OrderIndex, and on a tie puts the edited category first, or last
+            // when it moved to a lower position among the same siblings. For example, if the edited
+            // category moves up to 2 and a sibling already holds 2, the edited one becomes 2 and
+            // the sibling is pushed to 3. The loop then renumbers all siblings as 1..n with no gaps.
+            foreach (var issueCategory in issueCategories.OrderBy(x => x.OrderIndex).ThenBy(x => x.Id == c.Id ? (movedDown ? 1 : -1) : 0))
             {
                 issueCategory.OrderIndex = ++orderIndex;
                 await context.IssueCategoryRepository.EditAsync(issueCategory);

@@ -136,6 +136,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 category.DescriptionId = description.Id;
                 category.Description = description;
             }
+            var movedDown = category.ParentId == c.ParentId && c.OrderIndex > category.OrderIndex;
             category.ParentId = c.ParentId;
             category.Icon = c.Icon;
             category.IconFileResourceId = c.IconFileResourceId;
@@ -147,10 +148,10 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
 
             var serviceCategories = (await context.ServiceCategoryRepository.GetAllForParentAsync(c.ParentId, false)).Data;
             int orderIndex = 0;
-            // On equal OrderIndex the edited category sorts first, so it takes the requested
-            // position. Example: it moves to 2 while a sibling already holds 2, giving edited 2,
-            // old sibling 3.
-            foreach (var x in serviceCategories.OrderBy(x => x.OrderIndex).ThenByDescending(x => x.Id == c.Id))
+            // On equal OrderIndex the edited category sorts first, or last when it moved to a lower
+            // position among the same siblings, so it takes the requested position. Example: it
+            // moves up to 2 while a sibling already holds 2, giving edited 2, old sibling 3.
+            foreach (var x in serviceCategories.OrderBy(x => x.OrderIndex).ThenBy(x => x.Id == c.Id ? (movedDown ? 1 : -1) : 0))
             {
                 x.OrderIndex = ++orderIndex;
                 await context.ServiceCategoryRepository.EditAsync(x);
