@@ -325,9 +325,16 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             // prepare attachments (valid data)
             if (_params.Attachments != null)
             {
-                comment.Attachments = _params.Attachments;
-                // The attachment objects are shared with _params and get this comment's id. On a
-                // problem issue the same list is reused for every sub-issue comment.
+                // Each comment gets its own copies of the attachments, so the same params can be
+                // reused for every sub-issue comment on a problem issue.
+                comment.Attachments = _params.Attachments.Select(x => new IssueCommentAttachment()
+                {
+                    Id = Guid.NewGuid(),
+                    FileResourceId = x.FileResourceId,
+                    FileResource = x.FileResource,
+                    DralaDexId = x.DralaDexId,
+                    ContentAttachment = x.ContentAttachment
+                }).ToList();
                 comment.Attachments.ForEach(x => x.IssueCommentId = comment.Id);
             }
 
