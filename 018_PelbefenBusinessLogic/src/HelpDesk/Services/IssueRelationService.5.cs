@@ -58,9 +58,19 @@ public partial class IssueRelationService
         foreach (var fileAttachmentId in fileAttachmentsToAdd)
         {
             var fileAttachment = allFileAttachments.First(d => d.Id == fileAttachmentId);
-            // The file name is passed in so that AddFileAttachmentToIssue skips its own name
-            // lookup.
-            changes.Add(await AddFileAttachmentToIssue(issueId, fileAttachmentId, fileAttachment.Name));
+            // The relation is built here so that it carries the same context as the compared
+            // relations; the file name comes from the batch lookup above.
+            Domain.Entities.HelpDesk.IssueRelation fileAttachmentRelation = new Domain.Entities.HelpDesk.IssueRelation()
+            {
+                Id = Guid.NewGuid(),
+                IssueId = issueId,
+                FileAttachmentId = fileAttachmentId,
+                IssueRelationContextId = issueRelationContextId,
+                DralaDexId = context.DralaDexId,
+                CreatedDate = DateTime.UtcNow
+            };
+            await context.IssueRelationRepository.AddAsync(fileAttachmentRelation);
+            changes.Add(AddAttribute(fileAttachmentId, fileAttachment.Name, SystemAttributeCode.IssueAttachments));
         }
         foreach (Domain.Entities.HelpDesk.IssueRelation fileAttachment in fileAttachmentsToRemove)
         {
