@@ -237,7 +237,7 @@ public class IssueCategoryUserAccessService
             if (toRemove.Count == 0 && toAdd.Count == 0) return; //zadne zmemy
 
             // Removals and additions are committed together in one transaction. A failure is
-            // logged and swallowed, so the queue entry can still end up Completed.
+            // logged and rethrown, so the queue entry is marked Failed.
             await context.ExecuteInTransaction(async () =>
             {
                 if (toRemove.Count > 0)
@@ -252,6 +252,7 @@ public class IssueCategoryUserAccessService
         catch (Exception ex)
         {
             logger?.LogError(ex, $"Error with save person with Id {personId} - issue category count {issueCategoryIds?.Count}");
+            throw;
         }
     }
 

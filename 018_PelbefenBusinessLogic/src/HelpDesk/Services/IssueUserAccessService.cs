@@ -250,7 +250,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 var calculateConfirmedIssueUserAccessLevel = calculateConfirmedIssueUserAccessLevelValue == "1";
 
                 // Remove and add run in one transaction so readers never see a person with their
-                // access half rebuilt. On error the old rows stay and the failure is only logged.
+                // access half rebuilt. On error the old rows stay and the failure is logged and rethrown.
                 await context.ExecuteInTransaction(async () =>
                 {
                     if (issueId != null)
@@ -271,6 +271,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             catch (Exception e)
             {
                 logger?.LogError(e, $"Error with save person with Id {personId} - issue count {issueIds.Count}");
+                throw;
             }
         }
 
