@@ -425,7 +425,7 @@ public class IssueWorkflowNodeService
             {
                 //Searching for the orgUnitIds.
                 var issueReporterId = await context.IssueRepository.GetIssueReporterId(initIssue.Id);
-                List<Guid> orgUnitIds = await context.PersonDAORepository.GetAllOrganizationalStructureIds(issueReporterId.Value);
+                List<Guid> orgUnitIds = issueReporterId.HasValue ? await context.PersonDAORepository.GetAllOrganizationalStructureIds(issueReporterId.Value) : new List<Guid>();
 
                 if (orgUnitIds.Any())
                 {
@@ -706,7 +706,7 @@ public class IssueWorkflowNodeService
             {
                 //Searching for the orgUnitIds.
                 var issueReporterId = await context.IssueRepository.GetIssueReporterId(initIssue.Id);
-                List<Guid> orgUnitIds = await context.PersonDAORepository.GetAllOrganizationalStructureIds(issueReporterId.Value);
+                List<Guid> orgUnitIds = issueReporterId.HasValue ? await context.PersonDAORepository.GetAllOrganizationalStructureIds(issueReporterId.Value) : new List<Guid>();
 
                 if (orgUnitIds.Any())
                 {
