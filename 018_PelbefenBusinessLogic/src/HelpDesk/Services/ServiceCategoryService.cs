@@ -133,7 +133,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 // A category saved without a description gets a new translation here instead of an
                 // in-place update.
                 var description = await translationService.AddOrUpdate(c.Description, $"ServiceCategory_{c.Id.ToString()}_Description");
-                category.DescriptionId = description.Id;
+                category.DescriptionId = description?.Id ?? category.DescriptionId;
                 category.Description = description;
             }
             var movedDown = category.ParentId == c.ParentId && c.OrderIndex > category.OrderIndex;
@@ -142,6 +142,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             category.IconFileResourceId = c.IconFileResourceId;
             category.OrderIndex = c.OrderIndex;
             category.ExternalKey = c.ExternalKey;
+            category.FullPathName.Assign(await GenerateFullPathName(context, category));
 
             await context.ServiceCategoryRepository.EditAsync(category);
             await context.CommitAsync();
@@ -174,6 +175,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             var serviceCategories = (await context.ServiceCategoryRepository.GetAllForParentAsync(category.Id, false)).Data;
             foreach (var child in serviceCategories)
             {
+                child.FullPathName.Assign(await GenerateFullPathName(context, child));
                 await context.ServiceCategoryRepository.EditAsync(child);
                 await context.CommitAsync();
                 await UpdateChildrenFullPathName(context, child);
