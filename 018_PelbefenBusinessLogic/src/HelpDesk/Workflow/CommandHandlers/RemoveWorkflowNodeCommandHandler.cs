@@ -36,6 +36,8 @@ public class RemoveWorkflowNodeCommandHandler : DeleteCommandHandler<DeleteWorkf
         var dataAccessResult = await this.GetCRUDDAORepository().GetAsync(request.Id, dataQuery);
 
         WorkflowNode dao = dataAccessResult.Data.FirstOrDefault();
+        if (dao == null)
+            return (ICommandResult)new CommandResult(request.Id);
 
         try
         {
