@@ -146,10 +146,9 @@ public class AutoMapProfile : Profile
 
         // This member applies on the reverse direction only. A MACAddress is swapped for a random
         // Guid string when DeviceId is "16" and a MAC is present, or when it starts with
-        // "00126256". Because of the || ordering, a null MACAddress on any other DeviceId reaches
-        // StartsWith and throws.
+        // "00126256". A null MACAddress is kept as null for any DeviceId.
         CreateMap<WmiNetworkAdapter, ScanWindowsNetworkAdapter>().ReverseMap()
-                       .ForMember(m => m.MACAddress, e => e.MapFrom(src => (src.DeviceId == "16" && src.MACAddress != null) || src.MACAddress!.StartsWith("00126256")
+                       .ForMember(m => m.MACAddress, e => e.MapFrom(src => src.MACAddress != null && (src.DeviceId == "16" || src.MACAddress.StartsWith("00126256"))
                        ? Guid.NewGuid().ToString()
                        : src.MACAddress));
 
