@@ -40,7 +40,7 @@ public class FileHelper
         if (string.IsNullOrWhiteSpace(Path.GetExtension(name).TrimStart('.'))) return false;
 
         // Matching is case-insensitive and may use wildcards, so "doc*" accepts report.DOCX.
-        return extensions.Any(expr => FileSystemName.MatchesSimpleExpression("*." + expr, name, ignoreCase: true));
+        return extensions.Any(expr => FileSystemName.MatchesSimpleExpression(expr, Path.GetExtension(name).TrimStart('.'), ignoreCase: true));
     }
 
     public static bool IsContentTypeAllowed(string contentType, string? allowedContentTypesExpr)
