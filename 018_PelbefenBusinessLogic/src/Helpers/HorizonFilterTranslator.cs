@@ -185,7 +185,7 @@ namespace Pelbefen.BusinessLogic.Helpers
 			var fieldSql = await this.TranslateFields( filter.Member );
 			var op = this.TranslateFilterOperators( kendoOperator );
 			var filterValue = filter.Value;
-			var value = filterValue.ToString();
+			var value = filterValue?.ToString();
 
 			// Custom operators such as the relative date ranges carry their meaning in the
 			// operator itself, so only the field and operator are shown, as in "Created: last 7
@@ -193,6 +193,12 @@ namespace Pelbefen.BusinessLogic.Helpers
 			if ( PelbefenFilterOperators.IsCustom( kendoOperator ) )
 			{
 				return $"{fieldSql}: {op}";
+			}
+
+			// Operators such as "is null" carry no value, so only the field and operator are shown.
+			if ( value is null )
+			{
+				return $"{fieldSql} {op}";
 			}
 
 			var processedValues = new List<string>();
