@@ -191,7 +191,13 @@ namespace Pelbefen.BusinessLogic.Helpers
 
         private static bool GetTextFromEntity(MimeEntity entity, SecureMimeContext context, out string result)
         {
+            return GetTextFromEntity(entity, context, out result, out _);
+        }
+
+        private static bool GetTextFromEntity(MimeEntity entity, SecureMimeContext context, out string result, out bool isHtml)
+        {
             result = null;
+            isHtml = false;
 
             // Attachments are skipped even when they are text, so attached files never become the
             // body.
@@ -216,7 +222,7 @@ namespace Pelbefen.BusinessLogic.Helpers
                             // text has been read into result.
                             using (var decryptedEntity = pkcs7Part.Decrypt(context))
                             {
-                                return GetTextFromEntity(decryptedEntity, context, out result);
+                                return GetTextFromEntity(decryptedEntity, context, out result, out isHtml);
                             }
                         }
                         catch
@@ -228,7 +234,7 @@ namespace Pelbefen.BusinessLogic.Helpers
                     }
 
                 case MultipartSigned signedMultipart:
-                    return GetTextFromEntity(signedMultipart[0], context, out result);
+                    return GetTextFromEntity(signedMultipart[0], context, out result, out isHtml);
 
                 case Multipart multipart:
                     {
@@ -236,13 +242,14 @@ namespace Pelbefen.BusinessLogic.Helpers
 
                         foreach (var subpart in multipart)
                         {
-                            if (GetTextFromEntity(subpart, context, out var subResult))
+                            if (GetTextFromEntity(subpart, context, out var subResult, out var subIsHtml))
                             {
-                                // Only a direct HTML child ends the search at once; HTML found
-                                // deeper inside a nested multipart is kept only as a fallback.
-                                if (subpart is TextPart textPart && textPart.IsHtml)
+                                // HTML ends the search at once, whether it is a direct child or
+                                // found inside a nested multipart.
+                                if (subIsHtml)
                                 {
                                     result = subResult; // HTML is the preferred content
+                                    isHtml = true;
                                     return true;
                                 }
 
@@ -259,6 +266,7 @@ namespace Pelbefen.BusinessLogic.Helpers
 
                 case TextPart textPart:
                     result = textPart.Text;
+                    isHtml = textPart.IsHtml;
                     return true;
 
                 default:
