@@ -30,6 +30,10 @@ public class RoutePermissionService
             {
                 var configens = await daoContext.Configuration.GetByKey(ConfigurationKey.ApiRouteMap);
                 var config = configens.Data?.FirstOrDefault();
+                if (config == null)
+                {
+                    return null;
+                }
 
                 routeMap = JsonConvert.DeserializeObject<Dictionary<string, int>>(config.Value);
                 // Keys are lowercased so lookups ignore case; when keys differ only by case, the
