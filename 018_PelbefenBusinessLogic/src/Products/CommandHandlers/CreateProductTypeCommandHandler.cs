@@ -68,7 +68,7 @@ public class CreateProductTypeCommandHandler(
         var form = new FormDefinition
         {
             Id = Guid.NewGuid(),
-            Name = string.Format(formNameFormat, productTypeName.GetText(_context.UserLanguage)) ?? "unknown",
+            Name = string.Format(formNameFormat, productTypeName?.GetText(_context.UserLanguage) ?? "unknown"),
             Module = (int)MHModule.CMDB,
             BusinessObject = (int)BusinessObjectType.Product,
             Default = false,
@@ -81,7 +81,7 @@ public class CreateProductTypeCommandHandler(
 
         // The condition is built from the same translated name as the form and points at the new
         // type and form by their generated ids.
-        var condition = CreateProductTypeCondition(productTypeName.GetText(_context.UserLanguage) ?? "unknown", productType.Id, form.Id);
+        var condition = CreateProductTypeCondition(productTypeName?.GetText(_context.UserLanguage) ?? "unknown", productType.Id, form.Id);
         await _context.FormDefinitionCondition.AddAsync(condition);
         await _context.CommitAsync();
         return new CommandResult(productType.Id);
