@@ -50,6 +50,10 @@ namespace Pelbefen.BusinessLogic.Products.CommandHandlers
             var dataAccessResult = await _context.ProductRepository.GetAsync(request.Id, new DataQuery());
 
             var item = dataAccessResult.Data.FirstOrDefault();
+            if (item == null)
+            {
+                return new CommandResult(Utilities.ResultStatus.NotFound);
+            }
             var nameTranslation = await this.translationService.AddOrUpdate(request.Name, "Product_Name");
             var descriptionTranslation = await this.translationService.AddOrUpdate(request.Description, "Product_Description");
 
