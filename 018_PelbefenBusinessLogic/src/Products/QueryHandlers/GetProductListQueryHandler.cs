@@ -46,8 +46,8 @@ namespace Pelbefen.BusinessLogic.Products.QueryHandlers
             request.AddWith("Description.Entries");
 
             // A list tied to an issue is returned only when the caller has read access to that
-            // project. Otherwise the handler answers Forbidden before any query runs.
-            if (request.AssignedToIssueId.HasValue && !await this.dataPermissionService.IsAccessibleAsync(Pelbefen.Shared.Common.BusinessObjectType.Project, request.AssignedToIssueId.Value, Pelbefen.Shared.Common.AccessLevel.Read))
+            // issue. Otherwise the handler answers Forbidden before any query runs.
+            if (request.AssignedToIssueId.HasValue && !await this.dataPermissionService.IsAccessibleAsync(Pelbefen.Shared.Common.BusinessObjectType.Issue, request.AssignedToIssueId.Value, Pelbefen.Shared.Common.AccessLevel.Read))
             {
                 return new CommandResult(ResultStatus.Forbidden);
             }
