@@ -42,6 +42,7 @@ namespace Pelbefen.BusinessLogic.Products.QueryHandlers
             // These paths load the translation entries that GetText reads below. Without them the
             // translated fields have no text to pick from.
             request.AddWith("ProductType.Name.Entries");
+            request.AddWith("ProductType.Description.Entries");
             request.AddWith("Name.Entries");
             request.AddWith("Description.Entries");
 

@@ -33,6 +33,7 @@ namespace Pelbefen.BusinessLogic.Products.QueryHandlers
         {
             // These loads feed the GetText calls below and match the includes of the list handler.
             request.AddWith("ProductType.Name.Entries");
+            request.AddWith("ProductType.Description.Entries");
             request.AddWith("Name.Entries");
             request.AddWith("Description.Entries");
 
