@@ -34,6 +34,7 @@ namespace Pelbefen.BusinessLogic.Products.QueryHandlers
         {
             request.AddWith("Name.Entries");
             request.AddWith("Description.Entries");
+            request.AddWith("AssetType.Name.Entries");
             var daoResult = await (GetReadDAORepository().GetAsync(request.Id, request));
             CommandResult result = new CommandResult(daoResult.Convert(x => {
                 // Mapping goes through the AutoMapper profile here, not ProductTypeMapper as in
