@@ -74,7 +74,7 @@ public class ScanFileDatabasePusherService
             {
                 logger.LogError(ex, "ScanFileDatabasePusherService service crashed");
                 // Any failure other than cancellation disables this service for good and rethrows,
-                // so one unreadable or bad file stops all later processing.
+                // so one file that fails while being stored stops all later processing.
                 host.SetState(HostedServiceState.NotRunning, ex.ToString());
                 await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
                 throw;
@@ -88,7 +88,24 @@ public class ScanFileDatabasePusherService
     {
         //Read and parse scan file
         string fileInText = File.ReadAllText(filePathAndName);
-        MobileDeviceFileScanCommandWithTenantId scanObject = JsonConvert.DeserializeObject<MobileDeviceFileScanCommandWithTenantId>(fileInText);
+        MobileDeviceFileScanCommandWithTenantId scanObject;
+        try
+        {
+            scanObject = JsonConvert.DeserializeObject<MobileDeviceFileScanCommandWithTenantId>(fileInText);
+        }
+        catch (JsonException ex)
+        {
+            logger.LogWarning(ex, $"[ScanFileDatabasePusherService] Scan file could not be parsed [File: {filePathAndName}]");
+            scanObject = null;
+        }
+        // A file with no readable scan can never be stored, so it is deleted rather than
+        // retried on every pass.
+        if (scanObject == null)
+        {
+            logger.LogWarning($"[ScanFileDatabasePusherService] Scan file is empty or unreadable [File: {filePathAndName}]");
+            File.Delete(filePathAndName);
+            return;
+        }
         // A scan with no tenant cannot be stored anywhere, so its file is deleted rather than
         // retried on every pass.
         if (scanObject.TenantId == default)
