@@ -101,15 +101,17 @@ public class WindowsAgentCommunicationService {
             existingAgent = (await context.AgentRepository.GetWindowsAgentByITMId(registration.AgentIdentificationData.Id))
                          .Data
                          .FirstOrDefault();
-        } else if (registration.AgentIdentificationData.PelbefenId.HasValue) {
+        }
+
+        if (existingAgent == null && registration.AgentIdentificationData.PelbefenId.HasValue) {
             existingAgent = (await context.AgentRepository.GetAsync(registration.AgentIdentificationData.PelbefenId.Value, new DataQuery()))
                          .Data
                          .FirstOrDefault();
         }
 
         // The hardware-based lookup is used only when the agent sent no ITM id (-1). An agent that
-        // sends an ITM id which does not match is never matched by hardware, and it is treated as
-        // new.
+        // sends an ITM id which does not match is never matched by hardware, and unless its
+        // Pelbefen id matches, it is treated as new.
         if (existingAgent == null && registration.AgentIdentificationData.Id == -1) {
             var identificationParams = await GetIdentificationParams(registration.AgentIdentificationData);
 
