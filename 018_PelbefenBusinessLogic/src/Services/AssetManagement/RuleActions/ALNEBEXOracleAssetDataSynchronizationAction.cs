@@ -441,9 +441,10 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement.RuleActions
 
 		private void UpdateAssetLocationStructure(Asset asset, OracleAsset oracleAsset, List<LocationStructure> locationStructures)
 		{
-			// The location is matched on the exact value of NAZWA_MIEJSCA. When no name matches,
-			// the asset's location is set to null.
-			asset.LocationStructureId = locationStructures.FirstOrDefault(x => x.Name == oracleAsset.NAZWA_MIEJSCA)?.Id;
+			// The location is matched on NAZWA_MIEJSCA, or MIEJSCE_UZYTKOWANIA when the name is empty,
+			// ignoring case and surrounding spaces. When no name matches, the asset's location is set to null.
+			string? locationName = String.IsNullOrEmpty(oracleAsset.NAZWA_MIEJSCA) ? oracleAsset.MIEJSCE_UZYTKOWANIA : oracleAsset.NAZWA_MIEJSCA;
+			asset.LocationStructureId = locationStructures.FirstOrDefault(x => x.Name?.ToUpper().Trim() == locationName?.ToUpper().Trim())?.Id;
 		}
 
 		private async Task<List<LocationStructure>> UpdateLocationStructure(List<OracleAsset> workStations)
