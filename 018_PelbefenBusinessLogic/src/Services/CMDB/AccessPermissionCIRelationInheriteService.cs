@@ -164,11 +164,22 @@ namespace Pelbefen.BusinessLogic.Services.CMDB
                 if (result.Any(x => x.AttributeId == v.AttributeId))
                 {
                     var oldV = result.Where(x => x.AttributeId == v.AttributeId).First();
+                    if (oldV.DictionaryValueId != null)
+                    {
+                        oldV.DictionaryValueIds ??= new List<Guid>();
+                        oldV.DictionaryValueIds.Add(oldV.DictionaryValueId.Value);
+                    }
+
+                    if (!string.IsNullOrEmpty(oldV.StringValue))
+                    {
+                        oldV.StringValueList ??= new List<string>();
+                        oldV.StringValueList.Add(oldV.StringValue);
+                    }
                     oldV.StringValue = null;
                     oldV.DictionaryValueId = null;
 
-                    // Only the second and later values are appended to the list; the first value
-                    // stays only in the DTO that GetAttributeValueToManipulation created.
+                    // The first single value is moved into the list above before it is cleared;
+                    // the second and later values are appended here.
                     if (v.DictionaryValueId != null)
                     {
                         oldV.DictionaryValueIds ??= new List<Guid>();
