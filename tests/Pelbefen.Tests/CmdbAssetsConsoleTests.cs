@@ -428,6 +428,29 @@ public class CmdbAssetsConsoleTests
         }
     }
 
+    [Fact]
+    public async Task ConfigurationItem_WithAStringListAttribute_OpensForEditWithItsValue()
+    {
+        var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
+        var name = "CIList" + Guid.NewGuid().ToString("N")[..6];
+        // A string attribute shown as a single select (6): its own list, over no dictionary.
+        var attributeId = await CreateAttributeAsync<CIAttributesController>(name, AttributeDataType.String, 6);
+        var restore = await PlaceAsync(ciTypeId, attributeId);
+        try
+        {
+            var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
+            form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.CIName).StringValue = "CI " + name;
+            form.Attributes.Single(x => x.Attribute.Id == attributeId).StringValueList = ["rack 7"];
+            var id = Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(form)))["newConfigurationItemId"]!.Value<Guid>();
+            var edit = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Edit(id))).Model!;
+            Assert.Equal("rack 7", edit.Attributes.Single(x => x.Attribute.Id == attributeId).StringValue);
+        }
+        finally
+        {
+            await restore();
+        }
+    }
+
     /// <summary>Creates an attribute of the data type (a select of the control type over the dictionary, where given) through the screen's form; gives its id.</summary>
     private async Task<Guid> CreateAttributeAsync<TController>(string name, AttributeDataType dataType, int? controlType = null, Guid? dictionaryId = null)
         where TController : AttributeDefinitionsController<Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries.GetAttributeDefinitionListQuery>
