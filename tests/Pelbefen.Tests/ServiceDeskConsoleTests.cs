@@ -807,6 +807,30 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task Issue_RelatedToAnotherUnderARelationContext_IsNotRelatedTwiceInIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (parent, _, _) = await CreateIssueAsync(browser);
+        var (child, _, _) = await CreateIssueAsync(browser);
+        var name = "Blocked by " + Guid.NewGuid().ToString("N")[..6];
+        var contextForm = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueRelationContexts/Create"))).Body);
+        Set(contextForm, "Name", name);
+        Assert.True((await PostAsync(browser, "/IssueRelationContexts/Create", contextForm)).RootElement.GetProperty("Succeed").GetBoolean());
+        var context = (await PostAsync(browser, "/IssueRelationContexts/All", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray()
+            .Single(c => c.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+
+        // The relation keeps its context, so relating the same issue again in that context is refused.
+        foreach (var expected in new[] { true, false })
+        {
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignIssue?parentIssueId={parent}&relationContextId={context}&addAsParent=false"));
+            var form = Form(page).Where(f => f.Value != "").ToList();
+            Set(form, "Issues", child);
+            Set(form, "RelationContextId", context);
+            Assert.Equal(expected, (await PostAsync(browser, "/Issues/AssignIssue", form)).RootElement.GetProperty("isSuccess").GetBoolean());
+        }
+    }
+
+    [Fact]
     public async Task ConfigurationItems_AreAddedThroughTheirForms_ListedByTheirDataActions_AndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
