@@ -129,6 +129,29 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task KnowledgeBasePostStatus_NamedLikeAWorkLogType_IsAdded_AndASecondOfItsNameIsRefused()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Travel " + Guid.NewGuid().ToString("N")[..6];
+        var dialog = await browser.GetStringAsync("/WorkLogTypes/Create");
+        var type = DashboardsReportsConsoleTests.FormFields(dialog);
+        foreach (var (key, value) in DashboardsReportsConsoleTests.TranslationFields(dialog, "Name", name))
+            type[key] = value;
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/WorkLogTypes/Create", type)).Value<bool>("Succeed"));
+
+        // Only post statuses count as a status's namesakes: the work-log type's name is free, the first status's is not.
+        foreach (var added in new[] { true, false })
+        {
+            dialog = await browser.GetStringAsync("/KnowledgeBasePostStatuses/Create");
+            var status = DashboardsReportsConsoleTests.FormFields(dialog);
+            foreach (var (key, value) in DashboardsReportsConsoleTests.TranslationFields(dialog, "Name", name))
+                status[key] = value;
+            Assert.Equal(added, (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/KnowledgeBasePostStatuses/Create", status)).Value<bool>("Succeed"));
+        }
+        Assert.Single(await RowsAsync(browser, "/KnowledgeBasePostStatuses/All"), x => (string?)x["NameTranslated"] == name);
+    }
+
+    [Fact]
     public async Task RuleDiagram_ReadsTheRulesElementsAndConnections_ThroughTheAddressesItsDetailsPageNames()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
