@@ -655,6 +655,30 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task IssueCategory_MovedDownOnePlaceAmongItsSiblings_KeepsItsNewPlace()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var parent = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "Printers");
+        var type = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => x["Id"]!.ToString() == parent)["IssueTypeId"]!.ToString();
+        var names = new[] { "Laser", "Inkjet", "Plotter" }.Select(x => x + " " + Guid.NewGuid().ToString("N")[..6]).ToList();
+        foreach (var name in names)
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/IssueCategories/Create?parentId={parent}&issueTypeId={type}", "/IssueCategories/Create", new()
+            {
+                ["IssueCategory.Name.Entries[0].Text"] = name, ["IssueCategory.Name.Entries[1].Text"] = name, ["IssueCategory.IssueTypeId"] = type, ["IssueCategory.ParentId"] = parent,
+            });
+        async Task<List<(string Id, string Name)>> ChildrenAsync() => (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All"))
+            .Where(x => x["ParentId"]?.ToString() == parent).OrderBy(x => (int)x["OrderIndex"]!).Select(x => (x["Id"]!.ToString(), x["NameTranslated"]!.ToString())).ToList();
+        var before = (await ChildrenAsync()).Select(x => x.Name).ToList();
+        Assert.Equal(names.Order(), before.Order());
+
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueCategories/Edit/{(await ChildrenAsync())[0].Id}"));
+        var form = Form(page);
+        Set(form, "IssueCategory.OrderIndex", "2");
+        Assert.True((await PostAsync(browser, "/IssueCategories/Edit", form)).RootElement.GetProperty("success").GetBoolean());
+        Assert.Equal(new[] { before[1], before[0], before[2] }, (await ChildrenAsync()).Select(x => x.Name));
+    }
+
+    [Fact]
     public async Task RelationContext_AddedByTheUser_IsEditedAndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
