@@ -679,6 +679,32 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task CommentWithAFile_OnAProblemWithAnOpenSubIssue_IsAddedToBoth()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var problemType = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Problem)["Id"]!.ToString();
+        var categoryName = "Outage " + Guid.NewGuid().ToString("N")[..6];
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/IssueCategories/Create", "/IssueCategories/Create", new()
+        {
+            ["IssueCategory.Name.Entries[0].Text"] = categoryName, ["IssueCategory.Name.Entries[1].Text"] = categoryName, ["IssueCategory.IssueTypeId"] = problemType,
+        });
+        var category = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => (string?)x["NameTranslated"] == categoryName)["Id"]!.ToString();
+        var problem = await RulesKnowledgeBaseConsoleTests.CreateIssueAsync(browser, category, "Mail server down");
+        var (child, _, _) = await CreateIssueAsync(browser);
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignIssue?parentIssueId={problem}&addAsParent=false"));
+        var form = Form(page).Where(f => f.Value != "").ToList();
+        Set(form, "Issues", child);
+        Assert.True((await PostAsync(browser, "/Issues/AssignIssue", form)).RootElement.GetProperty("isSuccess").GetBoolean());
+
+        using var upload = new MultipartFormDataContent { { new StringContent("mail log"), "fileList", "mail.log" } };
+        var file = JsonDocument.Parse(await (await browser.PostAsync("/FileUpload/UploadImage?type=0", upload)).Content.ReadAsStringAsync()).RootElement.GetProperty("fileId").GetString()!;
+        var comment = await PostAsync(browser, "/Issues/AddComment", new() { ["IssueId"] = problem, ["Content"] = "Log attached.", ["FileResourceIds"] = file });
+        Assert.False(comment.RootElement.GetProperty("error").GetBoolean(), comment.RootElement.ToString());
+        foreach (var issue in new[] { problem, child })
+            Assert.Contains("Log attached.", (await GridRowAsync(browser, issue, "includeComments=true")).GetProperty("LastCommentContent").GetString());
+    }
+
+    [Fact]
     public async Task RelationContext_AddedByTheUser_IsEditedAndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
