@@ -705,6 +705,36 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task ServiceCategory_Renamed_GivesItsOwnPathAndItsChildsPathTheNewName()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Catalog " + Guid.NewGuid().ToString("N")[..6];
+        async Task<JsonElement[]> AllAsync() => (await PostAsync(browser, "/ServiceCategories/GetAll", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement
+            .GetProperty("Data").EnumerateArray().ToArray();
+        async Task<string> AddAsync(string text, string? parentId)
+        {
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/ServiceCategories/Create?parentId={parentId}"));
+            var form = Form(page);
+            foreach (var entry in form.Where(f => f.Key.EndsWith("].Text")).ToList())
+                Set(form, entry.Key, text);
+            Assert.True((await PostAsync(browser, "/ServiceCategories/Create", form)).RootElement.GetProperty("success").GetBoolean());
+            return (await AllAsync()).Single(c => c.GetProperty("NameTranslated").GetString() == text).GetProperty("Id").GetString()!;
+        }
+        var parentId = await AddAsync(name, null);
+        var childId = await AddAsync(name + " child", parentId);
+
+        var (_, edit) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/ServiceCategories/Edit/{parentId}"));
+        var editForm = Form(edit);
+        foreach (var entry in editForm.Where(f => f.Key.Contains("Name.Entries[") && f.Key.EndsWith("].Text")).ToList())
+            Set(editForm, entry.Key, name + " 2");
+        Assert.True((await PostAsync(browser, "/ServiceCategories/Edit", editForm)).RootElement.GetProperty("success").GetBoolean());
+
+        var all = await AllAsync();
+        Assert.Equal(name + " 2", all.Single(c => c.GetProperty("Id").GetString() == parentId).GetProperty("FullPathName").GetString());
+        Assert.Equal(name + " 2 \\ " + name + " child", all.Single(c => c.GetProperty("Id").GetString() == childId).GetProperty("FullPathName").GetString());
+    }
+
+    [Fact]
     public async Task RelationContext_AddedByTheUser_IsEditedAndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
