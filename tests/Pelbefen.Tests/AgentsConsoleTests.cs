@@ -64,6 +64,22 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task KnownAgent_RegisteringWithAnItmIdNotYetStored_IsFoundByItsPelbefenId()
+    {
+        var tenantId = await console.Api.GetDefaultTenantIdAsync();
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var agentId = await AddPendingAgentAsync(tenantId, tag);
+
+        var registration = await AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/WindowsAgents/RegisterAgent", null, new
+        {
+            dralaDexId = tenantId, challenge = "challenge-" + tag, individualPassword = "agent-secret",
+            agentIdentificationData = new { id = Random.Shared.Next(1000, 100000), pelbefenId = agentId, agentVersion = "1.1", serviceTag = tag, networkName = "PC-" + tag, ipAddress = "127.0.0.1" },
+        });
+
+        Assert.Equal(agentId.ToString(), registration.Value<string>("id"));
+    }
+
+    [Fact]
     public async Task LoopbackNetwork_Defined_GetsAScheduledScanConfiguration()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
