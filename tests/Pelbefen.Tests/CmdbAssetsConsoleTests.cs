@@ -832,6 +832,30 @@ public class CmdbAssetsConsoleTests
         Assert.Contains(id.ToString(), grid.ToString());
     }
 
+    [Fact]
+    public async Task AssetSpreadsheet_ImportedAgain_IdentifiedByNameAndManufacturer_UpdatesItsAsset()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        async Task<JToken> ImportAsync(params (string Column, int Index)[] identifiers)
+        {
+            var fileId = await DashboardsReportsConsoleTests.UploadSpreadsheetAsync(browser, ["Name", "Asset type - full path", "Manufacturer"], ["Made " + tag, "Workstation", "Maker " + tag]);
+            var form = DashboardsReportsConsoleTests.FormFields(await browser.GetStringAsync($"/DataFileImport/Create?dataFileId={fileId}&module=3&businessObject=1"));
+            var mapped = Enumerable.Range(0, 3).ToDictionary(i => form[$"Import.FieldsMapping.Mappings[{i}].SourceAttributeId"], i => form[$"Import.FieldsMapping.Mappings[{i}].DestinationAttributeId"]);
+            foreach (var (column, index) in identifiers)
+                (form["Import.Identification.NoIdentification"], form[$"Import.Identification.IdentificationAttributes[{index}].SourceAttributeId"], form[$"Import.Identification.IdentificationAttributes[{index}].DestinationAttributeId"]) = ("false", column, mapped[column]);
+            var import = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/DataFileImport/Create", form)).Value<string>("DataFileImportId");
+            Assert.Equal("true", await browser.GetStringAsync($"/DataFileImport/DoImport?importId={import}&modelId={Guid.Empty}"));
+            var imports = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/DataFileImport/All?module=3&businessObjects=1", new() { ["page"] = "1", ["pageSize"] = "50" });
+            return imports["Data"]!.Single(x => x.Value<string>("Id") == import)["ImportResult"]!;
+        }
+
+        Assert.Equal(1, (await ImportAsync()).Value<int>("NumberOfRecordsCreated"));
+        // The row names its asset by both columns: one match, so the asset is updated.
+        var again = await ImportAsync(("0", 0), ("2", 1));
+        Assert.Equal((0, 1), (again.Value<int>("NumberOfRecordsCreated"), again.Value<int>("NumberOfRecordsUpdated")));
+    }
+
     private static Guid? organizationId;
 
     // Made once: a second organization with the same NIP is refused.
