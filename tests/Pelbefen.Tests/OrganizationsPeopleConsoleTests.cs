@@ -394,6 +394,37 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task OrganizationalAndLocationUnits_MovedUnderTheirOwnChild_AreRefused_AndKeepTheirParent()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var organizationId = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
+            [Attribute(form, "OrganizationName")] = "Firma z pętlą",
+            [Attribute(form, "OrganizationNIP")] = "PL6760001238",
+        })).GetProperty("localId").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationalStructures/Create?organizationId={organizationId}", "/OrganizationalStructures/Create", new() { ["Name"] = "Pion pętli" });
+        var parent = (await RowsAsync(browser, $"/OrganizationalStructures/All?organizationId={organizationId}")).Single(x => x.GetProperty("Name").GetString() == "Pion pętli").GetProperty("Id").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationalStructures/Create?organizationId={organizationId}", "/OrganizationalStructures/Create", new() { ["Name"] = "Dział pętli", ["ParentId"] = parent });
+        var child = (await RowsAsync(browser, $"/OrganizationalStructures/All?organizationId={organizationId}")).Single(x => x.GetProperty("Name").GetString() == "Dział pętli").GetProperty("Id").GetString()!;
+
+        var locationForm = await browser.GetStringAsync($"/LocationStructures/Create?organizationId={organizationId}");
+        await PostFormAsync(browser, $"/LocationStructures/Create?organizationId={organizationId}", "/LocationStructures/Create", new() { [Attribute(locationForm, "LocationStructureName")] = "Budynek pętli" });
+        var building = (await RowsAsync(browser, $"/LocationStructures/All?organizationId={organizationId}")).Single(x => x.GetProperty("Name").GetString() == "Budynek pętli").GetProperty("Id").GetString()!;
+        await PostFormAsync(browser, $"/LocationStructures/Create?organizationId={organizationId}&parentId={building}", "/LocationStructures/Create", new() { [Attribute(locationForm, "LocationStructureName")] = "Piętro pętli" });
+        var floor = (await RowsAsync(browser, $"/LocationStructures/All?organizationId={organizationId}")).Single(x => x.GetProperty("Name").GetString() == "Piętro pętli").GetProperty("Id").GetString()!;
+
+        // Each parent, given its own child as parent, is refused and stays at the top.
+        foreach (var (tree, unit, under) in new[] { ("OrganizationalStructures", parent, child), ("LocationStructures", building, floor) })
+        {
+            var answer = JsonDocument.Parse(await PostFormRawAsync(browser, await browser.GetStringAsync($"/{tree}/Edit?id={unit}"), $"/{tree}/Edit", new() { ["ParentId"] = under })).RootElement;
+            Assert.False(answer.GetProperty("Succeed").GetBoolean(), answer.ToString());
+            Assert.Equal(JsonValueKind.Null, (await RowsAsync(browser, $"/{tree}/All?organizationId={organizationId}")).Single(x => x.GetProperty("Id").GetString() == unit).GetProperty("ParentId").ValueKind);
+        }
+    }
+
+    [Fact]
     public async Task CruContracts_AreCreatedEditedWithAChangeAndKeepTheirHistory()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
