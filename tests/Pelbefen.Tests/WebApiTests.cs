@@ -374,6 +374,16 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task UpdateContact_ThatDoesNotExist_Answers404()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.contacts");
+
+        var updated = await call(HttpMethod.Put, $"/api/core/contacts/{Guid.NewGuid()}", new { });
+
+        Assert.Equal(HttpStatusCode.NotFound, updated.Status);
+    }
+
+    [Fact]
     public async Task WrongPassword_IsRefused_WithoutAToken()
     {
         var tenantId = await api.GetDefaultTenantIdAsync();
