@@ -386,7 +386,7 @@ public class DashboardsReportsConsoleTests
         var issueId = await CreateIssueAsync(browser, "Widget row");
 
         // The issue list widget reads its rows with the new-comment flag, which no stored column holds.
-        var rows = await PostFormAsync(browser, "/Issues/AllForGrid?includeServiceCompanies=true&includeSLA=true&includeHasNewComment=true", new() { ["page"] = "1", ["pageSize"] = "100" });
+        var rows = await PostFormAsync(browser, "/Issues/AllForGrid?includeServiceCompanies=true&includeSLA=true&includeHasNewComment=true", new() { ["page"] = "1", ["pageSize"] = "500" });
         Assert.False(rows["Data"]!.Single(x => x.Value<string>("Id") == issueId).Value<bool>("HasNewComment"));
     }
 

@@ -867,7 +867,7 @@ public class ServiceDeskConsoleTests
         Assert.Equal(subject, (await GridRowAsync(browser, id)).GetProperty("Subject").GetString());
 
         await browser.GetAsync($"/Issues/Remove?id={id}");
-        var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100" });
+        var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
         Assert.DoesNotContain(grid.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == id);
     }
 
@@ -1567,7 +1567,7 @@ public class ServiceDeskConsoleTests
 
     private static async Task<JsonElement> GridRowAsync(HttpClient browser, string id, string include = "")
     {
-        var grid = await PostAsync(browser, "/Issues/AllForGrid?" + include, new() { ["page"] = "1", ["pageSize"] = "100" });
+        var grid = await PostAsync(browser, "/Issues/AllForGrid?" + include, new() { ["page"] = "1", ["pageSize"] = "500" });
         return grid.RootElement.GetProperty("Data").EnumerateArray().Single(row => row.GetProperty("Id").GetString() == id);
     }
 
