@@ -225,7 +225,9 @@ public class SettingsConsoleTests
         using var browser = await console.CreateSignedInBrowserAsync();
         var tag = Guid.NewGuid().ToString("N")[..6];
         var person = (string)(await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "FK", ["LastName"] = tag }))["id"]!;
-        var roles = await GetGridAsync(browser, "/Roles/All");
+        // Two roles whose names open with different capitals: the database's collation orders them the same as the check below.
+        var roles = (await GetGridAsync(browser, "/Roles/All")).Where(r => r.GetProperty("Name").GetString() is [var first, ..] && char.IsAsciiLetterUpper(first))
+            .DistinctBy(r => r.GetProperty("Name").GetString()![0]).ToList();
         var names = new[] { "alpha" + tag, "zulu" + tag };
         foreach (var (name, index) in names.Select((name, index) => (name, index)))
         {
