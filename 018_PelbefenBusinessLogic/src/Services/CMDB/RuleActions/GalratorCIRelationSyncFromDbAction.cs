@@ -216,7 +216,7 @@ namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
 
       var rightsDict = dictValuesMap
           .Where(v => !string.IsNullOrEmpty(v.Value))
-          .GroupBy(v => v.Value)
+          .GroupBy(v => v.Value, StringComparer.OrdinalIgnoreCase)
           .ToDictionary(g => g.Key, g => g.First().Id, StringComparer.OrdinalIgnoreCase);
 
       var distinctLogins = data.Select(x => x.Login).Distinct()?.ToList();
