@@ -170,6 +170,13 @@ namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
                     dao.ArchivingById = localEntity.ArchivingById;
                     dao.LiquidatedById = localEntity.LiquidatedById;
                     dao.RemovedById = localEntity.RemovedById;
+                    dao.LastScanSoftwareId = localEntity.LastScanSoftwareId;
+                    dao.LastScanFileId = localEntity.LastScanFileId;
+                    dao.LastScanHardwareId = localEntity.LastScanHardwareId;
+                    dao.LastScanMobileDeviceHardwareSIMId = localEntity.LastScanMobileDeviceHardwareSIMId;
+                    dao.LastMobileDeviceLocationId = localEntity.LastMobileDeviceLocationId;
+                    dao.MobileDeviceConnectivityId = localEntity.MobileDeviceConnectivityId;
+                    dao.LastMobileDeviceBatteryStateId = localEntity.LastMobileDeviceBatteryStateId;
 
                     await context.AgentRepository.EditAsync(dao);
                 }
