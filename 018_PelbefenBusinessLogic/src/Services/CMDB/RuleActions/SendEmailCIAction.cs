@@ -133,6 +133,8 @@ namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
                     {
                         url = url.Replace("cid:", "");
                         var file = context.FileResourceRepository.Get(url);
+                        if (file == null)
+                            continue;
                         if (file.FileRepositoryId != null)
                             file = await new FileResourceService(context).GetFileResource(file);
 

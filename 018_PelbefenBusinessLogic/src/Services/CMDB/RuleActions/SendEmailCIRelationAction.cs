@@ -104,12 +104,15 @@ public class SendEmailCIRelationAction : CIRelationAction, IRuleAction
             {
                 string srcAttribute = inlineImage.HtmlNode?.GetAttributeValue("src", null);
                 // Only "cid:" sources are looked up; the rest of the src after removing the prefix
-                // is used as the file resource key, and a missing resource would throw on the next
-                // line.
+                // is used as the file resource key, and a missing resource is skipped.
                 if (srcAttribute != null && srcAttribute.Contains("cid:"))
                 {
                     srcAttribute = srcAttribute.Replace("cid:", "");
                     FileResource fileResource = context.FileResourceRepository.Get(srcAttribute);
+                    if (fileResource == null)
+                    {
+                        continue;
+                    }
 
                     // Resources kept in a file repository are loaded through FileResourceService,
                     // and the Id of the loaded resource is the one attached.

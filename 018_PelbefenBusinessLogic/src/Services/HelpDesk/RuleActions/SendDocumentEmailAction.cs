@@ -167,6 +167,10 @@ public class SendDocumentEmailAction(Guid documentId, SendDocumentEmailActionPar
                     {
                         inlineImageCid = inlineImageCid.Replace("cid:", "");
                         var items = context.FileResourceRepository.Get(inlineImageCid);
+                        if (items == null)
+                        {
+                            continue;
+                        }
                         // A resource kept in a file repository is loaded through
                         // FileResourceService before its Id is used.
                         if (items.FileRepositoryId.HasValue)

@@ -184,6 +184,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     {
                         value = value.Replace("cid:", "");
                         var res = context.FileResourceRepository.Get(value);
+                        if (res == null)
+                        {
+                            continue;
+                        }
                         // Resources kept in a file repository are loaded through
                         // FileResourceService before their id is used.
                         if (res.FileRepositoryId != null)

@@ -162,6 +162,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     {
                         var filePathId = src.Replace("cid:", "");
                         var dbFile = context.FileResourceRepository.Get(filePathId);
+                        if (dbFile == null)
+                        {
+                            continue;
+                        }
                         // Files kept in a file repository are resolved through FileResourceService
                         // before their id is added.
                         if (dbFile.FileRepositoryId != null)

@@ -81,6 +81,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                         // e.g. "cid:abc" looks up "abc".
                         src = src.Replace("cid:", "");
                         var fileResource = context.FileResourceRepository.Get(src);
+                        if (fileResource == null)
+                        {
+                            continue;
+                        }
                         // A resource that lives in a file repository is loaded through the file
                         // service before its id is taken.
                         if (fileResource.FileRepositoryId != null)
