@@ -64,6 +64,11 @@ public class ReportDefinitionService
         dataQuery.AddWith("Name.Entries");
 
         var report = (await context.ReportDefinitionRepository.GetAsync(id, dataQuery)).Data.FirstOrDefault();
+        if (report == null)
+        {
+            logger?.LogWarning("Report definition not found: " + id);
+            return null;
+        }
         // The type is loaded separately and attached because every branch below switches on its
         // SystemCode.
         report.ReportDefinitionType = (await context.ReportDefinitionTypeRepository.GetAsync(report.ReportDefinitionTypeId.Value)).Data.FirstOrDefault();
@@ -130,8 +135,9 @@ public class ReportDefinitionService
         List<WorkLogDataAccessLevel> workLogDataAccessLevels = null;
         List<AssetDataAccessLevel> assetDataAccessLevels = null;
 
-        // Any failure while loading access levels leaves them null, and the queries below still
-        // run with null levels.
+        // A failure while loading access levels is logged and rethrown, so no user's query below
+        // runs without them. The system caller (scheduled rules) has no request to resolve the
+        // service in and runs with null levels, as it passes every check.
         try
         {
             // The access-level service is resolved from its own scope and is disposed when the try
@@ -142,9 +148,13 @@ public class ReportDefinitionService
             workLogDataAccessLevels = await conditionalService.GetWorkLogDataAccessLevel();
             assetDataAccessLevels = await conditionalService.GetAssetDataAccessLevel(false);
         }
-        catch
+        catch (Exception ex)
         {
-            // no access level
+            if (!callingUserService.UserIsSystem())
+            {
+                logger?.LogError(ex, "Loading data access levels failed for report: " + report.Id);
+                throw;
+            }
         }
 
         var dataSource = BuildDataQuery(logger, parameters.Filters);
@@ -274,8 +284,13 @@ public class ReportDefinitionService
             issueDataAccessLevels = await scope.ServiceProvider.GetService<UserConditionalGroupService>()
                                              .GetIssueDataAccessLevels();
         }
-        catch
+        catch (Exception ex)
         {
+            if (!callingUserService.UserIsSystem())
+            {
+                logger?.LogError(ex, "Loading issue data access levels failed for report: " + report.Id);
+                throw;
+            }
         }
 
         var aggregate = ParseAggregate(parameters.AggregateField);
