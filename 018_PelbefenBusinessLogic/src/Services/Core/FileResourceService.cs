@@ -235,7 +235,7 @@ public sealed class FileResourceService(DAOContext context)
 				if (!File.Exists(configuration.Path))
 				{
 
-					var path = System.IO.Path.GetDirectoryName(configuration.Path);
+					var path = configuration.Path;
 
 					logger?.LogDebug($"[path]: {path}");
 
