@@ -361,9 +361,11 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 using var reader = command.ExecuteReader(CommandBehavior.Default);
                 while (reader.Read())
                 {
-                    // GetString throws on a NULL login, unlike the null-tolerant reads in the
-                    // other queries.
-                    result.Add(reader.GetString(0).Trim().ToLower());
+                    // NULL logins are skipped, since GetString would throw on them.
+                    if (!reader.IsDBNull(0))
+                    {
+                        result.Add(reader.GetString(0).Trim().ToLower());
+                    }
                 }
 
                 return result;
