@@ -79,6 +79,8 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 connection?.Dispose();
             }
 
+            using var connectionScope = connection;
+
             // The view name is concatenated into the SQL text, so only letters, digits,
             // underscore, dollar, hash, dot and double quote are allowed. A null or non-matching
             // name throws before any command is built.
@@ -87,11 +89,11 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 throw new ArgumentException("Invalid view name.");
             }
 
-            var command = connection.CreateCommand();
+            using var command = connection.CreateCommand();
             command.CommandType = System.Data.CommandType.Text;
             command.CommandText = "SELECT * FROM " + _params.NameofView;
 
-            OracleDataReader reader = command.ExecuteReader();
+            using OracleDataReader reader = command.ExecuteReader();
 
             List<UserFromOracle> UsersFromOracle = new();
             // Columns are read by position, not by name. The view must list key, last name, first
@@ -238,8 +240,8 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                     loginUpdate.ExternalKey = user.ExternalKey;
                     await context.UserLoginRepository.EditAsync(loginUpdate);
                 }
-                // A failed final commit is only logged, so the remaining rows still run and the
-                // caller still sees success. Person and contact for this row were already
+                // A failed final commit is logged and rethrown, which stops the import and is
+                // reported to the caller. Person and contact for this row were already
                 // committed separately.
                 try
                 {
@@ -249,11 +251,12 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 {
                     logger.LogError("[DevTransImportUsersFromExternalDBAction] Error writing data to the database.");
                     logger.LogError(ex, "[DevTransImportUsersFromExternalDBAction]");
+                    throw;
                 }
             }
 
-            // Reached only when every row succeeded. An exception earlier leaves the reader and
-            // connection open.
+            // Reached only when every row succeeded. An exception earlier still releases the
+            // reader, command and connection when the method exits.
             connection.Close();
             connection.Dispose();
         }
