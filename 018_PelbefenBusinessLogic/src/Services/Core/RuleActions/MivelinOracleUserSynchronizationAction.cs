@@ -242,9 +242,9 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 
 		private async Task<Person> AddOrUpdatePerson(OracleUser user)
 		{
-			// People are matched by Oracle login only. A null login becomes "", so every user
-			// without one is matched against the same empty key.
-			Person person = await context.PersonDAORepository.GetPersonByUserLogin(user.UserLogin ?? "");
+			// People are matched by Oracle login only. A user without one is not matched and
+			// gets a new person.
+			Person person = string.IsNullOrEmpty(user.UserLogin) ? null : await context.PersonDAORepository.GetPersonByUserLogin(user.UserLogin);
 
 			if (person != null)
 			{
@@ -266,8 +266,12 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 
 		private async Task AddOrUpdateLogin(OracleUser u, Person person, Guid userRoleId)
 		{
-			var logins = await context.UserLoginRepository.GetUserLoginsByUsername(u.UserLogin ?? "");
-			UserLogin userLogin = logins.FirstOrDefault();
+			UserLogin userLogin = null;
+			if (!string.IsNullOrEmpty(u.UserLogin))
+			{
+				var logins = await context.UserLoginRepository.GetUserLoginsByUsername(u.UserLogin);
+				userLogin = logins.FirstOrDefault();
+			}
 			if (userLogin != null)
 			{
 				EditUserLogin(userLogin, u);
