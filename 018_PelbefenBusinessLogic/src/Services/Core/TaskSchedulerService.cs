@@ -33,6 +33,7 @@ using DralaDex = Pelbefen.Domain.Entities.DralaDex;
         private readonly Microsoft.Extensions.Logging.ILogger<TaskSchedulerService> logger;
         private readonly IServiceProvider serviceProvider;
         private List<ScheduledTask> scheduledTasks;
+        private readonly HashSet<Guid> scheduledHorizons = new HashSet<Guid>();
 
         private readonly TimeSpan executionInterval = TimeSpan.FromMinutes(1);
         private readonly DateTime initialScheduledTime = DateTime.Now;
@@ -178,9 +179,13 @@ using DralaDex = Pelbefen.Domain.Entities.DralaDex;
             {
                 var newTasks = new List<ScheduledTask>();
 
-                // The stored high-water mark is per horizon; it only moves forward, because it is
-                // replaced only by a later occurrence time.
+                // The stored high-water mark is per horizon; within one run of the service it only
+                // moves forward, because it is replaced only by a later occurrence time. On the
+                // first pass for a horizon a mark later than startup is pulled back to startup,
+                // since occurrences queued only in memory by an earlier run were not kept.
                 DateTime maxScheduledTime = await context.LooseData.GetDateTimeByKeyAsync(LooseDataOwner.TaskScheduler, "TaskScheduler.MaxScheduledTime") ?? initialScheduledTime;
+                if (!scheduledHorizons.Contains(horizon.Id) && maxScheduledTime > initialScheduledTime)
+                    maxScheduledTime = initialScheduledTime;
                 // The window starts one tick after the last stored time so an occurrence already
                 // queued on an earlier pass is not queued again, and it reaches one hour ahead so
                 // jobs are queued before they come due. On the first pass the start is the time
@@ -206,6 +211,7 @@ using DralaDex = Pelbefen.Domain.Entities.DralaDex;
                 // throws, nothing from this pass is queued and the same window is read again next
                 // pass.
                 scheduledTasks.AddRange(newTasks);
+                scheduledHorizons.Add(horizon.Id);
             }
         }
 
