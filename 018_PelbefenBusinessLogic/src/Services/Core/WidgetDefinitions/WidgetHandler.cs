@@ -35,8 +35,8 @@ namespace Pelbefen.BusinessLogic.Services.Core.WidgetDefinitions
         public override object? GetData(string? parameters)
         {
             // Deserializes with Newtonsoft.Json's default settings, so JSON properties missing
-            // from the settings type are ignored.
-            TParameters? params1 = JsonConvert.DeserializeObject<TParameters>(parameters);
+            // from the settings type are ignored. Null settings are read as "{}", the defaults.
+            TParameters? params1 = JsonConvert.DeserializeObject<TParameters>(parameters ?? "{}");
             return OnGetData(params1);
         }
 
