@@ -90,12 +90,11 @@ namespace Pelbefen.BusinessLogic.Services.Core._FileResource
 
             try
             {
-                // Only the parent of the configured path is created, not the path itself. With a
-                // path of "/data/files", "/data" is created, and Combine below then writes into
-                // "/data/files", which may still be missing and fail as an IOException.
+                // The configured path itself is created when missing, so Combine below writes
+                // into an existing directory.
                 if (!System.IO.File.Exists(configuration.Path))
                 {
-                    string path = System.IO.Path.GetDirectoryName(configuration.Path);
+                    string path = configuration.Path;
                     _logger?.LogDebug("[path]: " + path);
 
                     if (!System.IO.Directory.Exists(path))
