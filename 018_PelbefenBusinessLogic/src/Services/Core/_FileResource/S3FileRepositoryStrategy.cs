@@ -134,10 +134,10 @@ public sealed class S3FileRepositoryStrategy : IFileRepositoryStrategy
         _logger?.LogDebug("[UPDATE] File location - Amazon S3");
         try
         {
-            await CreateAsync(fileResource);
-            // Returns true even when CreateAsync returned null, because only exceptions that
-            // escape CreateAsync give false.
-            return true;
+            Guid? id = await CreateAsync(fileResource);
+            // Returns false when CreateAsync returned null or when an exception escapes
+            // CreateAsync.
+            return id.HasValue;
         }
         catch (Exception ex)
         {
