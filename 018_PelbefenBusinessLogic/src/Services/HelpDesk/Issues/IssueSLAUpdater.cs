@@ -69,7 +69,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues
                                 // is written through EditAsync.
                                 sla.IssueSLAHistory = null;
                                 await context.IssueSLARepository.EditAsync(sla);
-                                if (slaDefinition.SLAAction == SLADefinitionAction.SLADueDate)
+                                if (slaDefinition?.SLAAction == SLADefinitionAction.SLADueDate)
                                 {
                                     context.IssueRepository.EditDueDateSLA(issueId, sla.DueDate);
                                     if (useDueDateSLAAndDueDate)
@@ -124,7 +124,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues
                 UpdateIssueSla(sla, slaDefinition);
                 sla.IssueSLAHistory = null;
                 await context.IssueSLARepository.EditAsync(sla);
-                if (slaDefinition.SLAAction == SLADefinitionAction.SLADueDate)
+                if (slaDefinition?.SLAAction == SLADefinitionAction.SLADueDate)
                 {
                     context.IssueRepository.EditDueDateSLA(issueId, sla.DueDate);
                     if (useDueDateForSLA == "0")
@@ -141,7 +141,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues
 
         private static void UpdateIssueSla(IssueSLA issueSla, Domain.Entities.HelpDesk.SLADefinition? slaDefinition)
         {
-            if (slaDefinition.ScheduleDefinition == null)
+            if (slaDefinition?.ScheduleDefinition == null)
             {
                 // An SLA that has ended is measured up to its EndDate, and one still running up to
                 // the local clock. RemainingTime goes negative once the due date has passed.
