@@ -239,7 +239,7 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
                         x.IssueTypeId == problemTypeId ||
                         x.IssueTypeId == taskTypeId ||
                         x.IssueTypeId == changeTypeId)
-            .Where(y=>y.ClosedDate != null)
+            .Where(y=>y.ClosedDate != null && y.AssigneePersonId != null)
             .Where(x => context.IssueRepository.HasSLAInResolution(x.IssueId));
 
         // Count() enumerates the deferred query and runs HasSLAInResolution once per issue. The
@@ -705,8 +705,11 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
         var groupExpr = this.GroupExpr<ServiceDeskReportDataItem>(group, nameof(Issue.CreatedDate));
         var grouping = this.GroupWithSubgroups(filteredData, groupExpr, null);
 
-        // Without date filters the range falls back to the closure dates. Min/Max throw when
-        // filteredData is empty.
+        // Without date filters the range falls back to the closure dates. An empty filteredData
+        // gives an empty result.
+        if (filteredData.Count == 0)
+            return new List<IssueDailyCloseAvgDto>();
+
         var startDate = fromDate?.Date ?? filteredData.Min(x => x.ClosedDate!.Value.Date);
         var endDate = toDate?.Date ?? filteredData.Max(x => x.ClosedDate!.Value.Date);
         
