@@ -304,19 +304,19 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                                         }
                                         else if (fieldName == "ConfigurationItemsId")
                                         {
-                                            Guid gt = ((List<Guid>)itPrperty).Count() > 0 ? ((List<Guid>)itPrperty).FirstOrDefault() : Guid.Empty;
+                                            Guid gt = ((List<Guid>)subItPrperty).Count() > 0 ? ((List<Guid>)subItPrperty).FirstOrDefault() : Guid.Empty;
                                             subfieldKey = gt == Guid.Empty ? "-" : await GetConfigurationItemName(gt);
                                         }
                                         else
-                                        if (_params.ChartCategoryField.Contains("AssetsId"))
+                                        if (fieldName.Contains("AssetsId"))
                                         {
-                                            Guid gt = ((List<Guid>)itPrperty).Count() > 0 ? ((List<Guid>)itPrperty).FirstOrDefault() : Guid.Empty;
+                                            Guid gt = ((List<Guid>)subItPrperty).Count() > 0 ? ((List<Guid>)subItPrperty).FirstOrDefault() : Guid.Empty;
                                             subfieldKey = gt == Guid.Empty ? "-" : await GetAssetName(gt);
                                         }
                                         else
-                                        if (_params.ChartCategoryField.Contains("IssueSolutionsId"))
+                                        if (fieldName.Contains("IssueSolutionsId"))
                                         {
-                                            Guid gt = ((List<Guid>)itPrperty).Count() > 0 ? ((List<Guid>)itPrperty).FirstOrDefault() : Guid.Empty;
+                                            Guid gt = ((List<Guid>)subItPrperty).Count() > 0 ? ((List<Guid>)subItPrperty).FirstOrDefault() : Guid.Empty;
                                             subfieldKey = gt == Guid.Empty ? "-" : await GetIssueSolution(gt);
                                         }
                                     }
@@ -577,9 +577,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                 .OrderBy(x => x.Group)
                 .ToList();
 
-            // Groups are dropped when every bucket except NewNotResponded is zero. A group holding
-            // only unexpired, unresponded issues is therefore removed.
-            result.RemoveAll(x => x.NewNotRespondedSLAExipred == 0
+            // Groups are dropped when every bucket is zero. A group holding
+            // only unexpired, unresponded issues is therefore kept.
+            result.RemoveAll(x => x.NewNotResponded == 0
+                        && x.NewNotRespondedSLAExipred == 0
                         && x.InProgress == 0
                         && x.ExpiredInProgress == 0
                         && x.Closed == 0
@@ -1015,10 +1016,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
 
             foreach (Pelbefen.Web.DTO.Reports.ReportData.ReportDataDto item in expiredInResolution)
             {
-                // Response and resolution rows are matched on the group label only, so the
-                // subgroup label of a resolution row is ignored when a response row with the same
-                // group already exists.
-                Pelbefen.Web.DTO.Reports.ReportData.IssueSLAExpiredDataDto? existedItem = result.Where(x => x.Group == item.Field).FirstOrDefault();
+                // Response and resolution rows are matched on both the group label and the
+                // subgroup label, so counts from different subgroups of one group stay apart.
+                Pelbefen.Web.DTO.Reports.ReportData.IssueSLAExpiredDataDto? existedItem = result.Where(x => x.Group == item.Field && x.SubGroup == item.CategoryField).FirstOrDefault();
 
                 if (existedItem != null)
                     existedItem.NumberOfExpierdInResolution = (int)item.Data;
@@ -1624,7 +1624,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                 result.Add(new IssueSLAAverageTimeDataDto()
                 {
                     Group = await GetGroupedFieldValue(group.Key, aggregate, "") ?? "",
-                    GroupObjectId = group.Key.ToString(),
+                    GroupObjectId = group.Key?.ToString() ?? "",
                     SubGroup = "",
                     AvgTimeInResponse = Math.Round((group.Items.Average(x => x.SLAResponseTime) ?? 0) / 60.0, 2),
                     AvgTimeInResolution = Math.Round((group.Items.Average(x => x.SLAResolutionTime) ?? 0) / 60.0, 2)
@@ -1638,7 +1638,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                         result.Add(new IssueSLAAverageTimeDataDto()
                         {
                             Group = await GetGroupedFieldValue(group.Key, aggregate, "") ?? "",
-                            GroupObjectId = group.Key.ToString(),
+                            GroupObjectId = group.Key?.ToString() ?? "",
                             SubGroup = await GetGroupedFieldValue(subGroup.Key, subAggregate.Value, "") ?? "",
                             SubGroupObjectId = subGroup.Key?.ToString() ?? "",
 
