@@ -48,9 +48,9 @@ public class AddIssueWorkTimeActionParams
 			var split = WorkTimeStr.Split('.');
 			if (split.Length >= 2 && int.TryParse(split[0], out int hoursPart) && int.TryParse(split[1], out int minutesPart))
 			{
-				// The fraction is rebuilt from the parsed integer, so leading zeros are lost:
-				// "1.05" parses 5 as 0.5 and gives 90, not 63.
-				double decimalMinutes = double.Parse($"0.{minutesPart}", System.Globalization.CultureInfo.InvariantCulture) * 60;
+				// The fraction is taken from the text as written, so leading zeros are kept:
+				// "1.05" gives 63.
+				double decimalMinutes = double.Parse($"0.{split[1].Trim()}", System.Globalization.CultureInfo.InvariantCulture) * 60;
 				// The cast truncates toward zero, so fractional minutes are dropped.
 				return (int)(hoursPart * 60 + decimalMinutes);
 			}
@@ -62,7 +62,7 @@ public class AddIssueWorkTimeActionParams
 			var split = WorkTimeStr.Split(',');
 			if (split.Length >= 2 && int.TryParse(split[0], out int hoursPart) && int.TryParse(split[1], out int minutesPart))
 			{
-				double decimalMinutes = double.Parse($"0.{minutesPart}", System.Globalization.CultureInfo.InvariantCulture) * 60;
+				double decimalMinutes = double.Parse($"0.{split[1].Trim()}", System.Globalization.CultureInfo.InvariantCulture) * 60;
 				return (int)(hoursPart * 60 + decimalMinutes);
 			}
 		}
@@ -129,12 +129,12 @@ public class AddIssueWorkTimeAction : IssueAction, IRuleAction
 		IssueWorkTimeValueParams? issueWorkTimeParams = null;
 		var attributeIdWorkTime = await context.AttributeDefinitionDAORepository.GetAttributeIdBySystemCode(SystemAttributeCode.IssueWorkTime);
 
-		if (_params.WorkTimeMode == "attribute")
+		if (_params.WorkTimeMode == "attribute" && attributeIdWorkTime is not null)
 		{
 			// In attribute mode the stored value is JSON for IssueWorkTimeValueParams, not a bare
 			// duration; it is deserialized below.
 			var issueAttributeValue = await context.IssueAttributeValue.GetForIssue(attributeIdWorkTime.Value, issueId);
-			workTimeAttributeValue = issueAttributeValue.StringValue;
+			workTimeAttributeValue = issueAttributeValue?.StringValue ?? string.Empty;
 		}
 		if (_params.WorkTimeMode == "manual")
 		{
@@ -172,9 +172,9 @@ public class AddIssueWorkTimeAction : IssueAction, IRuleAction
 		if (_params.WorkLogTypeMode == "attribute" && attributeIdWorkLogType is not null)
 		{
 			var issueAttributeValue = await context.IssueAttributeValue.GetForIssue(attributeIdWorkLogType.Value, issueId);
-			// If the attribute value is not a GUID, TryParse sets workLogTypeId to Guid.Empty and
-			// the configured type is lost.
-			Guid.TryParse(issueAttributeValue.StringValue, out workLogTypeId);
+			// If the attribute value is missing or not a GUID, the configured type is kept.
+			if (Guid.TryParse(issueAttributeValue?.StringValue, out var attributeWorkLogTypeId))
+				workLogTypeId = attributeWorkLogTypeId;
 		}
 
 		var dao = new IssueWorkLog
@@ -201,6 +201,11 @@ public class AddIssueWorkTimeAction : IssueAction, IRuleAction
 			dao.WorkDate = issueWorkTimeParams.WorkDate.Value;
 			dao.WorkStop = issueWorkTimeParams.WorkStop.Value;
 			dao.WorkTime = (int)(dao.WorkStop.Value - dao.WorkDate).TotalMinutes;
+		}
+		else
+		{
+			_logger.LogWarning($"[AddIssueWorkTimeAction] Work time could not be read for issue '{issueId}'");
+			return;
 		}
 
 		// In this mode the start date is replaced but the duration is kept, so WorkStop is
