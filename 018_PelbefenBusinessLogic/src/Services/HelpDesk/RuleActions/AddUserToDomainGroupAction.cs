@@ -143,9 +143,10 @@ public class AddUserToDomainGroupAction : IssueAction, IRuleAction
 
         foreach (var item in approved_CIs)
         {
-            if (string.IsNullOrEmpty(item.DirectoryServiceDn))
+            if (string.IsNullOrEmpty(item.DirectoryServiceDn) && item.UserGroupId is null)
             {
                 logger?.LogDebug("[" + nameof(AddUserToDomainGroupAction) + "] Skipping a configuration item " + item.Name);
+                continue;
             }
 
             try
