@@ -145,6 +145,7 @@ public class AddUserToDomainGroupBasedOnCIRelationAction : IssueAction, IRuleAct
             if (string.IsNullOrEmpty(dirService))
             {
                 logger?.LogDebug($"[{nameof(AddUserToDomainGroupBasedOnCIRelationAction)}] Skipping a configuration item {configurationItemId}");
+                continue;
             }
 
             try
