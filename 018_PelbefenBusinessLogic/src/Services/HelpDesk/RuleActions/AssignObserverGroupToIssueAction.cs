@@ -73,7 +73,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             if (_params.UserGroupRelatedToCIRelationTypeId is not null)
             {
                 Guid observerGroupId = await GetUserGroupIdRelatedToConfigurationItemsWithRelationType((Guid)_params.UserGroupRelatedToCIRelationTypeId);
-                observerGroupIds.Add(observerGroupId);
+                if (observerGroupId != Guid.Empty)
+                    observerGroupIds.Add(observerGroupId);
             }
             else if (_params.ObserverGroupIds?.Any() ?? false)
             {
