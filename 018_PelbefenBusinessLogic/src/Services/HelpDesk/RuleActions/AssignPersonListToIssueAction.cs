@@ -100,12 +100,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 await context.IssueRepository.RemoveAllJiraAssigneePersons(issueId, _callingUserService.IdentityId);
             }
 
-            // Assigning the calling user happens first; a system caller returns here and skips
-            // every other source as well.
+            // Assigning the calling user happens first; a system caller is not assigned, but the
+            // other sources still go ahead.
             if (_params.AssignMe)
             {
                 var callingUserService = _serviceProvider.GetService<ICallingUserService>();
-                if (callingUserService.UserIsSystem()) return;
+                if (!callingUserService.UserIsSystem())
+                {
                 var assignPersonToIssueAction = new AssignPersonToIssueAction(issueId,
                                                                               new AssignPersonToIssueActionParams()
                                                                               {
@@ -115,11 +116,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                                                                               context,
                                                                               _callingUserService,
                                                                               _serviceProvider,
-                                                                              triggerRuleEvent: true,
+                                                                              triggerRuleEvent: _triggerRuleEvent,
                                                                               this.ruleId,
                                                                               this.ruleActionId,
                                                                               this.workflowNodeId);
                 await assignPersonToIssueAction.DoActionAsync();
+                }
             }
 
             if (_params.PersonsRelatedToCIRelationTypeIds != null &&
