@@ -65,6 +65,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     checklistItem.BackgroundColor = template.BackgroundColor;
                     checklistItem.ForegroundColor = template.ForegroundColor;
                     checklistItem.OrderIndex = newIndex;
+                    checklistItem.Id = Guid.NewGuid();
 
                     IssueRelation taskIssueRelation = new IssueRelation();
                     // The relation points at the new task's Id, so the task needs its Id set
