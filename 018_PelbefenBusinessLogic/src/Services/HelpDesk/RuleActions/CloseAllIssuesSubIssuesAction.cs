@@ -79,7 +79,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 }
                 catch (Exception ex)
                 {
-                    logger.LogError(ex.Message);
+                    logger?.LogError(ex.Message);
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     // The exception message is kept for the caller. Here it is logged at debug
                     // level rather than error.
                     r.Error = ex.Message;
-                    logger.LogDebug(ex.Message);
+                    logger?.LogDebug(ex.Message);
                 }
                 result.Add(r);
             }
