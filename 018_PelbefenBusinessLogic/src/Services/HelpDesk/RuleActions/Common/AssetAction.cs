@@ -84,9 +84,9 @@ public abstract class AssetAction
         subject = await assetReplacer.ReplaceListTeplate("Assets", defaultPlaceholderPrefix, subject, attrDefs, assets);
         subject = await assetReplacer.Replace(defaultPlaceholderPrefix, subject, attrDefs, assets.FirstOrDefault());
 
-        // Throws when no selected asset was loaded. The used-by lookups go by the first asset's
-        // id, not by the constructor's asset id.
-        to = await ReplaceUsedByRecipientsPlaceholderFields(to, assets.FirstOrDefault()!.Id);
+        // With no selected asset loaded, Guid.Empty finds no user and the placeholders are removed.
+        // The used-by lookups go by the first asset's id, not by the constructor's asset id.
+        to = await ReplaceUsedByRecipientsPlaceholderFields(to, assets.FirstOrDefault()?.Id ?? Guid.Empty);
         to = ReplaceManagedByRecipientsPlaceholderFields(to, managedByEmails);
         // Runs last, so earlier replacements have already filled any used-by and managed-by
         // placeholders in the recipients.
