@@ -149,12 +149,12 @@ public abstract class DocumentAction {
         List<Contact>? DocumentSenderOrganization = null;
 
         if (to.Contains("@{DocumentSenderOrganization}") == true && documents.FirstOrDefault()?.SenderOrganizationId != null)
-            DocumentSenderOrganization = await GetEmailContacts(new List<Guid>() { documents.FirstOrDefault()!.SenderOrganizationId!.Value });
+            DocumentSenderOrganization = await GetEmailContacts(new List<Organization>() { documents.FirstOrDefault()!.SenderOrganization! });
 
         List<Contact>? DocumentRecipientOrganization = null;
 
         if (to.Contains("@{DocumentRecipientOrganization}") == true && documents.FirstOrDefault()?.RecipientOrganizationId != null)
-            DocumentRecipientOrganization = await GetEmailContacts(new List<Guid>() { documents.FirstOrDefault()!.RecipientOrganizationId!.Value });
+            DocumentRecipientOrganization = await GetEmailContacts(new List<Organization>() { documents.FirstOrDefault()!.RecipientOrganization! });
 
         List<Contact>? DocumentAuthor = null;
 
