@@ -35,7 +35,7 @@ public class InstallProductsAction : ITMBaseAction
                 WithResult = true,
                 RepeatInErrorCase = actionDefinition.RepeatInErrorCase,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId
+                RuleDefinitionId = RuleId
             };
 
             queueItem.Parameters = Newtonsoft.Json.JsonConvert.SerializeObject(new ITMActionParams

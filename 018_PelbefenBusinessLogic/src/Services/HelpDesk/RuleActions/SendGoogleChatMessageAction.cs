@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 IssueId = issueId,
                 Status = (int)Pelbefen.Shared.ActionExecutionStatusEnum.InProgress,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId,
+                RuleDefinitionId = RuleId,
             };
             await context.RuleActionQueueRepository.AddAsync(ruleActionQueue);
 

@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                 WithResult = actionDefinition.WithResult,
                 RepeatInErrorCase = actionDefinition.RepeatInErrorCase,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId,
+                RuleDefinitionId = RuleId,
                 Parameters = JsonConvert.SerializeObject(new ITMActionParams() { IsQueuable = _params.IsQueuable, RequestBody = await GetRequestBody() })
             };
 
