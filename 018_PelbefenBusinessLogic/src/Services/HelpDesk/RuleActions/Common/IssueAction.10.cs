@@ -247,7 +247,7 @@ public partial class IssueAction
             issueDescription = issueDescription.Replace("{IssueComments.BeforeLastAdded.StatusName}", "");
             
             // Clear all comments placeholders
-            var allCommentsRegex = new Regex(@"\$(DESC)?\{[^{}]*IssueComments\.All[^{}]*\}");
+            var allCommentsRegex = new Regex(@"\$(DESC)?\{[^{}]*IssueComments\.All[^{}]*\}(.IncludeInternalEntries\(\))?");
             if (allCommentsRegex.IsMatch(issueDescription))
             {
                 var allCommentsMatches = allCommentsRegex.Matches(issueDescription);
