@@ -302,11 +302,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                         .Replace(prefix + "{" + typeName + ".LastAssigned.Id}", (await this.context.IssueRepository.GetLastAssignedConfigurationItemOfType(issueId, configurationItemTypeId.GetValueOrDefault()))?.ToString() ?? string.Empty);
                     res = await res.ReplacePlaceholderIfContainsAsync(prefix + "{" + typeName + ".LastAssigned.Name}", async () => await this.context.IssueRepository.GetLastAssignedConfigurationItemNameOfType(issueId, configurationItemTypeId!.Value));
                 }
-                if (res.Contains(prefix + "{" + typeName + ".All."))
+                if (res.Contains(prefix + "{" + typeName + ".All.") && configurationItemTypeId != null)
                 {
-                    // This dereferences configurationItemTypeId with !.Value even for the
-                    // null-typed call, so it relies on the template's content to decide which path
-                    // runs.
+                    // This runs only when a type id is given, so for the null-typed call the
+                    // ".All." tokens are left untouched.
                     var configurationItemIds = await this.context.IssueRepository.GetConfigurationItemIdsOfType(issueId, configurationItemTypeId!.Value);
 
                     // Returns the rendered list at once, which skips the final return below. The
