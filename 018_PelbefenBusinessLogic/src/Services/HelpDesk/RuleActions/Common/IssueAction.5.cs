@@ -514,12 +514,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                 to = to.Replace(@"#{IssueServiceRecipient}", string.Join(";", serviceRecipientId.Value));
             }
 
-            // This fills "#{IssueReporter}" from the service recipient's identity or first e-mail.
-            // The service recipient placeholders are handled before the reporter's, so this value,
-            // rather than the reporter's, ends up in that tag.
+            // This fills "#{IssueServiceRecipient}" from the service recipient's identity or first
+            // e-mail when the block above has left that tag in the text; "#{IssueReporter}" is
+            // left for the reporter's own handling.
             if ((serviceRecipientIndentityId != null) || serviceRecipientEmail.Any())
             {
-                to = to.Replace(@"#{IssueReporter}", serviceRecipientIndentityId?.ToString() ?? serviceRecipientEmail.FirstOrDefault());
+                to = to.Replace(@"#{IssueServiceRecipient}", serviceRecipientIndentityId?.ToString() ?? serviceRecipientEmail.FirstOrDefault());
 
             }
 
