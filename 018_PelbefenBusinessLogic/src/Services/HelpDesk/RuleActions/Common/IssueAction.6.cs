@@ -415,11 +415,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
             }
             if (to.Contains("{IssueApprovalPerson.LastCanceled}"))
             {
-                // Despite the name, this collects every canceled approver, not just the last one,
-                // in creation order. Duplicates are possible.
+                // Takes only the approver of the most recently canceled approval.
                 var lastCanceledPersonId = approvals
                     .Where(x => x.CanceledDate.HasValue)
+                    .OrderBy(x => x.CanceledDate)
                     .Select(x => x.ApprovalById)
+                    .TakeLast(1)
                     .ToList();
                 if (lastCanceledPersonId.Any())
                 {
