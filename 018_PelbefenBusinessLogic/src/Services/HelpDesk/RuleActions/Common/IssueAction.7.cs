@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
             // other two tokens are always replaced, possibly with an empty string.
             if (toResult.Contains("@{IssueWorkflowStageActionPerson.LastAdded}"))
             {
-                var personIds = await context.IssueRepository.GetLastAddedWorkflowStageActionToBeProcessedByIds(this.issueId);
+                var personIds = await context.IssueRepository.GetLastAddedWorkflowStageActionToBeProcessedByIds(issueId);
                 if (personIds.Any())
                 {
                     var emails = await GetEmails(personIds);
