@@ -38,9 +38,9 @@ public partial class IssueAction
         long? slaRemainingTimeSeconds = await context.IssueSLARepository.GetIssueSLARemainingTimeInSeconds(issueId, slaAction);
         // A missing remaining time makes Value throw rather than produce an empty string.
         TimeSpan ts = TimeSpan.FromSeconds(slaRemainingTimeSeconds.Value);
-        // Hours are truncated toward zero and minutes are printed without a sign, so 5400 seconds
-        // gives "01:30" and -5400 gives "-01:30".
-        return String.Format("{0:00}:{1:00}", (int)ts.TotalHours, Math.Abs((int)ts.Minutes));
+        // The sign is printed once, before the hours, so 5400 seconds gives "01:30", -5400 gives
+        // "-01:30" and -1800 gives "-00:30".
+        return String.Format("{0}{1:00}:{2:00}", ts < TimeSpan.Zero ? "-" : "", Math.Abs((int)ts.TotalHours), Math.Abs((int)ts.Minutes));
     }
     private async Task<string> GetDictionaryValueFullPathValue(Guid id, LanguageCode languageCode)
     {
