@@ -154,9 +154,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                     IncludeAttachments = _params.IncludeAttachments,
                 }, contentEntry.LanguageCode, options);
 
-                // RemoveEmptyEntries drops an empty side of the marker. If To resolves to nothing,
-                // the resolved CC text ends up at index 0.
-                var recipients = fields.To.Split(recipientsBreak, StringSplitOptions.RemoveEmptyEntries);
+                // Empty sides of the marker are kept, so To stays at index 0 and CC at index 1
+                // even when one of them resolves to nothing.
+                var recipients = fields.To.Split(recipientsBreak, StringSplitOptions.None);
                 // To, CC, ExcludedEmailAdressess and IncludeAttachments are overwritten on every
                 // language pass, so the values from the last language entry are kept. Subject and
                 // contents are collected per language instead.
