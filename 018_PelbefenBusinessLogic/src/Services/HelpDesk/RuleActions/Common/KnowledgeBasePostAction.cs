@@ -537,7 +537,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                 lastMarking = await context.KnowledgeBasePostMarkingRepository.GetLatestForTypeAsync(Pelbefen.Shared.Helpdesk.MarkType.Favourite);
 
                 var dataQueryKBPost = new Utilities.DataQueries.DataQuery().AddWith("Title.Entries").AddWith("Summary.Entries").AddWith("Body.Entries");
-                knowledgeBasePost = (await context.KnowledgeBasePostRepository.GetAsync(lastMarking.KnowledgeBasePostId.Value, dataQueryKBPost)).Data.FirstOrDefault();
+                knowledgeBasePost = lastMarking?.KnowledgeBasePostId == null ? null : (await context.KnowledgeBasePostRepository.GetAsync(lastMarking.KnowledgeBasePostId.Value, dataQueryKBPost)).Data.FirstOrDefault();
 
                 if (text.Contains("{KBPostMarking.Last.Favourite.KBPost.Author") && knowledgeBasePost?.AuthorId != null)
                 {
