@@ -94,9 +94,9 @@ public class AssetPlaceholderReplacer(DAOContext context) : BasePlaceholderRepla
         text = text.Replace(prefix + "PurchaseNetValue}", item?.PurchaseNetValue?.ToString("N2") ?? "");
         text = text.Replace(prefix + "PurchaseVAT}", item?.PurchaseVAT?.ToString("N2") ?? "");
         text = text.Replace(prefix + "PurchaseGrossValue}", item?.PurchaseGrossValue?.ToString("N2") ?? "");
-        // AutoNumber is not nullable, but it still uses "N2". In a culture with comma grouping,
-        // 1234 is rendered as "1,234.00".
-        text = text.Replace(prefix + "AutoNumber}", item?.AutoNumber.ToString("N2") ?? "");
+        // AutoNumber is not nullable and is rendered as the plain number, so 1234 is rendered
+        // as "1234".
+        text = text.Replace(prefix + "AutoNumber}", item?.AutoNumber.ToString() ?? "");
         text = text.Replace(prefix + "IMEINo}", item?.IMEINo ?? "");
         text = text.Replace(prefix + "IMSINo}", item?.IMSINo ?? "");
         // "IPvFourAddress}" and "IPv4Address}" are two spellings that both resolve to the IPv4
