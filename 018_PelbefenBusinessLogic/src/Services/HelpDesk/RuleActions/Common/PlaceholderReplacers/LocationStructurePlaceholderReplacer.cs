@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.Placeholde
 						.FirstOrDefault();
 			}
 			// Only custom attributes, those without a system code, are offered as placeholders.
-			var attributes = (await _context.AttributeDefinitionDAORepository.GetAllAsNoTrackingAsync(2, 15, new DataQuery())).Data
+			var attributes = (await _context.AttributeDefinitionDAORepository.GetAllAsNoTrackingAsync(1, 105, new DataQuery())).Data
 				.Where(x => x.SystemAttributeCode == null).ToList();
 			var url = await _context.Configuration.GetValueByKey(ConfigurationKey.BaseURL);
 			return await ReplaceText(prefix, text, attributes, item, url);
