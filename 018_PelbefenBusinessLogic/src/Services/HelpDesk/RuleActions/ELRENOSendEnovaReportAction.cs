@@ -407,7 +407,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     GetHeaderCell(new List<string>() { "Lp." }, 2, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Nr zgłoszenia" }, 10, font, 8, headerCellBackgroundColor),
                     GetHeaderCell(new List<string>() { "Data zgłoszenia" }, 10, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Priorytet" }, 5, font, 8, headerCellBackgroundColor),
                     GetHeaderCell(new List<string>() { "Data podjęcia" }, 10, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Data rozwiązania" }, 10, font, 8, headerCellBackgroundColor),
-                    GetHeaderCell(new List<string>() { "Tr" }, 4, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Tz" }, 4, font, 8, headerCellBackgroundColor),
+                    GetHeaderCell(new List<string>() { "Tk" }, 4, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "" }, 4, font, 8, headerCellBackgroundColor),
                     GetHeaderCell(new List<string>() { "Konsultant" }, 10, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Kategoria" }, 5, font, 8, headerCellBackgroundColor),
                     GetHeaderCell(new List<string>() { "Opis zaproponowanego rozwiązania" }, 20, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Uwagi" }, 15, font, 8, headerCellBackgroundColor)
                 };
@@ -422,8 +422,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     requestCells.Add(GetCell(new List<string>() { "-" }, 5, font, 8));
                     requestCells.Add(GetCell(new List<string>() { item.ReceiptDate == null ? "" : item.ReceiptDate.Value.ToString("yyyy-MM-dd HH:mm:ss") + "" }, 10, font, 8));
                     requestCells.Add(GetCell(new List<string>() { item.ClosedDate == null ? "" : item.ClosedDate.Value.ToString("yyyy-MM-dd HH:mm:ss") + "" }, 10, font, 8));
-                    requestCells.Add(GetCell(new List<string>() { string.Format("{0:0.00}", item.Tr) }, 4, font, 8));
-                    requestCells.Add(GetCell(new List<string>() { string.Format("{0:0.00}", item.Tz) }, 4, font, 8));
+                    requestCells.Add(GetCell(new List<string>() { string.Format("{0:0.00}", item.Tk) }, 4, font, 8));
+                    requestCells.Add(GetCell(new List<string>() { "-" }, 4, font, 8));
                     requestCells.Add(GetCell(new List<string>() { item.AssigneePerson + "" }, 10, font, 8));
                     requestCells.Add(GetCell(new List<string>() { "" }, 5, font, 8));
                     requestCells.Add(GetCell(new List<string>() { item.LastComment + "" }, 20, font, 8));
