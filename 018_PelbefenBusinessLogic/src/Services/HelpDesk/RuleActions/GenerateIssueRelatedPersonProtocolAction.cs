@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
         public GenerateIssueRelatedPersonProtocolAction(
             Guid issueId, GenerateIssueRelatedPersonProtocolActionParams _params, DAOContext context, IServiceProvider serviceProvider,
             Guid ruleActionId, Guid? ruleId
-        ) : base(issueId, context)
+        ) : base(issueId, ruleActionId, ruleId, null, context)
         {
             this._params = _params;
 
