@@ -122,6 +122,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                             powershell.AddParameter("User", personDn);
                             powershell.AddParameter("AccessRights", "FullAccess");
                             powershell.Invoke();
+                            if (powershell.Streams.Error.Count > 0)
+                                throw new Exception(string.Join("; ", powershell.Streams.Error.Select(e => e.ToString())));
                         }
                     }
                 }
