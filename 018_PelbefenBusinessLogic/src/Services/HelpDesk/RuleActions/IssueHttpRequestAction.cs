@@ -175,7 +175,7 @@ public partial class IssueHttpRequestAction : IssueAction, IRuleAction<string>
         httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
         // headers
-        foreach (var h in _params.Headers)
+        foreach (var h in _params.Headers ?? new List<HeaderValue>())
         { 
             httpClient.DefaultRequestHeaders.TryAddWithoutValidation(h.Key, h.Value);
         }
