@@ -54,6 +54,7 @@ public class SendDocumentEmailAction(Guid documentId, SendDocumentEmailActionPar
             // Grouped mode splits To on ';' or ',' and drops empties and duplicates, so "a;b;a"
             // handles "a" and "b" once.
             var mailSplit = _params.To.Split([';', ','], StringSplitOptions.RemoveEmptyEntries).ToList().Distinct();
+            this.documentIds ??= [this.documentId];
             foreach (var mail in mailSplit)
             {
                 // Overwrites the shared _params.To so SendEmail resolves placeholders for this
