@@ -80,7 +80,7 @@ public class SendEmailAction : Common.IssueAction, Common.IRuleAction
             IssueId = issueId,
             Status = 0,
             CreatedDate = DateTime.UtcNow,
-            RuleDefinitionId = RuleActionId
+            RuleDefinitionId = RuleId
         };
 
         await context.RuleActionQueueRepository.AddAsync(ques);
@@ -657,6 +657,10 @@ public class SendEmailAction : Common.IssueAction, Common.IRuleAction
                     src = src.Replace("cid:", "");
 
                     var fileResource = context.FileResourceRepository.Get(src);
+                    if (fileResource == null)
+                    {
+                        continue;
+                    }
 
                     if (fileResource.FileRepositoryId != null)
                     {
@@ -734,20 +738,20 @@ public class SendEmailAction : Common.IssueAction, Common.IRuleAction
 
             // Example: mask "rep%" keeps "Report.xlsx" but not "MyReport.xlsx"; a mask with no %
             // falls through to a contains match.
-            if (upperMask.StartsWith('%') && upperMask.EndsWith('%') && upperFileName.Contains(pattern))
+            if (upperMask.StartsWith('%') && upperMask.EndsWith('%'))
             {
                 // Contains pattern: %text%
-                matches = true;
+                matches = upperFileName.Contains(pattern);
             }
-            else if (upperMask.StartsWith('%') && upperFileName.EndsWith(pattern))
+            else if (upperMask.StartsWith('%'))
             {
                 // Ends with pattern: %text
-                matches = true;
+                matches = upperFileName.EndsWith(pattern);
             }
-            else if (upperMask.EndsWith('%') && upperFileName.StartsWith(pattern))
+            else if (upperMask.EndsWith('%'))
             {
                 // Starts with pattern: text%
-                matches = true;
+                matches = upperFileName.StartsWith(pattern);
             }
             else
             {

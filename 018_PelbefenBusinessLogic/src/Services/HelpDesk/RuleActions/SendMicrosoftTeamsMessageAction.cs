@@ -43,7 +43,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 IssueId = issueId,
                 Status = 0,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId
+                RuleDefinitionId = RuleId
             };
 
             await context.RuleActionQueueRepository.AddAsync(queue);
@@ -406,6 +406,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     {
                         source = source.Replace("cid:", "");
                         var fr = context.FileResourceRepository.Get(source);
+                        if (fr == null)
+                        {
+                            continue;
+                        }
                         // Resources that live in a file repository are loaded through
                         // FileResourceService first. Others are used as returned by the
                         // repository.
