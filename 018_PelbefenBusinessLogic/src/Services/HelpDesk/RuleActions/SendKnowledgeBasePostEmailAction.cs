@@ -60,6 +60,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             }
 
             var distinctTo = sendKnowledgebasePostEmailParams.To.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries).ToList().Distinct();
+            var plainTo = new List<string>();
             foreach (var to in distinctTo)
             {
 
@@ -131,12 +132,17 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     }
                     continue;
                 }
+                plainTo.Add(to);
 
             }
 
-            // Runs after every entry has been handled, including placeholder entries, and uses
-            // whatever To value the loop left behind with the full list of post ids.
-            await SendEmail(notificationQueueService, postIds);
+            // Runs after every entry has been handled and sends the full list of post ids to the
+            // plain recipient entries only.
+            if (plainTo.Any())
+            {
+                sendKnowledgebasePostEmailParams.To = string.Join(";", plainTo);
+                await SendEmail(notificationQueueService, postIds);
+            }
         }
 
         private async Task SendEmail(NotificationQueueService notificationQueueService, List<Guid> postIsd)
