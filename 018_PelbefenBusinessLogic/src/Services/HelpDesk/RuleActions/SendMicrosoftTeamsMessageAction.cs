@@ -78,9 +78,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             var list = _params.To.Split([';', ','], StringSplitOptions.RemoveEmptyEntries).ToList().Distinct();
             foreach (var to in list)
             {
-               // SendMSTeamsMessage reads _params.To and writes back To, IssueIds and the
-               // placeholder-replaced content, so each later send starts from whatever the
-               // previous send left there.
+               // SendMSTeamsMessage reads _params.To and writes back To and IssueIds, so each
+               // later send starts from whatever the previous send left there.
                _params.To = to;
                 // Entries are matched with Contains and the first matching branch wins, so the
                 // order of these branches decides which placeholder is handled when an entry holds
@@ -424,7 +423,6 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 }
             }
 
-            this._params.ContentsTranslationsDecoded = uncommittedParams.ContentsTranslationsDecoded;
             this._params.To = uncommittedParams.To;
             this._params.IssueIds = selectedIssueIds;
 
@@ -444,7 +442,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 teamsMessageParams.CredentialId = this._params.CredentialId;
                 // The text is chosen per language group; every address in the group gets the same
                 // text.
-                teamsMessageParams.Message = this._params.ContentsTranslationsDecoded.GetText(preferedLanguage);
+                teamsMessageParams.Message = uncommittedParams.ContentsTranslationsDecoded.GetText(preferedLanguage);
                 teamsMessageParams.IsHtml = this._params.IsHtml;
                 teamsMessageParams.InlineFileResourceIds = inlineFilesForLanguage;
                 foreach (var emailAddress in _emailAddresses)
