@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 throw new HttpNotFoundException($"Document with ID {documentId} does not exist!");
             }
 
-            if (document?.DocumentStatusId == documentId)
+            if (document?.DocumentStatusId == _params.StatusId)
             {
                 return;
             }
