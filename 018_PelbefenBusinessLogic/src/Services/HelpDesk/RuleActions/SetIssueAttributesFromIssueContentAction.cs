@@ -149,7 +149,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                             await AddHistoryEntry(historyService, SystemAttributeCode.IssueExternalKey, issue.ExternalKey, attributeValue);
                             issue.ExternalKey = attributeValue;
                         }
-                        else
+                        else if (attribute.SystemAttributeCode != SystemAttributeCode.IssueReporterEmail && attribute.SystemAttributeCode != SystemAttributeCode.IssueReporterPhoneNumber && attribute.SystemAttributeCode != SystemAttributeCode.IssueSubject && attribute.SystemAttributeCode != SystemAttributeCode.IssueDescription && attribute.SystemAttributeCode != SystemAttributeCode.IssueExternalKey)
                         {
                             // Any other attribute is stored as a custom value; an existing value
                             // is only overwritten when it is of string type.
@@ -197,7 +197,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
         /// <summary>
         /// Matches "prefix{Value}suffix", with literal text around the placeholder. Example:
         /// pattern "Phone: {Value}" on the line "Phone: 555 1234" gives "555 1234". The capture is
-        /// greedy and anchored at line end, so with no suffix it takes the rest of the line.
+        /// greedy and stays within one line, so with no suffix it takes the rest of the line.
         /// </summary>
         private static string? FindSinglePattern(string? text, string? valuePattern)
         {
@@ -209,9 +209,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             var parts = valuePattern.Split(new[] { "{Value}" }, StringSplitOptions.None);
 
             var escapedParts = parts.Select(Regex.Escape);
-            // Each placeholder becomes a named group anchored at end of line; with several
+            // Each placeholder becomes a named group within one line; with several
             // placeholders the last group of that name wins.
-            var regex = string.Join("(?<Value>.+)$", escapedParts);
+            var regex = string.Join("(?<Value>.+)", escapedParts);
 
             Match match = Regex.Match(text, regex, RegexOptions.IgnoreCase | RegexOptions.Multiline);
 
