@@ -634,7 +634,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Module = ruleAction.Module,
                 Status = (int)ActionExecutionStatusEnum.Scheduled,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId
+                RuleDefinitionId = RuleId
             };
 
             await context.RuleActionQueueRepository.AddAsync(item);
