@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Module = definition.Module,
                 Status = (int)ActionExecutionStatusEnum.Scheduled,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId
+                RuleDefinitionId = RuleId
             };
 
             await context.RuleActionQueueRepository.AddAsync(model);
