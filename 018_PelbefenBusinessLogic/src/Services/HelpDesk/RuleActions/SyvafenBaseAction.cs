@@ -64,7 +64,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Status = (int)ActionExecutionStatusEnum.Scheduled,
                 WithResult = definition.WithResult,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId,
+                RuleDefinitionId = RuleId,
                 Parameters = JsonConvert.SerializeObject(
                     new SyvafenActionParams()
                     {
