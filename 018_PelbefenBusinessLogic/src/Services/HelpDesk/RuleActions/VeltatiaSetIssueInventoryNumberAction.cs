@@ -75,7 +75,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
             // Without a device serial number neither lookup runs and the inventory number is left
             // as it is, even when a workstation number is present.
-            if (string.IsNullOrEmpty(issueDeviceSerialNo.StringValue))
+            if (string.IsNullOrEmpty(issueDeviceSerialNo?.StringValue))
             {
                 return;
             }
@@ -85,7 +85,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 await terytService.GetIssueDeviceInventoryNoAsync(issueDeviceSerialNo.StringValue);
 
             // When device is not pc. e.g. phone but serial is not known , 
-            if (string.IsNullOrEmpty(deviceInventoryNo))
+            if (string.IsNullOrEmpty(deviceInventoryNo) && issueWorkstationNumber is not null)
             {
                 // Fallback lookup by workstation number. The result may still be empty, and it is
                 // saved as it comes back.
