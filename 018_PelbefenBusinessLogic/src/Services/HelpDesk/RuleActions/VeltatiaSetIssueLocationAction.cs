@@ -80,9 +80,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
                 var issueLocationCode = issueAttributeValues.FirstOrDefault(x => x.AttributeId == issueLocationCodeId);
 
-                // Runs whenever the workstation lookup found nothing, including when that lookup
-                // ran and failed.
-                foundedLocation = await terytService.GetLocationByCodeAsync(issueLocationCode.StringValue);
+                // Runs whenever the workstation lookup found nothing and the issue has a location
+                // code attribute, including when that lookup ran and failed.
+                if (issueLocationCode != null)
+                {
+                    foundedLocation = await terytService.GetLocationByCodeAsync(issueLocationCode.StringValue);
+                }
             }
 
             // pobierz aktualne zlecenie
