@@ -86,6 +86,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             {
                 leftAttribute = attributes.FirstOrDefault(x => x.Id == (Guid)_params.LeftArgument.LeftSubstractionAttributeId);
             }
+            if (leftAttribute == null)
+                return q.Where(x => false);
 
             // An unknown operator leaves the query unfiltered here, while CheckCondition returns
             // false for the same operator.
@@ -114,6 +116,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 {
                     leftAttribute = attributes.FirstOrDefault(x => x.Id == (Guid)_params.LeftArgument.LeftSubstractionAttributeId);
                 }
+                if (leftAttribute == null)
+                    return q;
 
                 // The false branch swaps "not null" and "Is null" and turns "equal to" into "not
                 // equal", so for a given asset it mirrors the true branch.
@@ -221,7 +225,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             
             // The definition is found by id in the list passed in. For custom attributes, values
             // are matched on AttributeId, whereas the query builders match on DefinitionId.
-            var currAttribute = attributes.Where(x => x.Id == id).FirstOrDefault();
+            var currAttribute = attributes?.Where(x => x.Id == id).FirstOrDefault();
+            if (currAttribute == null)
+                return null;
             if (currAttribute.SystemAttributeCode == null)
             {
                 var assetAttributeVal = asset.AttributeValues.Where(x => x.AttributeId == id).FirstOrDefault();
