@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
         public async Task<bool> CheckConditionAsync()
         {
-            var assetModel = await context.AssetRepository.GetAssetModel(asset.Id);
+            var assetModel = asset.Id == Guid.Empty ? asset.Model : await context.AssetRepository.GetAssetModel(asset.Id);
             // An empty or missing model never matches, even when the phrase is empty.
             if (string.IsNullOrEmpty(assetModel))
                 return false;

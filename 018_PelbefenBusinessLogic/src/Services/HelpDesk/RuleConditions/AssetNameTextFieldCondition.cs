@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
         public async Task<bool> CheckConditionAsync()
         {
-            var assetName = await context.AssetRepository.GetAssetName(asset.Id);            
+            var assetName = asset.Id == Guid.Empty ? asset.Name : await context.AssetRepository.GetAssetName(asset.Id);            
             // An empty or missing name never matches.
             if (string.IsNullOrEmpty(assetName))
                 return false;
