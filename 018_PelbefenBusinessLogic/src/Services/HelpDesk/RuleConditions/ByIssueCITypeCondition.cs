@@ -70,9 +70,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                         // {A,B} against list {A,B,C} is true.
                         return !await context.IssueRepository.AnyRelatedConfigurationItemWithDifferentType(this.issue.Id, this.configurationItemTypeIds);
                     case "NOT IN":
-                        // All NOT IN answers whether no linked item has a listed type, which is
-                        // not the same predicate as the "All" NOT IN query below.
-                        return !await context.IssueRepository.AnyRelatedConfigurationItemWithType(this.issue.Id, this.configurationItemTypeIds);
+                        // All NOT IN answers whether some linked item has a type outside the list,
+                        // the same predicate as the "All" NOT IN query below.
+                        return await context.IssueRepository.AnyRelatedConfigurationItemWithDifferentType(this.issue.Id, this.configurationItemTypeIds);
                 }
             }
 
