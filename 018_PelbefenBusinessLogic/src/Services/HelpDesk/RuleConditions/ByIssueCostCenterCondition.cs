@@ -75,11 +75,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                               && this.costCenterIds.Contains((Guid)r.CostCenterId)));
                     break;
                 case "NOT IN":
-                    // This query keeps tickets with at least one cost center outside the list,
-                    // which differs from CheckConditionAsync: ticket {X,Y} against list {X} passes
-                    // here but is false there.
-                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.CostCenterId != null
-                              && !this.costCenterIds.Contains((Guid)r.CostCenterId)));
+                    // This query keeps tickets with at least one cost center and none in the list,
+                    // as CheckConditionAsync does: ticket {X,Y} against list {X} is false in both.
+                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.CostCenterId != null)
+                              && !c.IssueRelationIssue.Any(r => r.CostCenterId != null
+                              && this.costCenterIds.Contains((Guid)r.CostCenterId)));
                     break;
             }
 
@@ -93,8 +93,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 case "IN":
                     // The false queries also require at least one cost center relation, so tickets
                     // without one fall in neither result.
-                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.CostCenterId != null
-                              && !this.costCenterIds.Contains((Guid)r.CostCenterId)));
+                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.CostCenterId != null)
+                              && !c.IssueRelationIssue.Any(r => r.CostCenterId != null
+                              && this.costCenterIds.Contains((Guid)r.CostCenterId)));
                     break;
                 case "NOT IN":
                     q = q.Where(c => c.IssueRelationIssue.Any(r => r.CostCenterId != null
