@@ -76,8 +76,8 @@ public class CommunicationChannelCondition : IssueCondition, ISubjectCondition
 
     public override IQueryable<IssueEF> GetDataQueryOnTrue(IQueryable<IssueEF> q)
     {
-        // Issues with no channel are left out of both the true and false results, matching the
-        // single-record check that returns false for them.
+        // Issues with no channel are left out of the true results and kept in the false results,
+        // matching the single-record check that returns false for them.
         if (_operator.ToUpper() == "IN")
         {
             q = q.Where(c => c.CommunicationChannelId != null && communicationChannelIds.Contains((Guid)c.CommunicationChannelId));
@@ -94,11 +94,11 @@ public class CommunicationChannelCondition : IssueCondition, ISubjectCondition
         // With any other operator the query is returned unchanged.
         if (_operator.ToUpper() == "IN")
         {
-            q = q.Where(c => c.CommunicationChannelId != null && !communicationChannelIds.Contains((Guid)c.CommunicationChannelId));
+            q = q.Where(c => c.CommunicationChannelId == null || !communicationChannelIds.Contains((Guid)c.CommunicationChannelId));
         }
         else if (_operator.ToUpper() == "NOT IN")
         {
-            q = q.Where(c => c.CommunicationChannelId != null && communicationChannelIds.Contains((Guid)c.CommunicationChannelId));
+            q = q.Where(c => c.CommunicationChannelId == null || communicationChannelIds.Contains((Guid)c.CommunicationChannelId));
         }
         return q;
     }
