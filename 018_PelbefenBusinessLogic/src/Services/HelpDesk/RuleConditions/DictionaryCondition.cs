@@ -75,7 +75,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                         {
                             // The filter keeps only entries that actually point at a dictionary
                             // value. Null ids are dropped.
-                            dictionaryValueIds = issue.AttributeValues.Where(x => x.AttributeId == this.leftOperandAttriuteId.Value && x.DictionaryValueId.HasValue).Select(x => x.DictionaryValueId).ToList();
+                            dictionaryValueIds = issue.AttributeValues?.Where(x => x.AttributeId == this.leftOperandAttriuteId.Value && x.DictionaryValueId.HasValue).Select(x => x.DictionaryValueId).ToList();
                         }
                         else
                         {
@@ -118,7 +118,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                         {
                             // The filter skips null and empty strings. The branch above keeps
                             // them.
-                            stringValues = issue.AttributeValues.Where(x => x.AttributeId == this.leftOperandAttriuteId.Value && !string.IsNullOrEmpty(x.StringValue)).Select(x => x.StringValue).ToList();
+                            stringValues = issue.AttributeValues?.Where(x => x.AttributeId == this.leftOperandAttriuteId.Value && !string.IsNullOrEmpty(x.StringValue)).Select(x => x.StringValue).ToList();
                         }
                         else
                         {
