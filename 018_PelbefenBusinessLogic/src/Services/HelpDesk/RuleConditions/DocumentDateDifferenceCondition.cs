@@ -105,6 +105,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 // throw because both nulls returned earlier.
                 return ((firstDateTime.Value.Date) - (secondDateTime.Value.Date)).TotalDays == threshold;
             }
+            else if(_params.Operator == "!=")
+            {
+                return ((firstDateTime.Value.Date) - (secondDateTime.Value.Date)).TotalDays != threshold;
+            }
 
             // Any other operator string ends here as false.
             return false;
@@ -212,7 +216,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 query = query
                     .Where(x =>
                         ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null)) &&
-                        (x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null)) &&
+                        ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null)) &&
 
                         ((
                         leftAttribute.SystemAttributeCode == SystemAttributeCode.DocumentDateOfWriting ?
@@ -311,7 +315,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 query = query
                         .Where(x =>
                         ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null)) &&
-                        (x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null)) &&
+                        ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null)) &&
 
                         ((
 
@@ -407,7 +411,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 query = query
                     .Where(x =>
                     ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null)) &&
-                    (x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null)) &&
+                    ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null)) &&
 
                     ((
 
@@ -505,7 +509,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 query = query
                     .Where(x =>
                     ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null)) &&
-                    (x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null)) &&
+                    ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null)) &&
 
                     ((
 
@@ -602,7 +606,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 query = query
                     .Where(x =>
                     ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null)) &&
-                    (x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null)) &&
+                    ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null)) &&
 
                     ((
 
@@ -697,7 +701,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 query = query
                     .Where(x =>
                     ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value) || leftAttribute.SystemAttributeCode != null)) &&
-                    (x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value || rightAttribute.SystemAttributeCode != null)) &&
+                    ((x.AttributeValues.Any(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value) || rightAttribute.SystemAttributeCode != null)) &&
 
                     ((
 
