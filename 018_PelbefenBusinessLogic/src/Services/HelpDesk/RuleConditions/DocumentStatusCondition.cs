@@ -66,10 +66,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 documentStatusId = await context.DocumentRepository.GetDocumentStatusIdByDocumentId(document.Id);
             }
 
-            // A document without a status fails both IN and NOT IN.
+            // A document without a status fails IN and passes NOT IN.
             if (!documentStatusId.HasValue)
             {
-                return false;
+                return _operator.ToUpper() == "NOT IN";
             }
 
             if (_operator.ToUpper() == "IN")
