@@ -70,7 +70,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         public override IQueryable<DataAccess.Entities.Models.IssueEF> GetDataQueryOnTrue(IQueryable<DataAccess.Entities.Models.IssueEF> q)
         {
             q = q.Where(x => x.IssueRelationIssue != null && 
-            x.IssueRelationIssue.All(r => r.Task != null && r.Task.CompletedDate.HasValue));
+            x.IssueRelationIssue.All(r => r.Task == null || r.Task.CompletedDate.HasValue));
             return q;
 
         }
