@@ -106,7 +106,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 }
                 else if (_operator.ToUpper() == "NOT IN")
                 {
-                    q = q.Where(x => !x.IssueRelationIssue.Any(r => r.AssetId.HasValue && assetIds.Contains(r.AssetId.Value)));
+                    q = q.Where(x => x.IssueRelationIssue.Any(r => r.AssetId.HasValue) && !x.IssueRelationIssue.Any(r => r.AssetId.HasValue && assetIds.Contains(r.AssetId.Value)));
                 }
             }
             else if (leftOperandValue.Contains("IssueAssets.All.Id"))
@@ -127,8 +127,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         }
 
         /// <summary>
-        /// Each branch is the complement of the true filter, except that the All forms still
-        /// exclude tickets with no linked asset.
+        /// Each branch is the complement of the true filter, except that the All forms and the
+        /// Any NOT IN form still exclude tickets with no linked asset.
         /// </summary>
         public override IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q)
         {
