@@ -142,8 +142,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         }
 
         /// <summary>
-        /// Unassigned tickets are excluded from both list filters, so they satisfy neither the true
-        /// nor the false filter.
+        /// Unassigned tickets are excluded from the true list filter and included in the false one,
+        /// as the in-memory check gives false for them.
         /// </summary>
         public override IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q)
         {
@@ -155,11 +155,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             {
                 if (_operator.ToUpper() == "IN")
                 {
-                    q = q.Where(c => c.AssigneeGroupId.HasValue && !UserAssigneeGroupIds.Contains(c.AssigneeGroupId.Value));
+                    q = q.Where(c => !c.AssigneeGroupId.HasValue || !UserAssigneeGroupIds.Contains(c.AssigneeGroupId.Value));
                 }
                 else if (_operator.ToUpper() == "NOT IN")
                 {
-                    q = q.Where(c => c.AssigneeGroupId.HasValue && UserAssigneeGroupIds.Contains(c.AssigneeGroupId.Value));
+                    q = q.Where(c => !c.AssigneeGroupId.HasValue || UserAssigneeGroupIds.Contains(c.AssigneeGroupId.Value));
                 }
             }
 
