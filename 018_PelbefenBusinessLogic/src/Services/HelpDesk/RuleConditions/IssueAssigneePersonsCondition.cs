@@ -125,10 +125,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 }
                 if (_operator.ToUpper() == "NOT IN")
                 {
-                    // This matches issues that have at least one assignee outside personIds, so an
-                    // issue with assignees A and B still matches NOT IN {A}; CheckConditionAsync
-                    // would give false for that issue.
-                    q = q.Where(x => x.IssueRelationIssue.Any(x => x.PersonId!=null && !personIds.Contains(x.PersonId.Value) && x.IssueRelationContext.SystemCode == assigneeContextCode));
+                    // This matches issues that have at least one assignee and no assignee in
+                    // personIds, as CheckConditionAsync does.
+                    q = q.Where(x => x.IssueRelationIssue.Any(x => x.PersonId!=null && x.IssueRelationContext.SystemCode == assigneeContextCode)
+                        && !x.IssueRelationIssue.Any(x => x.PersonId!=null && personIds.Contains(x.PersonId.Value) && x.IssueRelationContext.SystemCode == assigneeContextCode));
                 }
             }
             else if (leftOperandValue.Contains("IssueAssigneePersons.LastAssigned.Id"))
@@ -160,7 +160,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             {
                 if (_operator.ToUpper() == "IN")
                 {
-                    q = q.Where(x => x.IssueRelationIssue.Any(x => x.PersonId != null && !personIds.Contains(x.PersonId.Value) && x.IssueRelationContext.SystemCode == assigneeContextCode));
+                    q = q.Where(x => !x.IssueRelationIssue.Any(x => x.PersonId != null && personIds.Contains(x.PersonId.Value) && x.IssueRelationContext.SystemCode == assigneeContextCode));
                 }
                 if (_operator.ToUpper() == "NOT IN")
                 {
