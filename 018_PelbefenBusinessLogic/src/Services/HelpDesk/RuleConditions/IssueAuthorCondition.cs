@@ -174,7 +174,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             // create list from Values
             List<string> _values = Values.Split(';', StringSplitOptions.RemoveEmptyEntries).ToList();
 
-            var authorId = await context.IssueRepository.GetIssueAuthorId(issue.Id);
+            Guid? authorId = issue.Id == default(Guid)
+                ? this.issue.AuthorId
+                : await context.IssueRepository.GetIssueAuthorId(issue.Id);
 
             if (!authorId.HasValue)
             {
