@@ -141,7 +141,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 {
                     notEqualMail = notEqualMail.Where(x => (!String.IsNullOrEmpty(x.AuthorEmail) 
                                                                 && !x.AuthorEmail.ToUpper().Contains(email))
-                                                                || (x.AuthorId.HasValue && x.Author.ContactRelation.Any(cr => cr.Contact != null 
+                                                                || (String.IsNullOrEmpty(x.AuthorEmail) && x.AuthorId.HasValue && !x.Author.ContactRelation.Any(cr => cr.Contact != null 
                                                                                                                                   && cr.Contact.EmailAddress.ToUpper().Contains(email))));
                 }
 
@@ -168,7 +168,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 {
                     notEqualMail = notEqualMail.Where(x => (!String.IsNullOrEmpty(x.AuthorEmail) 
                                                               && !x.AuthorEmail.ToUpper().Contains(email))
-                                                              || (x.AuthorId.HasValue && x.Author.ContactRelation.Any(cr => cr.Contact != null 
+                                                              || (String.IsNullOrEmpty(x.AuthorEmail) && x.AuthorId.HasValue && !x.Author.ContactRelation.Any(cr => cr.Contact != null 
                                                                                                                             && cr.Contact.EmailAddress.ToUpper().Contains(email))));
                 }
 
