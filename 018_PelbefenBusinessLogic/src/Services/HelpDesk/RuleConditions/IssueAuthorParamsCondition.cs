@@ -288,7 +288,7 @@ public class IssueAuthorParamsCondition(Issue issue, IssueAuthorParamsConditionP
         {
             var authorOrganizationalStructureIds = values.Select(gid => new Guid(gid)).ToList();
             if (_operator.ToUpper() == "IN")
-                q = q.Where(issue => issue.AuthorOrganizationalStructureId.HasValue && !authorOrganizationalStructureIds.Contains(issue.AuthorOrganizationalStructureId.Value));
+                q = q.Where(issue => !issue.AuthorOrganizationalStructureId.HasValue || !authorOrganizationalStructureIds.Contains(issue.AuthorOrganizationalStructureId.Value));
             else if (_operator.ToUpper() == "NOT IN")
                 q = q.Where(issue => issue.AuthorOrganizationalStructureId.HasValue && authorOrganizationalStructureIds.Contains(issue.AuthorOrganizationalStructureId.Value));
         }
