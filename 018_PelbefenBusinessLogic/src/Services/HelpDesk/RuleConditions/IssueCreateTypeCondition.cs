@@ -79,18 +79,17 @@ public class IssueCreateTypeCondition : IssueCondition, ISubjectCondition
     }
 
     /// <summary>
-    /// These filters test CreatingRuleId only and ignore value, so with value false they match the
-    /// opposite of CheckCondition.
+    /// These filters test CreatingRuleId and follow value in the same way as CheckCondition.
     /// </summary>
     public override IQueryable<IssueEF> GetDataQueryOnTrue(IQueryable<IssueEF> q)
     {
-        var issueIdsWithPredicate = q.Where(x => x.CreatingRuleId != null);
+        var issueIdsWithPredicate = value ? q.Where(x => x.CreatingRuleId != null) : q.Where(x => x.CreatingRuleId == null);
         return issueIdsWithPredicate;
     }
 
     public override IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q)
     {
-        var issueIdsWithPredicate = q.Where(x => x.CreatingRuleId == null);
+        var issueIdsWithPredicate = value ? q.Where(x => x.CreatingRuleId == null) : q.Where(x => x.CreatingRuleId != null);
         return issueIdsWithPredicate;
     }
 }
