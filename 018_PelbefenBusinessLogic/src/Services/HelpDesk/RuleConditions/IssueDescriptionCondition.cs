@@ -222,13 +222,18 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
             // 1. Nahradíme .* na %
             // 2. Nahradíme . na _
-            return regexPattern
+            string mask = regexPattern
                 .Replace(".*", "%") // Nejčastější náhrada z Regex do SQL
                 .Replace(".", "_")  // Jeden znak z Regex
                 .Replace("^", "")   // V SQL LIKE nepotřebujeme kotvu ^
                 .Replace("$", "")   // V SQL LIKE nepotřebujeme kotvu $
                 .Replace("[%", "[[]%") // Escapování hranatých závorek, pokud je to potřeba
                 .Replace("[_", "[[]_");
+            if (!regexPattern.StartsWith("^"))
+                mask = "%" + mask;
+            if (!regexPattern.EndsWith("$"))
+                mask = mask + "%";
+            return mask;
         }
     }
 }
