@@ -46,25 +46,25 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         }
         public async Task<bool> CheckConditionAsync()
         {
-            // Value and operator_ are not applied; the result is only whether a linked id exists.
+            // The result is whether the linked state matches Value; operator_ is not applied.
             var jira_issue = await this.context.IssueRepository.GetJiraIssueId(this.issue.Id);
 
             // An empty id string counts the same as no link.
-            return !string.IsNullOrEmpty(jira_issue);
+            return !string.IsNullOrEmpty(jira_issue) == this.value;
         }
 
         public override IQueryable<IssueEF> GetDataQueryOnTrue(IQueryable<IssueEF> q)
         {
             // Must match the null-or-empty rule in CheckConditionAsync so evaluation and query
             // filters agree.
-            q = q.Where(x => !string.IsNullOrEmpty(x.JiraIssueId));
+            q = this.value ? q.Where(x => !string.IsNullOrEmpty(x.JiraIssueId)) : q.Where(x => string.IsNullOrEmpty(x.JiraIssueId));
 
             return q;
         }
 
         public override IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q)
         {
-            q = q.Where(x => string.IsNullOrEmpty(x.JiraIssueId));
+            q = this.value ? q.Where(x => string.IsNullOrEmpty(x.JiraIssueId)) : q.Where(x => !string.IsNullOrEmpty(x.JiraIssueId));
 
             return q;
         }
