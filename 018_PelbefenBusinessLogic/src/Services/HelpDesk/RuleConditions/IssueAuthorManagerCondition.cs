@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             : base(issue, _params.Operator, _params.LeftOperandValue)
         {
             this.context = context;
-            this.PersonIds = _params.PersonIds;
+            this.PersonIds = _params.PersonIds ?? new List<Guid>();
         }
 
         public bool CheckCondition()

@@ -24,12 +24,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
         /// <summary>
         /// The operator and left operand go to the base class. PersonIds is taken from the params,
-        /// and a null list is only replaced later, in CheckConditionAsync.
+        /// and a null list is replaced by an empty one.
         /// </summary>
         public IssueLastCategoryChangeAuthorCondition(Issue issue, IssueLastCategoryChangeAuthorConditionParams _params, DAOContext context)
             : base(issue, _params.Operator, _params.LeftOperandValue)
             => (this.context, this.PersonIds, this._params)
-            = (context, _params.PersonIds, _params);
+            = (context, _params.PersonIds ?? new List<System.Guid>(), _params);
 
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         public IssueLastStatusChangeAuthorCondition(Issue issue, IssueLastStatusChangeAuthorConditionParams _params, DAOContext context) : base(issue, _params.Operator, _params.LeftOperandValue)
         {
             this.context = context;
-            this.PersonIds = _params.PersonIds;
+            this.PersonIds = _params.PersonIds ?? new List<Guid>();
             this._params = _params;
         }
 
