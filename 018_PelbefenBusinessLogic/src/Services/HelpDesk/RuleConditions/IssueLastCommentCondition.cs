@@ -416,7 +416,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             if (_operator.ToUpper() == "FALSE" && !ignoreOperator)
             {
                 ignoreOperator = true;
-                return GetDataQueryOnFalse(q);
+                q = GetDataQueryOnFalse(q);
             }
             else if (leftOperandValue.Contains("IssueComments.LastAdded.Author.IsIssueAssignablePerson"))
             {
@@ -782,12 +782,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             }
 
             // Built before the branches so every filter below can capture the same list. It stays
-            // empty when no phrase is set, which disables the phrase clauses.
+            // empty when no phrase is set, or for a "FALSE" operator whose phrase filter is added
+            // by GetDataQueryOnTrue, which disables the phrase clauses.
             var values = new List<string>();
 
             // Split exactly as in the in-memory check, so an empty piece from a stray semicolon
             // behaves the same way on both sides.
-            if (!string.IsNullOrEmpty(_params.SearchedPhrase))
+            if (!string.IsNullOrEmpty(_params.SearchedPhrase) && _operator.ToUpper() != "FALSE")
             {
                 if (_params.ValuesSeparatedSemicolons)
                     values = _params.SearchedPhrase.Split(';').ToList();
