@@ -107,14 +107,21 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         {
             if (_operator.ToUpper() == "CONTAINS")
             {
-                q = q.Where(c => (context
+                List<string> phrases = _params.ValuesSeparatedSemicolons == true
+                    ? _params.SearchedPhrase.Split(';').ToList()
+                    : new List<string> { _params.SearchedPhrase };
+
+                IQueryable<IssueEF> matches = null;
+                foreach (var phrase in phrases)
+                {
+                    var part = q.Where(c => (context
                                                .IssueCommentRepository
                                                .EFIssueComment
                                                .Where(x => x.IssueId == c.Id)
                                                .OrderByDescending(x => x.CreatedDate)
                                                .Select(x => x.Content)
                                                .FirstOrDefault()
-                                               ).Contains(_params.SearchedPhrase) ||
+                                               ).Contains(phrase) ||
 
                                     context
                                                .IssueCommentRepository
@@ -123,7 +130,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                                                .OrderByDescending(x => x.CreatedDate)
                                                .Select(x => x.ContentPlainText)
                                                .FirstOrDefault()
-                                               .Contains(_params.SearchedPhrase));
+                                               .Contains(phrase));
+                    matches = matches == null ? part : matches.Union(part);
+                }
+                q = matches;
             }
             else if (_operator.ToUpper() == "REGEX")
             {
@@ -160,18 +170,23 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         {
             if (_operator.ToUpper() == "CONTAINS")
             {
-                // Unlike the in-memory check, this matches the whole SearchedPhrase without
-                // splitting on semicolons, and case sensitivity follows the database collation
-                // rather than ToUpper. So the query result and CheckConditionAsync can disagree
-                // for the same ticket.
-                q = q.Where(c => !(context
+                List<string> phrases = _params.ValuesSeparatedSemicolons == true
+                    ? _params.SearchedPhrase.Split(';').ToList()
+                    : new List<string> { _params.SearchedPhrase };
+
+                // The phrases are split as in the in-memory check and none of them may occur, but
+                // case sensitivity follows the database collation rather than ToUpper. So the
+                // query result and CheckConditionAsync can disagree for the same ticket.
+                foreach (var phrase in phrases)
+                {
+                    q = q.Where(c => !(context
                                                .IssueCommentRepository
                                                .EFIssueComment
                                                .Where(x => x.IssueId == c.Id)
                                                .OrderByDescending(x => x.CreatedDate)
                                                .Select(x => x.Content)
                                                .FirstOrDefault()
-                                               ).Contains(_params.SearchedPhrase)
+                                               ).Contains(phrase)
 
 
                                     &&
@@ -183,9 +198,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                                                .OrderByDescending(x => x.CreatedDate)
                                                .Select(x => x.ContentPlainText)
                                                .FirstOrDefault()
-                                               .Contains(_params.SearchedPhrase))
+                                               .Contains(phrase))
 
                                     );
+                }
             }
             else if (_operator.ToUpper() == "REGEX")
             {
