@@ -61,13 +61,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         // ModifiedAt; issues without such an entry get null and drop out of both filters.
         var rx = rq.Select(x => new {Issue = x, LastStatusId = x.IssueHistory.Where(h => h.AttributeDefinition.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.IssueStatus).OrderByDescending(h => h.ModifiedAt).Select(h => h.OldValueId).FirstOrDefault()});
             
-            // Compared case-sensitively here, unlike the single-issue check, so "in" falls to the
-            // else branch and is treated as "NOT IN".
-            if (_operator == "IN")
+            // Compared case-insensitively, like the single-issue check; any other operator leaves
+            // every issue in the false set.
+            if (_operator.ToUpper() == "IN")
             {
                 rq = rx.Where(x => x.LastStatusId.HasValue && !issueStatusIds.Contains(x.LastStatusId.Value)).Select(x => x.Issue);
             }
-            else {
+            else if (_operator.ToUpper() == "NOT IN") {
                 rq = rx.Where(x => x.LastStatusId.HasValue && issueStatusIds.Contains(x.LastStatusId.Value)).Select(x => x.Issue);
             }
             
@@ -79,14 +79,17 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             IQueryable<DataAccess.Entities.Models.IssueEF> rq = q;
         var rx = rq.Select(x => new {Issue = x, LastStatusId = x.IssueHistory.Where(h => h.AttributeDefinition.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.IssueStatus).OrderByDescending(h => h.ModifiedAt).Select(h => h.OldValueId).FirstOrDefault()});
             
-            // Same case-sensitive comparison as the false filter; every operator other than
-            // exactly "IN" is handled as "NOT IN".
-            if (_operator == "IN")
+            // Same case-insensitive comparison as the false filter; any operator other than
+            // "IN" or "NOT IN" selects no issues.
+            if (_operator.ToUpper() == "IN")
             {
                 rq = rx.Where(x => x.LastStatusId.HasValue && issueStatusIds.Contains(x.LastStatusId.Value)).Select(x => x.Issue);
             }
-            else {
+            else if (_operator.ToUpper() == "NOT IN") {
                 rq = rx.Where(x => x.LastStatusId.HasValue && !issueStatusIds.Contains(x.LastStatusId.Value)).Select(x => x.Issue);
+            }
+            else {
+                rq = q.Where(x => false);
             }
             
             return rq;
