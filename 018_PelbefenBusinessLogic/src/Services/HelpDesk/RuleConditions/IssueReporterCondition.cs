@@ -90,15 +90,15 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         }
 
         /// <summary>
-        /// The false filter also drops reporterless issues, so true and false filters together
-        /// never include them.
+        /// The false filter includes reporterless issues, matching the in-memory check that returns
+        /// false for them.
         /// </summary>
         public override IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q)
         {
             if (this._operator.ToUpper() == "IN")
-                q = q.Where(x => x.ReporterId.HasValue && !personIds.Contains(x.ReporterId.Value));
+                q = q.Where(x => !x.ReporterId.HasValue || !personIds.Contains(x.ReporterId.Value));
             else if (this._operator.ToUpper() == "NOT IN")
-                q = q.Where(x => x.ReporterId.HasValue && personIds.Contains(x.ReporterId.Value));
+                q = q.Where(x => !x.ReporterId.HasValue || personIds.Contains(x.ReporterId.Value));
 
             return q;
         }
