@@ -79,8 +79,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         }
 
         /// <summary>
-        /// Issues with no reporter organisation are excluded in both filters, mirroring the false
-        /// result in memory.
+        /// Issues with no reporter organisation are excluded here and included in the false filter,
+        /// mirroring the false result in memory.
         /// </summary>
         public override IQueryable<IssueEF> GetDataQueryOnTrue(IQueryable<IssueEF> q)
         {
@@ -93,14 +93,14 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         }
 
         /// <summary>
-        /// Inverts the operator of the true filter while still requiring an organisation.
+        /// Inverts the true filter, so issues with no organisation are included.
         /// </summary>
         public override IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q)
         {
             if (this._operator.ToUpper() == "IN")
-                q = q.Where(c => c.ReporterOrganizationId.HasValue && !organizationIds.Contains(c.ReporterOrganizationId.Value));
+                q = q.Where(c => !c.ReporterOrganizationId.HasValue || !organizationIds.Contains(c.ReporterOrganizationId.Value));
             else if (this._operator.ToUpper() == "NOT IN")
-                q = q.Where(c => c.ReporterOrganizationId.HasValue && organizationIds.Contains(c.ReporterOrganizationId.Value));
+                q = q.Where(c => !c.ReporterOrganizationId.HasValue || organizationIds.Contains(c.ReporterOrganizationId.Value));
 
             return q;
         }
