@@ -350,9 +350,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             }
             else if (leftOperandValue.Equals("IssueReporterUserConditionalGroup"))
             {
-                // Here each value is one Guid, not a semicolon-separated list as in the
+                // Each value may hold one Guid or a semicolon-separated list, as in the
                 // single-ticket check.
-                var userConditionalGroupIds = values.Select(gid => new Guid(gid)).ToList();
+                var userConditionalGroupIds = values.SelectMany(v => v.Split(';')).Select(gid => new Guid(gid)).ToList();
                 // An empty list skips the filter entirely, so the query is returned unnarrowed.
                 if (userConditionalGroupIds.Count > 0)
                 {
@@ -492,7 +492,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             }
             else if (leftOperandValue.Equals("IssueReporterUserConditionalGroup"))
             {
-                var userConditionalGroupIds = values.Select(gid => new Guid(gid)).ToList();
+                var userConditionalGroupIds = values.SelectMany(v => v.Split(';')).Select(gid => new Guid(gid)).ToList();
                 if (userConditionalGroupIds.Count > 0)
                 {
                     var userConditionalGroupService = new UserConditionalGroupService(null, null, context);
