@@ -104,10 +104,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 }
                 else if (_operator.ToUpper() == "NOT IN")
                 {
-                    // Keeps tickets with at least one service company outside the list, so a
-                    // ticket assigned to both a listed and an unlisted company passes here, while
-                    // the in-memory check rejects it.
-                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.OrganizationId != null && r.IssueRelationContext.SystemCode == _serviceCompanyContextCode && !organizationIds.Contains(r.OrganizationId.Value)));
+                    // Keeps tickets with at least one service company and none from the list,
+                    // matching the in-memory check.
+                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.OrganizationId != null && r.IssueRelationContext.SystemCode == _serviceCompanyContextCode) && !c.IssueRelationIssue.Any(r => r.OrganizationId != null && r.IssueRelationContext.SystemCode == _serviceCompanyContextCode && organizationIds.Contains(r.OrganizationId.Value)));
                 }
             }
 
@@ -132,7 +131,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 {
                     // Tickets with no service company match neither the true nor the false query,
                     // since each branch requires a related organization.
-                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.OrganizationId != null && r.IssueRelationContext.SystemCode == _serviceCompanyContextCode && !organizationIds.Contains(r.OrganizationId.Value)));
+                    q = q.Where(c => c.IssueRelationIssue.Any(r => r.OrganizationId != null && r.IssueRelationContext.SystemCode == _serviceCompanyContextCode) && !c.IssueRelationIssue.Any(r => r.OrganizationId != null && r.IssueRelationContext.SystemCode == _serviceCompanyContextCode && organizationIds.Contains(r.OrganizationId.Value)));
                 }
                 else if (_operator.ToUpper() == "NOT IN")
                 {
