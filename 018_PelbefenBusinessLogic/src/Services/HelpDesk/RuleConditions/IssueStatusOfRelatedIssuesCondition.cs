@@ -116,13 +116,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         {
             if (_operator.ToUpper() == "ALL PARENTS")
             {
-                // A ticket without parents has nothing to satisfy Any, so it is left out of this
-                // filter as well as the true one.
-                q = q.Where(x => x.IssueRelationIssue.Select(iri => iri.ParentIssue.IssueStatusId).Where(id => id.HasValue).Select(id => id.Value).Any(y => !issueStatusIds.Contains(y)));
+                // A ticket without parents is kept here, since the true filter leaves it out and
+                // the in-memory check returns false for it.
+                q = q.Where(x => !x.IssueRelationIssue.Any() || x.IssueRelationIssue.Select(iri => iri.ParentIssue.IssueStatusId).Where(id => id.HasValue).Select(id => id.Value).Any(y => !issueStatusIds.Contains(y)));
             }
             else if (_operator.ToUpper() == "ALL CHILDREN")
             {
-                q = q.Where(x => x.IssueRelationParentIssue.Select(iri => iri.Issue.IssueStatusId).Where(id => id.HasValue).Select(id => id.Value).Any(y => !issueStatusIds.Contains(y)));
+                q = q.Where(x => !x.IssueRelationParentIssue.Any() || x.IssueRelationParentIssue.Select(iri => iri.Issue.IssueStatusId).Where(id => id.HasValue).Select(id => id.Value).Any(y => !issueStatusIds.Contains(y)));
             }
             else if (_operator.ToUpper() == "ANY PARENTS")
             {
