@@ -109,10 +109,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             }
             else if (_operator.ToUpper() == "REGEX")
             {
-                // The database cannot run a .NET regex, so the whole unsplit pattern is turned
-                // into an approximate LIKE mask.
-                string regexMask = ConvertRegexToLike(_params.SearchedPhrase);
-                q = q.Where(c => c.Subject != null && EF.Functions.Like(c.Subject, regexMask));
+                // The database cannot run a .NET regex, so each piece is turned into an
+                // approximate LIKE mask.
+                var regexMasks = values.Select(ConvertRegexToLike).ToList();
+                q = q.Where(c => c.Subject != null && regexMasks.Any(m => EF.Functions.Like(c.Subject, m)));
             }
             return q;
         }
@@ -134,8 +134,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             }
             else if (_operator.ToUpper() == "REGEX")
             {
-                string regexMask = ConvertRegexToLike(_params.SearchedPhrase);
-                q = q.Where(c => c.Subject == null || !EF.Functions.Like(c.Subject, regexMask));
+                var regexMasks = values.Select(ConvertRegexToLike).ToList();
+                q = q.Where(c => c.Subject == null || !regexMasks.Any(m => EF.Functions.Like(c.Subject, m)));
             }
             return q;
         }
@@ -151,13 +151,14 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 return "%";
             }
             // ".*" is replaced before "." so that it yields "%" rather than "_*".
-            return regexPattern
+            string mask = regexPattern
                 .Replace(".*", "%")
                 .Replace(".", "_")
                 .Replace("^", "")
                 .Replace("$", "")
                 .Replace("[%", "[[]%")
                 .Replace("[_", "[[]_");
+            return (regexPattern.StartsWith("^") ? "" : "%") + mask + (regexPattern.EndsWith("$") ? "" : "%");
         }
     }
 }
