@@ -76,17 +76,23 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 			}
 		}
 
+        private List<Guid> GetStageIds()
+        {
+            return context.WorkflowNodeRepository.GetAllStageIdsByNodeIdAsync(issueWorkflowStageIds).GetAwaiter().GetResult().ToList();
+        }
+
         public override IQueryable<IssueEF> GetDataQueryOnTrue(IQueryable<IssueEF> q)
         {			
+            var stageIds = GetStageIds();
             if (_operator.ToUpper() == "IN")
             {
-                // The queries compare the ticket stage directly with the configured ids, without
-                // the node-to-stage expansion used in the in-memory check.
-                q = q.Where(x => x.WorkflowStageId.HasValue && issueWorkflowStageIds.Contains(x.WorkflowStageId.Value));
+                // The queries compare the ticket stage with the stage ids expanded from the
+                // configured node ids, as in the in-memory check.
+                q = q.Where(x => x.WorkflowStageId.HasValue && stageIds.Contains(x.WorkflowStageId.Value));
             }
             else if (_operator.ToUpper() == "NOT IN")
             {
-                q = q.Where(x => x.WorkflowStageId.HasValue && !issueWorkflowStageIds.Contains(x.WorkflowStageId.Value));
+                q = q.Where(x => x.WorkflowStageId.HasValue && !stageIds.Contains(x.WorkflowStageId.Value));
             }
 
             return q;
@@ -94,13 +100,14 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
         public override IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q)
         {
+            var stageIds = GetStageIds();
             if (_operator.ToUpper() == "IN")
             {
-                q = q.Where(x => x.WorkflowStageId.HasValue && !issueWorkflowStageIds.Contains(x.WorkflowStageId.Value));
+                q = q.Where(x => x.WorkflowStageId.HasValue && !stageIds.Contains(x.WorkflowStageId.Value));
             }
             else if (_operator.ToUpper() == "NOT IN")
             {
-                q = q.Where(x => x.WorkflowStageId.HasValue && issueWorkflowStageIds.Contains(x.WorkflowStageId.Value));
+                q = q.Where(x => x.WorkflowStageId.HasValue && stageIds.Contains(x.WorkflowStageId.Value));
             }
 
             return q;
