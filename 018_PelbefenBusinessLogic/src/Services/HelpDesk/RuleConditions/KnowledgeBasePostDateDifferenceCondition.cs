@@ -349,11 +349,10 @@ public class KnowledgeBasePostDateDifferenceCondition : KnowledgeBasePostConditi
         if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeId != null)
         {
             // Each side's column is chosen by the captured attribute's system code. A code that is
-            // not one of the five post dates falls back to DateTime.Now inside the expression. In
-            // every unit branch of this shape both sides are truncated with .Date before the
-            // threshold is added. For "hour" and "minute" the bound is therefore right's midnight
-            // plus N units. Example: unit "hour" and N = 5 compare left's midnight with 05:00 on
-            // right's day.
+            // not one of the five post dates falls back to DateTime.Now inside the expression. For
+            // "day" both sides are truncated with .Date before the threshold is added. For "hour"
+            // and "minute" both sides keep their full time of day. Example: unit "hour" and N = 5
+            // compare left with right plus five hours.
             query = query.Where(x => leftAttribute.SystemAttributeCode != null && rightAttribute.SystemAttributeCode != null &&
                 (_params.RightArgument.TimeUnit == "day" ? (leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
@@ -372,25 +371,25 @@ public class KnowledgeBasePostDateDifferenceCondition : KnowledgeBasePostConditi
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date ==
+                                                                            (DateTime?)DateTime.Now).Value ==
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddHours(_params.RightArgument.ThresholdValue) :
+                                                                            (DateTime?)DateTime.Now).Value.AddHours(_params.RightArgument.ThresholdValue) :
                                                                             (leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date ==
+                                                                            (DateTime?)DateTime.Now).Value ==
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddMinutes(_params.RightArgument.ThresholdValue)
+                                                                            (DateTime?)DateTime.Now).Value.AddMinutes(_params.RightArgument.ThresholdValue)
                 ));
         }
         else if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeDateTimeNow == true)
@@ -477,25 +476,25 @@ public class KnowledgeBasePostDateDifferenceCondition : KnowledgeBasePostConditi
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date !=
+                                                                            (DateTime?)DateTime.Now).Value !=
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddHours(_params.RightArgument.ThresholdValue) :
+                                                                            (DateTime?)DateTime.Now).Value.AddHours(_params.RightArgument.ThresholdValue) :
                                                                             (leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date !=
+                                                                            (DateTime?)DateTime.Now).Value !=
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddMinutes(_params.RightArgument.ThresholdValue)
+                                                                            (DateTime?)DateTime.Now).Value.AddMinutes(_params.RightArgument.ThresholdValue)
                 ));
         }
         else if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeDateTimeNow == true)
@@ -572,25 +571,25 @@ public class KnowledgeBasePostDateDifferenceCondition : KnowledgeBasePostConditi
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date <
+                                                                            (DateTime?)DateTime.Now).Value <
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddHours(_params.RightArgument.ThresholdValue) :
+                                                                            (DateTime?)DateTime.Now).Value.AddHours(_params.RightArgument.ThresholdValue) :
                                                                             (leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date <
+                                                                            (DateTime?)DateTime.Now).Value <
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddMinutes(_params.RightArgument.ThresholdValue)
+                                                                            (DateTime?)DateTime.Now).Value.AddMinutes(_params.RightArgument.ThresholdValue)
                 ));
         }
         else if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeDateTimeNow == true)
@@ -669,25 +668,25 @@ public class KnowledgeBasePostDateDifferenceCondition : KnowledgeBasePostConditi
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date >
+                                                                            (DateTime?)DateTime.Now).Value >
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddHours(_params.RightArgument.ThresholdValue) :
+                                                                            (DateTime?)DateTime.Now).Value.AddHours(_params.RightArgument.ThresholdValue) :
                                                                             (leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date >
+                                                                            (DateTime?)DateTime.Now).Value >
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddMinutes(_params.RightArgument.ThresholdValue)
+                                                                            (DateTime?)DateTime.Now).Value.AddMinutes(_params.RightArgument.ThresholdValue)
                 ));
         }
         else if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeDateTimeNow == true)
@@ -764,25 +763,25 @@ public class KnowledgeBasePostDateDifferenceCondition : KnowledgeBasePostConditi
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date <=
+                                                                            (DateTime?)DateTime.Now).Value <=
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddHours(_params.RightArgument.ThresholdValue) :
+                                                                            (DateTime?)DateTime.Now).Value.AddHours(_params.RightArgument.ThresholdValue) :
                                                                             (leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date <=
+                                                                            (DateTime?)DateTime.Now).Value <=
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddMinutes(_params.RightArgument.ThresholdValue)
+                                                                            (DateTime?)DateTime.Now).Value.AddMinutes(_params.RightArgument.ThresholdValue)
                 ));
         }
         else if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeDateTimeNow == true)
@@ -858,25 +857,25 @@ public class KnowledgeBasePostDateDifferenceCondition : KnowledgeBasePostConditi
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date >=
+                                                                            (DateTime?)DateTime.Now).Value >=
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddHours(_params.RightArgument.ThresholdValue) :
+                                                                            (DateTime?)DateTime.Now).Value.AddHours(_params.RightArgument.ThresholdValue) :
                                                                             (leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             leftAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date >=
+                                                                            (DateTime?)DateTime.Now).Value >=
                                                                             (rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostPublishDate ? x.PublishDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostExpirationDate ? x.ExpirationDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostLastReviewDate ? x.LastReviewDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostUpdatedDate ? x.UpdatedDate :
                                                                             rightAttribute.SystemAttributeCode == SystemAttributeCode.KnowledgeBasePostNextReviewDate ? x.NextReviewDate :
-                                                                            (DateTime?)DateTime.Now).Value.Date.AddMinutes(_params.RightArgument.ThresholdValue)
+                                                                            (DateTime?)DateTime.Now).Value.AddMinutes(_params.RightArgument.ThresholdValue)
                 ));
         }
         else if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeDateTimeNow == true)
