@@ -68,12 +68,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             // false.
             if (_operator.ToUpper() == "IN")
             {
-                // postStatusId.Value throws when the post has no status.
-                return StatusIds.Contains(postStatusId.Value);
+                // A post without a status matches neither operator, as in the data queries.
+                return postStatusId.HasValue && StatusIds.Contains(postStatusId.Value);
             }
             else if (_operator.ToUpper() == "NOT IN")
             {
-                return !StatusIds.Contains(postStatusId.Value);
+                return postStatusId.HasValue && !StatusIds.Contains(postStatusId.Value);
             }
 
             return false;
