@@ -56,11 +56,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         /// </summary>
         public bool CheckCondition()
         {
-            if (requiredRoleIds == null) return false;
+            if (roleIds == null) return false;
             if (_operator.ToUpper() == "IN")
-                return requiredRoleIds.Any(r => callingUserService.UserHasRole(r.ToString()));
+                return roleIds.Any(r => callingUserService.UserHasRole(r.ToString()));
             if (_operator.ToUpper() == "NOT IN")
-                return !requiredRoleIds.Any(r => callingUserService.UserHasRole(r.ToString()));
+                return !roleIds.Any(r => callingUserService.UserHasRole(r.ToString()));
             return false;
         }
     }
