@@ -167,6 +167,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 			}
 			catch (Exception ex)
 			{
+				logger.LogError(ex, "ExecuteScheduledRulesInvoker failed to process scheduled rules");
+				throw;
 			}
 		}
 
@@ -209,9 +211,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 			else if (r.Module == (int)MHModule.None)
 			{
 				// For NonBusiness rules the subjects are Android agents filtered by the agent
-				// conditions. In this branch they are only loaded into subjects.
+				// conditions. The rule's actions are then invoked for them.
 				IQueryable<AgentEF> agentQueryable = BuildAgentDataFilter(conditions, context);
 				subjects = (await context.AgentRepository.GetAllAsync(agentQueryable, new DataQuery())).Data.Select(x => x as BaseModel).ToList();
+				await Invoke(subjects.Select(x => x.Id).ToList(), (await context.RuleActionDefinitionRepository.GetAllAssociatedWithRule(r.Id)).Data, context, r.Id);
 			}
 			else
 			{
@@ -402,7 +405,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 					// parameters say.
 					parameters.AutoSubmitted = true;
 					// By default the action covers every subject. The per-subject loop below
-					// replaces IssueIds before each action is built.
+					// gives each action its own parameters holding a single id.
 					parameters.IssueIds = subjectIds;
 					if (parameters.IsGrouped)
 					{
@@ -413,9 +416,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 					{
 						foreach (Guid id in subjectIds)
 						{
-							parameters.IssueIds = new List<Guid>();
-							parameters.IssueIds.Add(id);
-							actions.Add(new SendEmailAction(id, parameters, context, a.Id, ruleId, logger, serviceProvider));
+							SendEmailActionParams singleParameters = JsonConvert.DeserializeObject<SendEmailActionParams>(a.Parameters);
+							singleParameters.AutoSubmitted = true;
+							singleParameters.IssueIds = new List<Guid>();
+							singleParameters.IssueIds.Add(id);
+							actions.Add(new SendEmailAction(id, singleParameters, context, a.Id, ruleId, logger, serviceProvider));
 						}
 						continue;
 					}
@@ -648,7 +653,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 			}
 			// A condition that only branches keeps no entry of its own, so its unfiltered input is
 			// never used as an action target.
-			if (conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null)
+			if ((conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null) && !(actionsOnTrue ? conditionDefinition.InvokeActionsIfTrue : conditionDefinition.InvokeActionsIfFalse))
 			{
 				result.Remove(conditionDefinition.Id);
 			}
@@ -678,7 +683,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 				result.Add(newConditionId, ((ConfigurationItemCondition)condition).GetDataQueryOnFalse(result[conditionId]));
 				this.BuidlCIConditionQuery(context, result, orderedConditions, newConditionId, actionsOnTrue);
 			}
-			if (conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null)
+			if ((conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null) && !(actionsOnTrue ? conditionDefinition.InvokeActionsIfTrue : conditionDefinition.InvokeActionsIfFalse))
 			{
 				result.Remove(conditionDefinition.Id);
 			}
@@ -783,7 +788,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 				result.Add(newConditionId, ((DocumentCondition)condition).GetDataQueryOnFalse(result[conditionId]));
 				this.BuidlDocumentConditionQuery(context, result, orderedConditions, newConditionId, actionsOnTrue);
 			}
-			if (conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null)
+			if ((conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null) && !(actionsOnTrue ? conditionDefinition.InvokeActionsIfTrue : conditionDefinition.InvokeActionsIfFalse))
 			{
 				result.Remove(conditionDefinition.Id);
 			}
@@ -830,7 +835,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 				result.Add(newConditionId, ((AssetCondition)condition).GetDataQueryOnFalse(result[conditionId]));
 				this.BuidlAssetConditionQuery(context, result, orderedConditions, newConditionId, actionsOnTrue);
 			}
-			if (conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null)
+			if ((conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null) && !(actionsOnTrue ? conditionDefinition.InvokeActionsIfTrue : conditionDefinition.InvokeActionsIfFalse))
 			{
 				result.Remove(conditionDefinition.Id);
 			}
@@ -1366,7 +1371,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 				result.Add(newConditionId, ((KnowledgeBasePostCondition)condition).GetDataQueryOnFalse(result[conditionId]));
 				this.BuidlKnowledgeBaseConditionQuery(context, result, orderedConditions, newConditionId, actionsOnTrue);
 			}
-			if (conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null)
+			if ((conditionDefinition.ContinueWithCheckIfTrue != null || conditionDefinition.ContinueWithCheckIfFalse != null) && !(actionsOnTrue ? conditionDefinition.InvokeActionsIfTrue : conditionDefinition.InvokeActionsIfFalse))
 			{
 				result.Remove(conditionDefinition.Id);
 			}
