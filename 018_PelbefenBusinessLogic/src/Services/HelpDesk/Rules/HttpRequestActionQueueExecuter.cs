@@ -40,6 +40,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
         private readonly Stopwatch cleaningTimer = Stopwatch.StartNew();
         private readonly TimeSpan cleaningInterval = TimeSpan.FromHours(1);
         private readonly TimeSpan cleaningThreshold = TimeSpan.FromDays(30);
+        private bool cleaningDue;
 
         private static readonly Regex ParentPlaceholderRegex = new(
             @"\{\{parent\.(?<path>[^}]+)\}\}",
@@ -76,6 +77,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                     int retries = 12; // 1 minute max
                     while (!anyActions && retries > 0 && !token.IsCancellationRequested)
                     {
+                        this.cleaningDue = this.cleaningTimer.Elapsed > this.cleaningInterval;
                         foreach (var d in horizons)
                         {
                             using (var context = contextFactory.CreateContextForHorizon(d.Id))
@@ -84,6 +86,10 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                                 // polling loop after this pass.
                                 anyActions |= await ExecuteHttpActionsAsync(context);
                             }
+                        }
+                        if (this.cleaningDue)
+                        {
+                            this.cleaningTimer.Restart();
                         }
                         retries--;
                         if (!anyActions)
@@ -119,12 +125,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
             bool anyActions = false;
             try
             {
-                // Cleanup runs at most once an hour and shares one timer for all tenants, so after
-                // an interval only the first tenant processed gets its expired rows removed.
-                if (this.cleaningTimer.Elapsed > this.cleaningInterval)
+                // Cleanup runs at most once an hour and shares one timer for all tenants; the timer
+                // is checked and restarted once per pass over all tenants.
+                if (this.cleaningDue)
                 {
                     await context.HttpRequestActionQueueRepository.RemoveExpired(this.cleaningThreshold);
-                    this.cleaningTimer.Restart();
                 }
 
                 var actions = (await context.HttpRequestActionQueueRepository.GetAllToExecute()).Data;
@@ -264,9 +269,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
                         // A node with remaining children waits for the last child to finish; an
                         // action without children advances its node itself. This runs for success
-                        // and final failure, and also after scheduling a retry.
+                        // and final failure, but not after scheduling a retry.
                         var hasChildren = await context.HttpRequestActionQueueRepository.HasChildren(action.Id);
-                        if (action.NodeId.HasValue && !hasChildren)
+                        if (action.Status != 0 && action.NodeId.HasValue && !hasChildren)
                         {
                             await TryInvokeWorkflowAsync(context, action.IssueId!.Value, action.NodeId!.Value);
                         }

@@ -46,11 +46,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
         /// </summary>
         private readonly Stopwatch cleaningTimer = Stopwatch.StartNew();
         /// <summary>
-        /// Minimum gap between purges. With one stopwatch for all tenants, only the databases
-        /// visited in the pass where the hour has elapsed get purged. The others wait for a later
-        /// window.
+        /// Minimum gap between purges. One stopwatch serves all tenants; it is checked and
+        /// restarted once per pass, so every tenant visited in that pass gets purged.
         /// </summary>
         private readonly TimeSpan cleaningInterval = TimeSpan.FromHours(1);  // Expires actions are removed 1 per hour
+        private bool cleaningDue;
         /// <summary>
         /// Passed to the repository as the age limit for removal. For example, an action executed
         /// 31 days ago is past the 30-day limit and can be removed on the next purge.
@@ -104,6 +104,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                         horizons = (await context.DralaDexRepository.GetAllAsync()).Data;
                     }
 
+                    cleaningDue = cleaningTimer.Elapsed > cleaningInterval;
                     // A null list from GetAllAsync would throw here. That lands in the general
                     // catch, fails the pass and retries on the next signal.
                     foreach (var db in horizons)
@@ -117,6 +118,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                             // stops the remaining tenants or marks the pass as failed.
                             await Invoke(context);
                         }
+                    }
+
+                    if (cleaningDue)
+                    {
+                        cleaningTimer.Restart();
                     }
 
                     // Reached only after every tenant has been visited, even if some of them
@@ -157,12 +163,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
             {
                 // Clean old actions
 
-                if(cleaningTimer.Elapsed > cleaningInterval)
+                if(cleaningDue)
                 {
-                    // If the purge throws, Restart below is skipped. The next tenant or pass tries
-                    // the purge again instead of waiting another hour.
                     await context.RuleActionQueueRepository.RemoveExpiredActions(cleaningTreshold);
-                    cleaningTimer.Restart();
                 }
 
                 // Loads the batch of actions to run for this tenant. Actions queued after this
