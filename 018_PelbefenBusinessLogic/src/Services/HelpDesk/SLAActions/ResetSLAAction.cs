@@ -27,6 +27,8 @@ public class ResetSLAAction : IssueSLAAction
 
         sla.StopDate = DateTime.Now;
         sla.SLAStatus = IssueSLAStatus.Completed;
+        // The restart below keeps StartDate, so the timer counts again from the reset.
+        sla.StartDate = sla.StopDate.Value;
         await context.IssueSLARepository.EditAsync(sla);
         // Start reloads the rows, finds this one no longer Started, and reopens it with a cleared
         // StopDate.

@@ -36,8 +36,9 @@ public class StartSLAAction : IssueSLAAction
             // history.
             if (sla.SLAStatus == IssueSLAStatus.InProgress)
                 return false;
-            // Clearing StopDate reopens a paused or reset timer; StartDate stays the same, so the
-            // original start time is kept.
+            // Clearing StopDate reopens a paused or reset timer. StartDate stays as stored: a
+            // paused timer keeps its start, and ResetSLAAction has already moved a reset one to
+            // the reset time.
             sla.StopDate = null;
             sla.SLAStatus = IssueSLAStatus.InProgress;
 
