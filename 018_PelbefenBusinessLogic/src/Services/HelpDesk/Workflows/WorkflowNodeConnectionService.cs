@@ -23,7 +23,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
             }
 
             // Only one direct connection between 2 nodes is allowed.
-            if (toNode.ChildConnections.Any(x => x.ChildNodeId == fromNode.Id && x.ParentNodeId == toNode.Id))
+            if (toNode.ChildConnections.Any(x => x.ChildNodeId == fromNode.Id && x.ParentNodeId == toNode.Id) ||
+                fromNode.ChildConnections.Any(x => x.ChildNodeId == toNode.Id && x.ParentNodeId == fromNode.Id))
             {
                 return new CommandResult(ResultStatus.Forbidden, "Only one direct connection between 2 nodes is allowed.");
             }
