@@ -91,7 +91,7 @@ namespace Pelbefen.BusinessLogic.Services.Jira.Common
             do
             {
                 // Page size is fixed at 50. startAt advances by the number of items received.
-                var url = endpoint.AppendQueryParam($"startAt={startAt}", $"maxResults={50}");
+                var url = endpoint.AppendQueryParam("startAt", startAt).AppendQueryParam("maxResults", 50);
                 var response = await GetJiraData<JiraResponse<T>>(url, token);
 
                 if (response == null || !response.Items.Any()) break;
