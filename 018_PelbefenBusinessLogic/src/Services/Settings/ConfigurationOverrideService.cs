@@ -76,6 +76,12 @@ public class ConfigurationOverrideService
         var configuration = new List<ConfigurationOverrideDto>();
 
         var person = (await context.PersonDAORepository.GetAsync(id)).Data.FirstOrDefault();
+        if (person == null)
+        {
+            // Null, not an empty list, marks an unknown person; callers must handle it.
+            return null;
+        }
+
         var orgPersons = (await context.OrganizationPersonRepository.GetAllForPersonAsNoTrackingAsync(id)).Data;
         // The organisation and location ids are taken from the first membership that has each, so
         // they can come from different records.
@@ -255,7 +261,7 @@ public class ConfigurationOverrideService
             {
                 // A forced group id replaces the group of every level that resolves to
                 // Inheritance, not only the requested one.
-                var ouConfigurationGroupConfiguration = await GetConfigurationGroupConfiguration(keys, forceConfigurationGroupId ?? ou.AgentConfigurationGroupId.Value, false, ou.Name);
+                var ouConfigurationGroupConfiguration = await GetConfigurationGroupConfiguration(keys, forceConfigurationGroupId ?? ou.AgentConfigurationGroupId, false, ou.Name);
                 OverrideSet(configuration, ouConfigurationGroupConfiguration);
             }
             else
@@ -309,7 +315,7 @@ public class ConfigurationOverrideService
             {
                 // A forced group id replaces the group of every level that resolves to
                 // Inheritance, not only the requested one.
-                var lsConfigurationGroupConfiguration = await GetConfigurationGroupConfiguration(keys, forceConfigurationGroupId ?? ls.AgentConfigurationGroupId.Value, false, ls.Name);
+                var lsConfigurationGroupConfiguration = await GetConfigurationGroupConfiguration(keys, forceConfigurationGroupId ?? ls.AgentConfigurationGroupId, false, ls.Name);
                 OverrideSet(configuration, lsConfigurationGroupConfiguration);
             }
             else
