@@ -43,7 +43,9 @@ public class TranslationService
         var result = (await context.TranslationRepository.GetAllAsync(new DataQuery().AddWith("Entries"), key: markerContent)).Data?.FirstOrDefault();
 
         // Returns one string per language entry; an entry with no text falls back to the bare key.
-        return result.Entries.ConvertAll(x => input.Replace(marker, x.Text ?? markerContent));
+        // A key with no stored translation yields a single-item list with the bare key.
+        return result?.Entries?.ConvertAll(x => input.Replace(marker, x.Text ?? markerContent))
+            ?? new List<string> { input.Replace(marker, markerContent) };
     }
 
     /// <summary>
