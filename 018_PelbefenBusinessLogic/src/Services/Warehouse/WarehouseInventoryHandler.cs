@@ -30,9 +30,9 @@ namespace Pelbefen.BusinessLogic.Services.Warehouse
         private readonly WarehouseSerialNumberHandler warehouseSerialNumberHandler;
 
         /// <summary>
-        /// Created once per handler and never reset. Every HandleAsync or CancelDocumentAsync call
-        /// on the same instance adds to the same collections, and each ApplyWarehouseChanges call
-        /// processes everything gathered so far.
+        /// Created once per handler; only the issuing AddDocuments replaces it for each warehouse.
+        /// Every HandleAsync or CancelDocumentAsync call on the same instance adds to the same
+        /// collections, and each ApplyWarehouseChanges call processes everything gathered so far.
         /// </summary>
         private WarehouseInventoryResult result;
 
@@ -418,6 +418,8 @@ namespace Pelbefen.BusinessLogic.Services.Warehouse
 
             foreach (Guid warehouseId in warehouses)
             {
+                result = new WarehouseInventoryResult(callingUserService);
+
                 var inventoriedProductsDictionary = new Dictionary<WarehouseInventoryRelation, int>();
                 (inventoriedProducts ?? new List<WarehouseInventoryRelation>()).Where(y => y.WarehouseInventory.WarehouseId == warehouseId).ToList().ForEach(y =>
                 {
@@ -495,7 +497,8 @@ namespace Pelbefen.BusinessLogic.Services.Warehouse
 
         /// <summary>
         /// Builds an approved document stamped with the calling user as creator, approver and
-        /// updater. Totals and ItemCount count each asset and each inventoried relation once.
+        /// updater. ItemCount counts each asset and each inventoried relation once; totals weigh
+        /// relations by quantity.
         /// </summary>
         private async Task<WarehouseDocument> GetDocument(WarehouseDocumentType documentType, Guid warehouseId, Guid? warehouseLocationId, Guid? recipientId, Guid? issueId, List<Asset> assets, Dictionary<WarehouseInventoryRelation, int> inventoriedProducts)
         {
@@ -520,14 +523,13 @@ namespace Pelbefen.BusinessLogic.Services.Warehouse
             document.UpdatedDate = createdDate;
 
             document.GrossValue += (decimal)assets.Sum(x => x.PurchaseGrossValue);
-            // Adds the relation's unit gross price once per relation, independent of the requested
-            // quantity.
-            document.GrossValue += inventoriedProducts.Sum(x => x.Key.GrossPrice);
+            // Adds the relation's unit gross price times the requested quantity.
+            document.GrossValue += inventoriedProducts.Sum(x => x.Key.GrossPrice * x.Value);
 
             document.ItemCount = assets.Count + inventoriedProducts.Count;
 
             document.NetValue += (decimal)assets.Sum(x => x.PurchaseNetValue);
-            document.NetValue += inventoriedProducts.Sum(x => x.Key.NetPrice);
+            document.NetValue += inventoriedProducts.Sum(x => x.Key.NetPrice * x.Value);
 
             document.DocumentDate = DateTime.Now.Date;
 
@@ -613,12 +615,12 @@ namespace Pelbefen.BusinessLogic.Services.Warehouse
 
             item.WarehouseDocumentId = documentId;
             item.ProductId = p.WarehouseInventory.ProductId;
-            // The line values are set to the unit prices, not price times quantity.
+            // The line values are set to the unit prices times quantity.
             item.Quantity = quantity;
             item.NetPrice = p.NetPrice;
             item.GrossPrice = p.GrossPrice;
-            item.NetValue = p.NetPrice;
-            item.GrossValue = p.GrossPrice;
+            item.NetValue = p.NetPrice * quantity;
+            item.GrossValue = p.GrossPrice * quantity;
 
             try
             {
