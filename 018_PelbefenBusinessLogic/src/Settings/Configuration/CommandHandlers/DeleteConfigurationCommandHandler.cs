@@ -22,10 +22,14 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.CommandHandlers
         {
             if (request.Key != null)
             {
-                // If no entry matches the key and group, element is null and reading its Id
-                // throws.
+                // If no entry matches the key and group, nothing is removed and NotFound is
+                // returned.
                 var data = await context.Configuration.GetByKey(request.Key, request.ConfigurationGroupId);
                 var element = data.Data.FirstOrDefault();
+                if (element == null)
+                {
+                    return new CommandResult(Utilities.ResultStatus.NotFound);
+                }
                 await context.Configuration.RemoveAsync(element.Id);
             }
             else
