@@ -58,7 +58,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.CommandHandlers
             ConfigurationTemplate? configurationTemplate = request.ConfigurationTemplateId != null ? templateFactory.CreateForKey(request.ConfigurationTemplateId.Value) : null;
 
             //Select Conf For Update and Remove
-            List<ConfigurationDto> valuesToUpdate = request.Values.ToList();
+            List<ConfigurationDto> valuesToUpdate = request.Values.Where(x => !(x.Override == false && request.ConfigurationGroupId != null)).ToList();
             // Only group-level rows are removed: without a group id, a value with Override false
             // is still saved, never deleted.
             List<ConfigurationDto> valuesToRemove = request.Values.Where(x => x.Override == false && request.ConfigurationGroupId != null).ToList();
