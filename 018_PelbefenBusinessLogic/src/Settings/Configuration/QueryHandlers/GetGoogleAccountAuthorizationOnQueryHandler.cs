@@ -30,7 +30,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
                 request.DralaDexId = (await systemContext.DralaDexRepository.GetAllAsync()).Data.Last().Id;
             }
             // This flag is stored as "1", unlike the "True" format used by other settings.
-            var config = (await factory.CreateContextForHorizon((Guid)request.DralaDexId).Configuration.GetByKey(ConfigurationKey.GoogleAccountAuthorization)).Data;
+            using var horizonContext = factory.CreateContextForHorizon((Guid)request.DralaDexId);
+            var config = (await horizonContext.Configuration.GetByKey(ConfigurationKey.GoogleAccountAuthorization)).Data;
             if (config.Count == 0)
             {
                 // A missing setting means Google sign-in is off.
