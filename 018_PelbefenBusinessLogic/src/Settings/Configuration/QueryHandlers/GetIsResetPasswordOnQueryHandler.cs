@@ -31,7 +31,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
                 request.DralaDexId = (await systemContext.DralaDexRepository.GetAllAsync()).Data.Last().Id;
             }
             // This flag is stored as "1", not "True".
-            var config = (await factory.CreateContextForHorizon((Guid)request.DralaDexId).Configuration.GetByKey(ConfigurationKey.IsResetPasswordOn)).Data;
+            using var horizonContext = factory.CreateContextForHorizon((Guid)request.DralaDexId);
+            var config = (await horizonContext.Configuration.GetByKey(ConfigurationKey.IsResetPasswordOn)).Data;
             if (config.Count == 0)
             {
                 // Missing setting defaults to reset being off.
