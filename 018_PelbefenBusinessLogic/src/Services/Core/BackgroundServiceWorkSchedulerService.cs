@@ -228,10 +228,10 @@ public class BackgroundServiceWorkSchedulerService
       using DAOContext context = this.contextFactory.CreateContextForHorizon(defaultHorizonId.Value, default(LanguageCode));
       var config = (await context.Configuration.GetByKey(ConfigurationKey.SLAUpdateMinuts)).Data?
         .FirstOrDefault();
-      if (config is not null)
+      if (config is not null && int.TryParse(config.Value, out int minutes))
       {
         // Configured value is in minutes, e.g. "10" turns the 5 minute default into 10.
-        this.delayOfWorkers[WorkerType.IssueSlaUpdater] = TimeSpan.FromMinutes(int.Parse(config.Value));
+        this.delayOfWorkers[WorkerType.IssueSlaUpdater] = TimeSpan.FromMinutes(minutes);
       }
     }
   }

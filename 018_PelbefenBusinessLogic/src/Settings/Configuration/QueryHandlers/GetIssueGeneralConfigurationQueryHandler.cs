@@ -37,8 +37,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             var checkOpenChildIssueConditionBeforeClosing = (await context.Configuration.GetByKey(ConfigurationKey.CheckOpenChildIssueConditionBeforeClosing)).Data;
             var checkWorkLogCompletionBeforeClosing = (await context.Configuration.GetByKey(ConfigurationKey.CheckWorkLogCompletionBeforeClosing)).Data;
             var allowWorkLogEntryExceedingIssueDuration = (await context.Configuration.GetByKey(ConfigurationKey.AllowWorkLogEntryExceedingIssueDuration)).Data;
-            // Read as rows. When a row exists, its value goes through int.Parse. When there is no
-            // row, the field becomes 5.
+            // Read as rows. When there is no row, or its value is not a number, the field
+            // becomes 5.
             var slaUpdateMinuts = (await context.Configuration.GetByKey(ConfigurationKey.SLAUpdateMinuts)).Data;
             // A missing or non-numeric value gives null, meaning no limit value, rather than zero.
             var workLogMaxContinousWorkEntryMinutesClosing = (await context.Configuration.GetByKey(ConfigurationKey.WorkLogMaxContinousWorkEntryMinutesClosing)).Data;
@@ -106,7 +106,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
                         CheckWorkLogCompletionBeforeClosing = !checkWorkLogCompletionBeforeClosing.Any() ? false : checkWorkLogCompletionBeforeClosing.First().Value == true.ToString(),
                         WorkLogMaxContinousWorkEntryMinutesClosing = !workLogMaxContinousWorkEntryMinutesClosing.Any() || !int.TryParse(workLogMaxContinousWorkEntryMinutesClosing.First().Value, out int wlmcwem) ? null : wlmcwem,
                         WorkLogEntryWorkTimeMask = workLogEntryWorkTimeMask.Any() && int.TryParse(workLogEntryWorkTimeMask.First().Value, out int wlewtm) ? (WorkLogEntryWorkTimeMask)wlewtm : WorkLogEntryWorkTimeMask.None,
-                        SLAUpdateMinuts = slaUpdateMinuts.Any() ? int.Parse(slaUpdateMinuts.First().Value) : 5,
+                        SLAUpdateMinuts = slaUpdateMinuts.Any() && int.TryParse(slaUpdateMinuts.First().Value, out int slaum) ? slaum : 5,
                         CompletionOfIssueChangeFormBeforeDoActionIsRequired = !completionOfIssueChangeFormBeforeDoActionIsRequired.Any() ? false : completionOfIssueChangeFormBeforeDoActionIsRequired.First().Value == true.ToString(),
                         ShowIssueChangeFormAfterSetIssueStatus = !showIssueChangeFormAfterSetIssueStatus.Any() ? false : showIssueChangeFormAfterSetIssueStatus.First().Value == true.ToString(),
                         ShowIssueChangeFormAfterSetIssuePriority = !showIssueChangeFormAfterSetIssuePriority.Any() ? false : showIssueChangeFormAfterSetIssuePriority.First().Value == true.ToString(),
