@@ -46,8 +46,9 @@ public class GetLogoQueryHandler : IRequestHandler<GetLogoQuery, ICommandResult>
 
         // Only the first configuration entry for the key counts; a missing key gives a list
         // holding one null entry.
+        using var horizonContext = factory.CreateContextForHorizon(request.DralaDexId.Value);
         var applicationVersion =
-            (await factory.CreateContextForHorizon(request.DralaDexId.Value)
+            (await horizonContext
                 .Configuration.GetByKey(ConfigurationKey.Logo))
             ?.Data?.FirstOrDefault()?.Value;
 
