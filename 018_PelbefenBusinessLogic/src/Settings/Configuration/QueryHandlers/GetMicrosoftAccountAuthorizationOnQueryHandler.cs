@@ -29,7 +29,7 @@ public class GetMicrosoftAccountAuthorizationOnQueryHandler : IRequestHandler<Ge
 			var defManageHorizion = await systemContext.DralaDexRepository.GetAllAsync();
 			request.DralaDexId = defManageHorizion.Data.Last().Id;
 		}
-		var context = factory.CreateContextForHorizon(request.DralaDexId.Value);
+		using var context = factory.CreateContextForHorizon(request.DralaDexId.Value);
 		var dataAccessResult = await context.Configuration.GetByKey(ConfigurationKey.MicrosoftAccountAuthorization);
 
 		// No stored row means the sign-in option is off.
