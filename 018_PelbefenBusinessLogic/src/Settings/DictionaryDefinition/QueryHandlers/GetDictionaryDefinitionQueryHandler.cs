@@ -43,6 +43,10 @@ public class GetDictionaryDefinitionQueryHandler : IRequestHandler<GetDictionary
                 var userGroupsIds = await context.UserConcreteGroupRepository
                         .GetAllIdsByUserIdentityAsync(this.callingUserService.IdentityId.GetValueOrDefault());
                 data = await context.DictionaryDefinitionRepository.GetAsync(request.Id, request.AddWith("Values.EligibleUserConditionalGroups"));
+                if (data.Data?.Any() != true)
+                {
+                    return new CommandResult(data);
+                }
 
                 var values = data.Data[0].Values.ToList();
                 var selection = new DictionaryValueSelection(
