@@ -35,10 +35,10 @@ public class GetDictionaryValueByIdQueryHandler : IRequestHandler<GetDictionaryV
 
         using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.EN_US))
         {
-            Guid? dictValueIdResult = await context.DictionaryValueRepository.GetValueIdBySystemCode(request.Id);
-            if (dictValueIdResult != null)
+            var dictValue = await context.DictionaryValueRepository.GetAsync(request.Id);
+            if (dictValue != null)
             {
-                return new CommandResult(await context.DictionaryValueRepository.GetAsync(dictValueIdResult.Value));
+                return new CommandResult(dictValue);
             }
 
             return new CommandResult(Utilities.ResultStatus.NotFound);
