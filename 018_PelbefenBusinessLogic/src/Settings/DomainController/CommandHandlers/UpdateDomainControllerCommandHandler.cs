@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Settings.DomainController.CommandHandlers
         }
         public override async Task<ICommandResult> Handle(UpdateDomainControllerCommand request, CancellationToken cancellationToken)
         {
-            var check = await dataPermissionService.IsAccessibleAsync(BusinessObjectType.DomainController, request.Id, AccessLevel.Read);
+            var check = await dataPermissionService.IsAccessibleAsync(BusinessObjectType.DomainController, request.Id, AccessLevel.Write);
             if (!check)
             {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
