@@ -84,6 +84,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIItemTemplates.CommandHandlers
             }
             catch (Exception e)
             {
+                throw;
             }
 
             return new CommandResult(dao.Id);
