@@ -10,6 +10,7 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition.Queries;
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -30,6 +31,10 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.CommandHandlers
                 .AddWith(nameof(Domain.Entities.UserConfiguration.UIViewDefinition.UIViewDataFilters));
             //get source
             var source = await context.UIViewDefinition.GetAsync(request.SourceUIViewDefinitionId, query);
+            if (!source.Data.Any())
+            {
+                return new CommandResult(ResultStatus.NotFound);
+            }
 
             var destinations = (await context.UIViewDefinition.GetAsync(request.DestinationUIViewDefinitionIds, query)).Data;
 
