@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.CommandHandlers
 
             // Only predefined views with a DefaultCode can be reset, because the user copies are
             // found by ViewCode plus DefaultCode.
-            if (baseViewDefinition.DefaultCode == null || !baseViewDefinition.IsPredefined)
+            if (baseViewDefinition == null || baseViewDefinition.DefaultCode == null || !baseViewDefinition.IsPredefined)
             {
                 return new CommandResult()
                 {
