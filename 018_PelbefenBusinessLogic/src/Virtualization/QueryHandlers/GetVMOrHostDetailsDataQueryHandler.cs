@@ -24,9 +24,9 @@ public class GetVMOrHostDetailsDataQueryHandler(DAOContext context, IMapper mapp
     public override async Task<ICommandResult> Handle(GetVInfrastructureElementDetailsDataQuery request, CancellationToken cancellationToken)
     {
         var infratructureElementData = await _context.VInfrastructureElementRepository.GetVInfrastructureElementDetailsData(request.Id);
-        // The object type passed to this lookup is the VM type when the element is a host, and the
-        // host type when it is not.
-        var customAttributes = await _context.VCustomAttributeRepository.GetAllByObjectTypeOrNull(infratructureElementData.IsHost ? (int)VObjectType.VMachine : (int)VObjectType.VHost);
+        // The object type passed to this lookup is the host type when the element is a host, and the
+        // VM type when it is not.
+        var customAttributes = await _context.VCustomAttributeRepository.GetAllByObjectTypeOrNull(infratructureElementData.IsHost ? (int)VObjectType.VHost : (int)VObjectType.VMachine);
         var customAttributeValues = await _context.VInfrastructureElementCustomAttributeValueRepository.GetAllForVIElement(request.Id);
         var tagValues = await _context.VInfrastructureElementTagRepository.GetAllForVIElement(request.Id);
 
