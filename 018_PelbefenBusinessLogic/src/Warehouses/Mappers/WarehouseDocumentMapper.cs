@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using AutoMapper;
 using Pelbefen.Domain.Entities.Warehouses;
 using Pelbefen.Domain.Entities.Translations;
@@ -77,7 +78,8 @@ namespace Pelbefen.BusinessLogic.Warehouses.Mappers
             _do.InvoiceNo = dto.InvoiceNo;
             // Items are merged by Id: a matching item is updated in place and any other one is
             // appended. Items missing from the command stay on the document, so this never removes
-            // items.
+            // items. New items are collected first and appended after the merge.
+            var newItems = new List<WarehouseDocumentItem>();
             dto.WarehouseDocumentItems?.ForEach(dtoItem =>
             {
                 // Reset for each command item; it records whether any existing item had the same
@@ -93,11 +95,12 @@ namespace Pelbefen.BusinessLogic.Warehouses.Mappers
                 });
                 if (!exists)
                 {
-                    // When the document's item list is null the new item is silently dropped,
-                    // because of the null-conditional call.
-                    _do.WarehouseDocumentItems?.Add(mapper.Map<WarehouseDocumentItem>(dtoItem));
+                    newItems.Add(mapper.Map<WarehouseDocumentItem>(dtoItem));
                 }
             });
+            // When the document's item list is null the new items are silently dropped,
+            // because of the null-conditional call.
+            _do.WarehouseDocumentItems?.AddRange(newItems);
             _do.TargetWarehouseId = dto.TargetWarehouseId;
             _do.UpdatedBy = dto.UpdatedBy;
             _do.UpdatedByUserId = dto.UpdatedByUserId;
