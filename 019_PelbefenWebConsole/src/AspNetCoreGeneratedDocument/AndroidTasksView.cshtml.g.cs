@@ -645,8 +645,8 @@ using Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks;
            <div>#: DateTimeFormat(CreatedDate) #</div>
           
         </div>
-        # if (status == MOBILE_DEVICE_TASK_STATUS_ERROR) {#
-            #= renderErrorMessage(result) #
+        # if (Status == MOBILE_DEVICE_TASK_STATUS_ERROR) {#
+            #= renderErrorMessage(Result) #
         #}#
     </div>
 ");
