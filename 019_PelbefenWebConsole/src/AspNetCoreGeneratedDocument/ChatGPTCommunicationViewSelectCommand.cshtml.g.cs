@@ -99,7 +99,7 @@ WriteLiteral(JavaScriptEncoder.Default.Encode(HtmlEncoder.Encode(Model.Message ?
             Write(Html.Kendo().Button()
                     .Name(Guid.NewGuid().ToString())
                     .Tag("a")
-                    .Content("<b><span class='{0} icon-16 mr-2'/>&nbsp;&nbsp;{1}</b>".Replace("{0}", p.ShortcutIcon).Replace("{1}", p.ShortcutText))
+                    .Content("<b><span class='{0} icon-16 mr-2'/>&nbsp;&nbsp;{1}</b>".Replace("{0}", HtmlEncoder.Encode(p.ShortcutIcon ?? string.Empty)).Replace("{1}", HtmlEncoder.Encode(p.ShortcutText ?? string.Empty)))
                     .ThemeColor(ThemeColor.Primary)
                     .Size(ComponentSize.Large)
                     .Events(x => x.Click("function(e) { sendMessage('{0}'); }".Replace("{0}", p.Id.ToString())))
