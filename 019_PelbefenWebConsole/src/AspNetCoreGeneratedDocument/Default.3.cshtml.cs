@@ -1237,7 +1237,7 @@ Write(gridId);
     /// </summary>
     private string GetPropertyLocalizationName(string property)
     {
-        var attr = Model.DataType.GetProperty(property).GetCustomAttributes(typeof(DisplayAttribute), true).FirstOrDefault() as DisplayAttribute;
+        var attr = Model.DataType.GetProperty(property)?.GetCustomAttributes(typeof(DisplayAttribute), true).FirstOrDefault() as DisplayAttribute;
         return attr?.Name ?? property;
     }
 
