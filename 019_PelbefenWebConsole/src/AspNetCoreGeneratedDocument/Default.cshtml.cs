@@ -898,6 +898,7 @@ Write(height);
     var row = $(rows[j]);
     // Get the dataItem of the current row.
     var dataItem = e.sender.dataItem(row);
+    if(!dataItem) continue;
     if(dataItem.Color){
     //console.log(dataItem.Color);
     //console.log(row[0].cells[0]);
@@ -1056,7 +1057,7 @@ Write(height);
 #line default
 #line hidden
 #nullable disable
-            WriteLiteral(" tbody a\").on(\"click\", function (e) {\r\n                    window.open($(this)" +
+            WriteLiteral("\").on(\"click\", \"tbody a\", function (e) {\r\n                    window.open($(this)" +
             ".attr(\'href\'));\r\n                    return false;\r\n                    });\r\n      " +
             "  ");
 #nullable restore
@@ -1244,6 +1245,7 @@ Write(Html.Raw(Model.PersistStateToUrl ? $"new HorizonGridUrlHelper().getStateFr
         var selectedIds = await horizonGrid.getSelectedIds();
 
         if(selectedIds && selectedIds.length > 0){
+            var filtered = new Promise(function (resolve) { grid.dataSource.one(""change"", resolve); });
             grid.dataSource.filter({
                 logic: ""or"",
                 filters: selectedIds.map(function(id) {
@@ -1254,16 +1256,18 @@ Write(Html.Raw(Model.PersistStateToUrl ? $"new HorizonGridUrlHelper().getStateFr
                     };
                 })
             });
+            await filtered;
         }
 
         kendo.ui.progress(grid.element, true);
         console.log('save to excel');
-        grid.saveAsExcel();
-
         if(selectedIds){
-             grid.dataSource.filter(filters);
-             horizonGrid.clearSelectionPanel();
+             grid.one(""excelExport"", function () {
+                 grid.dataSource.filter(filters);
+                 horizonGrid.clearSelectionPanel();
+             });
         }
+        grid.saveAsExcel();
     }
 
     async function ");
