@@ -389,9 +389,11 @@ namespace AspNetCoreGeneratedDocument
                 gridSelectedRows.push(selectedRows[i]);
             }
 
-            if (actionSplitButton != null) {
+            if (actionSplitButton != null || addIssueButton != null || protocolsSplitButton != null) {
                 if (selectedRows.length > 0) {
-                    actionSplitButton.enable(true);
+                    if (actionSplitButton != null) {
+                        actionSplitButton.enable(true);
+                    }
 
                     data = { A");
             WriteLiteral(@"ssignAssets: selectedRows };
@@ -411,10 +413,14 @@ namespace AspNetCoreGeneratedDocument
                         }
                     }
 
-                    actionSplitButton.enable(isSelectUsedBy == false, ""#assignUsedBy"");
+                    if (actionSplitButton != null) {
+                        actionSplitButton.enable(isSelectUsedBy == false, ""#assignUsedBy"");
+                    }
                 }
                 else {
-                    actionSplitButton.enable(false);
+                    if (actionSplitButton != null) {
+                        actionSplitButton.enable(false);
+                    }
                     if(addIssueButton!= null)
                     {
                         addIssueButton.enable(false);
