@@ -446,7 +446,7 @@ Write(Html.Raw(data.ViewTemplate));
             __tagHelperExecutionContext.Add(__Microsoft_AspNetCore_Mvc_TagHelpers_ScriptTagHelper);
             __Microsoft_AspNetCore_Mvc_TagHelpers_ScriptTagHelper.Type = (string)__tagHelperAttribute_1.Value;
             __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_1);
-            __tagHelperExecutionContext.AddHtmlAttribute(__tagHelperAttribute_2);
+            __tagHelperExecutionContext.AddHtmlAttribute("id", new global::Microsoft.AspNetCore.Html.HtmlString("issueListBlockTemplate_" + uniqueId), global::Microsoft.AspNetCore.Razor.TagHelpers.HtmlAttributeValueStyle.DoubleQuotes);
             await __tagHelperRunner.RunAsync(__tagHelperExecutionContext);
             if (!__tagHelperExecutionContext.Output.IsContentModified)
             {
@@ -691,7 +691,7 @@ WriteLiteral(PelbefenIcon.ServiceDesk.IssueList);
 #line hidden
 #nullable disable
             WriteLiteral(@", json_deserialize_helper);
-            if (sorts == {}) {
+            if (!sorts || sorts === ""{}"" || $.isEmptyObject(sorts)) {
                 sorts = { field: ""CreatedDate"", dir: ""desc"" }
             }
 
@@ -716,7 +716,9 @@ WriteLiteral(PelbefenIcon.ServiceDesk.IssueList);
                 dataSource: dataSource,
                 scrollable: ""endless"",
                 height: ""100%"",
-                template: kendo.template($(""#issueListBlockTemplate"").html())
+                template: kendo.template($(""#issueListBlockTemplate_");
+            Write(uniqueId);
+            WriteLiteral(@""").html())
             }).data(""kendoListView"");
 
             function json_deserialize_helper(key, value) {
