@@ -78,7 +78,7 @@ using Microsoft.AspNetCore.Html;
         {
             WriteLiteral("\r\n");
             __tagHelperExecutionContext = __tagHelperScopeManager.Begin("script", global::Microsoft.AspNetCore.Razor.TagHelpers.TagMode.StartTagAndEndTag, "7db5a67995b661373b9366d8bab87fe670f20454cbf12ab871634fac4e7367796732", async() => {
-                WriteLiteral("\r\n    <span>#= item.Name #</span>\r\n");
+                WriteLiteral("\r\n    <span>#: item.Name #</span>\r\n");
             }
             );
             __Microsoft_AspNetCore_Mvc_TagHelpers_ScriptTagHelper = CreateTagHelper<global::Microsoft.AspNetCore.Mvc.TagHelpers.ScriptTagHelper>();
