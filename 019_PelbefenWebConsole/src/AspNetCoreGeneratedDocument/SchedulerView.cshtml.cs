@@ -93,7 +93,7 @@ Write(User.HasPermission(PermissionCode.PossibilityToAddReservation));
 #line 22 "/Views/Partial/Reservations/SchedulerView.cshtml"
 // The reservation issue type's Id and SystemTypeCode are embedded inside single-quoted JS literals
 // and passed to selectCategory.
-Write(issueType.Id);
+Write(issueType?.Id);
 
 #line default
 #line hidden
@@ -101,7 +101,7 @@ Write(issueType.Id);
             WriteLiteral("\', \'");
 #nullable restore
 #line 22 "/Views/Partial/Reservations/SchedulerView.cshtml"
-Write(issueType.SystemTypeCode);
+Write(issueType?.SystemTypeCode);
 
 #line default
 #line hidden
