@@ -866,7 +866,7 @@ Write(Localizer["Networks"].Value);
 #nullable restore
 #line (268,35)-(272,33) 1 "C:\Git\Pelbefen\CS-Dotnet\WebConsole\Views\Partial\ConfigurationItems\VMSummaryDataView.cshtml"
                             }
-                            foreach (var network in Model.RelatedNetworks)
+                            if (Model.RelatedNetworks != null) foreach (var network in Model.RelatedNetworks)
                             {
 
 #line default
@@ -955,7 +955,7 @@ Write(Localizer["Storage"].Value);
 #nullable restore
 #line (292,35)-(296,33) 1 "C:\Git\Pelbefen\CS-Dotnet\WebConsole\Views\Partial\ConfigurationItems\VMSummaryDataView.cshtml"
                             }
-                            foreach (var dataStore in Model.RelatedDataStores)
+                            if (Model.RelatedDataStores != null) foreach (var dataStore in Model.RelatedDataStores)
                             {
 
 #line default
