@@ -107,11 +107,11 @@ namespace AspNetCoreGeneratedDocument
         }
 
         function getOnlyOpenIssues() {
-            return $('#issueGlobalSearchChipList').data('kendoChipList').select().data('id') == 1;
+            return $('#issueGlobalSearchChipList').data('kendoChipList').select().attr('id') == 1;
         }
 
         function getLastYear() {
-            return $('#issueGlobalSearchChipList2').data('kendoChipList').select().data('id') == 1;
+            return $('#issueGlobalSearchChipList2').data('kendoChipList').select().attr('id') == 1;
         }
 
         function getFilterKey() {
