@@ -36,6 +36,14 @@ public class BusinessLogicCoreTests
     }
 
     [Fact]
+    public void Widget_SavedWithoutSettings_GivesItsDataWithDefaultSettings()
+    {
+        var data = new BusinessLogic.Services.Core.WidgetDefinitions.AnnouncementWidgetHandler().GetData(null);
+
+        Assert.IsType<Shared.Dashboards.Widgets.WidgetAnnouncementData>(data);
+    }
+
+    [Fact]
     public void SettingsEncryption_RoundTrips_AndAWrongKeyFails()
     {
         string encrypted = Cryptography.AES128_Encrypt("db-password", "settings-key");
