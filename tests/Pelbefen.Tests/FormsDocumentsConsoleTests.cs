@@ -601,6 +601,32 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task FileRepository_PathToANewDirectory_StoresUploadedFilesInIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var repositories = await GridAsync(browser, "/FileRepository/GetAll");
+        var path = repositories.Single(x => x.GetProperty("Type").GetInt32() == 1).GetProperty("Id").GetString();
+        var byDefault = repositories.Single(x => x.GetProperty("Default").GetBoolean()).GetProperty("Id").GetString();
+        var directory = Directory.CreateTempSubdirectory("pelbefen-files").FullName + "/files";
+        var form = Fields(await Page(browser, $"/FileRepository/Edit?id={path}"));
+        var oldPath = form["PathConfiguration.Path"];
+        try
+        {
+            form["PathConfiguration.Path"] = directory;
+            await AssertPostSucceedsAsync(browser, "/FileRepository/Edit", form);
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/FileRepository/SetDefault?id={path}")).StatusCode);
+            var onDisk = await UploadAsync(browser, "on disk");
+            Assert.Single(Directory.GetFiles(directory, onDisk + "*"));
+        }
+        finally
+        {
+            form["PathConfiguration.Path"] = oldPath;
+            await browser.PostAsync("/FileRepository/Edit", new FormUrlEncodedContent(form));
+            await browser.GetAsync($"/FileRepository/SetDefault?id={byDefault}");
+        }
+    }
+
+    [Fact]
     public async Task NumericAttribute_WithADataFormat_ListsItsFormatString()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
