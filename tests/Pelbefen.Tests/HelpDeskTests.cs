@@ -45,4 +45,12 @@ public class HelpDeskTests
         Assert.True(await Decide(definition, new Issue { Subject = "INC-2041" }));
         Assert.False(await Decide(definition, new Issue { Subject = "INC-20411" }));
     }
+
+    [Fact]
+    public void AddIssueWorkTime_DecimalHours_KeepTheFractionsLeadingZero()
+    {
+        // 1.05 hours are 63 minutes, with a point or a comma.
+        Assert.Equal(63, new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.AddIssueWorkTimeActionParams { WorkTimeStr = "1.05" }.GetWorkTimeFromStr());
+        Assert.Equal(63, new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.AddIssueWorkTimeActionParams { WorkTimeStr = "1,05" }.GetWorkTimeFromStr());
+    }
 }
