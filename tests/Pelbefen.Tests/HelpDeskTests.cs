@@ -1,6 +1,10 @@
 using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared.Helpdesk;
@@ -52,5 +56,24 @@ public class HelpDeskTests
         // 1.05 hours are 63 minutes, with a point or a comma.
         Assert.Equal(63, new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.AddIssueWorkTimeActionParams { WorkTimeStr = "1.05" }.GetWorkTimeFromStr());
         Assert.Equal(63, new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.AddIssueWorkTimeActionParams { WorkTimeStr = "1,05" }.GetWorkTimeFromStr());
+    }
+
+    [Fact]
+    public void DocumentDateDifference_NotEqual_IsTrueWhenTheDaysBetweenTheDatesDifferFromTheThreshold()
+    {
+        var validFrom = new AttributeDefinition { Id = Guid.NewGuid(), SystemAttributeCode = Pelbefen.Shared.SystemAttributeCode.DocumentValidFrom };
+        var validTo = new AttributeDefinition { Id = Guid.NewGuid(), SystemAttributeCode = Pelbefen.Shared.SystemAttributeCode.DocumentValidTo };
+        bool NotEqual(int threshold) => new DocumentDateDifferenceCondition(
+            new Document { ValidFrom = new DateTime(2025, 3, 1), ValidTo = new DateTime(2025, 3, 11) },
+            new List<AttributeDefinition> { validFrom, validTo },
+            new DateDifferenceConditionParams
+            {
+                Operator = "!=",
+                LeftArgument = new() { LeftSubstractionAttributeId = validTo.Id, RightSubstractionAttributeId = validFrom.Id },
+                RightArgument = new() { ThresholdValue = threshold },
+            }).CheckCondition();
+
+        Assert.True(NotEqual(7));
+        Assert.False(NotEqual(10));
     }
 }
