@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
+using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
@@ -75,5 +76,18 @@ public class HelpDeskTests
 
         Assert.True(NotEqual(7));
         Assert.False(NotEqual(10));
+    }
+
+    [Fact]
+    public void AssetDateTimeAttributes_OnAnAttributeNotAmongTheDefinitions_IsFalseInsteadOfThrowing()
+    {
+        var condition = new AssetDateTimeAttributesCondition(new Asset(), new List<AttributeDefinition>(), new DateTimeAttributesConditionParams
+        {
+            Operator = "not null",
+            LeftArgument = new() { LeftSubstractionAttributeId = Guid.NewGuid() },
+            RightArgument = new(),
+        });
+
+        Assert.False(condition.CheckCondition());
     }
 }
