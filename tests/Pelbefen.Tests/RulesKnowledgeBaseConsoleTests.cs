@@ -257,6 +257,36 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task SetAttributesFromIssueContent_WithTextAfterTheValueInItsPattern_FillsTheAttributeFromTheNewIssuesSubject()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Attributes from content BL");
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Key from subject BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        using var scope = console.Api.Services.CreateScope();
+        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var externalKey = (await data.AttributeDefinitionDAORepository.GetAllAsync()).Data.Single(x => x.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.IssueExternalKey).Id;
+        var key = "EK" + Guid.NewGuid().ToString("N")[..6];
+        try
+        {
+            await SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=0&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                new() { ["Name"] = "Of the category", ["Operator"] = "IN", ["IssueCategoryIds"] = category });
+            var condition = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+            var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId={(int)Pelbefen.Shared.RuleActionTypeEnum.SetAttributesFromIssueContent}&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+                "/RuleActionDefinitions/Create", new() { ["Name"] = "Key BL", ["IsQueuable"] = "false", ["Subject"] = "true", ["Attributes[0].IssueAttributeId"] = externalKey.ToString(), ["Attributes[0].ValuePattern"] = "Order {Value} placed" });
+            Assert.Equal(true, action["Succeed"]?.Value<bool>());
+
+            var issue = await CreateIssueAsync(browser, category, $"Order {key} placed");
+            Assert.Equal(key, (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue))).Data.Single().ExternalKey);
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
     public async Task RuleDiagram_StartsWithTheStoredNameOfItsTriggeringEvent()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
