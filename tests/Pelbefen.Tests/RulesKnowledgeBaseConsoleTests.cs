@@ -287,6 +287,47 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task QueuableSendEmailAction_OnANewIssue_IsQueuedUnderItsRule()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Queued mail BL");
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Queued mail rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        using var scope = console.Api.Services.CreateScope();
+        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        Guid? queued = null;
+        try
+        {
+            await SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=0&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                new() { ["Name"] = "Of the category", ["Operator"] = "IN", ["IssueCategoryIds"] = category });
+            var condition = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+            var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId={(int)Pelbefen.Shared.RuleActionTypeEnum.SendEmail}&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+                "/RuleActionDefinitions/Create", new()
+                {
+                    ["Name"] = "Queued mail BL", ["IsQueuable"] = "true", ["To"] = "desk@example.test",
+                    ["SubjectTranslations.Entries[0].Text"] = "Subject BL", ["SubjectTranslations.Entries[1].Text"] = "Subject BL",
+                    ["ContentsTranslations.Entries[0].Text"] = "Body BL", ["ContentsTranslations.Entries[1].Text"] = "Body BL",
+                });
+            Assert.Equal(true, action["Succeed"]?.Value<bool>());
+
+            var issue = Guid.Parse(await CreateIssueAsync(browser, category, "Mail me later BL"));
+            var entry = Assert.Single((await data.RuleActionQueueRepository.GetAllToExecute()).Data, x => x.IssueId == issue);
+            queued = entry.Id;
+            Assert.Equal(Guid.Parse(rule), entry.RuleDefinitionId);
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+            if (queued.HasValue)
+            {
+                await data.RuleActionQueueRepository.RemoveAsync(queued.Value);
+                await data.CommitAsync();
+            }
+        }
+    }
+
+    [Fact]
     public async Task RuleDiagram_StartsWithTheStoredNameOfItsTriggeringEvent()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
