@@ -90,4 +90,22 @@ public class HelpDeskTests
 
         Assert.False(condition.CheckCondition());
     }
+
+    [Fact]
+    public void KnowledgeBasePostStatusCondition_PostWithoutStatus_IsFalse()
+    {
+        var definition = new RuleConditionDefinition
+        {
+            Id = Guid.NewGuid(),
+            Name = "Post status",
+            LeftOperandValue = "PostStatus.Id",
+            Operator = "IN",
+            ConditionType = (int)RuleConditionType.KnowledgeBasePostStatus,
+            RightOperandValue = JsonConvert.SerializeObject(new { StatusIds = new[] { Guid.NewGuid() } }),
+        };
+
+        var condition = new SubjectConditionFactory().Create(new List<BaseModel> { new KnowledgeBasePost() }, definition, null, null);
+
+        Assert.False(condition.CheckCondition());
+    }
 }
