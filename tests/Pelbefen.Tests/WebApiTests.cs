@@ -384,6 +384,16 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task ResetViewForAll_OfAViewThatDoesNotExist_Answers400()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.views");
+
+        var reset = await call(HttpMethod.Post, $"/api/settings/UIViewDefinitions/ResetViewForAll/{Guid.NewGuid()}", null);
+
+        Assert.Equal(HttpStatusCode.BadRequest, reset.Status);
+    }
+
+    [Fact]
     public async Task WrongPassword_IsRefused_WithoutAToken()
     {
         var tenantId = await api.GetDefaultTenantIdAsync();
