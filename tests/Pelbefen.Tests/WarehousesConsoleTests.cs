@@ -119,6 +119,24 @@ public class WarehousesConsoleTests
     }
 
     [Fact]
+    public async Task GoodsIssuedToAPerson_TwoUnitsOfAProduct_ValueTheIssueDocumentAtTwiceTheUnitPrice()
+    {
+        var (warehouseId, productId, receiptId) = await ConfirmedReceiptAsync(3);
+        var inventoryId = Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId))).Single(x => x.Value<Guid>("ProductId") == productId).Value<Guid>("Id");
+        var relationId = Rows(await CallAsync<WarehouseInventoryRelationsController>(c => c.AllForInventory(inventoryId, new DataSourceRequest()))).Single().Value<Guid>("Id");
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var persons = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/Persons/All", new() { ["page"] = "1", ["pageSize"] = "50" });
+        var adminId = Guid.Parse(persons["Data"]!.First(x => x.Value<string>("FirstName") == "Admin").Value<string>("Id")!);
+
+        var issued = Json(await CallAsync<AssetsController>(c => c.IssueWarehouseGoods(new WebConsole::Pelbefen.Web.Console.Models.AssetManagement.WarehouseGoodsIssueVM { PersonId = adminId, AssetIds = [], Inventoried = [new() { Id = relationId, Name = "cable", Quantity = 2 }] })));
+        Assert.True(issued.Succeeded(), issued.ToString());
+        Assert.Equal(1m, await StockAsync(warehouseId, productId));
+        // Two units received at 10 each are issued: the issue document is worth 20.
+        var issue = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId))).Single(x => x.Value<Guid>("Id") != receiptId);
+        Assert.Equal(20m, issue.Value<decimal>("NetValue"));
+    }
+
+    [Fact]
     public async Task InventoryLocation_EditedAndRemoved_IsListedThenGone()
     {
         var (warehouseId, _, _, code) = await NewWarehouseAndProductAsync();
