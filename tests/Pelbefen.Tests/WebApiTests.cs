@@ -394,6 +394,21 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task DictionaryValue_ReadByItsId_IsFound()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.dictionary");
+        await using var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}");
+        await db.OpenAsync();
+        await using var sql = new NpgsqlCommand("SELECT min(\"Id\"::text) FROM \"DictionaryValue\"", db);
+        var id = (string)(await sql.ExecuteScalarAsync())!;
+
+        var (status, body) = await call(HttpMethod.Get, $"/api/settings/DictionaryValues/GetDictionaryValueById?Id={id}", null);
+
+        Assert.True(status == HttpStatusCode.OK, body.ToString());
+        Assert.Equal(id, (string?)body["_data"]![0]!["id"]);
+    }
+
+    [Fact]
     public async Task WrongPassword_IsRefused_WithoutAToken()
     {
         var tenantId = await api.GetDefaultTenantIdAsync();
