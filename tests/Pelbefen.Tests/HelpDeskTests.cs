@@ -1,4 +1,7 @@
+using System.Net;
+using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
@@ -107,5 +110,30 @@ public class HelpDeskTests
         var condition = new SubjectConditionFactory().Create(new List<BaseModel> { new KnowledgeBasePost() }, definition, null, null);
 
         Assert.False(condition.CheckCondition());
+    }
+
+    // Answers every request with 200 and keeps the last one, standing in for the HTTP action's client factory.
+    private sealed class RecordingClientFactory : HttpMessageHandler, IHttpClientFactory
+    {
+        public HttpRequestMessage Request { get; private set; }
+
+        public HttpClient CreateClient(string name) => new(this, false);
+
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            Request = request;
+            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("done") });
+        }
+    }
+
+    [Fact]
+    public async Task HttpRequestAction_WithoutCustomHeaders_SendsItsRequest()
+    {
+        var factory = new RecordingClientFactory();
+        var action = new IssueHttpRequestAction(Guid.NewGuid(), new IssueHttpRequestActionParams { RequestUrl = "http://hooks.test/issue", HttpRequestMethod = (int)Pelbefen.Shared.HttpMethodType.Get },
+            null, Guid.NewGuid(), null, factory, NullLogger.Instance, null, null);
+
+        Assert.Equal("done", await action.DoActionWithResultAsync());
+        Assert.Equal("http://hooks.test/issue", factory.Request.RequestUri.ToString());
     }
 }
