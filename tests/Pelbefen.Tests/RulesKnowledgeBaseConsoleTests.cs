@@ -328,6 +328,21 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task SendEmailRecipients_OfAnActionWithOnlyACcAddress_StayInCc()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var issue = await CreateIssueAsync(browser, await CreateIssueCategoryAsync(browser, "Mail CC BL"), "Mail CC BL");
+        using var scope = console.Api.Services.CreateScope();
+        using var context = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var text = new Pelbefen.Domain.Entities.Translations.Translation("", [new("Mail CC BL", Pelbefen.Shared.LanguageCode.EN_US)]);
+
+        var mail = await new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.IssueAction(Guid.Parse(issue), context).ReplacePlaceholderFields(
+            new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.SendEmailActionParams { To = "", CC = "cc@example.test", SubjectTranslationsDecoded = text, ContentsTranslationsDecoded = text });
+        Assert.Equal("", mail.To);
+        Assert.Equal("cc@example.test", mail.CC);
+    }
+
+    [Fact]
     public async Task RuleDiagram_StartsWithTheStoredNameOfItsTriggeringEvent()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
