@@ -67,7 +67,7 @@ using System.Net.Mime;
                                                                                                                Write(preview);
                 WriteLiteral("\" class=\"far fa-eye icon-16\" style=\"color:white;cursor:pointer;\" data-lightbox=\"gallery-");
                                                                                                                                                                                                                                           Write(Model.SubjectId);
-                WriteLiteral("\" target=\"_blank\"></a>\r\n                <button type=\"button\" class=\"far fa-download icon-16 icon-btn\" style=\"color:white;cursor:pointer;\" onclick=\"downloadFile(\'#:Id#\', \'#:Name#\');\" title=\"");
+                WriteLiteral("\" target=\"_blank\"></a>\r\n                <button type=\"button\" class=\"far fa-download icon-16 icon-btn\" style=\"color:white;cursor:pointer;\" data-name=\"#:Name#\" onclick=\"downloadFile(\'#:Id#\', this.dataset.name);\" title=\"");
                                                                                                                              Write(download);
                 WriteLiteral("\"></button>\r\n");
                     if (!Model.RemovePermission.HasValue || Model.RemovePermission.HasValue && User.HasPermission(Model.RemovePermission.Value)) {
@@ -75,11 +75,11 @@ using System.Net.Mime;
                 BeginWriteAttribute("title", " title=\"", 1677, "\"", 1692, 1);
 WriteAttributeValue("", 1685, delete, 1685, 7, false);
                 EndWriteAttribute();
-                WriteLiteral("\r\n                            onclick=\"_page.removeFileAttachmentAssignment('#:Id#', '#:Name#'); return false;\"\r\n                            data-id=\"#:Id#\"\r\n                            data-name=\"#:Name#\">\r\n                        </button>\r\n");
+                WriteLiteral("\r\n                            onclick=\"_page.removeFileAttachmentAssignment('#:Id#', this.dataset.name); return false;\"\r\n                            data-id=\"#:Id#\"\r\n                            data-name=\"#:Name#\">\r\n                        </button>\r\n");
                     }
                 WriteLiteral("                    <img src=\"/");
                           Write(Model.ControllerName);
-                WriteLiteral("/DownloadFile?id=#:Id#\" alt=\"#:Name#\" style=\"display:none;\" />\r\n                </div>\r\n            # } else if (IsText) { #\r\n                <div style=\"display:flex; gap:8px;\">\r\n                <button type=\"button\" class=\"far fa-eye icon-16 icon-btn\" style=\"color:white;cursor:pointer;\" onclick=\"openFilePreview('#:Id#', '#:Name#');\" title=\"");
+                WriteLiteral("/DownloadFile?id=#:Id#\" alt=\"#:Name#\" style=\"display:none;\" />\r\n                </div>\r\n            # } else if (IsText) { #\r\n                <div style=\"display:flex; gap:8px;\">\r\n                <button type=\"button\" class=\"far fa-eye icon-16 icon-btn\" style=\"color:white;cursor:pointer;\" data-name=\"#:Name#\" onclick=\"openFilePreview('#:Id#', this.dataset.name);\" title=\"");
                                                                                                                                                                                              Write(preview);
                 WriteLiteral("\"></button>\r\n                <a href=\"/");
                       Write(Model.ControllerName);
@@ -93,7 +93,7 @@ WriteAttributeValue("", 1685, delete, 1685, 7, false);
                 BeginWriteAttribute("title", " title=\"", 2864, "\"", 2879, 1);
 WriteAttributeValue("", 2872, delete, 2872, 7, false);
                 EndWriteAttribute();
-                WriteLiteral("\r\n                        onclick=\"_page.removeFileAttachmentAssignment('#:Id#', '#:Name#'); return false;\"\r\n                        data-id=\"#:Id#\"\r\n                        data-name=\"#:Name#\">\r\n                    </button>\r\n");
+                WriteLiteral("\r\n                        onclick=\"_page.removeFileAttachmentAssignment('#:Id#', this.dataset.name); return false;\"\r\n                        data-id=\"#:Id#\"\r\n                        data-name=\"#:Name#\">\r\n                    </button>\r\n");
                     }
                 WriteLiteral("                </div>\r\n            # } else { #\r\n                <div style=\"display:flex; gap:8px;\">\r\n                    <a href=\"/");
                           Write(Model.ControllerName);
@@ -107,7 +107,7 @@ WriteAttributeValue("", 2872, delete, 2872, 7, false);
                 BeginWriteAttribute("title", " title=\"", 3734, "\"", 3749, 1);
 WriteAttributeValue("", 3742, delete, 3742, 7, false);
                 EndWriteAttribute();
-                WriteLiteral("\r\n                            onclick=\"_page.removeFileAttachmentAssignment('#:Id#', '#:Name#'); return false;\"\r\n                            data-id=\"#:Id#\"\r\n                            data-name=\"#:Name#\">\r\n                        </button>\r\n");
+                WriteLiteral("\r\n                            onclick=\"_page.removeFileAttachmentAssignment('#:Id#', this.dataset.name); return false;\"\r\n                            data-id=\"#:Id#\"\r\n                            data-name=\"#:Name#\">\r\n                        </button>\r\n");
                     }
                 WriteLiteral("                </div>\r\n            # } #\r\n       </div>\r\n    </div>\r\n");
             }
