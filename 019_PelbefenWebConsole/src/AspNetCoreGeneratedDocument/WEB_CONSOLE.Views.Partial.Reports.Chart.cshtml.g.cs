@@ -381,7 +381,7 @@ if (Model.IsNewCloseDynamic())
             WriteLiteral(";\r\n            var conditionValue = ");
 #nullable restore
 #line (108,33)-(108,75) 4 "/Views/Partial/Reports/Chart.cshtml"
-                           Write(Html.Raw(Model.Configuration.ConditionValue));
+                           Write(Html.Raw(Json.Serialize(Model.Configuration.ConditionValue)));
 
 #line default
 #line hidden
