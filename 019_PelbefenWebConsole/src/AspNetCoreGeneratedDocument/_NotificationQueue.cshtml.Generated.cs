@@ -495,7 +495,7 @@ WriteLiteral(Pelbefen.Shared.PelbefenIcon.Common.DeleteList);
 
 
             function autoRefresh() {
-                setTimeout(refreshNotificationQueue, 1 * 60 * 1000)
+                setInterval(refreshNotificationQueue, 1 * 60 * 1000)
             }
     </script>
 ");
