@@ -642,7 +642,7 @@ WriteAttributeValue("", 6150,  Url.Action("Login", "Accounts"), 6150, 32, false)
             WriteLiteral("dress.searchParams.delete(key);\r\n            }\r\n        }\r\n            navigator.clipboard.writeText(breadCrumbAddress.href).then(() => {\r\n                console.log(\'Content copied to clipboard\');\r\n                popupNotification.show({ message: \'");
 #nullable restore
 #line 261 "Views/Shared/LayoutParts/_TopMenu.cshtml"
-                                            Write(SharedLocalizer["Current page link has been copied"]);
+                                            Write(Html.Raw(global::System.Text.Encodings.Web.JavaScriptEncoder.Default.Encode(SharedLocalizer["Current page link has been copied"].Value)));
 
 #line default
 #line hidden
@@ -653,7 +653,7 @@ WriteAttributeValue("", 6150,  Url.Action("Login", "Accounts"), 6150, 32, false)
             WriteLiteral("\' }, \'info\');\r\n            }, () => {\r\n                console.error(\'Failed to copy\');\r\n                popupNotification.show({ message: \'");
 #nullable restore
 #line 264 "Views/Shared/LayoutParts/_TopMenu.cshtml"
-                                            Write(SharedLocalizer["Failed to copy current page link"]);
+                                            Write(Html.Raw(global::System.Text.Encodings.Web.JavaScriptEncoder.Default.Encode(SharedLocalizer["Failed to copy current page link"].Value)));
 
 #line default
 #line hidden
