@@ -239,7 +239,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
             }
 
-            var authResult = JsonConvert.DeserializeObject<AuthenticationResultDto>(await response.Content.ReadAsStringAsync());
+            var authResult = response == null ? null : JsonConvert.DeserializeObject<AuthenticationResultDto>(await response.Content.ReadAsStringAsync());
 
             if (authResult?.IsSuccess != true)
             {
@@ -373,6 +373,10 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         return RedirectToAction("LoginActiveDirectory", new { tenantId = getDefaultTenantById.Id, returnUrl  = returnUrl, agentId });
                     }
+                    tenantId = getDefaultTenantById.Id;
+                }
+                if (!tenantId.HasValue && getDefaultTenantById is not null)
+                {
                     tenantId = getDefaultTenantById.Id;
                 }
                 
