@@ -128,6 +128,13 @@ namespace Pelbefen.Web.Console.Controllers
                     .CreateAsync(_reqCommand);
                 _response.ApplyModelErrorsAsync(ModelState);
 
+                if (!ModelState.IsValid)
+                {
+                    model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
+                    var _renderedView = await this.RenderViewAsync("Create", model, true);
+                    return Json(new { success = false, html = _renderedView });
+                }
+
             }
             catch (Exception ex)
             {
@@ -179,9 +186,17 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 var _reqCommand = model.Config.GetUpdateCommand(mapper);
-                await apiContext
+                var _response = await apiContext
                     .ActiveDirectorySynchronizationConfigurations
                     .UpdateAsync(_reqCommand, model.Config.Id!.Value);
+                _response.ApplyModelErrorsAsync(ModelState);
+
+                if (!ModelState.IsValid)
+                {
+                    model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
+                    var _renderedView = await this.RenderViewAsync("Edit", model, true);
+                    return Json(new { success = false, html = _renderedView });
+                }
 
 
             }
@@ -294,7 +309,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpGet]
-        [MarkedAsNotSecured("Can expose app and ad internal settings", SecurityRisk.Medium)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewActiveDirectorySynchronizationConfigurationList)]
         public async Task<SelectList> GetOUSelectList(Guid domainControllerId)
         {
             var _response = await apiContext.ActiveDirectory
