@@ -186,7 +186,7 @@ namespace Pelbefen.Web.Console.Controllers
                         await apiContext.FileResources.EditFileResourceContent(new EditFileResourceContentCommand
                         {
                             Id = fileModel.FileUpload.FileResourceIds?.FirstOrDefault() ?? Guid.Empty,
-                            Content = Encoding.ASCII.GetBytes(content),
+                            Content = Encoding.UTF8.GetBytes(content),
                         });
                     }
                     else
@@ -389,7 +389,7 @@ namespace Pelbefen.Web.Console.Controllers
                             await apiContext.FileResources.EditFileResourceContent(new EditFileResourceContentCommand
                             {
                                 Id = fileModel.FileUpload.FileResourceIds?.FirstOrDefault() ?? Guid.Empty,
-                                Content = Encoding.ASCII.GetBytes(content),
+                                Content = Encoding.UTF8.GetBytes(content),
                             });
                         }
                         else
@@ -415,6 +415,11 @@ namespace Pelbefen.Web.Console.Controllers
                                     uploadResponse.Content!.Name,
                                 };
                             }
+                            model.ApplyModelError(ModelState);
+                            item.Parameters = model.ToJson();
+                            var reUpdateResponse = await apiContext.AgentActionDefinition.UpdateAsync(item, model.Id!.Value);
+                            if (reUpdateResponse.StatusCode != HttpStatusCode.OK)
+                                ApplyModelErrors(reUpdateResponse);
                         }
                     }
                     else
