@@ -114,7 +114,11 @@ namespace Pelbefen.Web.Console.Controllers
 				};
 				var response = await apiContext.AgentTaskPath.UpdateAsync(cmd, model.Id);
 			}
-			catch { }
+			catch (Exception ex)
+			{
+				ModelState.AddModelError("", ex.Message);
+				return await JsonNotSucceedEditPartial(model);
+			}
 			return JsonSucced();
 		}
 
