@@ -39,7 +39,7 @@ namespace Pelbefen.Web.Console.Controllers
             var model = result.Instance.ToViewModel();
             if (specificator.HashCode != model.Definition.HashCode)
             {
-                return RedirectToAction("EditPath", new { specificator });
+                return EditPath(specificator, null);
             }
             specificator.Instance.HashCode = model.Definition.HashCode;
 
@@ -196,39 +196,27 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (!ModelState.IsValid)
             {
-                return RedirectToAction("EditPath", new
-                {
-                    specificator,
-                    errors = new List<string>
+                return EditPath(specificator, new List<string>
                     {
                         "Reinitialize path",
                         "Model state is invalid"
-                    }.GetHashCode()
-                });
+                    }.GetHashCode());
             }
             if (specificator.Instance.Query == null)
             {
-                return RedirectToAction("EditPath", new
-                {
-                    specificator,
-                    errors = new List<string>
+                return EditPath(specificator, new List<string>
                     {
                         "Reinitialize path",
                         "Definition is invalid"
-                    }.GetHashCode()
-                });
+                    }.GetHashCode());
             }
             if (specificator.Instance.Capture == null || specificator.Instance.Capture.IntervalId <= 0)
             {
-                return RedirectToAction("EditPath", new
-                {
-                    specificator,
-                    errors = new List<string>
+                return EditPath(specificator, new List<string>
                     {
                         "Reinitialize path",
                         "Capture definition is invalid"
-                    }.GetHashCode()
-                });
+                    }.GetHashCode());
             }
 
             var success = await apiContext.AgentTaskPath.Update(specificator.Id, specificator.Instance);
@@ -241,11 +229,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             else
             {
-                return RedirectToAction("EditPath", new
-                {
-                    specificator,
-                    errors = InitializeProcessListStatusFlagResponse(success).GetHashCode()
-                });
+                return EditPath(specificator, InitializeProcessListStatusFlagResponse(success).GetHashCode());
             }
         }
 
