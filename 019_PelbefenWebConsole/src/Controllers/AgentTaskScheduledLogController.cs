@@ -112,9 +112,9 @@ namespace Pelbefen.Web.Console.Controllers
             // Kendo page again would skip rows on any page after the first.
             request.Page = 1;
             var result = source.ToDataSourceResult(request);
-            // Total is the count of distinct logs after grouping, so the grid's pager counts logs
-            // rather than the action rows the API returned.
-            result.Total = source.Count;
+            // Total is the API's paging total of action rows, so the grid's pager spans every
+            // page the API can return and not only the current page's logs.
+            result.Total = response.Metadata.Paging.Total;
 
             return Json(result);
         }
