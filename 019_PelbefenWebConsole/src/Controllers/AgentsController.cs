@@ -122,9 +122,8 @@ namespace Pelbefen.Web.Console.Controllers
             var model = new AssetFormVM(formAttributes, asset, mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(dictionaryDefinitions), mapper, User.GetDralaDexId().Value);
             if (asset.ConfigurationItemId != null)
             {
-                // The configuration item is requested with the asset id, not with
-                // asset.ConfigurationItemId.
-                var ci = await _apiContext.ConfigurationItems.GetToEdit(id);
+                // The configuration item is requested with asset.ConfigurationItemId.
+                var ci = await _apiContext.ConfigurationItems.GetToEdit(asset.ConfigurationItemId.Value);
                 var responseCit = await _apiContext.FormDefinition.GetAssetCIFormDefinition(new Pelbefen.Web.DTO.Core.FormDefinition.Queries.GetAssetCIFormDefinitionListQuery { AssetCITypeId = ci.CITypeId });
                 var formDefinitionCit = responseCit?.Content?.FirstOrDefault();
                 // This is the same Asset business object filter, applied to the form of the
@@ -172,8 +171,10 @@ namespace Pelbefen.Web.Console.Controllers
                 toUpdate.AttributeValueList = model.Attributes.Select(a => mapper.Map<DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto>(a)).ToList();
                 var response = await _apiContext.Assets.UpdateAsync(toUpdate, model.AssetId.Value);
                 // Errors reported in the API response are applied to ModelState and the user is
-                // notified. This call does not change the JSON returned below.
+                // notified. Any such error returns the partial instead of the success JSON.
                 await ApplyModelErrorsAndNotiffyUserAsync(response);
+                if (!ModelState.IsValid)
+                    return await JsonNotSucceedEditPartial(model);
             }
             catch (Exception ex)
             {
@@ -541,7 +542,7 @@ namespace Pelbefen.Web.Console.Controllers
                         {
                             id = c.Id,
                             Name = c.Name,
-                            hasChildren = model2.Any(x => x.ParentId == c.Id) || await _apiContext.DirectoryServiceWorkstations.IsAnyAttachedToOrganizationStructure(c.Id),
+                            hasChildren = (await _apiContext.OrganizationalStructures.GetAllByParentId(c.Id)).Any() || await _apiContext.DirectoryServiceWorkstations.IsAnyAttachedToOrganizationStructure(c.Id),
                             NodeType = OrganizationStructureNodeType.OrganizationStructure,
 
                         });
