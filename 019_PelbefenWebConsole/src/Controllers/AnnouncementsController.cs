@@ -183,7 +183,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // follows also catches errors reported by the API.
                 ApplyModelErrors(result);
 
-                // This path, unlike the one in Edit, decodes again before rendering, because the
+                // This path, like the one in Edit, decodes again before rendering, because the
                 // content was encoded for the command.
                 if (!this.ModelState.IsValid)
                 {
@@ -200,6 +200,10 @@ namespace Pelbefen.Web.Console.Controllers
                 // failing the request.
                 this.ModelState.AddModelError("", ex.Message);
 
+                foreach (TranslationInlineEntryVM item in model.Content.Entries)
+                {
+                    item.Text = System.Web.HttpUtility.HtmlDecode(item.Text);
+                }
                 return await JsonNotSucceedCreatePartial(model);
             }
 
@@ -265,6 +269,10 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (!this.ModelState.IsValid)
                 {
+                    foreach (TranslationInlineEntryVM item in model.Content.Entries)
+                    {
+                        item.Text = System.Web.HttpUtility.HtmlDecode(item.Text);
+                    }
                     string partial = await this.RenderViewAsync("Edit", model, true);
                     return Json(new { result = false, PartialView = partial });
                 }
@@ -273,6 +281,10 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 this.ModelState.AddModelError("", ex.Message);
 
+                foreach (TranslationInlineEntryVM item in model.Content.Entries)
+                {
+                    item.Text = System.Web.HttpUtility.HtmlDecode(item.Text);
+                }
                 string partial = await this.RenderViewAsync("Edit", model, true);
                 return Json(new { result = false, PartialView = partial });
             }
