@@ -117,6 +117,7 @@ namespace Pelbefen.Web.Console.Controllers
 				new ConfigurationDto() { Key = ConfigurationKey.AssetsReturnToOrgStructureEnabled, Value = model.AssetsReturnToOrgStructureEnabled ? "1" : "0" },
 				new ConfigurationDto() { Key = ConfigurationKey.AssetsReturnToLocStructureEnabled, Value = model.AssetsReturnToLocStructureEnabled ? "1" : "0" },
 				new ConfigurationDto() { Key = ConfigurationKey.ValidateRequiredAssetAttributesOnAssigningAssetEnabled, Value = model.ValidateRequiredAssetAttributesOnAssigningAssetEnabled ? "1" : "0" },
+				new ConfigurationDto() { Key = ConfigurationKey.OpenDetailsAfterCreateAsset, Value = model.OpenDetailsAfterCreateAsset ? "1" : "0" },
 				new ConfigurationDto() { Key = ConfigurationKey.ShowAssetUsedByInAssetDetails, Value = model.ShowAdditionalAttributeInAssetDetails?.Contains(ConfigurationKey.ShowAssetUsedByInAssetDetails) == true ? "1" : "0"  },
 				new ConfigurationDto() { Key = ConfigurationKey.ShowAssetManagedByInAssetDetails, Value = model.ShowAdditionalAttributeInAssetDetails?.Contains(ConfigurationKey.ShowAssetManagedByInAssetDetails) == true ? "1" : "0"  },
 				new ConfigurationDto() { Key = ConfigurationKey.ShowAssetInventoryNoInAssetDetails, Value = model.ShowAdditionalAttributeInAssetDetails?.Contains(ConfigurationKey.ShowAssetInventoryNoInAssetDetails) == true ? "1" : "0"  },
