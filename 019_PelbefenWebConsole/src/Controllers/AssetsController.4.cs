@@ -238,7 +238,7 @@ public partial class AssetsController : FileUploadController
     }
 
     [HttpPost]
-    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
+    [AuthorizePolice(PermissionCode.PossibilityToArchiveAsset)]
     public async Task<IActionResult> Restore(Guid assetId)
     {
         var result = await apiContext.Assets.RestoreAsset(new RestoreAssetCommand { Id = assetId });
