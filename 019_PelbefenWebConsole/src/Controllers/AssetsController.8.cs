@@ -43,6 +43,10 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 AssetCITypeId = assetTypeId
             }))?.Content?.FirstOrDefault();
+            if (assetFormDefinition == null)
+            {
+                return NotFound();
+            }
 
             // The form definition's Id is needed here, so the attribute, tab and visibility calls
             // below all depend on this lookup having found a form.
