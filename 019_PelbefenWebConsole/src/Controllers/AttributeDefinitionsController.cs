@@ -308,7 +308,7 @@ namespace Pelbefen.Web.Console.Controllers
         public virtual async Task<IActionResult> Edit(Guid id)
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
-            var attribute = await _apiContext.CIAttributes.GetAsync(id);
+            var attribute = await _attributeClient.GetAsync(id);
             var attr = mapper.Map<AttributeDefinitionVM>(attribute);
             attr.Localizer = _localizer;
             attr.Required = attribute.Required;
@@ -479,6 +479,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 model = JsonConvert.DeserializeObject<FormAttributeValueVM>(attr.DefaultValue);
                 this.mapper.Map(attr, model);
+                model.OpenContext = FormAttributeValueVM.FormOpenContextType.SetDefaultValueFormModal;
             }
 
             if (attr.ControlOptions.HasValue())
