@@ -106,6 +106,14 @@ public class CIRelationFormDefinitionsController : FormDefinitionsController {
     try {
       var updateCommand = model.GetUpdateCommand();
       var response = await this.apiContext.CIRelationTypeFormDefinition.UpdateCIRelationTypeFormDefinitionAsync(updateCommand);
+
+      if ((int)response.StatusCode < 200 || (int)response.StatusCode > 299) {
+        ApplyModelErrors(response);
+        if (ModelState.IsValid) {
+          this.ModelState.AddModelError("", response.StatusCode.ToString());
+        }
+        return await JsonNotSucceedEditPartial(model);
+      }
     } catch (Exception ex) {
       this.ModelState.AddModelError("", ex.Message);
       return await JsonNotSucceedEditPartial(model);

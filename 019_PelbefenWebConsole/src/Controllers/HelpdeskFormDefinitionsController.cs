@@ -181,9 +181,16 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 UpdateIssueFormDefinitionCommand command = model.GetUpdateIssueFormDefinitionCommand();
-                // The update response is not checked, so only a thrown exception is reported as a
-                // failure here.
                 var rsp = await apiContext.HelpdeskFormDefinitionClient.UpdateIssueFormDefinitionAsync(command);
+                if (!rsp.IsSuccess)
+                {
+                    ApplyModelErrors(rsp);
+                    if (ModelState.IsValid)
+                    {
+                        ModelState.AddModelError("", rsp.StatusCode.ToString());
+                    }
+                    return await JsonNotSucceedEditPartial(model);
+                }
             }
             catch (Exception e)
             {
