@@ -85,6 +85,12 @@ public class CRUContractsController : Helpers.BaseHorizonController
             return await JsonNotSucceedCreatePartial(model);
         }
 
+        if ((int)result.StatusCode < 200 || (int)result.StatusCode > 299)
+        {
+            ModelState.AddModelError("", "Nie udało się zapisać umowy");
+            return await JsonNotSucceedCreatePartial(model);
+        }
+
         await Notify($"Dodano nową umowe o numerze '{model.Number ?? "-"}'");
 
         return JsonSucced(result.Content.Id);
@@ -188,6 +194,12 @@ public class CRUContractsController : Helpers.BaseHorizonController
         if (result.StatusCode == System.Net.HttpStatusCode.Conflict)
         {
             ModelState.AddModelError("Number", $"Umowa o numerze {model.Number} już istnieje!");
+            return await JsonNotSucceedEditPartial(model);
+        }
+
+        if ((int)result.StatusCode < 200 || (int)result.StatusCode > 299)
+        {
+            ModelState.AddModelError("", "Nie udało się zapisać umowy");
             return await JsonNotSucceedEditPartial(model);
         }
 
