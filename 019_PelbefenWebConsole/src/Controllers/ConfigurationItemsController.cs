@@ -554,6 +554,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var grid = new ConfigurationItemSelectGridVM("SelectionGrid");
                 await grid.Initialize(apiContext, this.User, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, localizer, translationService);
                 grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
+                model.Grid = grid;
 
                 return await JsonNotSucceedPartial("Select", model);
             }
