@@ -92,8 +92,12 @@ namespace Pelbefen.Web.Console.Controllers
                 var apiResult = await this.apiContext.ConfigurationOverride.UpdateAsync(request);
 
                 // The backend reports per-key errors in its result rather than throwing. They go
-                // into ModelState, yet the response still reports success.
+                // into ModelState, and any of them makes the response report failure.
                 model.Configuration.ApplyErrorsToModelState(this.ModelState, apiResult);
+                if (!this.ModelState.IsValid)
+                {
+                    return await JsonNotSucceedEditPartial(model);
+                }
                 return Json(new { success = true }); ;
             }
             catch (Exception ex)
