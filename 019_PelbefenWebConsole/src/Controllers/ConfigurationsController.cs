@@ -1003,9 +1003,10 @@ public class ConfigurationsController : BaseHorizonController
 			{
 				try { await apiContext.FileResources.RemoveFile(Guid.Parse(model.FileResourceId)); } catch { }
 			}
-			Guid fileResourceId = response.Content!.Id;
+			Guid? fileResourceId = response.Content?.Id;
 			// The version and its file resource id are written as a pair. This keeps the displayed
 			// version pointing at the installer that was actually uploaded.
+			if (response.IsSuccess && fileResourceId.HasValue)
 			command.Values.AddRange(new[] {
 				new ConfigurationDto { Key = "AgentVersionCurrent", Value = version },
 				new ConfigurationDto { Key = "AgentVersionFileResourceId", Value = fileResourceId.ToString() }
@@ -1021,6 +1022,7 @@ public class ConfigurationsController : BaseHorizonController
 				try { await apiContext.FileResources.RemoveFile(Guid.Parse(model.LinuxDebFileResourceId)); } catch { }
 			}
 			Guid? fileResourceId = response?.Content?.Id;
+			if (response!.IsSuccess && fileResourceId.HasValue)
 			command.Values.AddRange(new[] {
 				new ConfigurationDto { Key = "AgentLinuxDebVersionCurrent", Value = version },
 				new ConfigurationDto { Key = "AgentLinuxDebVersionFileResourceId", Value = fileResourceId.ToString() }
@@ -1038,6 +1040,7 @@ public class ConfigurationsController : BaseHorizonController
 				try { await apiContext.FileResources.RemoveFile(Guid.Parse(model.LinuxTarFileResourceId)); } catch { }
 			}
 			Guid? fileResourceId = response?.Content?.Id;
+			if (response!.IsSuccess && fileResourceId.HasValue)
 			command.Values.AddRange(new[] {
 				new ConfigurationDto { Key = "AgentLinuxTarVersionCurrent", Value = version },
 				new ConfigurationDto { Key = "AgentLinuxTarVersionFileResourceId", Value = fileResourceId.ToString() }
