@@ -230,6 +230,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var grid = new AssetSelectGridVM("SelectionGrid", User.IsAgent());
                 await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset), relationTypes, null, sharedLocalizer, assetModelLocalizer, mapper, translationService);
                 grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
+                model.Grid = grid;
                 return await JsonNotSucceedPartial("Select", model);
             }
             return Json(new { success = true, SelectedItems = model.SelectedItems, });

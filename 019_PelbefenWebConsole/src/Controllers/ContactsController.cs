@@ -194,7 +194,7 @@ public class ContactsController : BaseHorizonController
             ? await _apiContext.Contacts.WithAttributeValues().GetAllForOrganizationsAsync(Request, organizationIds)
             : await _apiContext.Contacts.WithAttributeValues().GetAllAsync(Request);
         
-        var contactVMs = contacts.Content.ConvertAll(c => mapper.Map<ContactVM>(c));
+        var contactVMs = contacts.Content.Where(c => values.Any(v => v == c.Id)).Select(c => mapper.Map<ContactVM>(c)).ToList();
         return Json(contactVMs);
     }
 
@@ -251,6 +251,11 @@ public class ContactsController : BaseHorizonController
                     ModelState,
                     _sharedLocalizer,
                     result.Metadata.Messages.FirstOrDefault()?.Message ?? "");
+                return await JsonNotSucceedEditPartial(model);
+            }
+            if (result.StatusCode >= HttpStatusCode.BadRequest)
+            {
+                ModelState.AddModelError("", result.Metadata?.Messages?.FirstOrDefault()?.Message ?? result.StatusCode.ToString());
                 return await JsonNotSucceedEditPartial(model);
             }
         }
@@ -445,6 +450,7 @@ public class ContactsController : BaseHorizonController
             var grid = new ContactSelectGridVM("SelectionGrid", 
                 (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), disableFiltering: false);
             grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
+            model.Grid = grid;
             return await JsonNotSucceedPartial(nameof(Select), model);
         }
         return Json(new { Succeed = true, SelectedItems = model.SelectedItems });

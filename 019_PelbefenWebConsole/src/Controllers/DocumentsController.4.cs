@@ -42,6 +42,7 @@ public partial class DocumentsController : FileUploadController
             var grid = new DocumentSelectGridVM("SelectionGrid", false, false);
             await grid.Initialize(apiContext, reportId: null, User, translationService: translationService);
             grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new();
+            model.Grid = grid;
             return await JsonNotSucceedPartial("Select", model);
         }
         return Json(new

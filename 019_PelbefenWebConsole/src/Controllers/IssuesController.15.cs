@@ -164,6 +164,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var grid = new IssueSelectGridVM("SelectionGrid", null);
                 await grid.Initialize(apiContext, translationService);
+                model.Grid = grid;
                 return await JsonNotSucceedPartial("Select", model);
             }
 

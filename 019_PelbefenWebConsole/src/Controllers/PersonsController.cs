@@ -824,6 +824,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var grid = new PersonSelectGridVM("SelectionGrid"); await grid.Initialize(this.apiContext, this.User);
                 grid.UpdateColumnVisibility();
                 grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new();
+                model.Grid = grid;
 
                 return await JsonNotSucceedPartial("Select", model);
             }

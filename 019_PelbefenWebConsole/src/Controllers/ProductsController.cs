@@ -301,9 +301,8 @@ namespace Pelbefen.Web.Console.Controllers
             if (!ModelState.IsValid)
             {
                 var grid = new ProductSelectGridVM("SelectionGrid", false, false);
-                // This grid is built but not passed to the partial, which gets only the posted
-                // model.
                 grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
+                model.Grid = grid;
 
                 return await JsonNotSucceedPartial("Select", model);
             }
