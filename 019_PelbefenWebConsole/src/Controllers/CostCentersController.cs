@@ -227,6 +227,15 @@ namespace Pelbefen.Web.Console.Controllers
 					model.ApplyAttributeValidationErrors(BusinessObjectType.Document, this.ModelState, _sharedLocalizer, result.Metadata.Messages.FirstOrDefault()?.Message ?? "");
                     return await JsonNotSucceedEditPartial(model);
 				}
+				else if ((int)result.StatusCode >= 400)
+				{
+					ApplyModelErrors(result);
+					if (ModelState.IsValid)
+					{
+						ModelState.AddModelError("", result.StatusCode.ToString());
+					}
+					return await JsonNotSucceedEditPartial(model);
+				}
 			}
 			catch (Exception e)
 			{
