@@ -56,8 +56,15 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<JsonResult> AllForList([DataSourceRequest] DataSourceRequest request)
         {
+            if (!User.HasPermission(PermissionCode.AccessToPreviewCredentialsWindowsList)
+                && !User.HasPermission(PermissionCode.FullAccessToCredentialsWindows)
+                && !User.HasPermission(PermissionCode.AccessToPreviewNetworkDefinitionsList))
+            {
+                return new JsonResult(null) { StatusCode = (int)System.Net.HttpStatusCode.Forbidden };
+            }
             var credential = await credentialClient.GetAllAsync();
             var credentialVM = mapper.Map<List<CredentialsWindowsListInlineVM>>(credential);
             var result = await credentialVM.ToDataSourceResultAsync(request);
