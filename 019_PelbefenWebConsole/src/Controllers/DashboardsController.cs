@@ -103,14 +103,14 @@ namespace Pelbefen.Web.Console.Controllers
                             IsDefault = true,
                             IsAgent = false,
                             IsUser = true,
-                            Widgets = adminTmpDash.Widgets.Select(x => new DashboardWidgetDto()
+                            Widgets = adminTmpDash?.Widgets.Select(x => new DashboardWidgetDto()
                             {
                                 DefinitionId = x.DefinitionId,
                                 X = x.X,
                                 Y = x.Y,
                                 Width = x.Width,
                                 Height = x.Height
-                            }).ToList(),
+                            }).ToList() ?? new List<DashboardWidgetDto>(),
                             Module = module,
                             SystemTypeCode = systemTypeCode,
                             UserIdentityId = null,
@@ -332,6 +332,15 @@ namespace Pelbefen.Web.Console.Controllers
 
                 var response = await apiContext.DashboardClient.CreateAsync(command);
                 response.ApplyModelErrorsAsync(ModelState);
+                if (!response.IsSuccess && ModelState.IsValid)
+                {
+                    ModelState.AddModelError("", response.StatusCode.ToString());
+                }
+                if (!ModelState.IsValid)
+                {
+                    var errorResponse = await this.RenderViewAsync("Create", model, true);
+                    return Json(new { success = false, errorLoadingCreate = errorResponse });
+                }
             }
             catch (Exception ex)
             {
@@ -391,7 +400,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Id = model.Id,
                     Name = model.Name,
                     Description = model.Description,
-                    UserIdentityId = model.UserIdentityId,
+                    UserIdentityId = User.HasPermission(PermissionCode.FullAccessToManage) ? model.UserIdentityId : User.GetIdentityId(),
                     IsDefault = model.IsDefault,
                     Module = model.Module,
                     UserConditionalGroupIds = model.UserConditionalGroupIds,
@@ -402,6 +411,11 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (model.IsTemplate)
                 {
+                    if (!User.HasPermission(PermissionCode.FullAccessToManage))
+                    {
+                        return this.Forbid();
+                    }
+
                     command.UserIdentityId = null;
                 }
 
