@@ -43,14 +43,16 @@ public class DirectoryServiceSynchronizationLogsController : BaseHorizonControll
         var item = await apiContext.DirectoryServiceSynchronizationLogsClient.WithDomainController().GetAsync(id);
 
         var fileContent = "Directory synchronization" + Environment.NewLine;
-        var synchResult = JsonConvert.DeserializeObject<DirectoryServiceSynchronizationResult>(item.SynchronizationResult);
+        var synchResult = string.IsNullOrEmpty(item.SynchronizationResult)
+            ? null
+            : JsonConvert.DeserializeObject<DirectoryServiceSynchronizationResult>(item.SynchronizationResult);
 
-        if (fileContent != null)
+        fileContent += $"Controller: {item.DomainController.Name}" + Environment.NewLine;
+        fileContent += $"Started at: {item.StartDate.ToShortTimeString()}" + Environment.NewLine;
+        fileContent += $"Ended at: {item.EndDate?.ToShortTimeString() ?? "not finished"}" + Environment.NewLine;
+
+        if (synchResult != null)
         {
-            fileContent += $"Controller: {item.DomainController.Name}" + Environment.NewLine;
-            fileContent += $"Started at: {item.StartDate.ToShortTimeString()}" + Environment.NewLine;
-            fileContent += $"Ended at: {item.EndDate?.ToShortTimeString() ?? "not finished"}" + Environment.NewLine;
-
             fileContent += Environment.NewLine;
 
             fileContent += "Synchronized objects:" + Environment.NewLine;
