@@ -122,8 +122,8 @@ namespace Pelbefen.Web.Console.Controllers
                 documentTypeInput.DocumentType.IconFileResourceId = model.ImageUpload.ImageId;
 
                 var response = await apiContext.DocumentTypes.CreateAsync(documentTypeInput);
-                // Views are created only when the API answers 201 Created; any other status still
-                // ends with isValid true and no views.
+                // Views are created only when the API answers 201 Created; any other status is
+                // shown as a form-level error and no views are created.
                 if (response.StatusCode == HttpStatusCode.Created)
                 {
                     // This runs after the document type exists and inside the same try, so a
@@ -131,6 +131,10 @@ namespace Pelbefen.Web.Console.Controllers
                     // saved.
                     await CreateViewForDocumentType(HorizonGridKey.GridDocuments, response.Content.Id, model.DocumentType.Name);
                     
+                }
+                else
+                {
+                    throw new Exception($"Document type could not be created ({response.StatusCode}).");
                 }
             }
             catch (Exception ex)
@@ -258,7 +262,11 @@ namespace Pelbefen.Web.Console.Controllers
 
                 // The id sent in the route comes from the posted model, so the form must post
                 // DocumentType.Id back.
-                await apiContext.DocumentTypes.UpdateAsync(documentTypeInput, model.DocumentType.Id);
+                var response = await apiContext.DocumentTypes.UpdateAsync(documentTypeInput, model.DocumentType.Id);
+                if (!response.IsSuccess)
+                {
+                    throw new Exception($"Document type could not be updated ({response.StatusCode}).");
+                }
             }
             catch (Exception ex)
             {
