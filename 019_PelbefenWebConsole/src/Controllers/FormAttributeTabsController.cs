@@ -101,7 +101,7 @@ public class FormAttributeTabsController : BaseHorizonController
 
         if (ModelState.IsValid == false)
         {
-            return await JsonNotSucceedCreatePartial(model);
+            return await JsonNotSucceedEditPartial(model);
         }
 
         try
