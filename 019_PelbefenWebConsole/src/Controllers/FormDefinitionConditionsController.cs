@@ -148,8 +148,9 @@ public class FormDefinitionConditionsController : BaseHorizonController
                 ApplyModelErrors(result);
                 if (!ModelState.IsValid)
                 {
-                    // This failure path does not set the partial name again, unlike the other
-                    // failure paths in this method.
+                    // This failure path sets the partial name again, like the other failure paths
+                    // in this method.
+                    model.ContentPartialViewName = "FormDefinitionConditions/EditableFormCondition";
                     return await JsonNotSucceedCreatePartial(model);
                 }
             }
