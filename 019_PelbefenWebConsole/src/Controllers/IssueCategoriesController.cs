@@ -180,9 +180,9 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             var models = mapper.Map<List<IssueCategoryVM>>(categories);
-            // In filter mode only the matches whose parent equals id are kept, so a search with no
-            // id returns only the matching root categories. Nested matches are left out.
-            var data = models.Where(c => c.ParentId == id).Select(c => new
+            // In filter mode with no id every match is kept, so nested matches are returned flat.
+            // Otherwise only the categories whose parent equals id are kept.
+            var data = models.Where(c => (nameFilter != null && id == null) || c.ParentId == id).Select(c => new
             {
                 c.Id,
                 Title = c.Name,
