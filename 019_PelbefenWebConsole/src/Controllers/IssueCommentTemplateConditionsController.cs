@@ -166,7 +166,14 @@ namespace Pelbefen.Web.Console.Controllers
                     ApplyModelErrors(createResult);
 
                     if (!ModelState.IsValid)
+                    {
+                        if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory)
+                        {
+                            ((IssueCategoryConditionParamsVM)model).Categories = await GetIssueCategories();
+                        }
+                        model.ContentPartialViewName = "FormAttributeConditions/EditableRuleCondition";
                         return await JsonNotSucceedCreatePartial(model);
+                    }
                 }
             }
             catch (Exception ex)
@@ -222,6 +229,10 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (!ModelState.IsValid)
             {
+                if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory)
+                {
+                    ((IssueCategoryConditionParamsVM)model).Categories = await GetIssueCategories();
+                }
                 // The partial name must be restored here as well, or the edit form re-renders
                 // without its parameter editor.
                 model.ContentPartialViewName = "FormAttributeConditions/EditableRuleCondition";
@@ -253,7 +264,10 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     ApplyModelErrors(updateResult);
                     if (!ModelState.IsValid)
+                    {
+                        model.ContentPartialViewName = "FormAttributeConditions/EditableRuleCondition";
                         return await JsonNotSucceedEditPartial(model);
+                    }
                 }
             }
             catch (Exception ex)
