@@ -51,10 +51,10 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         /// <summary>
-        /// Reached without a permission check. It returns every template with its author, with
+        /// Requires the template settings permission. It returns every template with its author, with
         /// Content HTML-decoded so the grid gets markup rather than entities.
         /// </summary>
-        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueCommentTemplates)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             List<IssueCommentTemplateDto> commenTemplateHelpDeskDto = await apiContext.IssueCommentTemplate.WithAuthor().GetAllAsync();
