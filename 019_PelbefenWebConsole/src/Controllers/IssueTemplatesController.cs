@@ -133,13 +133,12 @@ namespace Pelbefen.Web.Console.Controllers
                     IssueTypeId = model.IssueTypeId,
                     IssueCategoryId = model.IssueCategoryId
                 };
-                uploadIssueCommand.AttributeValueList = model.MappAttributes(mapper);
 
 
 
-                // The inline-image replacement runs after AttributeValueList was built at 129, so
-                // the rewritten description is not in the command sent at 140; only the collected
-                // files in contentfilesToUpload are used, after the issue exists.
+                // The inline-image replacement runs before AttributeValueList is built, so the
+                // rewritten description is in the command sent; the collected files in
+                // contentfilesToUpload are used after the issue exists.
                 var editor = model.Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueDescription);
                 if (editor != null)
                 {
@@ -149,9 +148,10 @@ namespace Pelbefen.Web.Console.Controllers
                     editor.StringValue = inlineImagesReplacingService.ReplaceAllImages(editor.StringValue, contentfilesToUpload);
                 }
 
+                uploadIssueCommand.AttributeValueList = model.MappAttributes(mapper);
                 var uploadResult = await apiContext.Issues.CreateAsync(uploadIssueCommand);
-                // Any status other than Created skips template creation and still falls through to
-                // JsonSucced, with no template and no error shown.
+                // Any status other than Created skips template creation and returns the form with
+                // an error.
                 if (uploadResult.StatusCode == HttpStatusCode.Created)
                 {
 
@@ -189,6 +189,11 @@ namespace Pelbefen.Web.Console.Controllers
                         if (issueId.HasValue) await apiContext.Issues.RemoveAsync(issueId.Value);
                         return await JsonNotSucceedCreatePartial(model);
                     }
+                }
+                else
+                {
+                    ModelState.AddModelError("", uploadResult.StatusCode.ToString());
+                    return await JsonNotSucceedCreatePartial(model);
                 }
 
             }
