@@ -110,7 +110,7 @@ public partial class IssuesController : FileUploadController
             result.Metadata?.Messages
                 ?.Where(x => x.MessageLevel == ResultMessageLevel.Error)
                 .Select(x => x.Message)
-                .ToList());
+                .ToList() ?? new List<string>());
 
 
         // Line breaks inside messages are turned into HTML breaks to match the separator used

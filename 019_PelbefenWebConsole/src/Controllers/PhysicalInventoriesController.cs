@@ -182,12 +182,11 @@ namespace Pelbefen.Web.Console.Controllers
                 return JsonSucced();
             }
             // Only Error-level messages are joined, one per line, for HTML display. If Metadata or
-            // Messages is null, the null-conditional chain passes null to string.Join, which then
-            // throws rather than yielding an empty message.
+            // Messages is null, an empty list is joined instead.
             var messages = string.Join("<br/>", result.Metadata?.Messages?
                     .Where(x => x.MessageLevel == ResultMessageLevel.Error)
                     .Select(x => x.Message)
-                    .ToList());
+                    .ToList() ?? new List<string>());
             // Line breaks inside each message become <br/> so the client can show them as HTML.
             return Json(new { success = false, message = messages.Replace("\r\n", "<br/>") });
         }
@@ -209,7 +208,7 @@ namespace Pelbefen.Web.Console.Controllers
             var messages = string.Join("<br/>", result.Metadata?.Messages?
                     .Where(x => x.MessageLevel == ResultMessageLevel.Error)
                     .Select(x => x.Message)
-                    .ToList());
+                    .ToList() ?? new List<string>());
             return Json(new { success = false, message = messages.Replace("\r\n", "<br/>") });
         }
 
