@@ -221,8 +221,8 @@ namespace Pelbefen.Web.Console.Controllers
                 var reporters = reporterTask?.Result?.Select(x => new PersonVM(x)
                 {
                     PersonFullName = $"{x.Firstname} {x.Lastname}",
-                    Email = string.Join(";", x.Emails?.Select(x => x.Value)),
-                    PhoneNumber = string.Join(";", x.PhoneNumbers?.Select(x => x.Value)),
+                    Email = string.Join(";", x.Emails?.Select(x => x.Value) ?? Enumerable.Empty<string>()),
+                    PhoneNumber = string.Join(";", x.PhoneNumbers?.Select(x => x.Value) ?? Enumerable.Empty<string>()),
                 }).GroupBy(x => x.Id).Select(x => x.First())
                   .ToList();
 
@@ -255,8 +255,8 @@ namespace Pelbefen.Web.Console.Controllers
                         CallerEmailAttrCode = calerEmailCode,
                         CallerPhoneAttrCode = callerphoneNrCode,
                         CallerFirstLastName =  callerName ,
-                        CallerEmail = string.Join(";",mailValues?.Select(x => x.Value)),
-                        CallerPhone = string.Join(";", phoneNrValues?.Select(x => x.Value)),
+                        CallerEmail = string.Join(";",mailValues?.Select(x => x.Value) ?? Enumerable.Empty<string>()),
+                        CallerPhone = string.Join(";", phoneNrValues?.Select(x => x.Value) ?? Enumerable.Empty<string>()),
                     },
                     CallerInfoEmailNumberMayExist = mailExist ?? false,
                     IssueNumber = data,
