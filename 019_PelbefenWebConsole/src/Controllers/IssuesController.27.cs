@@ -83,8 +83,8 @@ public partial class IssuesController : FileUploadController
             {
                 var seperator = "<br/>";
                 // Only error-level messages are joined with <br/>; if the result has no messages,
-                // this call is handed null.
-                var content = string.Join(seperator, rslt.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error)?.Select(x => x.Message)!);
+                // an empty sequence is joined instead.
+                var content = string.Join(seperator, rslt.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error)?.Select(x => x.Message) ?? Enumerable.Empty<string>());
                 return Json(new
                 {
                     error = true,
@@ -118,7 +118,7 @@ public partial class IssuesController : FileUploadController
         }
 
         var seperator = "<br/>";
-        var content = string.Join(seperator, res.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error)?.Select(x => x.Message)!);
+        var content = string.Join(seperator, res.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error)?.Select(x => x.Message) ?? Enumerable.Empty<string>());
         return Json(new
         {
             error = true,
@@ -151,7 +151,7 @@ public partial class IssuesController : FileUploadController
         if (!(response.StatusCode == System.Net.HttpStatusCode.OK) && !response.IsSuccess)
         {
             var seperator = "<br/>";
-            var content = string.Join(seperator, response.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error)?.Select(x => x.Message)!);
+            var content = string.Join(seperator, response.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error)?.Select(x => x.Message) ?? Enumerable.Empty<string>());
             return Json(new
             {
                 error = true,
