@@ -54,6 +54,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result.ToDataSourceResult(request));  
         }
 
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedIssueList)]
         public async Task<JsonResult> AllRelatedIssuesForGrid([DataSourceRequest] DataSourceRequest request, Guid issueId, Guid? contextId, Guid? issueTypeSystemCode, Guid? issueCategorySystemCode)
         {
             // Attribute values are requested along with the issues, so the inline grid model can
