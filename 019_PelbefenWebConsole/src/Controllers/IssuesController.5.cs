@@ -100,9 +100,9 @@ namespace Pelbefen.Web.Console.Controllers
             Guid? issueId = Guid.Empty;
 
             using FormFileBag contentfilesToUpload = new();
-            // A failure from any reporter in the loop lands in ModelState but does not stop the
-            // flow; execution still reaches the success notification below, and issueId holds
-            // whatever the last iteration returned.
+            // A failure from any reporter in the loop lands in ModelState without stopping the
+            // loop; ModelState is checked once the loop ends, and issueId holds whatever the
+            // last iteration returned.
             try
             {
                 // Check how many reporters are selected
@@ -115,6 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
                 if (reporterAttribute != null && reporterAttribute.IdValueList.Count() > 1)
                 {
                     // When there are more then one person selected as reporter, a loop is started instead of using the primary reporter
+                    model.CopyStringDictionaryValueToNumeric(dictionaries);
 
                     foreach (var id in reporterAttribute.IdValueList)
                     {
@@ -123,6 +124,10 @@ namespace Pelbefen.Web.Console.Controllers
                         // This overwrites issueId on every pass, so an earlier success can be
                         // replaced by null when a later reporter fails.
                         issueId = await CreateListOfIssue(model);
+                    }
+                    if (!this.ModelState.IsValid)
+                    {
+                        return await JsonNotSucceedCreatePartial(model);
                     }
 
                 }
@@ -187,8 +192,8 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         issueId = response.Content.Id;
                         // A parent link is made only when AddAsParent is also supplied. The
-                        // multi-reporter path links whenever a parent id exists and does not set
-                        // AddAsParent.
+                        // multi-reporter path links whenever a parent id exists and passes
+                        // AddAsParent when it is supplied.
                         if (model.IssueParentId.HasValue && model.AddAsParent.HasValue)
                         {
                             // The result of the link call is not checked; a failed assignment
@@ -256,8 +261,8 @@ namespace Pelbefen.Web.Console.Controllers
 
 
                 // model is shared across loop iterations and only reporterAttribute.IdValue
-                // differs between calls. CopyStringDictionaryValueToNumeric is not called on this
-                // path.
+                // differs between calls. CopyStringDictionaryValueToNumeric is called by Create
+                // before the loop.
                 var command = new CreateIssueCommand()
                 {
                     IssueTypeId = model.IssueTypeId,
@@ -297,22 +302,23 @@ namespace Pelbefen.Web.Console.Controllers
                             IssueId = model.IssueParentId.Value,
                             ChildIsssueIds = new List<Guid>() { issueId.Value },
                             RelationContextId = null,
+                            AddAsParent = model.AddAsParent ?? false
                         });
                     }
 
                 }
                 else
                 {
-                    // Any response other than Created is only cleaned up here. No error is added
-                    // to ModelState, so the failure is silent to the user.
+                    // Any response other than Created is cleaned up here and its errors are
+                    // added to ModelState.
                     await imageReplacing.RemoveFiles(command.ContentAttachmentIds);
+                    ApplyModelErrors(response);
                 }
             }
             catch (Exception e)
             {
                 logger.LogError(e.Message);
-                // The exception is recorded in ModelState, but Create does not check ModelState
-                // after the loop.
+                // The exception is recorded in ModelState, which Create checks after the loop.
                 this.ModelState.AddModelError("", e.Message);
             }
 
