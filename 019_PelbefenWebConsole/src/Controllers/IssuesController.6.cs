@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
                 return Forbid();
             }
 
-            if ( model.Attributes.Any( x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueDescription ) )
+            if ( model.Attributes?.Any( x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueDescription ) == true )
             {
                 FormAttributeValueVM descriptionAttribute = model.Attributes.FirstOrDefault( x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueDescription );
                 // The description arrives HTML-encoded from the form. Decoding happens before
@@ -88,7 +88,7 @@ namespace Pelbefen.Web.Console.Controllers
                 descriptionAttribute.StringValue = HttpUtility.HtmlDecode( descriptionAttribute.StringValue ?? "" );
             }
 
-            if ( model.Attributes.Any( x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueComment ) )
+            if ( model.Attributes?.Any( x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueComment ) == true )
             {
                 FormAttributeValueVM commentAttribute = model.Attributes.FirstOrDefault( x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueComment );
                 // The comment's formatted text is decoded the same way. Only the first attribute
@@ -132,19 +132,13 @@ namespace Pelbefen.Web.Console.Controllers
 
                     Guid? descriptionAttributeId = model.Attributes.FirstOrDefault( x => x.Attribute?.SystemAttributeCode == SystemAttributeCode.IssueDescription )?.Attribute?.Id;
                     AttributeValueForManipulationDto descriptionValue = command.AttributeValueList?.FirstOrDefault( x => x.AttributeId == descriptionAttributeId );
+                    List<IssueRelationDto> contentRelations = new List<IssueRelationDto>();
 
                     if ( descriptionValue != null )
                     {
                         IssueDto issue = await apiContext.Issues.WithRelatedIssues().GetAsync( model.IssueId.Value );
                         IssueRelationContextDto context = await apiContext.IssueRelationContexts.GetBySystemCodeAsync( IssueAttachmentRelationContextCode.ContentAttachment );
-                        IEnumerable<IssueRelationDto> contentRelations = issue.IssueRelationIssue.Where( x => x.FileAttachmentId.HasValue && x.IssueRelationContextId == context.Id );
-                        foreach ( IssueRelationDto relation in contentRelations )
-                        {
-                            // Every existing content attachment is unassigned before the new
-                            // upload, so after a successful update the issue holds only the images
-                            // still present in the edited description.
-                            await apiContext.Issues.RemoveFileAttachmentAssignmentAsync( model.IssueId.Value, relation.FileAttachmentId.Value );
-                        }
+                        contentRelations = issue.IssueRelationIssue.Where( x => x.FileAttachmentId.HasValue && x.IssueRelationContextId == context.Id ).ToList();
                         // The description's inline images are written into contentfilesToUpload
                         // and replaced in the stored text, so this must run before UploadFiles
                         // reads the bag.
@@ -156,8 +150,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if ( response.StatusCode != HttpStatusCode.OK )
                     {
                         // The update was rejected, so the files uploaded for this attempt are
-                        // removed again. The content attachments unassigned above are not restored
-                        // here.
+                        // removed again. The existing content attachments stay assigned.
                         await imageReplacing.RemoveFiles( command.ContentAttachmentIds );
                         if ( response.StatusCode == HttpStatusCode.UnprocessableEntity )
                         {
@@ -170,6 +163,13 @@ namespace Pelbefen.Web.Console.Controllers
                             ApplyModelErrors( response, null );
                         }
                         return await JsonNotSucceedEditPartial( model );
+                    }
+                    foreach ( IssueRelationDto relation in contentRelations )
+                    {
+                        // Every earlier content attachment is unassigned after a successful
+                        // update, so the issue holds only the images still present in the edited
+                        // description.
+                        await apiContext.Issues.RemoveFileAttachmentAssignmentAsync( model.IssueId.Value, relation.FileAttachmentId.Value );
                     }
                 }
                 catch ( Exception ex )
