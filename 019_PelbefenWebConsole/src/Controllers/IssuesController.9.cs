@@ -246,7 +246,7 @@ namespace Pelbefen.Web.Console.Controllers
             // History is translated in place after mapping. The full list is then sorted newest
             // first by Date, so translation does not depend on order.
             var issueHistory = await apiContext.IssueHistoryClient.GetAllForIssueInline(issueId);
-            IEnumerable<IssueHistoryInlineVM> historyVM = issueHistory.Select(x => new IssueHistoryInlineVM(x));
+            IEnumerable<IssueHistoryInlineVM> historyVM = issueHistory.Select(x => new IssueHistoryInlineVM(x)).ToList();
             foreach (var h in historyVM)
             {
                 await h.Translate(translationService);
