@@ -177,7 +177,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                         if (!ModelState.IsValid)
                         {
-                            var viewPartHtml = await this.RenderViewAsync("AssignPerson", model, true);
+                            var viewPartHtml = await this.RenderViewAsync("AssignUserGroup", model, true);
                             return Json(new
                             {
                                 success = false,
@@ -190,7 +190,7 @@ namespace Pelbefen.Web.Console.Controllers
             catch (Exception e)
             {
                 ModelState.AddModelError("", e.Message);
-                var viewPartHtml = await this.RenderViewAsync("AssignPerson", model, true);
+                var viewPartHtml = await this.RenderViewAsync("AssignUserGroup", model, true);
                 return Json(new
                 {
                     success = false,
