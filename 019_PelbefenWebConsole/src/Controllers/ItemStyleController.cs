@@ -126,8 +126,8 @@ public class ItemStyleController : BaseHorizonController
     {
         if (!this.ModelState.IsValid)
         {
-            // The failure path renders the Create partial here too, not Edit.
-            return await JsonNotSucceedCreatePartial(model);
+            // The failure path renders the Edit partial.
+            return await JsonNotSucceedEditPartial(model);
         }
 
         try
@@ -166,7 +166,7 @@ public class ItemStyleController : BaseHorizonController
             this.ApplyModelErrors(updateResult);
             if (!this.ModelState.IsValid)
             {
-                return await JsonNotSucceedCreatePartial(model);
+                return await JsonNotSucceedEditPartial(model);
             }
         }
         catch (Exception ex)
