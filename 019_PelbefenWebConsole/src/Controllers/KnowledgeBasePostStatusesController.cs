@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The flat list is shaped for a tree widget, with Id as the key of each node.
             var treeDs = list.ToTreeDataSourceResult(request,
                 e => e.Id,
-                e => e);
+                e => (Guid?)null);
 
             return Json(treeDs);
         }
