@@ -418,13 +418,19 @@ public class KnowledgeBasePostsController : FileUploadController
             {
                 var cmd = mapper.Map<ScheduleKnowledgeBasePostCommand>(post);
                 var res = await _apiContext.KnowledgeBasePostClient.ScheduleAsync(cmd);
+                ApplyModelErrors(res);
             }
             else
             {
                 var cmd = mapper.Map<PublishKnowledgeBasePostCommand>(post);
                 var res = await _apiContext.KnowledgeBasePostClient.PublishAsync(cmd);
+                ApplyModelErrors(res);
             }
-            
+
+            if (!ModelState.IsValid)
+            {
+                return JsonNotSucced();
+            }
         }
         catch (Exception ex)
         {
