@@ -229,6 +229,13 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePost)]
         public async Task<IActionResult> Edit(KnowledgeBaseVM model)
         {
+            var hasAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost, model.Id, AccessLevel.Write);
+            if (!hasAccess)
+            {
+                await Notify(sharedLocalizer[$"Insufficient data access level to perform the action"], ResultMessageLevel.Error);
+                return Forbid();
+            }
+
             // Empty translations are filled before validation here, whereas Create fills them only
             // after validation has failed.
             model.TryFillEmptyTranslations();
