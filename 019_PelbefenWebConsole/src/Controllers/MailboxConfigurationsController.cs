@@ -306,7 +306,7 @@ public class MailboxConfigurationsController : BaseHorizonController
         string? domain = baseUrl;
         try
         {
-            domain = Flurl.Url.Parse(baseUrl)?.Host;
+            domain = Flurl.Url.Parse(baseUrl)?.Root;
         }
         catch { }
         if (string.IsNullOrWhiteSpace(domain))
