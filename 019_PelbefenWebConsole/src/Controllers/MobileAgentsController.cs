@@ -120,7 +120,7 @@ namespace Pelbefen.Web.Console.Controllers
             var scan = response.Content.FirstOrDefault();
 
             var filesResult = new List<MobileDeviceFileVM>();
-            scan.Files.ForEach(x =>
+            scan?.Files.ForEach(x =>
             {
                 filesResult.Add(new MobileDeviceFileVM(x));
             });
