@@ -99,6 +99,7 @@ public class NetworkHostsController : BaseHorizonController
     }
 
     [HttpPost]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     public async Task<JsonResult> SelectDeviceType(SelectNetworkDeviceTypeVM model)
     {
 
@@ -132,6 +133,7 @@ public class NetworkHostsController : BaseHorizonController
     }
 
     [HttpPost]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     public async Task<JsonResult> AssignSNMPCredentials(AssignSNMPCredentialsVM model)
     {
         if (!ModelState.IsValid)
@@ -149,6 +151,7 @@ public class NetworkHostsController : BaseHorizonController
 
 
     [HttpPost]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     public async Task<JsonResult> AssignWindowsCredentials(AssignWindowsCredentialsVM model)
     {
         if (!ModelState.IsValid)
