@@ -291,11 +291,11 @@ public class OrganizationPersonsController : BaseHorizonController
         Guid orgId, Guid? personId)
     {
         var result = await client.GetOrganizationPersons(orgId);
-        var data = result.First(x => personId.HasValue && x.Person.Id == personId.Value);
+        var data = result.FirstOrDefault(x => personId.HasValue && x.Person.Id == personId.Value);
         HashSet<Guid> visited = [];
         if (personId != null || personId != Guid.Empty)
         {
-            if (data.ManagerId.HasValue)
+            if (data != null && data.ManagerId.HasValue)
             {
                 // Direct reports are the rows whose ManagerId equals the selected person's id.
                 List<OrganizationChartPersonDto> parrants = result.Where(x =>
