@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Any status other than NoContent counts as failure. The user is notified with the
             // first message in the response metadata, and the grid gets BadRequest so it can undo
             // the delete.
-            if (response != System.Net.HttpStatusCode.NoContent)
+            if (response.StatusCode != System.Net.HttpStatusCode.NoContent)
             {
                 await NotifyUser(this.User.GetId().ToString(), response.Metadata.Messages[0].Message, ApiClient.Client.ResultMessageLevel.Error);
                 return BadRequest();
