@@ -86,15 +86,17 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> SynchronizeUsers(Guid adSynchronizationConfigurationId, Guid organizationUnitId)
         {
             // "Started" is sent before the call, and "Ok" is sent only after the synchronization
-            // returns. The action returns true in both cases.
+            // returns. The action returns false when the synchronization throws.
             await NotifyUser(User.GetId().ToString(), "Started");
             try 
             {
                 await apiContext.Organizations.SynchronizeWithActiveDirectory(adSynchronizationConfigurationId, organizationUnitId);
                 await NotifyUser(User.GetId().ToString(), "Ok");
             }
-            catch
+            catch (Exception e)
             {
+                await Notify(localizer["Unable to synchronize users."].Value + " " + e.Message, ResultMessageLevel.Danger);
+                return Json(false);
             }
 
             return Json(true);
