@@ -150,7 +150,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.PersonAbsences.RemoveAsync(id);
-            if (response != System.Net.HttpStatusCode.NoContent)
+            if (response.StatusCode != System.Net.HttpStatusCode.NoContent)
             {
                 await NotifyUser(this.User.GetId().ToString(), response.Metadata.Messages[0].Message, ApiClient.Client.ResultMessageLevel.Error);
                 return BadRequest();
