@@ -157,8 +157,8 @@ namespace Pelbefen.Web.Console.Controllers
                     SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM()
                 };
 
-                // The grid built above is not attached to the model, so the partial re-renders
-                // from the posted form alone.
+                // The grid built above is attached to the model so the partial re-renders with it.
+                model.Grid = grid;
                 return await JsonNotSucceedPartial(nameof(Select), model);
             }
 
