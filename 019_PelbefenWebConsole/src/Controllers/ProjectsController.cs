@@ -124,15 +124,14 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
             var command = model.GetUpdateProjectCommand();
             var response = await apiContext.Projects.UpdateAsync(command, model.Id);
             ApplyModelErrors(response);
-            // Edit failures reuse the create-partial helper, so the error response is rendered
-            // through that path.
+            // Edit failures are rendered through the edit-partial helper.
             if (!ModelState.IsValid)
-                return await JsonNotSucceedCreatePartial(model);
+                return await JsonNotSucceedEditPartial(model);
         }
         catch (Exception ex)
         {
             ModelState.AddModelError("", ex.Message);
-            return await JsonNotSucceedCreatePartial(model);
+            return await JsonNotSucceedEditPartial(model);
         }
         // No notification is sent on update, unlike create; the id and name are returned so the
         // caller can refresh its display.
@@ -171,7 +170,8 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
             {
                 SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new()
             };
-            // Only the posted model is re-rendered; the grid built above is not attached to it.
+            // The posted model is re-rendered with the grid built above attached to it.
+            model.Grid = grid;
             return await JsonNotSucceedPartial("Select", model);
         }
 
