@@ -182,7 +182,7 @@ namespace Pelbefen.Web.Console.Controllers
         [HttpPost]
         public async Task<IActionResult> Edit(ProtocolDefinitionVM model)
         {
-            if (!HasFullAccessToProtocols(model.DataType))
+            if (!HasFullAccessToProtocols(model.DataType) || !await CanEditProtocolTemplateAsync(model.Id.GetValueOrDefault()))
             {
                 return Forbid();
             }
@@ -283,6 +283,11 @@ namespace Pelbefen.Web.Console.Controllers
         [HttpPost]
         public async Task<IActionResult> SelectLanguage(SelectLanguageVM model)
         {
+            if (!await CanEditProtocolTemplateAsync(model.ProtocolDefinitionId.GetValueOrDefault()))
+            {
+                return Forbid();
+            }
+
             if (model.ProtocolLanguagesToAdd?.Any() == true)
             {
                 var createProtocolTranslationCommand = new CreateProtocolTranslationCommand()
@@ -659,7 +664,9 @@ namespace Pelbefen.Web.Console.Controllers
             var file = await apiContext.FileResources.GetAsync(id);
 
             var fileName = file.GetFileName();
-            Response.Headers["Content-Disposition"] = "inline; filename=" + fileName;
+            var contentDisposition = new Microsoft.Net.Http.Headers.ContentDispositionHeaderValue("inline");
+            contentDisposition.SetHttpFileName(fileName);
+            Response.Headers["Content-Disposition"] = contentDisposition.ToString();
 
             var stream = await file.GetContentStream();
 
