@@ -169,10 +169,11 @@ namespace Pelbefen.Web.Console.Controllers
                 customPort = customPort,
                 reverse =  reverse,
                 resize =  resize,
-                autoconnect = autoconnect,
-                sessionId = sessionId,
+                autoconnect = autoconnect
+            }).ToLower().SetQueryParams(new {
+                sessionid = sessionId,
                 password = password
-            }).ToLower());
+            }).ToString());
         }
         public async Task<IActionResult> Connection2(Guid? agentId, string ipAddress = null)
         {
