@@ -270,6 +270,7 @@ namespace Pelbefen.Web.Console.Controllers
                 model.Configuration.DateAggregate = inputModel.Configuration.DateAggregate;
                 model.Description = inputModel.Description;
                 model.ChartType = inputModel.ChartType;
+                model.Name = inputModel.Name;
                 model.Configuration.UnitType = inputModel.Configuration.UnitType;
                 model.Configuration.UnitTypeMask = inputModel.Configuration.UnitTypeMask;
                 model.Configuration.WorkLogColumn = inputModel.Configuration.WorkLogColumn;
@@ -492,6 +493,8 @@ namespace Pelbefen.Web.Console.Controllers
                 model.Configuration.DateAggregate = inputModel.Configuration.DateAggregate;
                 model.Description = inputModel.Description;
                 model.ChartType = inputModel.ChartType;
+                model.Id = inputModel.Id;
+                model.Name = inputModel.Name;
                 model.BusinessObject = inputModel.BusinessObject;
                 model.ReportTypes = reportTypes;
                 ViewBag.FilterName = model.Filter.Key;
