@@ -46,12 +46,13 @@ public class ReservationsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, DateTime? startDate, DateTime? endDate, List<Guid> assetFilter = null)
     {
-        // Only the start is cut to midnight. The end keeps its time and gets a day added below.
-        // Example: both at 5 May 14:30 give 5 May 00:00 to 6 May 14:30.
+        // When both are equal, both are cut to midnight and the end gets a day added below.
+        // Example: both at 5 May 14:30 give 5 May 00:00 to 6 May 00:00.
         if (startDate!=null&&startDate==endDate)
         {
             //provided start date and end date are the same, meaning they ended up the same from the calendar, so we want 0:00 - 23:59 not the current time at every query
             startDate = ((DateTime)startDate).Date;
+            endDate = startDate;
         }
         if (endDate != null)
         {
