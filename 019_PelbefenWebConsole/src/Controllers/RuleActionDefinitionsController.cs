@@ -1778,6 +1778,12 @@ namespace Pelbefen.Web.Console.Controllers
                 return Forbid();
             }
 
+            var moduleActions = await apiContext.RuleActionDefinitions.GetAllForModule(module, null);
+            if (!moduleActions.Any(x => x.Id == id))
+            {
+                return Forbid();
+            }
+
             var ruleNames = await apiContext.RuleDefinitions.GetExistingRuleNameForAction(id);
             var workflowNames = await apiContext.WorkflowClient.GetExistingWorkflowNameForAction(id);
 

@@ -2132,6 +2132,12 @@ namespace Pelbefen.Web.Console.Controllers
                     return Forbid();
             }
 
+            List<RuleConditionDefinitionDto> moduleConditions = await apiContext.RuleConditionDefinitions.GetAll(null, (int)module, null);
+            if (!moduleConditions.Any(x => x.Id == id))
+            {
+                return Forbid();
+            }
+
             ApiResponse response = await apiContext.RuleConditionDefinitions.RemoveAsync(id);
 
             if ((HttpStatusCode)response != HttpStatusCode.NoContent)
@@ -2143,6 +2149,12 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> CreateConditionConditionRelation(Guid ruleId, Guid conditionFromId, Guid conditionToId, bool runOnTrue)
         {
+            RuleDefinitionDto rule = await apiContext.RuleDefinitions.GetAsync(ruleId);
+            if (!CanChangeConditionChain((MHModule)rule.Module))
+            {
+                Response.StatusCode = (int)HttpStatusCode.Forbidden;
+                return Json(new { succeed = false });
+            }
             var response = await apiContext.RuleConditionDefinitions.CreateConditionConditionRelation(new CreateConditionConditionRelationCommand(){RuleId = ruleId, ConditionFromId = conditionFromId, ConditionToId = conditionToId, RunOnTrue = runOnTrue });
             if (response.StatusCode != HttpStatusCode.Created)
             {
@@ -2151,6 +2163,28 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             return JsonSucced();
+        }
+
+        private bool CanChangeConditionChain(MHModule module)
+        {
+            switch (module)
+            {
+                case MHModule.HelpDesk:
+                    return User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleCondition) || User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleCondition);
+                case MHModule.AssetManagement:
+                case MHModule.CMDB:
+                    return User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions);
+                case MHModule.DocumentManagement:
+                    return User.HasPermission(PermissionCode.PossibilityToAddDocumentRuleCondition) || User.HasPermission(PermissionCode.PossibilityToEditDocumentRuleCondition);
+                case MHModule.DTM:
+                    return User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules);
+                case MHModule.UserManagement:
+                    return User.HasPermission(PermissionCode.PossibilityToAddManagementRuleCondition) || User.HasPermission(PermissionCode.PossibilityToEditManagementRuleCondition);
+                case MHModule.System:
+                    return User.HasPermission(PermissionCode.FullAccessToRuleDefinitions);
+                default:
+                    return false;
+            }
         }
 
         private async Task<List<DropDownTreeItemModel>> GetIssueCategories()
