@@ -1022,9 +1022,19 @@ public class RuleDefinitionsController : BaseHorizonController
     [MarkedAsNotSecured("This action is not secured.")]
     public async Task<IActionResult> InvokeRuleCollectively([FromBody] IssueVM[] issues, Guid ruleId)
     {
+        var failed = false;
         foreach (var issue in issues)
         {
             var response = await apiContext.RuleDefinitions.InvokeRule(ruleId, issue.Id.Value);
+            if (response != HttpStatusCode.OK)
+            {
+                failed = true;
+            }
+        }
+
+        if (failed)
+        {
+            return BadRequest();
         }
 
         return JsonSucced();
