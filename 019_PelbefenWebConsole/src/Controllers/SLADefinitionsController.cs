@@ -201,7 +201,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditSLADefinition)]
         public async Task<IActionResult> Toggle(
             [FromBody] SLADefinitionBulkToggleCommand model)
         {
