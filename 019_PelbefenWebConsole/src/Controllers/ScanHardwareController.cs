@@ -356,11 +356,14 @@ namespace Pelbefen.Web.Console.Controllers
                         break;
                     case 1:
                         var model1 = await this.apiContext.OrganizationalStructures.GetAllByParentId(Id.Value);
-                        // hasChildren is judged only against the direct children just fetched,
-                        // whose ParentId equals Id, never each other's ids. Unless the returned
-                        // list holds more than direct children, every node here reports false and
-                        // cannot be expanded further.
-                        nodes = model1.Select(c => new OrganizationStructureTreeViewNodeVM { id = c.Id, Name = c.Name, hasChildren = (model1.Any(x => x.ParentId == c.Id)), NodeType = OrganizationStructureNodeType.OrganizationStructure }).ToList();
+                        // hasChildren is judged by fetching each direct child's own children, so
+                        // a node with sub-structures shows an expander.
+                        nodes = new List<OrganizationStructureTreeViewNodeVM>();
+                        foreach (var c in model1)
+                        {
+                            var subModel = await this.apiContext.OrganizationalStructures.GetAllByParentId(c.Id);
+                            nodes.Add(new OrganizationStructureTreeViewNodeVM { id = c.Id, Name = c.Name, hasChildren = (subModel != null && subModel.Any()), NodeType = OrganizationStructureNodeType.OrganizationStructure });
+                        }
                         break;
                     default:
                         break;
