@@ -130,7 +130,7 @@ public class ServiceCategoriesController : FileUploadController
         .Select(c => new
         {
           c.Id,
-          TranslatedName = c.Name,
+          TranslatedName = c.NameTranslated,
           hasChildren = categories.Any(x => x.ParentId == c.Id),
 
         }).ToList();
