@@ -90,8 +90,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!ModelState.IsValid)
                 return await JsonNotSucceedCreatePartial(model);
 
-            // Starts as Guid.Empty, so a non-Created response that adds no model errors still
-            // returns success with an empty id.
+            // Starts as Guid.Empty and is set only from a 201 Created response.
             Guid? translationId = Guid.Empty;
             try
             {
@@ -110,10 +109,11 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     //if failed move api erros back to controller
                     ApplyModelErrors(response);
-                    // If the API response produced no model errors, execution continues and the
-                    // call is reported as a success.
-                    if (!ModelState.IsValid)
-                        return await JsonNotSucceedCreatePartial(model);
+                    // If the API response produced no model errors, a form-level error with the
+                    // status is added so the call is reported as failed.
+                    if (ModelState.IsValid)
+                        ModelState.AddModelError("", "Request failed: " + response.StatusCode);
+                    return await JsonNotSucceedCreatePartial(model);
                 }
 
             }
@@ -125,8 +125,7 @@ namespace Pelbefen.Web.Console.Controllers
                 return await JsonNotSucceedCreatePartial(model);
             }
 
-            // Runs only after a successful create, or a failed one with no model errors, so cached
-            // translations are rebuilt on next read.
+            // Runs only after a successful create, so cached translations are rebuilt on next read.
             this.memoryCache.Remove("Translations");
             return Json(new
             {
@@ -160,13 +159,13 @@ namespace Pelbefen.Web.Console.Controllers
                 //Invoke remote update
                 var response = await this.apiContext.Translations.UpdateAsync(cmd, model.Id);
 
-                // Only 200 OK counts as success; a failing status with no model errors still falls
-                // through to the success reply.
+                // Only 200 OK counts as success; any other status is reported as failed.
                 if (!response.StatusCode.Equals(HttpStatusCode.OK))
                 {
                     ApplyModelErrors(response);
-                    if (!ModelState.IsValid)
-                        return await JsonNotSucceedEditPartial(model);
+                    if (ModelState.IsValid)
+                        ModelState.AddModelError("", "Request failed: " + response.StatusCode);
+                    return await JsonNotSucceedEditPartial(model);
                 }
 
             }
