@@ -176,15 +176,14 @@ namespace Pelbefen.Web.Console.Controllers
 
                 var dto = mapper.Map<UpdateUIViewDefinitionCommand>(model.UIViewDefinition);
 
-                // DataFilters is dereferenced here without the null check used above, so a post
-                // with no filters throws and is reported through the catch as a model error.
-                dto.UIViewDataFilters = model.UIViewDefinition.DataFilters.ConvertAll(d => new DTO.Settings.UIViewDataFilter.UIViewDataFilterDto()
+                // A post with no filters sends an empty filter list.
+                dto.UIViewDataFilters = model.UIViewDefinition.DataFilters?.ConvertAll(d => new DTO.Settings.UIViewDataFilter.UIViewDataFilterDto()
                 {
                     Id = d.Id,
                     Key = d.Key,
                     Value = d.GetFilterString(),
                     UIViewDefinitionId = model.UIViewDefinition.Id.GetValueOrDefault()
-                });
+                }) ?? new List<DTO.Settings.UIViewDataFilter.UIViewDataFilterDto>();
 
                 if (model.UIViewDefinition.UIConfigurations?.Any() == true)
                 {
@@ -197,9 +196,17 @@ namespace Pelbefen.Web.Console.Controllers
                     });
                 }
 
-                // The update result is not inspected; only an exception turns into an error
-                // response, so a non-success result still returns isValid true.
-                await apiContext.UserUIViewDefinitions.UpdateAsync(dto, model.UIViewDefinition.Id.Value);
+                // A non-success update result is reported as a form-level error.
+                var result = await apiContext.UserUIViewDefinitions.UpdateAsync(dto, model.UIViewDefinition.Id.Value);
+
+                if (!result.IsSuccess)
+                {
+                    ModelState.AddModelError("", _localizer["The view could not be updated."].Value);
+
+                    var compiledFailure = await this.RenderViewAsync("Edit", model, true);
+
+                    return Json(new { isValid = false, html = compiledFailure });
+                }
             }
             catch (Exception ex)
             {
