@@ -214,11 +214,12 @@ namespace Pelbefen.Web.Console.Controllers
             }
             var models = mapper.Map<List<PersonVM>>(dtos);
 
-            var kendo = models.ToDataSourceResult(request);
             if (!(request.Sorts?.Any() ?? false) || request.Sorts.Any(x => x.Member == "Id"))
             {
-                kendo.Data = (kendo.Data as List<PersonVM>).OrderBy(x => x.FullName);
+                models = models.OrderBy(x => x.FullName).ToList();
+                request.Sorts?.Clear();
             }
+            var kendo = models.ToDataSourceResult(request);
             return Json(kendo);
         }
 
