@@ -174,7 +174,7 @@ public class UserIdentitiesController : FileUploadController
                 return await apiContext.Permissions.GetAllAsync();
             });
         // Localize
-        permissions.ForEach(x => x.Name = sharedLocalizer[x.Name].Value);
+        permissions = permissions.Select(x => new PermissionDto { Id = x.Id, ParentId = x.ParentId, Name = sharedLocalizer[x.Name].Value }).ToList();
         // The account id is required; a missing value throws here.
         UserIdentityDto identity = await apiContext.UserIdentities.WithRolePermissions().GetAsync(userIdentityId.Value);
         // Permission ids from all of the account's roles are collected into a set, so a permission
