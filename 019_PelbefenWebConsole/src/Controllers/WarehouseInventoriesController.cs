@@ -40,10 +40,11 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         /// <summary>
-        /// Unlike the other actions, this one carries only the class-level AssetManagement policy
-        /// and no ReadWarehouseInventory check, so any caller with module access can fetch
-        /// inventory rows.
+        /// Like the other actions, this one requires the AccessToPreviewWarehouseInventoryList
+        /// permission in addition to the class-level AssetManagement policy before inventory rows
+        /// are returned.
         /// </summary>
+        [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseInventoryList)]
         public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request, Guid? warehouseId = null,
             bool onlyNonAssetProducts = false)
         {
