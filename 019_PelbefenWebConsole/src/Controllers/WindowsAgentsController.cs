@@ -171,18 +171,26 @@ public class WindowsAgentsController : BaseHorizonController
     public async Task<IActionResult> GenerateRdpFile(Guid id)
     {
         var agent = await apiContext.AgentClient.GetAsync(id);
-        string rdpContent = $"full address:s:{agent.LastIP}";
+        string rdpContent = $"full address:s:{RemoveControlChars(agent.LastIP)}";
 
         byte[] fileBytes = Encoding.ASCII.GetBytes(rdpContent);
-        return File(fileBytes, "text/plain", $"remote_{agent.NetworkName ?? agent.LastIP} ({agent.LoggedUser}).rdp");
+        return File(fileBytes, "text/plain", $"remote_{RemoveControlChars(agent.NetworkName ?? agent.LastIP)} ({RemoveControlChars(agent.LoggedUser)}).rdp");
     }
 
     public async Task<IActionResult> GenerateRdpFileFromParams(string ip, string networkName, string loggedUser)
     {
+        ip = RemoveControlChars(ip);
+        networkName = RemoveControlChars(networkName);
+        loggedUser = RemoveControlChars(loggedUser);
         string rdpContent = $"full address:s:{ip}";
 
         byte[] fileBytes = Encoding.ASCII.GetBytes(rdpContent);
         return File(fileBytes, "text/plain", $"remote_{networkName ?? ip} ({loggedUser}).rdp");
+    }
+
+    private static string RemoveControlChars(string value)
+    {
+        return value == null ? null : new string(value.Where(c => !char.IsControl(c)).ToArray());
     }
 
     [HttpGet]
@@ -283,7 +291,7 @@ public class WindowsAgentsController : BaseHorizonController
 
         // Retrieve DesktopInfo in case of failure
         model.DesktopInfo = (await apiContext.WindowsAgent.RemoteDesktopInfo(new GetAgentDesktopRemoteDesktopInfoQuery() { AgentId = model.AgentId }))
-            .Content[0];
+            .Content?.FirstOrDefault();
 
         return await JsonNotSucceedPartial("RequestMsraInvitation", model);
     }
@@ -346,6 +354,11 @@ public class WindowsAgentsController : BaseHorizonController
             ConfigurationGroupId = configurationGroupId
         };
         var apiResponse = await apiContext.WindowsAgent.AssignConfiguration(query);
+        if (!apiResponse.IsSuccess)
+        {
+            await NotiffyClientAsync(apiResponse, true);
+            return JsonNotSucced();
+        }
 
         return JsonSucced();
     }
@@ -393,6 +406,11 @@ public class WindowsAgentsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> SelectRemoteConnection(Guid agentId)
     {
+        if (!User.HasAnyWindowsAgentsPermission())
+        {
+            return Forbid();
+        }
+
         var apiResponse = await apiContext.AgentClient.GetRemoteConnectionList(agentId);
         var model = apiResponse.Content.Select(x => new RemoteConnectionVM(x)).ToList();
         return PartialView("~/Views/Partial/WindowsAgents/SelectRemoteConnectionView.cshtml", model);
