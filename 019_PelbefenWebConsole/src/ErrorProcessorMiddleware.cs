@@ -46,7 +46,7 @@ namespace Pelbefen.Web.Console
             context.Response.StatusCode = ex.StatusCode == HttpStatusCode.Forbidden ? (int)HttpStatusCode.InternalServerError : (int)ex.StatusCode;
 
            
-            await context.Response.WriteAsync(ex.Description + "\n\r" + ex.StackTrace);
+            await context.Response.WriteAsync(ex.Description);
 
             return;
         }
