@@ -45,12 +45,12 @@ public static class ApplicationBuilderExtension
                     if (context.Response.StatusCode == 404)
                     {
                         var filename = context.Request.Path.Value.Split('/').Last();
-                        if (string.IsNullOrWhiteSpace(filename))
+                        if (string.IsNullOrWhiteSpace(filename) || filename == "." || filename == ".." || filename.Contains('\\'))
                             return;
 
                         Guid? tenantId = null;
-                        Guid.TryParse(context.Request.Query["tenantId"].FirstOrDefault(), out var id);
-                        tenantId = id;
+                        if (Guid.TryParse(context.Request.Query["tenantId"].FirstOrDefault(), out var id))
+                            tenantId = id;
 
                         string fileLocation = absoluteCacheLocation + "/" + filename;
 
