@@ -104,10 +104,10 @@ namespace Pelbefen.Web.Console.Helpers
                 .ForMember(x => x.ExcludedDates, opt => opt.MapFrom(x => String.Join(';', x.ExcludedDates.Select(d => d.Date.ToString("yyyy.MM.dd")))));
 
             CreateMap<ScheduleDefinitionVM, Web.DTO.CMDB.ScheduleDefinition.Commands.UpdateScheduleDefinitionCommand>()
-                .ForPath(x => x.ExcludedDates, opt => opt.MapFrom(x => x.ExcludedDates.Split(";").Select(c => DateTime.ParseExact(c.Trim(), "yyyy.MM.dd", System.Globalization.CultureInfo.InvariantCulture))));
+                .ForPath(x => x.ExcludedDates, opt => opt.MapFrom(x => x.ExcludedDates.Split(";", StringSplitOptions.RemoveEmptyEntries).Select(c => DateTime.ParseExact(c.Trim(), "yyyy.MM.dd", System.Globalization.CultureInfo.InvariantCulture))));
             
             CreateMap<ScheduleDefinitionVM, Web.DTO.CMDB.ScheduleDefinition.Commands.CreateScheduleDefinitionCommand>()
-                .ForPath(x => x.ExcludedDates, opt => opt.MapFrom(x => x.ExcludedDates.Split(";").Select(c => DateTime.ParseExact(c.Trim(), "yyyy.MM.dd", System.Globalization.CultureInfo.InvariantCulture))));
+                .ForPath(x => x.ExcludedDates, opt => opt.MapFrom(x => x.ExcludedDates.Split(";", StringSplitOptions.RemoveEmptyEntries).Select(c => DateTime.ParseExact(c.Trim(), "yyyy.MM.dd", System.Globalization.CultureInfo.InvariantCulture))));
 
             #endregion
 
@@ -117,9 +117,9 @@ namespace Pelbefen.Web.Console.Helpers
             // while every value is a distinct single-bit flag and none is repeated. For example,
             // picking values 1 and 4 gives 5, but a repeated 4 would carry into bit 8.
             CreateMap<RecurenceOptionsVM, RecurenceOptionsDto>()
-                .ForMember(x => x.MonthOfTheYearFlag, opt => opt.MapFrom(x => x.MonthIndexes.Select(s => (int)s).Aggregate((a, c) => a + c)))
-                .ForMember(x => x.DaysOfMonthFlag, opt => opt.MapFrom(x => (DaysOfTheMonth)x.DaysOfMonth.Select(s => (uint)s).Aggregate((a, c) => a + c)))
-                .ForMember(x => x.DaysOfWeekFlag, opt => opt.MapFrom(x => x.DaysOfWeek.Select(s => (int)s).Aggregate((a, c) => a + c)))
+                .ForMember(x => x.MonthOfTheYearFlag, opt => opt.MapFrom(x => x.MonthIndexes.Select(s => (int)s).Aggregate(0, (a, c) => a + c)))
+                .ForMember(x => x.DaysOfMonthFlag, opt => opt.MapFrom(x => (DaysOfTheMonth)x.DaysOfMonth.Select(s => (uint)s).Aggregate(0u, (a, c) => a + c)))
+                .ForMember(x => x.DaysOfWeekFlag, opt => opt.MapFrom(x => x.DaysOfWeek.Select(s => (int)s).Aggregate(0, (a, c) => a + c)))
                 ;
             #endregion
 
