@@ -491,9 +491,6 @@ namespace Pelbefen.Web.Console.Helpers
 
             #region Agent Action Definition
             CreateMap<AgentActionDefinitionDto, AgentActionDefinitionInlineVM>().ReverseMap();
-            // These pairs are already registered in the Agent region.
-            CreateMap<CreateAgentConditionalGroupCommand, AgentConditionalGroupVM>().ReverseMap();
-            CreateMap<UpdateAgentConditionalGroupCommand, AgentConditionalGroupVM>().ReverseMap();
             #endregion
 
             #region Command
