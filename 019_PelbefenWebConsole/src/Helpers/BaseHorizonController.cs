@@ -690,10 +690,10 @@ namespace Pelbefen.Web.Console.Helpers
                 }
             }
 
-            // The filter and sort range starts at row 1, which is the header row only when
-            // metadata is on.
-            sheet.Filter.FilterRange = new CellRange(1, 0, rowIndex, columnSettings.Count - 1);
-            sheet.SortState.Set(new CellRange(1, 0, rowIndex, columnSettings.Count - 1));
+            // The filter and sort range starts at the header row: row 1 with metadata, row 0
+            // without.
+            sheet.Filter.FilterRange = new CellRange(withMetaData ? 1 : 0, 0, rowIndex, columnSettings.Count - 1);
+            sheet.SortState.Set(new CellRange(withMetaData ? 1 : 0, 0, rowIndex, columnSettings.Count - 1));
 
             var fileName = title + ".xlsx";
             var formatProvider = new XlsxFormatProvider();
