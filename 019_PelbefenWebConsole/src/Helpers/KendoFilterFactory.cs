@@ -78,10 +78,10 @@ public static class KendoFilterFactory
                             ? "and"
                             : "or";
 
-        // Nested composites recurse, but their output is not parenthesised, so mixed and/or
-        // nesting flattens into one chain.
+        // Nested composites recurse, and their output is parenthesised so mixed and/or
+        // nesting keeps its grouping.
         var urlParts = descriptor.FilterDescriptors
-                                 .Select(ToUrl)
+                                 .Select(f => { var s = ToUrl(f); return f is CompositeFilterDescriptor && s.Length > 0 ? $"({s})" : s; })
                                  .Where(x => !string.IsNullOrEmpty(x))
                                  .ToList();
 
