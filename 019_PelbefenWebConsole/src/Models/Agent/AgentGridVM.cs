@@ -309,8 +309,8 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
                     break;
             }
 
-            // This runs after the data-type switch, and every branch sets a template. Its template
-            // replaces any set in the switch, including moneyTemplate.
+            // This runs after the data-type switch. A control-type template replaces any set in
+            // the switch; the fallback template is not applied to dictionary or money columns.
             if (attr.ControlType is Pelbefen.Shared.AttributeControlType.MultiLineText)
             {
                 column.Template("MultiLineTextTemplate");
@@ -327,7 +327,7 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
             {
                 column.Template("DateTimeTemplate");
             }
-            else
+            else if (attr.DataType != Pelbefen.Shared.AttributeDataType.Decimal && (attr.DictionaryDefinitionId is null || attr.DataType == Pelbefen.Shared.AttributeDataType.FormattedTextValue))
             {
                 column.Template("nullableRefTemplate");
             }
