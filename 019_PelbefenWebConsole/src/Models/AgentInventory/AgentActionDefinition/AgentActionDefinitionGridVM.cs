@@ -16,10 +16,10 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition
             ActionTypes = new SelectAgentActionTypeVM(localizer).ActionTypes;
         }
         /// <summary>
-        /// A new data source is built on each read, so route values added to one instance are lost
-        /// on the next read.
+        /// The data source is built once per grid, so route values added to it are kept on later
+        /// reads.
         /// </summary>
-        public override GridDataSource DataSource => new AjaxGridDataSource("AllForGrid", "AgentActionDefinition");
+        public override GridDataSource DataSource { get; set; } = new AjaxGridDataSource("AllForGrid", "AgentActionDefinition");
         public SelectList ActionTypes { get; }
         public override IEnumerable<GridColumn> GetColumns()
         {
