@@ -76,6 +76,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies
             this.SelectedPasswordQuality = serialized.passwordQuality;
             this.passwordChangeInterval = serialized.passwordChangeInterval;
             this.numberOfPasswordsInHistory = serialized.numberOfPasswordsInHistory;
+            this.maxFailedAttemptsForWipe = serialized.maxFailedAttemptsForWipe;
             this.numericPasswordComplex = serialized.numericPasswordComplex;
             this.InitPasswordQualities(localizer);
         }
@@ -97,6 +98,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies
                 passwordQuality = this.SelectedPasswordQuality,
                 passwordChangeInterval = this.passwordChangeInterval,
                 numberOfPasswordsInHistory = this.numberOfPasswordsInHistory,
+                maxFailedAttemptsForWipe = this.maxFailedAttemptsForWipe,
                 numericPasswordComplex = this.numericPasswordComplex,
             };
             return JsonConvert.SerializeObject(forSerialization);
