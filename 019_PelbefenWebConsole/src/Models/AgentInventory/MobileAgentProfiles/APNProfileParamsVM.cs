@@ -163,8 +163,8 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles
             new SelectListItem { Text = "IPV6", Value = "1" },
             new SelectListItem { Text = "IPV4V6", Value = "2" },
             new SelectListItem { Text = "PPP", Value = "3" },
-            new SelectListItem { Text = "Non IP", Value = "2" },
-            new SelectListItem { Text = "Unstructured", Value = "3" },
+            new SelectListItem { Text = "Non IP", Value = "4" },
+            new SelectListItem { Text = "Unstructured", Value = "5" },
         }, "Value", "Text");
 
         /// <summary>
