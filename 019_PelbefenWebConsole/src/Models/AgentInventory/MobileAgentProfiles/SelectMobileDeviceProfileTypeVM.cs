@@ -30,7 +30,7 @@ public class SelectMobileDeviceProfileTypeVM : ModalContentVM {
     /// Only Localization and APN receive the localizer, because DisplayName names only those two
     /// types. The rest show an empty name either way.
     /// </summary>
-    public SelectMobileDeviceProfileTypeVM(IStringLocalizer<SharedResource> localizer) : base("MobileDevicePolicies/SelectProfileTypeView") {
+    public SelectMobileDeviceProfileTypeVM(IStringLocalizer<SharedResource> localizer) : base("MobileDeviceProfiles/SelectProfileTypeView") {
         AvailableProfileTypes = new List<MobileDeviceProfileTypeVM>();
         AvailableProfileTypes.Add(new MobileDeviceProfileTypeVM(MobileDeviceProfileType.Localization, localizer));
         AvailableProfileTypes.Add(new MobileDeviceProfileTypeVM(MobileDeviceProfileType.Wi_Fi, null));
