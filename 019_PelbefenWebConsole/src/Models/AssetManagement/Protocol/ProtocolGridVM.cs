@@ -36,7 +36,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement.Protocol
             yield return new GridDataColumn(nameof(ProtocolVM.Name));
             yield return new GridDataColumn(nameof(ProtocolVM.FileName)).Template("protocolFileTemplate");
             yield return new GridDataColumn(nameof(ProtocolVM.CreatedDate)).Format(GridDataColumnFormat.ShortDateTime);
-            yield return new GridDataColumn(nameof(ProtocolVM.OrderIndex)).Format(GridDataColumnFormat.ShortDateTime);
+            yield return new GridDataColumn(nameof(ProtocolVM.OrderIndex));
             // Confirmation columns cannot be filtered, while the other data columns keep their
             // default filter setting.
             yield return new GridDataColumn(nameof(ProtocolVM.ConfirmationByFullName)).Filterable(false);
