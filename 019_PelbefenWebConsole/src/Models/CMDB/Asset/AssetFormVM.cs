@@ -58,6 +58,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
 					// Mapping the definition onto the deserialized default puts the field's
 					// definition data on the object that holds the default value.
 					mapper.Map(attribute, attributeVM);
+					attributeVM.AttributeIndex = Attributes.Count;
 				}
 				ApplyControlOptions(attribute, attributeVM);
 
@@ -437,9 +438,13 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
 				Attributes.Add(attributeVM);
 			}
 
-			// Removal runs after the additions. Indexes given to new fields count the entries that
-			// are about to be removed.
+			// Removal runs after the additions. Indexes are then reassigned so that each one
+			// matches the field's position.
 			Attributes.RemoveAll(a => attributesToRemoveIds.Contains(a.Attribute.Id));
+			for (var i = 0; i < Attributes.Count; i++)
+			{
+				Attributes[i].AttributeIndex = i;
+			}
 
 			//Workaround for preselecting DictionaryDefinition for DefaultValue properly
 			if (dictionaries != null)

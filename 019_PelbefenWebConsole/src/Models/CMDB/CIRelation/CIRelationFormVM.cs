@@ -167,8 +167,8 @@ namespace Pelbefen.Web.Console.Models.CMDB.CIRelation
                 }
 
                 ApplyControlOptions(attribute, formAttribute);
-                // AttributeIndex is the position at append time; removals below can leave gaps in
-                // these indexes.
+                // AttributeIndex is the position at append time; it is renumbered after the
+                // removals below.
                 formAttribute.AttributeIndex = this.Attributes.Count;
                 formAttribute.LayoutOrderIndex = attribute.LayoutOrderIndex;
                 formAttribute.LayoutSectionNumber = attribute.LayoutSectionNumber;
@@ -187,6 +187,8 @@ namespace Pelbefen.Web.Console.Models.CMDB.CIRelation
                 // Removal runs after additions; new ids are in the visible set, so they are never
                 // removed.
                 this.Attributes.RemoveAll(a => attributesToRemoveIds.Contains(a.Attribute.Id));
+                for (var i = 0; i < this.Attributes.Count; i++)
+                    this.Attributes[i].AttributeIndex = i;
             }
 
             // Dictionary definitions are set again for every attribute, including kept ones; this

@@ -251,8 +251,8 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
 
             ApplyControlOptions(attribute, attributeValue);
 
-            // A new field's index is its position at append time. After removals, indexes can skip
-            // numbers and no longer match list positions.
+            // A new field's index is its position at append time; indexes are renumbered after
+            // the removals below.
             attributeValue.AttributeIndex = Attributes.Count;
             attributeValue.LayoutOrderIndex = attribute.LayoutOrderIndex;
             attributeValue.LayoutSectionNumber = attribute.LayoutSectionNumber;
@@ -269,6 +269,8 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
         {
             // remove non visible
             Attributes.RemoveAll(a => attributesToRemoveIds.Contains(a.Attribute.Id));
+            for (var i = 0; i < Attributes.Count; i++)
+                Attributes[i].AttributeIndex = i;
         }
 
         // update dictionaries

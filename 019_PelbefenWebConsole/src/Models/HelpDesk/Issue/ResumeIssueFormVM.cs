@@ -59,8 +59,8 @@ public class ResumeIssueFormVM : ModalContentVM
         foreach (var attribute in attributesToAddOptions)
         {
             var v = mapper.Map<FormAttributeValueVM>(attribute);
-            // Indexes for new attributes continue from the current count, so they may no longer
-            // match list positions once removals follow.
+            // Indexes for new attributes continue from the current count; they are renumbered
+            // after the removals below.
             v.AttributeIndex = Attributes.Count;
             v.LayoutOrderIndex = attribute.LayoutOrderIndex;
             v.LayoutSectionNumber = attribute.LayoutSectionNumber;
@@ -78,6 +78,8 @@ public class ResumeIssueFormVM : ModalContentVM
         if (attributesToRemoveIds.Any())
         {
             Attributes.RemoveAll(a => attributesToRemoveIds.Contains(a.Attribute.Id));
+            for (var i = 0; i < Attributes.Count; i++)
+                Attributes[i].AttributeIndex = i;
         }
 
         // Dictionaries are reattached to every attribute; with a null list they are all cleared.
