@@ -291,7 +291,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
         // it is visible; a hidden column leaves the flag out, so that related data is not
         // requested.
         if (!IsColumnHidden("OrganizationalStructuresFormatted")) ((DataSource as AjaxGridDataSource)!.RouteData).TryAdd("includeOrganizationalStructures", true);
-        if (!IsColumnHidden("AssetsFormatted")) ((DataSource as AjaxGridDataSource)!.RouteData).TryAdd("includeAssets", true);
+        if (!IsColumnHidden("RelatedAssetsFormatted")) ((DataSource as AjaxGridDataSource)!.RouteData).TryAdd("includeAssets", true);
         if (!IsColumnHidden("InventoriedDate")) ((DataSource as AjaxGridDataSource)!.RouteData).TryAdd("includeInventory", true);
         if (!IsColumnHidden("LicenseName")) ((DataSource as AjaxGridDataSource)!.RouteData).TryAdd("includeLicense", true);
         if (!IsColumnHidden("SoftwareProductName")) ((DataSource as AjaxGridDataSource)!.RouteData).TryAdd("includeSoftware", true);
