@@ -44,10 +44,11 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
                 if(column is GridDetailsColumn detailsColumn)
                 {
                     yield return new GridDataColumn(detailsColumn.Name).Titled(detailsColumn.Title);
+                    continue;
                 }
 
                 // CRUD columns are dropped so rows cannot be edited from a picker; a details
-                // column also passes this check, so it is yielded again after its replacement.
+                // column never reaches this check, as only its replacement is yielded.
                 if (column is not GridCrudColumn)
                 {
                     yield return column;
