@@ -149,8 +149,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
         }
 
         /// <summary>
-        /// Only the listed fields are written. DecimalPoint, case flags, Internal, the dependency,
-        /// the formula, ReadOnly and TooltipType are not, so a round trip resets them.
+        /// Writes every option field, so a round trip keeps them.
         /// </summary>
         public void SerilizeControlOptions()
         {
@@ -162,6 +161,14 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                 MaxCount = MaxCount,
                 Icon = Icon,
                 ItemsSideBySide = ItemsSideBySide,
+                DecimalPoint = DecimalPoint,
+                IsUppercase = IsUppercase,
+                IsLowercase = IsLowercase,
+                Internal = Internal,
+                DependentCIAttributeId = DependentCIAttributeId,
+                CalculationFormula = CalculationFormula,
+                ReadOnly = ReadOnly,
+                TooltipType = TooltipType,
             });
         }
 
