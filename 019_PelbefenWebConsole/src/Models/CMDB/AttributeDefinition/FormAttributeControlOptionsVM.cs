@@ -174,6 +174,6 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
         /// current date.
         /// </summary>
         public bool IsDateValidationConfigured =>
-            (AttributeId != null || CurrentDateTime != null) && !string.IsNullOrEmpty(Operator);
+            (AttributeId != null || CurrentDateTime == true) && !string.IsNullOrEmpty(Operator);
     }
 }
