@@ -113,8 +113,8 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     return !this.BitValue.GetValueOrDefault();
                 case AttributeDataType.DateTime:
                     // A field that takes the current date on open is not empty even without a
-                    // stored date. Any non-null flag counts, including false.
-                    return !this.DateTimeValue.HasValue && !SetInitialValueToCurrentDateTime.HasValue;
+                    // stored date. Only a flag set to true counts.
+                    return !this.DateTimeValue.HasValue && SetInitialValueToCurrentDateTime != true;
                 case AttributeDataType.Numeric:
                     return !this.NumericValue.HasValue;
                 case AttributeDataType.Decimal:
