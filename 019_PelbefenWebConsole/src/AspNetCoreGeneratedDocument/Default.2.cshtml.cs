@@ -268,9 +268,9 @@ using Microsoft.Extensions.Configuration;
 #nullable restore
 #line (1,16)-(3,1) "/Views/Shared/Components/HorizonKanban/Default.cshtml"
 
-    // Only the first UI configuration is read. Without one, kanbanSettings is null and every
+    // Only the first UI configuration is read. Without a view or one, kanbanSettings is null and every
     // setting falls back to the query string or the defaults below.
-    var kanbanSettings = Model.SelectedViewDefinition.UIConfigurations.FirstOrDefault()?.ToKanbanSettings();
+    var kanbanSettings = Model.SelectedViewDefinition?.UIConfigurations?.FirstOrDefault()?.ToKanbanSettings();
     // Query string values take precedence over saved settings. The toolbar handlers write these
     // parameters, so a reload keeps the user's last choice.
     var selectedGrouping = Context.Request.Query["grouping"].FirstOrDefault() ?? kanbanSettings?.Grouping;    

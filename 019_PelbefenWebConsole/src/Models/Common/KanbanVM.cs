@@ -53,7 +53,7 @@ namespace Pelbefen.Web.Console.Models.Common
         /// </summary>
         public bool IsColumnHidden(string name)
         {
-            bool? hidden = SelectedViewDefinition.UIConfigurations?.FirstOrDefault()?.IsColumnHidden(name);
+            bool? hidden = SelectedViewDefinition?.UIConfigurations?.FirstOrDefault()?.IsColumnHidden(name);
 
             bool columnHidden = GetColumns().OfType<GridDataColumn>().Any(c => c.Name == name && c.Hidden == true);
 
