@@ -120,8 +120,10 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
 
             if (PeriodType == CRUContractPeriodType.Range)
             {
-                // Reads .Value on both dates, so a StartEndDate row with a missing start or end
-                // throws here unless it was flagged indefinite.
+                // A StartEndDate row with a missing start or end has no computable period and
+                // shows "-".
+                if (!ConclusionDateStart.HasValue || !ConclusionDateEnd.HasValue)
+                    return "-";
                 var startDate = NodaTime.LocalDate.FromDateTime(ConclusionDateStart.Value.ToDateTime(TimeOnly.MinValue));
                 var endDate = NodaTime.LocalDate.FromDateTime(ConclusionDateEnd.Value.ToDateTime(TimeOnly.MinValue));
                 // Period.Between with mixed units fills years first, then months, then days, e.g.
