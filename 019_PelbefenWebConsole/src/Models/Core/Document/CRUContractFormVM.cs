@@ -510,7 +510,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
         {
             if (this.IsIndefinitePeriod)
             {
-                return localizer["indefinite"];
+                return localizer?["indefinite"].Value ?? "indefinite";
             }
 
             Period period;
@@ -553,7 +553,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             // An empty or negative period is shown as "0 days" rather than an empty string.
             if (list.Count <= 0)
             {
-                return $"0 {localizer["days"]}";
+                return $"0 {(localizer?["days"].Value ?? "days")}";
             }
             return string.Join(" ", list);
         }
