@@ -58,10 +58,10 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 				{
 					// A configured default replaces the mapped value entirely: the JSON default is
 					// deserialized into a fresh object and the form attribute is mapped onto it
-					// again, so AttributeIndex set above is lost and the new object keeps whatever
-					// index the JSON and mapping give it.
+					// again, so AttributeIndex is set again on the new object.
 					val = PrepareDefaultValue(attribute, dictionaries, loggedUserDepartment);
 					mapper.Map<FormAttributeDto, FormAttributeValueVM>(attribute, val);
+					val.AttributeIndex = this.Attributes.Count;
 				}
 
 				ApplyControlOptions(attribute, val);
@@ -98,12 +98,20 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 
 				// On edit, a default is applied only when the stored document left this field
 				// empty, so existing data always wins over configuration. The default replaces the
-				// object built from the document, so the layout fields set just above are
-				// overwritten by whatever the second mapping supplies.
+				// object built from the document, so the index, layout fields and dictionary set
+				// just above are applied again to the new object.
 				if (item.DefaultValue.HasValue() && formAttributeValue.IsValueEmpty())
 				{
 					formAttributeValue = PrepareDefaultValue(item, dictionaries, loggedUserDepartment);
 					mapper.Map<FormAttributeDto, FormAttributeValueVM>(item, formAttributeValue);
+					formAttributeValue.AttributeIndex = this.Attributes.Count;
+					formAttributeValue.LayoutOrderIndex = item.LayoutOrderIndex;
+					formAttributeValue.FormAttributeTabId = item.FormAttributeTabId;
+					formAttributeValue.LayoutSectionNumber = item.LayoutSectionNumber;
+					if (dictionaries != null)
+					{
+						formAttributeValue.Attribute.DictionaryDefinition = dictionaries.FirstOrDefault((DictionaryDefinitionVM c) => c.Id == formAttributeValue.Attribute.DictionaryDefinitionId);
+					}
 				}
 				// Runs after any default replacement so control options land on the object that is
 				// actually added to the list.
