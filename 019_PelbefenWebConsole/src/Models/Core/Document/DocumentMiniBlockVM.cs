@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
         {
             // Compared against UTC, so stored dates are assumed to be UTC; local-time values would
             // shift the cutoff by the zone offset.
-            var now = DateTime.UtcNow;
+            var now = DateTime.UtcNow.Date;
 
             return
                 (ValidTo is not null && ValidTo != default(DateTime) && ValidTo >= now) ||
