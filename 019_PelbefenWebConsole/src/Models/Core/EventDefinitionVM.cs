@@ -9,12 +9,13 @@ namespace Pelbefen.Web.Console.Models.Core
         public int Code { get; set; }
 
         /// <summary>
-        /// Looks up the translation by the numeric Code as the key and falls back to Name only when
-        /// the indexer returns null.
+        /// Looks up the translation by the numeric Code as the key and falls back to Name when
+        /// no translation entry is found.
         /// </summary>
         public string GetNameTranslated(IStringLocalizer localizer)
         {
-            return localizer[Code.ToString()]?.Value ?? Name;
+            var localized = localizer[Code.ToString()];
+            return localized is { ResourceNotFound: false } ? localized.Value : Name;
         }
         /// <summary>
         /// Overwrites Name, so a second call looks up the same Code again instead of using the
