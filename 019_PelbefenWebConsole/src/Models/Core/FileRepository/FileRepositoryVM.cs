@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Mvc.ModelBinding.Validation;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
+using System.Linq;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Web.Console.Models.Common;
@@ -48,6 +49,10 @@ namespace Pelbefen.Web.Console.Models.Core.FileRepository
             // empty bucket does not block saving a local path store.
             modelState.Remove("PathConfiguration");
             modelState.Remove("S3Configuration");
+            foreach (var key in modelState.Keys.Where(k => k.StartsWith("PathConfiguration.") || k.StartsWith("S3Configuration.")).ToList())
+            {
+                modelState.Remove(key);
+            }
 
             if (Type == FileRepositoryType.DIR)
             {
