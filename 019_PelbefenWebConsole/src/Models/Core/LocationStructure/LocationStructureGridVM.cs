@@ -120,7 +120,7 @@ namespace Pelbefen.Web.Console.Models.Core.LocationStructure
 
 				gridColumn = new GridAttributeValueColumn(attr, "", "");
 				// The accessor reads Values by attribute name; a missing key gives null.
-				gridColumn.SetValueAccessor<IssueGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
+				gridColumn.SetValueAccessor<LocationStructureGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
 
 				// Dictionary attributes are replaced with a foreign column that shows the
 				// dictionary entry's Value for the stored Id.
