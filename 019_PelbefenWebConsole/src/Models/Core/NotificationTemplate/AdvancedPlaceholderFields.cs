@@ -391,7 +391,7 @@ public sealed class AdvancedPlaceholderFields
             PlaceholderNodeVM.Entry(_helpDeskLocalizer["LiquidatedDate"],                   "{" + prefix + ".LiquidatedDate}"),
             PlaceholderNodeVM.Entry(_helpDeskLocalizer["ReceiptConfirmationDate"],          "{" + prefix + ".ReceiptConfirmationDate}"),
             PlaceholderNodeVM.Entry(_helpDeskLocalizer["ReturnConfirmationDate"],           "{" + prefix + ".ReturnConfirmationDate}"),
-            PlaceholderNodeVM.Entry(_helpDeskLocalizer["IssueAssets.LastAssigned.[AttributeName]"], "{" + prefix + ".LastAssigned.[AttributeName]}"),
+            PlaceholderNodeVM.Entry(_helpDeskLocalizer["IssueAssets.LastAssigned.[AttributeName]"], "{" + prefix + ".[AttributeName]}"),
             PlaceholderNodeVM.Group(_helpDeskLocalizer["UsedBy"],                           PersonFields(prefix + ".UsedBy",             1, 1)),
             PlaceholderNodeVM.Group(_helpDeskLocalizer["OldUsedBy"],                        PersonFields(prefix + ".OldUsedBy",          1, 1)),
             PlaceholderNodeVM.Group(_helpDeskLocalizer["ManagedBy"],                        PersonFields(prefix + ".ManagedBy",          1, 1)),
