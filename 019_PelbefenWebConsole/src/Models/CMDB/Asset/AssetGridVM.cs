@@ -101,7 +101,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
             GridDataColumn column = new GridAttributeValueColumn(attr, "", "");
             // The accessor reads the value by attribute name from the row's Values dictionary and
             // gives the default when the key is absent.
-            column.SetValueAccessor<Models.HelpDesk.Issue.IssueGridInlineVM>(
+            column.SetValueAccessor<AssetGridInlineVM>(
                 x => x.Values.GetValueOrDefault(attr.Name) 
              );
             // Lookup attributes with a dictionary are replaced by a foreign column whose options

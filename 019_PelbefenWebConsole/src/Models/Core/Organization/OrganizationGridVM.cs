@@ -71,7 +71,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
             {
                 var column = (GridDataColumn) new GridAttributeValueColumn(attr);
                 // Value comes from Values by attribute name; a missing key yields null.
-                column.SetValueAccessor<IssueGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
+                column.SetValueAccessor<OrganizationGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
                 // Dictionary attributes are replaced by a foreign-key column whose options map
                 // value ids to display text.
                 if (attr.DictionaryDefinitionId.HasValue && attr.DataType == AttributeDataType.DictionaryValue)

@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
                 GridDataColumn col = new GridAttributeValueColumn(attr);
                 // The value accessor is set only on the plain column; an enum attribute replaces
                 // col below, so that accessor is discarded.
-                col.SetValueAccessor<IssueGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
+                col.SetValueAccessor<PersonGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
 
                 // enum values should be loaded via foreign column
                 if (attr.DictionaryDefinitionId.HasValue && (attr.DataType == AttributeDataType.DictionaryValue))
