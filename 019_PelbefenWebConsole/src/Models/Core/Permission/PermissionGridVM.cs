@@ -23,9 +23,9 @@ public class PermissionGridVM : GridReportVM<PermissionVM> {
     /// </summary>
     public override IEnumerable<GridColumn> GetColumns() {
         yield return new GridDataColumn("Name");
-        yield return new GridDataColumn("EmailAddress");
-        yield return new GridDataColumn("PhoneNumbers");
-        yield return new GridDataColumn("Address");
+        yield return new GridDataColumn("Code");
+        yield return new GridDataColumn("DisplayName");
+        yield return new GridDataColumn("Description");
         yield return new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete);
     }
 }
