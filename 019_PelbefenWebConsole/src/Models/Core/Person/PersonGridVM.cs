@@ -148,8 +148,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
             yield return new GridDataColumn(nameof(PersonGridInlineVM.ContactEmailAddressFormatted)).Hide();
             yield return new GridDataColumn(nameof(PersonGridInlineVM.ExternalKey)).Hide();
             yield return new GridDataColumn(nameof(PersonGridInlineVM.IsJiraUser)).Hide().Template("BitTemplate");
-            // The literal name binds to ManagerGroups, while UpdateColumnVisibility checks
-            // OrganizationsManagerGroups, which is not a column here.
+            // The literal name binds to ManagerGroups, the name UpdateColumnVisibility checks.
             yield return new GridDataColumn("ManagerGroups").Hide().Titled("Manager grup").Template("PersonManagerGroupTemplate");
 
             foreach(var col in this.attributeValueColumns)
@@ -206,7 +205,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
                 (this.DataSource as AjaxGridDataSource).RouteData.TryAdd("withCostCenters", true);
             if (!this.IsColumnHidden(nameof(PersonGridInlineVM.DeputyManagersFormatted)))
                 (this.DataSource as AjaxGridDataSource).RouteData.TryAdd("withDeputyManagers", true);
-            if (!this.IsColumnHidden(nameof(PersonGridInlineVM.OrganizationsManagerGroups)))
+            if (!this.IsColumnHidden("ManagerGroups"))
                 (this.DataSource as AjaxGridDataSource).RouteData.TryAdd("withManagerGroups", true);
         }
     }
