@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
 
         public virtual string ToJson() => JsonConvert.SerializeObject(this);
 
-        public virtual BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<BaseRuleActionParamsVM>(value);
+        public virtual BaseRuleActionParamsVM FromJson(string value) => (BaseRuleActionParamsVM)JsonConvert.DeserializeObject(value, GetType());
 
         public virtual void Translate(IStringLocalizer localizer, ApiContext apiContext) { }
     }
