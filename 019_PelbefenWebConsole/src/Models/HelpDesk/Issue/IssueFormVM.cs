@@ -80,10 +80,11 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
             if (attribute.DefaultValue.HasValue())
             {
                 // The mapped value is thrown away here. Anything set on formAttribute before this
-                // line would be lost, which is why the index is set again by the mapper only if it
-                // maps it; keep index assignment in mind when reordering.
+                // line would be lost, which is why the index is set again after the overlay; keep
+                // index assignment in mind when reordering.
                 formAttribute = PrepareDefaultValue(attribute, reporter, dictionaries, loggedUserId);
                 mapper.Map(attribute, formAttribute);
+                formAttribute.AttributeIndex = Attributes.Count;
             }
             ApplyControlOptions(attribute, formAttribute);
 
@@ -210,6 +211,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
             {
                 attributeValue = PrepareDefaultValue(attribute, reporter, dictionaries, loggedUserId);
                 mapper.Map(attribute, attributeValue);
+                attributeValue.AttributeIndex = attributes.Count;
             }
             if (attribute.ControlOptions.HasValue())
             {
