@@ -495,7 +495,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
             if (!IsColumnHidden("ObserversFormatted")) ((DataSource as AjaxGridDataSource).RouteData).TryAdd("includeObservers", true);
 
             if (!IsColumnHidden("ReporterOrganizationContactsFormatted")) ((DataSource as AjaxGridDataSource).RouteData).TryAdd("includeReporterOrganizationContacts", true);
-            if (!IsColumnHidden("ReporterOrganizationalStructureId")) ((DataSource as AjaxGridDataSource).RouteData).TryAdd("includeReporterOrganizationalStructure", true);
+            if (!IsColumnHidden("ReporterOrganizationalStructureName") || !IsColumnHidden("ReporterOrganizationalStructureFullName")) ((DataSource as AjaxGridDataSource).RouteData).TryAdd("includeReporterOrganizationalStructure", true);
 
             if (!IsColumnHidden("Tags")) ((DataSource as AjaxGridDataSource).RouteData).TryAdd("includeTags", true);
 
