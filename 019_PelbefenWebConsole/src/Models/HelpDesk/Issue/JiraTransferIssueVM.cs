@@ -41,14 +41,17 @@ public class JiraTransferIssueVM : ModalContentVM
     public async Task ApplyModelErrors(ModelStateDictionary modelState, IStringLocalizer localizer, ApiContext apiContext)
     {
         var jiraConf = await apiContext.Configuration.GetSection<DTO.Settings.Configuration.JiraConfigurationDto>("jira");
-        // ProjectId and IssueTypeId may still be empty here; they are checked below, after the
-        // field configuration is fetched.
-        var fields = (await apiContext.Jira.GetFieldConfiguration(ProjectId, IssueTypeId)).Content;
+        // ProjectId and IssueTypeId may still be empty here; the field configuration is fetched only
+        // when both are set, and they are checked below.
+        var fields = string.IsNullOrEmpty(ProjectId) || string.IsNullOrEmpty(IssueTypeId)
+            ? null
+            : (await apiContext.Jira.GetFieldConfiguration(ProjectId, IssueTypeId)).Content;
 
         var requiredMessage = localizer["This field is required!"].Value;
 
         // Each required field adds at most one error. Only priority, assignee and the configured
         // Tempo account field are mapped; other required fields are ignored.
+        if (fields != null)
         foreach (var required in fields.Where(x => x.Required))
         {
             if (string.IsNullOrEmpty(JiraIssuePriorityId) && required.FieldId == "priority")
