@@ -78,6 +78,7 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
                 SelectList selectList = new SelectList(dict.Values, "Id", "Value");
 
                 custom = new GridForeignColumn("Values." + attr.Name, selectList).Multi(true).Titled(attr.LabelTranslated).Template("DictionaryReferenceTemplate");
+                custom.SetValueAccessor<IssueGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name)!);
             }
 
             // Sets the CLR type the grid uses for filtering and sorting. Unlisted data types keep
