@@ -360,7 +360,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue {
                 (DataSource as AjaxGridDataSource).RouteData.TryAdd("includeObservers", true);
             if (!IsColumnHidden("ReporterOrganizationContactsFormatted"))
                 (DataSource as AjaxGridDataSource).RouteData.TryAdd("includeReporterOrganizationContacts", true);
-            if (!IsColumnHidden("ReporterOrganizationalStructureId"))
+            if (!IsColumnHidden("ReporterOrganizationalStructureName") || !IsColumnHidden("ReporterOrganizationalStructureFullName"))
                 (DataSource as AjaxGridDataSource).RouteData.TryAdd("includeReporterOrganizationalStructure", true);
             if (!IsColumnHidden("Tags"))
                 (DataSource as AjaxGridDataSource).RouteData.TryAdd("includeTags", true);
