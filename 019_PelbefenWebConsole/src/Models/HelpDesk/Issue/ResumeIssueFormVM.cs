@@ -50,6 +50,7 @@ public class ResumeIssueFormVM : ModalContentVM
     public void UpdateAttributes(List<FormAttributeDto> attributeList, List<DictionaryDefinitionVM>? dictionaries, IMapper mapper)
     {
         // Get all newly added attributes 
+        Attributes ??= new();
         var attributesToAddOptions = attributeList.Where(a => !Attributes.Any(ea => a.Attribute.Id == ea.Attribute.Id)).ToList();
 
         // Get all attributes that are no longer in use
