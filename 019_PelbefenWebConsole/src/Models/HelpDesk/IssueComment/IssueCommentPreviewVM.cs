@@ -5,7 +5,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
 /// </summary>
 public class IssueCommentPreviewVM : ModalContentVM
 {
-    public IssueCommentPreviewVM(string data)
+    public IssueCommentPreviewVM(string data) : this()
     {
         Data = data;
     }
