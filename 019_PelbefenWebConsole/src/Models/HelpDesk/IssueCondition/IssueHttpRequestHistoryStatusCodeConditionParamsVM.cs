@@ -96,6 +96,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
             return new CreateIssueHttpRequestHistoryStatusCodeRuleConditionCommand()
             {
                 RuleId = RuleId.Value,
+                Operator = Operator,
                 FirstValue = FirstValue,
                 SecondOperator = SecondOperator,
                 SecondValue = SecondValue
@@ -107,6 +108,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         {
             return new UpdateIssueHttpRequestHistoryStatusCodeRuleConditionCommand()
             {
+                Operator = Operator,
                 FirstValue = FirstValue,
                 SecondOperator = SecondOperator,
                 SecondValue = SecondValue
@@ -119,6 +121,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
             return new CreateIssueHttpRequestHistoryStatusCodeWorkflowConditionCommand()
             {
                 WorkflowId = WorkflowId.Value,
+                Operator = Operator,
                 FirstValue = FirstValue,
                 SecondOperator = SecondOperator,
                 SecondValue = SecondValue
@@ -128,8 +131,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 
         public UpdateIssueHttpRequestHistoryStatusCodeWorkflowConditionCommand GetUpdateWorkflowConditionCommand()
         {
-            // Of the four commands, only this one also sends the base Operator, so the others
-            // leave the first comparison's operator as it is.
+            // Like the other three commands, this one also sends the base Operator for the first
+            // comparison.
             return new UpdateIssueHttpRequestHistoryStatusCodeWorkflowConditionCommand()
             {
                 Operator = Operator,
