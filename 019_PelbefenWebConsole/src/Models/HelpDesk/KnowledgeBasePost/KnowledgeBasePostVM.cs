@@ -123,8 +123,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBasePost
 
 		public SelectAttachmentsVM FileUpload { get; set; }
 		/// <summary>
-		/// Both attachment lists may be null; getGalleryResources needs FileResources to be
-		/// non-null.
+		/// Both attachment lists may be null; getGalleryResources treats a null FileResources as
+		/// empty.
 		/// </summary>
 		public List<Guid>? FileResourceIds { get; set; }
 		public List<FileResourceVM>? FileResources { get; set; }
@@ -235,7 +235,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBasePost
 		/// </summary>
 		public List<FileResourceVM> getGalleryResources()
 		{
-			return FileResources.FindAll(x => x.isImage() || x.isPdf());
+			return FileResources?.FindAll(x => x.isImage() || x.isPdf()) ?? new List<FileResourceVM>();
 		}
 
 		public bool hasGalleryResources()
