@@ -57,6 +57,6 @@ public class AddRedmineTimeEntryParamsVM : BaseRuleActionParamsVM
 
         // The null-conditional access yields null Content when the call returns null.
         var customAttributes = (await apiContext.Redmine.GetAllCustomFields())?.Content;
-        AvalaibleCustomAttributes = new SelectList(customAttributes, "id", "name");
+        AvalaibleCustomAttributes = new SelectList((System.Collections.IEnumerable)customAttributes ?? Array.Empty<object>(), "id", "name");
     }
 }
