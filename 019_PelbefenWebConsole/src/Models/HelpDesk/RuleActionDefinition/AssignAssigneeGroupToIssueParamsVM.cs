@@ -1,5 +1,6 @@
 using Pelbefen.Shared;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -57,6 +58,12 @@ public class AssignAssigneeGroupToIssueParamsVM : BaseRuleActionParamsVM
     public override BaseRuleActionParamsVM FromJson(string value)
     {
         var actionParams = JsonConvert.DeserializeObject<AssignAssigneeGroupToIssueParamsVM>(value);
+
+        // The constructor default must not count as an explicit type when the JSON has none.
+        if (JObject.Parse(value).GetValue(nameof(TypeOfAssignment), StringComparison.OrdinalIgnoreCase) == null)
+        {
+            actionParams.TypeOfAssignment = null;
+        }
 
         // An explicit type wins even when the fields for another type are also set.
         if (actionParams.TypeOfAssignment.HasValue)
