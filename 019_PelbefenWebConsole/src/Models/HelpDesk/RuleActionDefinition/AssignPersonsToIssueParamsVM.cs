@@ -54,7 +54,8 @@ public class AssignPersonsToIssueParamsVM : BaseRuleActionParamsVM
     /// </summary>
     public override BaseRuleActionParamsVM FromJson(string value)
     {
-        var actionParams = JsonConvert.DeserializeObject<AssignPersonsToIssueParamsVM>(value);
+        var actionParams = new AssignPersonsToIssueParamsVM { TypeOfAssignment = null };
+        JsonConvert.PopulateObject(value, actionParams);
 
         if (actionParams.TypeOfAssignment.HasValue)
         {
