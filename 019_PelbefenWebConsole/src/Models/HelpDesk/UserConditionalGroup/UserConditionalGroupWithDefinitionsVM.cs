@@ -11,11 +11,14 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalGroup
         }
 
         /// <summary>
-        /// Hides the base property with "new". Code holding a UserConditionalGroupVM reference
-        /// reads the base list, which is null unless set separately, so ConditionsDisplay sees the
-        /// base list.
+        /// Hides the base property with "new" but reads and writes the base list, so code holding
+        /// a UserConditionalGroupVM reference and ConditionsDisplay see the same list.
         /// </summary>
-        public new List<UserConditionDefinitionVM> ConditionDefinitions { get; set; }
+        public new List<UserConditionDefinitionVM> ConditionDefinitions
+        {
+            get => base.ConditionDefinitions;
+            set => base.ConditionDefinitions = value;
+        }
 
         public List<UserConditionalDataAccessLevelVM> DataAccessLevels { get; set; }
     }
