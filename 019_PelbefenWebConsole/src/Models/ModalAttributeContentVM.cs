@@ -49,10 +49,11 @@ public class ModalAttributeContentVM : ModalContentVM
       if (Kendo.Mvc.Extensions.StringExtensions.HasValue(defaultValue))
       {
         // A non-empty DefaultValue is JSON for a whole value object, and it replaces the mapped
-        // one. The index set above is lost at this point, and the definition fields are mapped
-        // onto the deserialized object again.
+        // one. The definition fields are mapped onto the deserialized object again, and the index
+        // is set on it again.
         formAttributeValue = JsonConvert.DeserializeObject<FormAttributeValueVM>(defaultValue);
         mapper.Map<FormAttributeDto, FormAttributeValueVM>(attribute, formAttributeValue);
+        formAttributeValue.AttributeIndex = num;
       }
       // Runs after the default value is applied, so the control options set here are not
       // overwritten by the deserialized default.
