@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Models.Reports.AuditLogon
         }
         /// <summary>
         /// Called from the parameterless constructor with _localizer unset, so the like-operator
-        /// line would throw there.
+        /// label falls back to its key there.
         /// </summary>
         private void GenerateOperators(IStringLocalizer localizer = null)
         {
@@ -81,7 +81,7 @@ namespace Pelbefen.Web.Console.Models.Reports.AuditLogon
 
             this.likeOperators = new Dictionary<string, string>()
             {
-                ["eq"] = _localizer["Like"].Value
+                ["eq"] = _localizer?["Like"].Value ?? "Like"
             };
         }
     }
