@@ -154,8 +154,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
             DropDoownTreeModels.Add("CITypes", ciTypes);
         }
         /// <summary>
-        /// Called with null from the parameterless constructor, where indexing the localizer for
-        /// the three single-operator dictionaries would throw.
+        /// Called with null from the parameterless constructor, where the three single-operator
+        /// dictionaries fall back to their plain keys.
         /// </summary>
         private void GenerateOperators(IStringLocalizer localizer = null)
         {
@@ -169,15 +169,15 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
             // matching the item stands for.
             this.likeOperators = new Dictionary<string, string>()
             {
-                ["eq"] = localizer["Like"].Value
+                ["eq"] = localizer?["Like"].Value ?? "Like"
             };
             this.byRelationTypeOperators = new Dictionary<string, string>()
             {
-                ["eq"] = localizer["Connected by relation of type"].Value
+                ["eq"] = localizer?["Connected by relation of type"].Value ?? "Connected by relation of type"
             };
             this.organizationalStructureLevelOperators = new Dictionary<string, string>()
             {
-                ["eq"] = localizer["Organizational structure level"].Value
+                ["eq"] = localizer?["Organizational structure level"].Value ?? "Organizational structure level"
             };
         }
 
