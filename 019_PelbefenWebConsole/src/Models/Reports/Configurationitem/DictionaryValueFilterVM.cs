@@ -70,8 +70,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
 
         }
         /// <summary>
-        /// The parameterless constructor passes null here, and the like-operator label then indexes
-        /// a null localizer.
+        /// The parameterless constructor passes null here, and the like-operator label then falls
+        /// back to its plain key.
         /// </summary>
         private void GenerateOperators(IStringLocalizer localizer = null)
         {
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
             this.numberOperators = FilterOperators.GetNumberOperators(localizer);
             this.likeOperators = new Dictionary<string, string>()
             {
-                ["eq"] = localizer["Like"].Value
+                ["eq"] = localizer?["Like"].Value ?? "Like"
             };
         }
     }
