@@ -32,10 +32,10 @@ namespace Pelbefen.Web.Console.Models.Reports.Agent
 		IStringLocalizer _sharedlocalizer;
 		List<SelectListItem> metricItemList;
 		/// <summary>
-		/// Used by JSON deserialization. metricItemList stays null here, so GetMetricsItems returns
-		/// null on such an instance.
+		/// Used by JSON deserialization. metricItemList starts with the "Agent" entry and no
+		/// localizer is set.
 		/// </summary>
-		public AgentChartConfigurationVM()
+		public AgentChartConfigurationVM() : this(null, null)
 		{
 		}
 

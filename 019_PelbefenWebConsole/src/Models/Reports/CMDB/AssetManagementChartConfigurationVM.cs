@@ -20,10 +20,10 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
         private IStringLocalizer _sharedlocalizer;
         private List<SelectListItem> metricItemList;
         /// <summary>
-        /// Used for deserialization. metricItemList stays null here, so GetMetricsItems returns
-        /// null and Initialize would throw.
+        /// Used for deserialization. metricItemList starts with the "ASSET" entry and no
+        /// localizer is set.
         /// </summary>
-        public AssetManagementChartConfigurationVM() { }
+        public AssetManagementChartConfigurationVM() : this(null, null) { }
 
         public AssetManagementChartConfigurationVM(IStringLocalizer localizer, IStringLocalizer sharedlocalizer)
         {
@@ -125,7 +125,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 
         /// <summary>
         /// Returns a new instance built with the parameterless constructor, so it has no localizers
-        /// and no metric list.
+        /// and its metric list holds only the "ASSET" entry.
         /// </summary>
         public override IChartConfiguration FromJson(string value)
         {

@@ -22,8 +22,8 @@ using System.Threading.Tasks;
 namespace Pelbefen.Web.Console.Models.Reports.CMDB
 {
 	/// <summary>
-	/// Chart configuration for configuration item reports. The parameterless constructor leaves
-	/// metricItemList null, so Initialize only works on an instance built with the localizers.
+	/// Chart configuration for configuration item reports. The parameterless constructor has no
+	/// localizers, so its labels use the raw keys.
 	/// </summary>
 	public class CMDBChartConfigurationVM : ChartConfigurationVM
 	{
@@ -32,10 +32,10 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 		List<SelectListItem> metricItemList;
 		List<SelectListItem> categoryFiledList = new List<SelectListItem>();
 		/// <summary>
-		/// Used by JSON deserialization in FromJson. Here metricItemList stays null and no
-		/// localizer is set.
+		/// Used by JSON deserialization in FromJson. Here metricItemList starts with the "ASSET"
+		/// entry and no localizer is set.
 		/// </summary>
-		public CMDBChartConfigurationVM()
+		public CMDBChartConfigurationVM() : this(null, null)
 		{
 		}
 

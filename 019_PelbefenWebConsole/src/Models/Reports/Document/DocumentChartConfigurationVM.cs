@@ -39,7 +39,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Document
             // With a null localizer the text falls back to plain English.
             metricItemList.Add(new SelectListItem { Text = _localizer? ["Document"].Value ?? "Document", Value = "Document" });
         }
-        public DocumentChartConfigurationVM() { }
+        public DocumentChartConfigurationVM() : this(null, null) { }
 
         /// <summary>
         /// Appends on each call, so calling it twice lists every attribute twice.

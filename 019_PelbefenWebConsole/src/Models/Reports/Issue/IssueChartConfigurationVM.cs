@@ -31,11 +31,10 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         private List<SelectListItem> fieldList;
 
         /// <summary>
-        /// Parameterless constructor used by FromJson. It leaves the localizers and all three
-        /// option lists null, so the list getters return null and Initialize throws until the other
-        /// constructor has run.
+        /// Parameterless constructor used by FromJson. It leaves the localizers null, so the three
+        /// option lists start with their fixed English entries.
         /// </summary>
-        public IssueChartConfigurationVM() { }
+        public IssueChartConfigurationVM() : this(null, null) { }
 
         /// <summary>
         /// Each built-in entry falls back to a fixed English text when localizer is null. Value is
@@ -260,8 +259,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         }
 
         /// <summary>
-        /// The result is built through the parameterless constructor, so its option lists and
-        /// localizers are not set.
+        /// The result is built through the parameterless constructor, so its localizers are not
+        /// set and its option lists hold only the fixed entries.
         /// </summary>
         public override IChartConfiguration FromJson(String value)
         {
