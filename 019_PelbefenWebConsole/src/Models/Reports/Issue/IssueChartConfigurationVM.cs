@@ -237,14 +237,14 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         }
 
         /// <summary>
-        /// Unlike the other getters, this one has no fallback text when _sharedlocalizer is null.
+        /// Like the other getters, this one falls back to the enum name when _sharedlocalizer is null.
         /// The resource key for each unit is its enum name followed by "_ReportConfig".
         /// </summary>
         public override IEnumerable<SelectListItem> GetUnitTypes()
         {
             return Enum.GetValues(typeof(EReportUnitType)).Cast<EReportUnitType>().Select(v => new SelectListItem
             {
-                Text = _sharedlocalizer[v.ToString() + "_ReportConfig"].Value,
+                Text = _sharedlocalizer != null ? _sharedlocalizer[v.ToString() + "_ReportConfig"].Value : v.ToString(),
                 Value = ((int)v).ToString()
             }).ToList();
         }

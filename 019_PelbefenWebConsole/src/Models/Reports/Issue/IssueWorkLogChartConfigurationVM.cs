@@ -19,10 +19,10 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         List<SelectListItem> fieldList = null!;
 
         /// <summary>
-        /// Parameterless form leaves the localizers and lists null; it is the form used when
-        /// deserializing in FromJson.
+        /// Parameterless form leaves the localizers null and starts the lists empty or with their
+        /// fixed entries; it is the form used when deserializing in FromJson.
         /// </summary>
-        public IssueWorkLogChartConfigurationVM()
+        public IssueWorkLogChartConfigurationVM() : this(null, null)
         {
         }
 
@@ -50,10 +50,6 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
             return [];
         }
 
-        /// <summary>
-        /// Returns null on an instance built by the parameterless constructor, since the list is
-        /// only created by the localizing constructor.
-        /// </summary>
         public override IEnumerable<SelectListItem> GetCategoryFileds()
         {
             return categoryFiledList;
@@ -108,12 +104,12 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         }
 
         /// <summary>
-        /// Has no null check on the shared localizer, so it throws on an instance built by the
-        /// parameterless constructor. Labels are looked up as the enum name plus "_ReportConfig".
+        /// Falls back to the enum name when the shared localizer is null. Labels are looked up as
+        /// the enum name plus "_ReportConfig".
         /// </summary>
         public override IEnumerable<SelectListItem> GetUnitTypes()
         {
-            return Enum.GetValues(typeof(EReportUnitType)).Cast<EReportUnitType>().Select(v => new SelectListItem { Text = _sharedlocalizer[v.ToString() + "_ReportConfig"].Value, Value = ((int)v).ToString() }).ToList();
+            return Enum.GetValues(typeof(EReportUnitType)).Cast<EReportUnitType>().Select(v => new SelectListItem { Text = _sharedlocalizer != null ? _sharedlocalizer[v.ToString() + "_ReportConfig"].Value : v.ToString(), Value = ((int)v).ToString() }).ToList();
         }
 
         /// <summary>
