@@ -84,9 +84,9 @@ public class ConfigurationCategoryVM
             foreach ((ConfigurationCategoryVM child, var index) in Children.Select((item, i) => (item, i)))
             {
                 (bool found, string? path) = child.SearchAttributesRecursive(key);
-                // Adds .Value only at the outer level, so a match two levels down gives
-                // ".Children[0].Children[2].Attributes[1].Value.Value".
-                if (found) return (true, $".Children[{index}]{path}.Value");
+                // Prefixes each level's child index, so a match two levels down gives
+                // ".Children[0].Children[2].Attributes[1]".
+                if (found) return (true, $".Children[{index}]{path}");
             }
         }
         if (this.Attributes != null)
