@@ -214,6 +214,11 @@ namespace Pelbefen.Web.Console.Models.Settings
 
             AdvancedOptions.OUsUserRole.ForEach(x =>
             {
+                if (string.IsNullOrWhiteSpace(x.UserRoleId))
+                {
+                    return;
+                }
+
                 result.Add(new DirectoryServiceOUListUserRoleDto
                 {
                    OUs = new List<string> { x.OuId },
