@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Models.Settings
 			if (!string.IsNullOrWhiteSpace(Value))
 			{
 				var settings = JsonConvert.DeserializeObject<Settings>(Value);
-				return settings.Columns.FirstOrDefault(c => c.Field == name)?.Hidden;
+				return settings?.Columns?.FirstOrDefault(c => c.Field == name)?.Hidden;
 			}
 			return false;
 		}
@@ -47,7 +47,7 @@ namespace Pelbefen.Web.Console.Models.Settings
 		{
 			try
 			{
-				return JsonConvert.DeserializeObject<KanbanSettings>(Value);
+				return JsonConvert.DeserializeObject<KanbanSettings>(Value) ?? new KanbanSettings();
 			}
 			catch (Exception ex)
 			{
