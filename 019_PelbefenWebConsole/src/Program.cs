@@ -11,7 +11,7 @@ System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = culture;
 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 var builder = WebApplication.CreateBuilder(args);
 builder.Configuration.AddJsonFile("appsettings.Local.json", optional: true, reloadOnChange: true);
-builder.Configuration.AddUserSecrets<Program>(optional: false);
+builder.Configuration.AddUserSecrets<Program>(optional: true);
 
 builder.Configuration.AddEnvironmentVariables();
 

@@ -58,14 +58,6 @@ public sealed class WebConsoleFixture : WebApplicationFactory<ConsoleProgram>, I
         trustedApiCertificate = X509CertificateLoader.LoadCertificate(apiCertificate.RawData);
         using (var root = new X509Store(StoreName.Root, StoreLocation.CurrentUser, OpenFlags.ReadWrite))
             root.Add(trustedApiCertificate);
-
-        // Program.cs reads the user secrets as not optional: an empty store is made when there is none.
-        var secrets = Microsoft.Extensions.Configuration.UserSecrets.PathHelper.GetSecretsPathFromSecretsId("pelbefen-web-console");
-        if (!File.Exists(secrets))
-        {
-            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(secrets)!);
-            await File.WriteAllTextAsync(secrets, "{}");
-        }
     }
 
     protected override void ConfigureWebHost(IWebHostBuilder builder)
