@@ -67,6 +67,18 @@ namespace Pelbefen.Web.Console.Services
                 }
 
                 retries--;
+
+                if (retries > 0)
+                {
+                    try
+                    {
+                        await Task.Delay(TimeSpan.FromSeconds(3), cancellationToken);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        break;
+                    }
+                }
             }
 
             if (encryptPasswords == null)
