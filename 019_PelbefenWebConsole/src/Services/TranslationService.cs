@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Caching.Memory;
+using System.Collections.Concurrent;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
@@ -75,13 +76,15 @@ namespace Pelbefen.Web.Console.Services
                 var markerContent = input.Substring(markers, markere - markers + 1);
                 // Example: for "#{Title}" the lookup key is "Title".
                 var markerName = markerContent.Replace("#{", "").Replace("}", "");
-                // The cache key holds no tenant id, so the first tenant's list is served to every
-                // tenant for as long as the entry stays in use.
-                var tranaslations = await this.memoryCache.GetOrCreateAsync("Translations", async (entry) =>
+                // The "Translations" entry holds one list per tenant, so each tenant gets its own
+                // list and removing that entry still drops them all.
+                var tenantTranslations = await this.memoryCache.GetOrCreateAsync("Translations", (entry) =>
                 {
                     entry.SlidingExpiration = TimeSpan.FromHours(1);
-                    return await this.apiContext.Translations.GetAllForTenantAsync(tenantId.Value);
+                    return Task.FromResult(new ConcurrentDictionary<Guid, List<TranslationDto>>());
                 });
+                if (!tenantTranslations.TryGetValue(tenantId.Value, out var tranaslations))
+                    tranaslations = tenantTranslations[tenantId.Value] = await this.apiContext.Translations.GetAllForTenantAsync(tenantId.Value);
                 var localized = tranaslations.FirstOrDefault(x => x.Key == markerName)?.Entries?.FirstOrDefault(x => x.LanguageCode == culture)?.Text;
                 if (string.IsNullOrEmpty(localized) && culture != LanguageCode.EN_US)
                     localized = tranaslations.FirstOrDefault(x => x.Key == markerName)?.Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.EN_US)?.Text;
