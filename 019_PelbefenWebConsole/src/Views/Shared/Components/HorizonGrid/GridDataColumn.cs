@@ -350,7 +350,10 @@ public class GridDataColumn : GridColumn
 
         var converted = Expression.Convert(parameter, entityType);
 
-        var expression = Expression.PropertyOrField(converted, Name);
+        Expression expression = Expression.PropertyOrField(converted, Name);
+
+        if (expression.Type.IsValueType)
+            expression = Expression.Convert(expression, typeof(object));
 
         return Expression.Lambda<Func<TEntity, object>>(expression, parameter);
     }
