@@ -81,9 +81,17 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var input = mapper.Map<CreateDomainControllerCommand>(model.DomainController);
                 var response = await apiContext.DomainControllers.CreateAsync(input);
-                // ModelState is not checked afterwards; the method returns isValid true whatever
-                // errors were copied into it.
+                // Errors returned by the API are copied into ModelState and sent back with the form.
                 response.ApplyModelErrorsAsync(ModelState);
+                if (!ModelState.IsValid)
+                {
+                    var viewHtml = await this.RenderViewAsync(nameof(Create), model, true);
+                    return Json(new
+                    {
+                        isValid = false,
+                        html = viewHtml
+                    });
+                }
             }
             catch (Exception ex)
             {
