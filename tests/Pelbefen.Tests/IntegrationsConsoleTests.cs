@@ -382,6 +382,16 @@ public class IntegrationsConsoleTests
         Assert.Equal((true, "code-1"), (back.IsSuccessful, back.Code));
     }
 
+    [Fact]
+    public async Task JiraTransferForm_SentWithoutProjectAndType_AnswersWithItsRequiredFieldErrors()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var response = await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(new Dictionary<string, string> { ["IssueId"] = Guid.NewGuid().ToString() }));
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var result = JObject.Parse(await response.Content.ReadAsStringAsync());
+        Assert.False(result["Succeed"]!.Value<bool>());
+    }
+
     /// <summary>An HTTP client factory whose clients get the queued answers, in turn.</summary>
     private sealed class AnsweringClientFactory(Queue<HttpResponseMessage> answers) : HttpMessageHandler, IHttpClientFactory
     {
