@@ -135,4 +135,21 @@ public class RuleActionViewsConsoleTests
             await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={described}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
         }
     }
+
+    [Fact]
+    public async Task AssignAssigneeGroupAction_StoredWithOnlyAMask_OpensOnTheMaskInItsEditor()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // Parameters as stored before the assignment type was saved with them: only the mask.
+        var id = await console.CallAsync<IssuesController, Guid>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().RuleActionDefinitions.CreateAsync(
+            new Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Commands.CreateRuleActionDefinitionCommand
+            {
+                ActionCode = (int)RuleActionTypeEnum.AssignAssigneeGroupToTicket, Name = "Mask group RA", Parameters = "{\"AssigneeGroupMask\":\"Service desk RA\"}", Module = 0, BusinessObject = 0,
+            })).Content!.Id);
+
+        var (status, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/RuleActionDefinitions/Edit?id={id}&module=0&businessObject=0"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains("<div id=\"assigneeGroupMaskField\" style=\"\">", form);
+        Assert.Contains("<div id=\"selectedAssigneeGroupField\" style=\"display: none\">", form);
+    }
 }
