@@ -667,6 +667,16 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task DirectorySynchronization_WithAnOURowWhoseRoleIsLeftUnchosen_IsSaved()
+    {
+        using var ldap = LdapServer.Start();
+        using var admin = await console.CreateSignedInBrowserAsync();
+        // A row added to the OU/role grid, its OU picked and its role left empty as the grid adds it.
+        await CreateGroupSynchronizationAsync(admin, ldap, "FK OU role sync",
+            ("Config.AdvancedOptions.OUsUserRole[0].OuId", $"ou=People,{LdapServer.Suffix}"), ("Config.AdvancedOptions.OUsUserRole[0].UserRoleId", ""));
+    }
+
+    [Fact]
     public async Task MobileDevicePolicyApplicationPicker_AFailedPost_AnswersItsForm_BehindTheLicenceCheck()
     {
         // Model binding refuses an application id that is no Guid.
