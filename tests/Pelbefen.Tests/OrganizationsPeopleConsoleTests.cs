@@ -897,6 +897,25 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal(20, options.GetProperty("MaxLength").GetInt32());
     }
 
+    [Fact]
+    public async Task ContactsValueMapper_AnswersOnlyTheContactsItIsAskedFor()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var ids = new List<string>();
+        foreach (var word in new[] { "Mapped", "Other" })
+        {
+            var contactForm = await browser.GetStringAsync("/Contacts/Create");
+            ids.Add((await PostFormAsync(browser, "/Contacts/Create", "/Contacts/Create", new()
+            {
+                [Attribute(contactForm, "ContactName")] = word + tag, [Attribute(contactForm, "ContactEmailAddress")] = $"{word}{tag}@example.com",
+            })).GetProperty("ContactId").GetString()!);
+        }
+
+        var mapped = JsonDocument.Parse(await browser.GetStringAsync($"/Contacts/ValueMapper?values={ids[0]}")).RootElement;
+        Assert.Equal(new[] { ids[0] }, mapped.EnumerateArray().Select(c => c.GetProperty("Id").GetString()));
+    }
+
     /// <summary>Creates a text attribute, or a select (multi, 7, unless told) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
     internal static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null, string controlType = "7")
     {
