@@ -1532,6 +1532,22 @@ public class ServiceDeskConsoleTests
         Assert.Equal([task], await Ids($"/Issues/AllForGrid?assetId={((IDictionary<string, object?>)tab.RouteData)["AssetId"]}"));
     }
 
+    [Fact]
+    public async Task IssueCategorySearch_WithNoNodeOpen_FindsACategoryNestedUnderAnother()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var parent = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "Scanners");
+        var type = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => x["Id"]!.ToString() == parent)["IssueTypeId"]!.ToString();
+        var name = "Feeder" + Guid.NewGuid().ToString("N")[..6];
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/IssueCategories/Create?parentId={parent}&issueTypeId={type}", "/IssueCategories/Create", new()
+        {
+            ["IssueCategory.Name.Entries[0].Text"] = name, ["IssueCategory.Name.Entries[1].Text"] = name, ["IssueCategory.IssueTypeId"] = type, ["IssueCategory.ParentId"] = parent,
+        });
+
+        var found = (await GetJsonAsync(browser, $"/IssueCategories/GetNodeRead?nameFilter={name}&flatList=true")).RootElement;
+        Assert.Equal(new[] { name }, found.EnumerateArray().Select(x => x.GetProperty("TitleTranslated").GetString()));
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
