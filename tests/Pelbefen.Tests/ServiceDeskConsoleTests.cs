@@ -1548,6 +1548,21 @@ public class ServiceDeskConsoleTests
         Assert.Equal(new[] { name }, found.EnumerateArray().Select(x => x.GetProperty("TitleTranslated").GetString()));
     }
 
+    [Fact]
+    public async Task ServiceCategoryTree_NamesEachCategoryByItsTranslatedName()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Hardware " + Guid.NewGuid().ToString("N")[..6];
+        var form = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/ServiceCategories/Create"))).Body);
+        foreach (var field in form.Where(f => f.Key.EndsWith("].Text")).ToList())
+            Set(form, field.Key, name);
+        Assert.DoesNotContain(":false", (await PostAsync(browser, "/ServiceCategories/Create", form)).RootElement.GetRawText());
+
+        // The category tree's nodes carry the name as the text the tree shows.
+        var nodes = (await PostAsync(browser, "/ServiceCategories/GetNodeFlatHierarchy", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray();
+        Assert.Contains(nodes, n => n.GetProperty("TranslatedName").ValueKind == JsonValueKind.String && n.GetProperty("TranslatedName").GetString() == name);
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
