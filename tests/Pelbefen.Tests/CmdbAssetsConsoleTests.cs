@@ -856,6 +856,20 @@ public class CmdbAssetsConsoleTests
         Assert.Equal((0, 1), (again.Value<int>("NumberOfRecordsCreated"), again.Value<int>("NumberOfRecordsUpdated")));
     }
 
+    [Fact]
+    public async Task ScanFilterTree_ExpandingAStructure_MarksItsSubStructureWithChildrenAsExpandable()
+    {
+        var organizationId = await CreateOrganizationAsync();
+        async Task<Guid> StructureAsync(Guid? parentId) => Json(await console.CallAsync<OrganizationalStructuresController, ActionResult>(c => c.Create(new OrganizationalStructureVM { OrganizationId = organizationId, ParentId = parentId, Name = "Unit " + Guid.NewGuid().ToString("N")[..6] })))["uosCenterId"]!.Value<Guid>();
+        var top = await StructureAsync(null);
+        var middle = await StructureAsync(top);
+        await StructureAsync(middle);
+
+        // The scan screens' organisation tree, opened at the top unit: the middle unit has a unit below it.
+        var nodes = Json(await console.CallAsync<ScanHardwareController, JsonResult>(c => c.OrganisationStructureTreeViewItems(top, 1)));
+        Assert.True(nodes.Single(n => n["id"]!.Value<Guid>() == middle)["hasChildren"]!.Value<bool>());
+    }
+
     private static Guid? organizationId;
 
     // Made once: a second organization with the same NIP is refused.
