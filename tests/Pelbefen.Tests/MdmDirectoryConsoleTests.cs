@@ -690,6 +690,18 @@ public class MdmDirectoryConsoleTests
         Assert.Contains("The value &#x27;none&#x27; is not valid for Id.", refused.GetProperty("Html").GetString());
     }
 
+    [Fact]
+    public async Task MobileDevicePolicy_KeepsItsWipeThreshold_OnItsEditForm_BehindTheLicenceCheck()
+    {
+        var policy = (PolicyVM)Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.Create()))).Model!;
+        policy.Name = "KL wipe policy";
+        policy.PasswordPolicyParams.maxFailedAttemptsForWipe = 10;
+        Assert.True(Success(await console.CallAsync<PoliciesController, IActionResult>(c => c.Create(policy))));
+        var id = (await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.All(new DataSourceRequest())))).Single(x => x.Name == "KL wipe policy").Id!.Value;
+        var edit = (PolicyVM)Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => c.Edit(id))).Model!;
+        Assert.Equal(10, edit.PasswordPolicyParams.maxFailedAttemptsForWipe);
+    }
+
     /// <summary>A third person and two groups (objectClass group, a global security groupType as Active Directory gives every group) of two members each, Anna Smith in both.</summary>
     private static readonly string GroupsLdif = $"""
         dn: cn=Mary Major,ou=People,{LdapServer.Suffix}
