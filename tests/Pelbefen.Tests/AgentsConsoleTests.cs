@@ -774,6 +774,17 @@ public class AgentsConsoleTests
         Assert.Equal(new[] { agentId }, (Guid[])(await queued.ExecuteScalarAsync())!);
     }
 
+    [Fact]
+    public async Task Agent_AssignedAConfigurationGroupThatIsGone_IsToldItFailed()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var assigned = await DashboardsReportsConsoleTests.GetJsonAsync(browser, $"/WindowsAgents/AssignConfiguration?agentIds={agentId}&configurationGroupId={Guid.NewGuid()}");
+
+        Assert.False(assigned.Value<bool>("Succeed"), assigned.ToString());
+    }
+
     /// <summary>A conditional group made through its dialog, its members taken by the membership run (started and signalled here, as the fixture starts no background service).</summary>
     private async Task<string> ConditionalGroupAsync(HttpClient browser, string name, string filters)
     {
