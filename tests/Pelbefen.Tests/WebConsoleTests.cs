@@ -305,6 +305,18 @@ public class WebConsoleTests
         Assert.True(failures.IsEmpty, string.Join("\n", failures));
     }
 
+    [Fact]
+    public async Task SignInPage_OpenedWithAutomaticSignInTurnedOff_AsAfterA401_ShowsTheSignInFormOfTheDefaultTenant()
+    {
+        using var browser = console.CreateBrowser();
+
+        var (status, page) = await FollowAsync(browser, await browser.GetAsync("/Accounts/Login?disableAutomaticLogin=true"));
+
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains("name=\"UserName\"", page);
+        Assert.Contains("name=\"DralaDexId\"", page);
+    }
+
     internal static Task<HttpResponseMessage> SignInAsync(HttpClient browser, string loginPage, string userName, string password)
     {
         var tenant = Regex.Match(loginPage, "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"|value=\"([^\"]*)\"[^>]*name=\"DralaDexId\"");
