@@ -622,6 +622,26 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task BatchActionDefinition_EditedWithScriptTextAndNoFileYet_RefersToThatScript()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        const string batParams = "Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Parameters.AgentActionTypeDistributeAndExecuteBatchFileParamsVM";
+        var name = "Bat " + Guid.NewGuid().ToString("N")[..6];
+        var created = JObject.Parse(await (await browser.PostAsync("/AgentActionDefinition/Create", new MultipartFormDataContent { { new StringContent(batParams), "Type" }, { new StringContent(name), "Name" }, { new StringContent("1"), "FileUpload.MaxFileCount" }, { new StringContent("echo created"), "Editor.Value" } })).Content.ReadAsStringAsync());
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        var id = created.Value<string>("id")!;
+
+        // The form posts no file id when the script is typed in the editor rather than uploaded.
+        var edited = await browser.PostAsync("/AgentActionDefinition/Edit", new MultipartFormDataContent { { new StringContent(id), "Id" }, { new StringContent(batParams), "Type" }, { new StringContent(name), "Name" }, { new StringContent("1"), "FileUpload.MaxFileCount" }, { new StringContent("echo edited"), "Editor.Value" } });
+        Assert.Contains("true", await edited.Content.ReadAsStringAsync());
+
+        var grid = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentActionDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
+        var script = JObject.Parse(grid["Data"]!.Single(x => x.Value<string>("Id") == id).Value<string>("Parameters")!).Value<string>("BatResourceId");
+        Assert.NotNull(script);
+        Assert.Contains("echo edited", await browser.GetStringAsync($"/FileResources/FilePreview?id={script}"));
+    }
+
+    [Fact]
     public async Task TaskPath_WithAnActionNode_IsRemovedWithItsTaskDefinitions()
     {
         var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
