@@ -1706,4 +1706,13 @@ public class ServiceDeskConsoleTests
         Assert.False(string.IsNullOrEmpty(index), $"no attribute labelled {label}");
         Set(form, $"Attributes[{index}].{valueField}", value);
     }
+
+    [Fact]
+    public async Task IssueKanban_OpenedForAViewThatNoLongerExists_ShowsTheBoard()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var response = await browser.GetAsync($"/Issues/Kanban?viewDefinitionId={Guid.NewGuid()}");
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+    }
 }
