@@ -916,6 +916,21 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal(new[] { ids[0] }, mapped.EnumerateArray().Select(c => c.GetProperty("Id").GetString()));
     }
 
+    [Fact]
+    public async Task OrganizationChart_WithNoPersonChosen_ListsThePersonsOfTheOrganization()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var id = (await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Ewa", ["LastName"] = "Wykresowa" })).GetProperty("id").GetString()!;
+        var organization = await CreateOrganizationAsync(browser, "Firma Wykresu " + Guid.NewGuid().ToString("N")[..6], "Radom");
+        await PostFormAsync(browser, $"/OrganizationPersons/Create?personId={id}", "/OrganizationPersons/Create", new() { ["OrganizationId"] = organization });
+
+        var chart = await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.OrganizationPersonsController, Microsoft.AspNetCore.Mvc.JsonResult>(c =>
+            c.GetOrganizationPersonsChart(new Kendo.Mvc.UI.DataSourceRequest(), Guid.Parse(organization), null));
+
+        var rows = ((Kendo.Mvc.UI.DataSourceResult)chart.Value!).Data.Cast<Pelbefen.Web.DTO.Core.OrganizationPerson.OrganizationChartPersonDto>();
+        Assert.Contains(rows, row => row.Person.Id == Guid.Parse(id));
+    }
+
     /// <summary>Creates a text attribute, or a select (multi, 7, unless told) over the given dictionary, through the screen's form and adds it to the default form of the type in its designer.</summary>
     internal static async Task AddAttributeToTheFormAsync(HttpClient browser, string screen, int formType, string name, string? dictionaryId = null, string controlType = "7")
     {
