@@ -1563,6 +1563,32 @@ public class ServiceDeskConsoleTests
         Assert.Contains(nodes, n => n.GetProperty("TranslatedName").ValueKind == JsonValueKind.String && n.GetProperty("TranslatedName").GetString() == name);
     }
 
+    [Fact]
+    public async Task IssueTemplate_WithAnImagePastedInItsDescription_KeepsTheImageAsAnAttachmentLink()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Screenshot " + Guid.NewGuid().ToString("N")[..6];
+
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueTemplates/SelectBaseParams"));
+        var form = Form(page);
+        Set(form, "Name", name);
+        var issueType = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Body).Single(f => f.Key == "IssueTypeId").Value;
+        Set(form, "IssueTypeId", issueType);
+        Assert.True((await PostAsync(browser, "/IssueTemplates/SelectBaseParams", form)).RootElement.GetProperty("Success").GetBoolean());
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+        form = Form(page);
+        SetAttribute(page, form, "Topic", "StringValue", name + " topic");
+        SetAttribute(page, form, "Description", "StringValue", "<p>See the screen:<img src=\"data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==\"></p>");
+        Set(form, "Name", name);
+        var saved = await PostAsync(browser, "/IssueTemplates/Create", form);
+        Assert.True(saved.RootElement.TryGetProperty("Succeed", out var succeed) && succeed.GetBoolean(), saved.RootElement.ToString());
+
+        // The stored description points at the uploaded image instead of holding its data.
+        var description = await ScalarAsync<string>($"SELECT i.\"Description\" FROM \"Issue\" i JOIN \"IssueTemplate\" t ON t.\"IssueId\" = i.\"Id\" WHERE t.\"Name\" = '{name}'");
+        Assert.Contains("cid:", description);
+        Assert.DoesNotContain("base64", description);
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
