@@ -1589,6 +1589,31 @@ public class ServiceDeskConsoleTests
         Assert.DoesNotContain("base64", description);
     }
 
+    [Fact]
+    public async Task Issue_ForTwoReportersAddedAsParentOfAnother_IsMadeForEachAsItsParent()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (child, _, _) = await CreateIssueAsync(browser);
+        var other = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Olga", ["LastName"] = "Reporter" })).Value<string>("id")!;
+        var subject = "Outage " + Guid.NewGuid().ToString("N")[..8];
+
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+        var form = Form(page);
+        SetAttribute(page, form, "Topic", "StringValue", subject);
+        SetAttribute(page, form, "Description", "StringValue", "Both lost the network.");
+        var reporter = form.Single(f => f.Key.EndsWith(".Attribute.Name") && f.Value == "IssueReporter").Key.Replace(".Attribute.Name", "");
+        form.Add(new(reporter + ".IdValueList", other));
+        Set(form, "IssueParentId", child);
+        Set(form, "AddAsParent", "true");
+        var answer = await PostAsync(browser, "/Issues/Create", form);
+        Assert.True(answer.RootElement.TryGetProperty("success", out var success) && success.GetBoolean(), answer.RootElement.ToString());
+
+        var parents = await PostAsync(browser, $"/Issues/AllRelatedParentIssues?issueId={child}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Equal(2, parents.RootElement.GetProperty("Data").EnumerateArray().Count(row => row.GetProperty("Subject").GetString() == subject));
+        var children = await PostAsync(browser, $"/Issues/AllRelatedIssues?issueId={child}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.DoesNotContain(children.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Subject").GetString() == subject);
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
