@@ -1,7 +1,7 @@
 namespace Pelbefen.Shared
 {
     /// <summary>
-    /// File name differs from class name; these ids key default grid layouts.
+    /// These ids key default grid layouts.
     /// </summary>
     public static class GridDefaultCode
     {
