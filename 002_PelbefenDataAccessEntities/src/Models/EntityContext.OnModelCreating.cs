@@ -282,7 +282,8 @@ namespace Pelbefen.DataAccess.Entities.Models
                     .HasForeignKey(d => d.DralaDexId);
             });
 
-            // The other pieces of the model configuration (EntityContext.4/.6/.7.cs).
+            // The other pieces of the model configuration (EntityContext.AssetsAndKnowledgeBase.cs,
+            // .IssuesStructuresAndPersons.cs, .MailUsersAndAgents.cs).
             OnModelCreatingAssetsAndKnowledgeBase(b);
             OnModelCreatingIssuesStructuresAndPersons(b);
             OnModelCreatingMailUsersAndAgents(b);
