@@ -16,7 +16,7 @@ namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        // IssueCommentFormFrameAddSave: written against another portal's comment services (Maps, _filesService, _attachmentService, CreateMultipleDraftAttachmentsCommand, AppConfig, IssueCommentFormVM.FileBag, IssueCommentClient.Create/Get) that this program lacks; nothing calls it; comments are added through AddComment (IssuesController.27.cs).
+        // IssueCommentFormFrameAddSave: written against another portal's comment services (Maps, _filesService, _attachmentService, CreateMultipleDraftAttachmentsCommand, AppConfig, IssueCommentFormVM.FileBag, IssueCommentClient.Create/Get) that this program lacks; nothing calls it; comments are added through AddComment (IssuesController.AddCommentAndStatus.cs).
         [HttpPost]
         [AutoValidateAntiforgeryToken]
         public async Task<IActionResult> IssueCommentFormFrameAddSave(IssueCommentFormVM comment)

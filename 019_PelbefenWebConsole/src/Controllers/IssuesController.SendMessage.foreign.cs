@@ -38,7 +38,7 @@ namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        // SendMessage: written against another comment API (IssueCommentTypeOptions, IssueCommentFormVM.DralaDexId/NotifyAssigns/HtmlEditorType, IssueCommentClient.CreateWithResponseAsync, GetResultFormViewName) that this program lacks; nothing calls it; comments are added through AddComment (IssuesController.27.cs).
+        // SendMessage: written against another comment API (IssueCommentTypeOptions, IssueCommentFormVM.DralaDexId/NotifyAssigns/HtmlEditorType, IssueCommentClient.CreateWithResponseAsync, GetResultFormViewName) that this program lacks; nothing calls it; comments are added through AddComment (IssuesController.AddCommentAndStatus.cs).
         [HttpPost]
         [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToAddIssueComments)]
         public async Task<IActionResult> SendMessage(IssueCommentFormVM comment)

@@ -52,7 +52,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // This stays null when no definition id is given. The builders then receive null
             // parameters, and the title becomes null.
-            // The widget data builders of IssuesController.19.cs read the issue from this field.
+            // The widget data builders of IssuesController.WidgetData.cs read the issue from this field.
             this.elementId = elementId;
 
             WidgetDefinitionDto widgetDefinition = null;

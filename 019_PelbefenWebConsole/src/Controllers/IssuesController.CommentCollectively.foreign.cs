@@ -40,7 +40,7 @@ namespace Pelbefen.Web.Console.Controllers
 {
 	public partial class IssuesController : FileUploadController
 	{
-	    // POST CommentCollectively: written against another comment command (CreateIssueCommentCommand.IssueAttachmentSource/NewFileAttachments/TempFileAttachmentsIds/Tagged*, IssueCommentFormVM.TaggedEmployees...) that this program lacks; the collective comment that builds is CollectiveComment (IssuesController.21.cs).
+	    // POST CommentCollectively: written against another comment command (CreateIssueCommentCommand.IssueAttachmentSource/NewFileAttachments/TempFileAttachmentsIds/Tagged*, IssueCommentFormVM.TaggedEmployees...) that this program lacks; the collective comment that builds is CollectiveComment (IssuesController.CloseAllAndCollectiveComment.cs).
 		[AuthorizePolice(PermissionCode.PossibilityToAddIssueComments)]
 		[HttpPost]
 		public async Task<IActionResult> CommentCollectively(IssueCollectiveCommentFormVM model)
