@@ -147,7 +147,7 @@ public partial class AssetsController : FileUploadController
         return await Edit(id, attrSystemCodeToDelete);
     }
 
-    // Edit(Guid, List<Guid>?): the copy that builds stands in AssetsController.10.cs
+    // Edit(Guid, List<Guid>?): the copy that builds stands in AssetsController.EditAndVisualize.cs
 
     [HttpPost]
     [AuthorizePolice(PermissionCode.AccessToAssetDetails)]
