@@ -13,7 +13,7 @@ namespace Pelbefen.Web.Console.Helpers
         /// </summary>
         public AutoMapProfile()
         {
-            // The maps of AutoMapProfile.12 (written there as a constructor of its own) run first, so a pair also mapped below keeps the map given below.
+            // The maps of AutoMapProfile.ArpScans (written there as a constructor of its own) run first, so a pair also mapped below keeps the map given below.
             MapProfileObjects12();
             MapAMObjects();
             MapCMDBObjects();

@@ -122,7 +122,7 @@ namespace Pelbefen.Web.Console.Helpers
 
 
             CreateMap<DTO.AgentsInventory.SoftwareScan.ScanSoftwareDto, Models.AssetManagement.SoftwareScan.ScanSoftwareVM>();
-            // The ScanArpDto => ScanArpVM map stands twice; the copy that builds is in AutoMapProfile.12.cs (its
+            // The ScanArpDto => ScanArpVM map stands twice; the copy that builds is in AutoMapProfile.ArpScans.cs (its
             // CVSS score and CVE description come from VulnerabilitiesCveRecord, which ScanARPRelationDto carries).
             CreateMap<DTO.AgentsInventory.SoftwareScan.ScanArpVulnerabilityDto, Models.AssetManagement.SoftwareScan.ScanArpVulnerabilityVM>();
             CreateMap<DTO.AgentsInventory.SoftwareScan.UniqueArpDto, Models.AssetManagement.SoftwareScan.UniqueArpVM>();
