@@ -87,7 +87,7 @@ namespace Pelbefen.Web.Console.Helpers
         /// Automapper profile configuration between VMs, Request Commands and DTO
         /// <see href="https://docs.automapper.org/en/latest/Getting-started.html#setting-up-your-profiles" />
         /// </summary>
-        private void MapProfileObjects10()
+        private void MapAllModules()
         {     
 
             // ErrorMessage exists only on the view model and is set by the console, not by the

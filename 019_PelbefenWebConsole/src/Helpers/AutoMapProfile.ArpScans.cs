@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Helpers
 {
 	public partial class AutoMapProfile : Profile
 	{
-		private void MapProfileObjects12()
+		private void MapArpScans()
 		{
 			// The map of DeviceDiscoveryResultGenericDto<DeviceDto> is left out: neither it nor DeviceDiscoveryResultGenericVM stands in this tree.
 			CreateMap<ScanArpDto, ScanArpDisplayVM>();

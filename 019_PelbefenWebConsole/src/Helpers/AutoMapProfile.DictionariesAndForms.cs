@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Helpers
 {
     public partial class AutoMapProfile : Profile
     {
-        private void MapProfileObjects11()
+        private void MapDictionariesAndForms()
         {
 
 

@@ -14,7 +14,7 @@ namespace Pelbefen.Web.Console.Helpers
         public AutoMapProfile()
         {
             // The maps of AutoMapProfile.ArpScans (written there as a constructor of its own) run first, so a pair also mapped below keeps the map given below.
-            MapProfileObjects12();
+            MapArpScans();
             MapAMObjects();
             MapCMDBObjects();
 
