@@ -23,17 +23,17 @@ namespace Pelbefen.Web.API.Helpers
         {
             // A header named like the culture cookie takes precedence over Accept-Language. Any
             // value in it is enough, and an unmatched value falls back to en.
-            if (context.Request.Headers.TryGetValue(CookieRequestCultureProvider.DefaultCookieName, out var cooklisys))
+            if (context.Request.Headers.TryGetValue(CookieRequestCultureProvider.DefaultCookieName, out var cultureHeaderValues))
             {
                 // Substring tests in fixed order: pl wins over en when both appear anywhere in the
                 // value.
-                if (cooklisys.Any(x => x.Contains("pl"))) return LanguageCode.PL_PL;
-                if (cooklisys.Any(x => x.Contains("en"))) return LanguageCode.EN_US;
-                if (cooklisys.Any(x => x.Contains("es"))) return LanguageCode.ES_ES;
-                if (cooklisys.Any(x => x.Contains("de"))) return LanguageCode.DE_DE;
-                if (cooklisys.Any(x => x.Contains("fr"))) return LanguageCode.FR_FR;
-                if (cooklisys.Any(x => x.Contains("vi"))) return LanguageCode.VI_VN;
-                if (cooklisys.Any(x => x.Contains("nl"))) return LanguageCode.NL_NL;
+                if (cultureHeaderValues.Any(x => x.Contains("pl"))) return LanguageCode.PL_PL;
+                if (cultureHeaderValues.Any(x => x.Contains("en"))) return LanguageCode.EN_US;
+                if (cultureHeaderValues.Any(x => x.Contains("es"))) return LanguageCode.ES_ES;
+                if (cultureHeaderValues.Any(x => x.Contains("de"))) return LanguageCode.DE_DE;
+                if (cultureHeaderValues.Any(x => x.Contains("fr"))) return LanguageCode.FR_FR;
+                if (cultureHeaderValues.Any(x => x.Contains("vi"))) return LanguageCode.VI_VN;
+                if (cultureHeaderValues.Any(x => x.Contains("nl"))) return LanguageCode.NL_NL;
                 return LanguageCode.EN_US;
             }
             else
