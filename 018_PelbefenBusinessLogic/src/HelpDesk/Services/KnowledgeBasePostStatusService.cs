@@ -176,8 +176,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             await _context.CommitAsync();
 
             //Update shared tags and audiance groups.
-            var askeResult = await _context.KnowledgeBasePostTag.GetAllForPostAsNoTrackingAsync(post.Id);
-            List<KnowledgeBasePostTag>? tags = (from t in askeResult.Data
+            var postTagsResult = await _context.KnowledgeBasePostTag.GetAllForPostAsNoTrackingAsync(post.Id);
+            List<KnowledgeBasePostTag>? tags = (from t in postTagsResult.Data
                                                 select new KnowledgeBasePostTag
                                                 {
                                                     // The links get new ids because the version's own
@@ -192,8 +192,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 await _context.KnowledgeBasePostTag.AddAsync(t);
             }
 
-            var agaskeResult = await _context.KnowledgeBasePostUserConditionalGroupRepository.GetAllForPostAsNoTrackingAsync(post.Id);
-            var userconditionalgroups = (from t in agaskeResult.Data
+            var postGroupsResult = await _context.KnowledgeBasePostUserConditionalGroupRepository.GetAllForPostAsNoTrackingAsync(post.Id);
+            var userconditionalgroups = (from t in postGroupsResult.Data
                                            select new KnowledgeBasePostUserConditionalGroup
                                            {
                                                Id = Guid.NewGuid(),
