@@ -24,10 +24,10 @@ public class GetTALBEDEXSlaResolutionReportDataListQueryHandler(
     public async Task<ICommandResult> Handle(GetTALBEDEXSlaResolutionReportDataListQuery request, CancellationToken cancellationToken)
     {
         var issueAccessLevels = await conditionalService.GetIssueDataAccessLevels();
-        var guardgeReportDataItems = await (new ServiceDeskCustomReportDataBuilder(context, userService))
+        var reportDataItems = await (new ServiceDeskCustomReportDataBuilder(context, userService))
             .TALBEDEXSlaResolutionReport(request, issueAccessLevels, request.UnitType, request.UnitTypeMask);
 
-        var reportDataResult = new DataAccessResult<TALBEDEXSlaResolutionReportDataDto>(guardgeReportDataItems);
+        var reportDataResult = new DataAccessResult<TALBEDEXSlaResolutionReportDataDto>(reportDataItems);
         // Total count is forced to 0, so paging callers cannot rely on it for this report.
         reportDataResult.SetTotalCount(0);
 
