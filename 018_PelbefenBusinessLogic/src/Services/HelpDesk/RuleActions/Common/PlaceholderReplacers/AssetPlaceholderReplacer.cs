@@ -132,23 +132,23 @@ public class AssetPlaceholderReplacer(DAOContext context) : BasePlaceholderRepla
         text = text.Replace(prefix + "Id}", item?.Id.ToString() ?? "");
 
         // A single person replacer is reused for every person-valued field on the asset.
-        var personReplacerReplacer = new PersonPlaceholderReplacer(_context);
+        var personReplacer = new PersonPlaceholderReplacer(_context);
 
         // Each dotted prefix is replaced before its bare form, so nested placeholders like
         // "{Asset.UsedBy.<field>}" are handled first and are not taken over by the bare
         // "{Asset.UsedBy" pass that follows.
-        text = await personReplacerReplacer.Replace(prefix + "UsedBy.", text, item?.UsedById);
-        text = await personReplacerReplacer.Replace(prefix + "UsedBy", text, item?.UsedById);
-        text = await personReplacerReplacer.Replace(prefix + "OldUsedBy.", text, item?.OldUsedById);
-        text = await personReplacerReplacer.Replace(prefix + "OldUsedBy", text, item?.OldUsedById);
-        text = await personReplacerReplacer.Replace(prefix + "ManagedBy.", text, item?.ManagedById);
-        text = await personReplacerReplacer.Replace(prefix + "ManagedBy", text, item?.ManagedById);
-        text = await personReplacerReplacer.Replace(prefix + "ReceiptConfirmationBy.", text, item?.ReceiptConfirmationById);
-        text = await personReplacerReplacer.Replace(prefix + "ReceiptConfirmationBy", text, item?.ReceiptConfirmationById);
-        text = await personReplacerReplacer.Replace(prefix + "ReturnConfirmationBy.", text, item?.ReturnConfirmationById);
-        text = await personReplacerReplacer.Replace(prefix + "ReturnConfirmationBy", text, item?.ReturnConfirmationById);
-        text = await personReplacerReplacer.Replace(prefix + "LiquidatedBy.", text, item?.LiquidatedById);
-        text = await personReplacerReplacer.Replace(prefix + "LiquidatedBy", text, item?.LiquidatedById);
+        text = await personReplacer.Replace(prefix + "UsedBy.", text, item?.UsedById);
+        text = await personReplacer.Replace(prefix + "UsedBy", text, item?.UsedById);
+        text = await personReplacer.Replace(prefix + "OldUsedBy.", text, item?.OldUsedById);
+        text = await personReplacer.Replace(prefix + "OldUsedBy", text, item?.OldUsedById);
+        text = await personReplacer.Replace(prefix + "ManagedBy.", text, item?.ManagedById);
+        text = await personReplacer.Replace(prefix + "ManagedBy", text, item?.ManagedById);
+        text = await personReplacer.Replace(prefix + "ReceiptConfirmationBy.", text, item?.ReceiptConfirmationById);
+        text = await personReplacer.Replace(prefix + "ReceiptConfirmationBy", text, item?.ReceiptConfirmationById);
+        text = await personReplacer.Replace(prefix + "ReturnConfirmationBy.", text, item?.ReturnConfirmationById);
+        text = await personReplacer.Replace(prefix + "ReturnConfirmationBy", text, item?.ReturnConfirmationById);
+        text = await personReplacer.Replace(prefix + "LiquidatedBy.", text, item?.LiquidatedById);
+        text = await personReplacer.Replace(prefix + "LiquidatedBy", text, item?.LiquidatedById);
 
         var organizationalStructurePlaceholderReplacer = new OrganizationalStructurePlaceholderReplacer(_context);
 
