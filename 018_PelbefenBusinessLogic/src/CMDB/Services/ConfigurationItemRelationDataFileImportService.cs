@@ -334,15 +334,15 @@ using Person = Pelbefen.Domain.Entities.Users.Person;
                         } else if (parametrValue == "EMail") {
                             // Only contacts linked to at least one person are considered, and the
                             // first linked person of the first matching contact is used.
-                            var contek = this.contacts.Where(x => x.EmailAddress != null && x.EmailAddress.ToUpper() == _propertyValue.ToUpper() && x.ContactRelation.Any(cr => cr.PersonId != null)).FirstOrDefault();
-                            if (contek != null)
-                                personId = contek.ContactRelation.Where(cr => cr.PersonId != null).Select(cr => cr.PersonId).FirstOrDefault();
+                            var contact = this.contacts.Where(x => x.EmailAddress != null && x.EmailAddress.ToUpper() == _propertyValue.ToUpper() && x.ContactRelation.Any(cr => cr.PersonId != null)).FirstOrDefault();
+                            if (contact != null)
+                                personId = contact.ContactRelation.Where(cr => cr.PersonId != null).Select(cr => cr.PersonId).FirstOrDefault();
                         } else if (parametrValue == "Mobile phone number") {
                             // Phone numbers must match exactly apart from letter case, so "+48
                             // 600" and "+48600" do not match.
-                            var contek = this.contacts.Where(x => x.MobilePhone != null && x.MobilePhone.ToUpper() == _propertyValue.ToUpper() && x.ContactRelation.Any(cr => cr.PersonId != null)).FirstOrDefault();
-                            if (contek != null)
-                                personId = contek.ContactRelation.Where(cr => cr.PersonId != null).Select(cr => cr.PersonId).FirstOrDefault();
+                            var contact = this.contacts.Where(x => x.MobilePhone != null && x.MobilePhone.ToUpper() == _propertyValue.ToUpper() && x.ContactRelation.Any(cr => cr.PersonId != null)).FirstOrDefault();
+                            if (contact != null)
+                                personId = contact.ContactRelation.Where(cr => cr.PersonId != null).Select(cr => cr.PersonId).FirstOrDefault();
                         }
 
                         if (personId != null) {
