@@ -41,21 +41,21 @@ namespace Pelbefen.DataAccess.Entities.Models
                 // FindExtension returns null when Npgsql was not configured, and the next line
                 // would then throw.
                 var baseConnection = optionsBuilder.Options.FindExtension<NpgsqlOptionsExtension>();
-                var npqsqlBuilder = new NpgsqlConnectionStringBuilder(baseConnection!.ConnectionString);
+                var npgsqlBuilder = new NpgsqlConnectionStringBuilder(baseConnection!.ConnectionString);
                 // Each tenant gets its own database named after the base one, e.g. "Main" becomes
                 // "Main_<DralaDexId>".
-                npqsqlBuilder.Database = ($"{npqsqlBuilder.Database}_{DralaDexId}");
+                npgsqlBuilder.Database = ($"{npgsqlBuilder.Database}_{DralaDexId}");
 
                 // Calling UseNpgsql again replaces the supplied connection string with the tenant
                 // one.
-                optionsBuilder.UseNpgsql(npqsqlBuilder.ConnectionString, options =>
+                optionsBuilder.UseNpgsql(npgsqlBuilder.ConnectionString, options =>
                 {
                     options.EnableRetryOnFailure();
 
                     // The first search-path entry decides where the migrations history table goes,
                     // e.g. "tenant,public" gives "tenant". Without a search path the provider
                     // default is kept.
-                    string? schemaList = npqsqlBuilder.SearchPath;
+                    string? schemaList = npgsqlBuilder.SearchPath;
                     var schema = schemaList?.Split(',')?[0];
 
                     if (schema is not null)
