@@ -43,7 +43,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 // Filter values are upper-cased once here so the name filter below can match
                 // regardless of case.
-                var v = x.Value?.ToString().ToString().ToUpper() ?? "";
+                var v = x.Value?.ToString().ToUpper() ?? "";
 
                 if (x.Member == nameof(IssuePreview.LastPreview))
                 {
