@@ -41,19 +41,19 @@ public partial class IssueStatusLastChangedDateDifferenceCondition : IssueCondit
             // falls through to false.
             if (_params.Operator == ">")
             {
-                return (int)(first - second).Value.Days > rightTime;
+                return (first - second).Value.Days > rightTime;
             }
             if (_params.Operator == "<")
             {
-                return (int)(first - second).Value.Days < rightTime;
+                return (first - second).Value.Days < rightTime;
             }
             else if (_params.Operator == ">=")
             {
-                return (int)(first - second).Value.Days >= rightTime;
+                return (first - second).Value.Days >= rightTime;
             }
             else if (_params.Operator == "<=")
             {
-                return (int)(first - second).Value.Days <= rightTime;
+                return (first - second).Value.Days <= rightTime;
             }
             else if (_params.Operator == "=")
             {
