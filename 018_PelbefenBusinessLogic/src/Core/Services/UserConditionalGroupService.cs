@@ -819,36 +819,36 @@ namespace Pelbefen.BusinessLogic.Core.Services
 			=> this.GetAccessLevelsForUserAndManagersDeputedBy(this.GetUserGroupDataAccessLevel, UserGroupDataAccessLevel.GetAccessLevelTypes());
 
 		/// <summary>
-		/// kbParams is passed through unchanged. Only the organisational-unit parameters are
+		/// userGroupParams is passed through unchanged. Only the organisational-unit parameters are
 		/// resolved into ids.
 		/// </summary>
 		async Task<List<UserGroupDataAccessLevel>> GetUserGroupDataAccessLevel(Guid personId, List<DataAccessLevelParameters>? parameters = null)
 		{
-			UserGroupDataAccessLevelParams? kbParams = parameters.OfType<UserGroupDataAccessLevelParams>().FirstOrDefault();
-			UserGroupFromOrganizationalUnitDataAccessLevelParams? kbouParams = parameters.OfType<UserGroupFromOrganizationalUnitDataAccessLevelParams>().FirstOrDefault();
+			UserGroupDataAccessLevelParams? userGroupParams = parameters.OfType<UserGroupDataAccessLevelParams>().FirstOrDefault();
+			UserGroupFromOrganizationalUnitDataAccessLevelParams? organizationalUnitParams = parameters.OfType<UserGroupFromOrganizationalUnitDataAccessLevelParams>().FirstOrDefault();
 
-			if (kbouParams?.MyOrganizationalUnits ?? false)
+			if (organizationalUnitParams?.MyOrganizationalUnits ?? false)
 				foreach (Guid id in await context.OrganizationPersonRepository.GetAllPersonOrganizationalUnitIds(personId))
 				{
 					List<Guid> children = await context.OrganizationalStructuresRepository.GetAllByParentIdRecursive(id);
-					kbouParams.AllowedOrganizationalUnits.Add(id);
-					kbouParams.AllowedOrganizationalUnits.AddRange(children);
+					organizationalUnitParams.AllowedOrganizationalUnits.Add(id);
+					organizationalUnitParams.AllowedOrganizationalUnits.AddRange(children);
 				}
 
-			if (kbouParams is not null)
-				await this.FillAllowedOrganizationalUnitsAsync(kbouParams, personId);
+			if (organizationalUnitParams is not null)
+				await this.FillAllowedOrganizationalUnitsAsync(organizationalUnitParams, personId);
 
-			var kbAccessLevels = new List<UserGroupDataAccessLevel>(1)
+			var userGroupAccessLevels = new List<UserGroupDataAccessLevel>(1)
 		{
 			new UserGroupDataAccessLevel(personId)
 			{
-				UserGroupAccessLevel = kbParams,
-				UserGroupFromOrganizationalUnitAccessLevel = kbouParams,
+				UserGroupAccessLevel = userGroupParams,
+				UserGroupFromOrganizationalUnitAccessLevel = organizationalUnitParams,
 				AccessLevel = parameters[0].AccessLevel
 			}
 		};
 
-			return kbAccessLevels;
+			return userGroupAccessLevels;
 		}
 
 		public Task<List<IssueCategoryDataAccessLevel>> GetIssueCategoryDataAccessLevel()
@@ -886,31 +886,31 @@ namespace Pelbefen.BusinessLogic.Core.Services
 
 		async Task<List<ReportDataAccessLevel>> GetReportDataAccessLevel(Guid personId, List<DataAccessLevelParameters>? parameters = null)
 		{
-			var kbAccessLevels = new ReportDataAccessLevel(personId)
+			var reportAccessLevel = new ReportDataAccessLevel(personId)
 			{
 				ReportAccesslevel = parameters.OfType<ReportDataAccessLevelParams>().FirstOrDefault(),
 				ReportWithAuthorOrganizationalUnitDataAccessLevel = parameters.OfType<ReportWithAuthorOrganizationalUnitDataAccessLevelParams>().FirstOrDefault(),
 				ReportWithUserDataAccessLevel = parameters.OfType<ReportWithUserDataAccessLevelParams>().FirstOrDefault()
 			};
-			kbAccessLevels.AccessLevel = parameters[0].AccessLevel;
+			reportAccessLevel.AccessLevel = parameters[0].AccessLevel;
 
 			// The person's own units are added first, then the hierarchy fill below expands and
 			// deduplicates them.
-			if (kbAccessLevels.ReportWithAuthorOrganizationalUnitDataAccessLevel?.MyOrganizationalUnits ?? false)
+			if (reportAccessLevel.ReportWithAuthorOrganizationalUnitDataAccessLevel?.MyOrganizationalUnits ?? false)
 			{
 				List<Guid> myUnits = (await context.PersonDAORepository.GetAsNoTrackingAsync(personId, new DataQuery().AddWith("UserGroupMember").AddWith("OrganizationPerson")))!.Data[0].OrganizationPerson.Select(x => x.OrganizationalStructureId).Where(x => x.HasValue).Select(x => x.Value).ToList();
-				kbAccessLevels.ReportWithAuthorOrganizationalUnitDataAccessLevel.AllowedOrganizationalUnits.AddRange(myUnits);
+				reportAccessLevel.ReportWithAuthorOrganizationalUnitDataAccessLevel.AllowedOrganizationalUnits.AddRange(myUnits);
 			}
 
-			if (kbAccessLevels.ReportWithAuthorOrganizationalUnitDataAccessLevel != null)
-				await this.FillAllowedOrganizationalUnitsAsync(kbAccessLevels.ReportWithAuthorOrganizationalUnitDataAccessLevel, personId);
+			if (reportAccessLevel.ReportWithAuthorOrganizationalUnitDataAccessLevel != null)
+				await this.FillAllowedOrganizationalUnitsAsync(reportAccessLevel.ReportWithAuthorOrganizationalUnitDataAccessLevel, personId);
 
-			var kbAccessLevelsList = new List<ReportDataAccessLevel>(1)
+			var reportAccessLevels = new List<ReportDataAccessLevel>(1)
 		{
-			kbAccessLevels
+			reportAccessLevel
 		};
 
-			return kbAccessLevelsList;
+			return reportAccessLevels;
 		}
 
 		public Task<List<DomainControllerDataAccessLevel>> GetDomainControllerDataAccessLevel()
