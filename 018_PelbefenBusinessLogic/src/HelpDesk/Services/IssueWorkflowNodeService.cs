@@ -146,11 +146,11 @@ public class IssueWorkflowNodeService
 
         if (p.IssueLastAssignedPerson)
         {
-            Guid? ilap = await context.PersonDAORepository.GetLastAssignedPersonIdOfIssue(initIssue.Id);
+            Guid? lastAssignedPersonId = await context.PersonDAORepository.GetLastAssignedPersonIdOfIssue(initIssue.Id);
 
-            if (ilap != null)
+            if (lastAssignedPersonId != null)
             {
-                result.Add((Guid)ilap);
+                result.Add((Guid)lastAssignedPersonId);
             }
         }
 
@@ -175,11 +175,11 @@ public class IssueWorkflowNodeService
 
         if (p.IssueLastAssignedObserver)
         {
-            Guid? ilao = await context.IssueRepository.GetLastAssignedObserverId(initIssue.Id);
+            Guid? lastAssignedObserverId = await context.IssueRepository.GetLastAssignedObserverId(initIssue.Id);
 
-            if (ilao != null)
+            if (lastAssignedObserverId != null)
             {
-                result.Add((Guid)ilao);
+                result.Add((Guid)lastAssignedObserverId);
             }
         }
 
@@ -532,11 +532,11 @@ public class IssueWorkflowNodeService
 
         if (p.IssueLastAssignedPerson)
         {
-            Guid? ilap = await context.PersonDAORepository.GetLastAssignedPersonIdOfIssue(initIssue.Id);
+            Guid? lastAssignedPersonId = await context.PersonDAORepository.GetLastAssignedPersonIdOfIssue(initIssue.Id);
 
-            if (ilap != null)
+            if (lastAssignedPersonId != null)
             {
-                result.Add((Guid)ilap);
+                result.Add((Guid)lastAssignedPersonId);
             }
         }
 
@@ -550,11 +550,11 @@ public class IssueWorkflowNodeService
 
         if (p.IssueLastAssignedObserver)
         {
-            Guid? ilao = await context.IssueRepository.GetLastAssignedObserverId(initIssue.Id);
+            Guid? lastAssignedObserverId = await context.IssueRepository.GetLastAssignedObserverId(initIssue.Id);
 
-            if (ilao != null)
+            if (lastAssignedObserverId != null)
             {
-                result.Add((Guid)ilao);
+                result.Add((Guid)lastAssignedObserverId);
             }
         }
 
