@@ -280,17 +280,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         return;
 
                     // Reached at the top unit. If childId is not a unit at all, nothing is added.
-                    var abc = await _context.OrganizationalStructure.Where(x => x.Id == childId).Select(x => new { x.OrganizationId, x.DomainControllerId }).FirstOrDefaultAsync();
-                    if (abc != null)
+                    var topUnit = await _context.OrganizationalStructure.Where(x => x.Id == childId).Select(x => new { x.OrganizationId, x.DomainControllerId }).FirstOrDefaultAsync();
+                    if (topUnit != null)
                     {
-                        if (abc.DomainControllerId.HasValue)
+                        if (topUnit.DomainControllerId.HasValue)
                         {
-                            result.Add(abc.DomainControllerId.Value);
+                            result.Add(topUnit.DomainControllerId.Value);
                         }
                     }
-                    if (abc != null)
+                    if (topUnit != null)
                     {
-                        Guid organizationId = abc.OrganizationId;
+                        Guid organizationId = topUnit.OrganizationId;
                         result.Add(organizationId);
                     }
                 }
