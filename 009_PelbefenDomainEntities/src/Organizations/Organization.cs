@@ -218,13 +218,12 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
                             origAttributeValue = new OrganizationAttributeValue { Id = Guid.NewGuid(), DralaDexId = this.DralaDexId };
                         }
 
-                        var tmp = origAttributeValue;
-                        tmp.AttributeId = a.AttributeId;
-                        tmp.DataType = (AttributeDataType)a.DataType;
-                        tmp.StringValue = val;
+                        origAttributeValue.AttributeId = a.AttributeId;
+                        origAttributeValue.DataType = (AttributeDataType)a.DataType;
+                        origAttributeValue.StringValue = val;
                         if (!this.AttributeValues.Any(c => c.AttributeId == a.AttributeId && c.StringValue == val))
                         {
-                            this.AttributeValues.Add(tmp);
+                            this.AttributeValues.Add(origAttributeValue);
                         }
                     }
 
