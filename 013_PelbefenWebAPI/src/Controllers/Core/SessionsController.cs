@@ -1199,7 +1199,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                 )).Data;
                 foreach (var accessGroup in accessGroups)
                 {
-                    var addeff = new UserConcreteDataAccessGroup()
+                    var concreteAccessGroup = new UserConcreteDataAccessGroup()
                     {
                         Id = Guid.NewGuid(),
                         DralaDexId = userIdentity.DralaDexId,
@@ -1207,7 +1207,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                         UserConditionalDataAccessGroupId = accessGroup.Id
                     };
 
-                    await context.UserConcreteDataAccessGroupRepository.AddAsync(addeff);
+                    await context.UserConcreteDataAccessGroupRepository.AddAsync(concreteAccessGroup);
 
                     foreach (var accessLevel in accessGroup.DataAccessLevels)
                     {
