@@ -165,8 +165,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
                 await context.FormDefinitionRepository.EditAsync(form);
             }
-            var anses = (await context.FormDefinitionRepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, new DataQuery())).Data;
-            foreach (var form in anses)
+            var workPositionForms = (await context.FormDefinitionRepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, new DataQuery())).Data;
+            foreach (var form in workPositionForms)
             {
                 form.Default = form.SystemFormCode != null || form.Default;
                 form.Agent = true;
