@@ -156,12 +156,12 @@ namespace Pelbefen.BusinessLogic.Services.Common.Protocols
             if (type == ProtocolType.DocumentUsageProtocol || type == ProtocolType.HandOverProtocol)
             {
                 var dictOldUsedBy = await context.AssetRepository.GetAllAssetssGroupedByOldUsedBy(objectIds);
-                foreach (var avks in dictOldUsedBy)
+                foreach (var oldUsedByGroup in dictOldUsedBy)
                 {
                     // The objectIds field is overwritten with the group's asset ids, because
                     // PrepareAssetsProtocolBuilder reads that field; after the loop, the field
                     // holds only the last group's ids.
-                    objectIds = avks.Value;
+                    objectIds = oldUsedByGroup.Value;
                     // The post-increment passes the current number, then advances it for the next
                     // group.
                     result.Add(await GenerateSingleAssetProtcol(autoNumber++));
