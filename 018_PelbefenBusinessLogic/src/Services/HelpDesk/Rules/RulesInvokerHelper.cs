@@ -16,14 +16,14 @@ public static class RulesInvokerHelper
         await new RulesInvoker(EventType.UpdatedIssueStatus, new Issue(issueId), context, serviceProvider).Invoke();
         var childIssueIds = await context.IssueRepository.GetAllChildIssueIds(issueId);
         // Children see the change as a parent status update.
-        foreach (var issueu in childIssueIds){
-            await new RulesInvoker(EventType.UpdatedParentIssueStatus, new Issue(issueu), context, serviceProvider).Invoke();
+        foreach (var relatedIssueId in childIssueIds){
+            await new RulesInvoker(EventType.UpdatedParentIssueStatus, new Issue(relatedIssueId), context, serviceProvider).Invoke();
         }
 
         List<Guid> parentIssues = await context.IssueRepository.GetAllParentIssueIds(issueId);
         // Parents see the change as a child status update.
-        foreach (var issueu in parentIssues){
-            await new RulesInvoker(EventType.UpdatedChildIssueStatus, new Issue(issueu), context, serviceProvider).Invoke();
+        foreach (var relatedIssueId in parentIssues){
+            await new RulesInvoker(EventType.UpdatedChildIssueStatus, new Issue(relatedIssueId), context, serviceProvider).Invoke();
         }
 
     }
