@@ -52,16 +52,16 @@ public class DeleteUserConditionalDataAccessGroupCommandHandler : DeleteCommandH
 
 		// Delete child records
 
-		var r1 = (await _context.UserConcreteDataAccessLevelRepository.GetAllByUserConditionalDataAccessGroupAsync(request.Id)).Data;
+		var concreteAccessLevels = (await _context.UserConcreteDataAccessLevelRepository.GetAllByUserConditionalDataAccessGroupAsync(request.Id)).Data;
 		// Concrete access levels tied to the group are removed one at a time before the group
 		// itself. Removing the group first could leave these rows pointing at a group that no
 		// longer exists.
-		foreach (var item in r1) await _context.UserConcreteDataAccessLevelRepository.RemoveAsync(item.Id);
+		foreach (var item in concreteAccessLevels) await _context.UserConcreteDataAccessLevelRepository.RemoveAsync(item.Id);
 
-		var r2 = (await _context.UserConcreteDataAccessGroupRepository.GetAllByUserConditionalDataAccessGroupAsync(request.Id)).Data;
+		var concreteAccessGroups = (await _context.UserConcreteDataAccessGroupRepository.GetAllByUserConditionalDataAccessGroupAsync(request.Id)).Data;
 		// Concrete access groups are cleared in the same way. Both loops run before base.Handle,
 		// so if the base delete fails, these child rows are already gone.
-		foreach (var item in r2) await _context.UserConcreteDataAccessGroupRepository.RemoveAsync(item.Id);
+		foreach (var item in concreteAccessGroups) await _context.UserConcreteDataAccessGroupRepository.RemoveAsync(item.Id);
 
 		var result = await base.Handle(request, cancellationToken);
 		if (result.CommandStatus== ResultStatus.OK)
