@@ -109,13 +109,13 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
                 var q = new DataQuery();
                 q.AddWith("ConfigurationItemRelationType.Name.Entries");
 
-                var r1 = await this._context.CIRelationPermitRepository.GetAllForCITypeAsync(item.Id, q);
+                var relationPermits = await this._context.CIRelationPermitRepository.GetAllForCITypeAsync(item.Id, q);
 
                 string actRelationType = "";
 
                 // Permits are sorted by relation type so children of the same relation type are
                 // adjacent and grouped under one heading.
-                item.Relations = string.Join("", r1.Data.OrderBy(x => x.RelationType?.Id).Select(r =>
+                item.Relations = string.Join("", relationPermits.Data.OrderBy(x => x.RelationType?.Id).Select(r =>
                 {
                     var relType = r.RelationType?.Name?.GetText(this._context.UserLanguage);
                     var childType = r.ChildCIType?.Name?.GetText(this._context.UserLanguage);
