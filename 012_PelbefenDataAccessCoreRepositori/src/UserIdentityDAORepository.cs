@@ -362,8 +362,8 @@ public class UserIdentityDAORepository : CRUDDAORepository<Pelbefen.Domain.Entit
                 return y => y.UserIdentityRole.Any();
             }
             // Every other operator, such as equal-to, is treated as "has this role".
-            var id2 = new Guid(value);
-            return y => y.UserIdentityRole.Any(x => x.RoleId == id2);
+            var roleId = new Guid(value);
+            return y => y.UserIdentityRole.Any(x => x.RoleId == roleId);
         }
         else if (x.Member == "IsAgent")
         {
