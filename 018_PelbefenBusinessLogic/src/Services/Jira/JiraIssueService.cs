@@ -65,7 +65,7 @@ public class JiraIssueService
                 .GetBySystemCodeAsync(IssueAttachmentRelationContextCode.ContentAttachment)
                 .Result.Data!.FirstOrDefault()!;
 
-            Issue? issue1 = null!;
+            Issue? jiraIssue = null!;
             var issue = (await _context.IssueRepository.GetAsync(issueId)).Data?.FirstOrDefault();
             var attachments = _context.FileResourceRepository.GetAllAssociatedWithIssue(issue!.Id).Data;
             bool hasInlineContent = issue.IssueRelationIssue.Any(r => r.IssueRelationContextId == contentAttachmentRelation.Id);
@@ -93,15 +93,15 @@ public class JiraIssueService
             itemToUpdate = await issueAction.ReplacePlaceholderFields(itemToUpdate, LanguageCode.EN_US,
                 new FieldsWithPlaceholdersOptions(issueId));
 
-            issue1 = _jiraClient.CreateIssue(selectedProject.Key);
-            issue1.Type = selectedIssueType;
-            issue1.Priority = issuePriorities.FirstOrDefault(x => x.Id == @params.IssuePriorityId);
-            issue1.Summary = itemToUpdate.Subject;
-            issue1.Description = itemToUpdate.Contents;
+            jiraIssue = _jiraClient.CreateIssue(selectedProject.Key);
+            jiraIssue.Type = selectedIssueType;
+            jiraIssue.Priority = issuePriorities.FirstOrDefault(x => x.Id == @params.IssuePriorityId);
+            jiraIssue.Summary = itemToUpdate.Subject;
+            jiraIssue.Description = itemToUpdate.Contents;
             // Replaces each HTML image with "PELBEFEN_IMG_START:<name>:PELBEFEN_IMG_END", where
             // name is the last path segment of src without "cid:". For example, "cid:foo/bar.png"
             // becomes "PELBEFEN_IMG_START:bar.png:PELBEFEN_IMG_END".
-            issue1.Description = issue1.Description.StripHtmlAndTryReplaceImages(node =>
+            jiraIssue.Description = jiraIssue.Description.StripHtmlAndTryReplaceImages(node =>
             {
                 const string startMarker = "PELBEFEN_IMG_START:";
                 var src = node.Attributes["src"]?.Value?.Replace("cid:", "").Split('/').LastOrDefault() ?? "bad image";
@@ -113,8 +113,8 @@ public class JiraIssueService
             if (!_isCloud)
             {
                 assigned = !string.IsNullOrEmpty(@params.AssgineeId);
-                issue1.Assignee = assigned ? @params.AssgineeId : null;
-                issue1.Reporter = @params.ReporterId;
+                jiraIssue.Assignee = assigned ? @params.AssgineeId : null;
+                jiraIssue.Reporter = @params.ReporterId;
             }
 
             var tempoPluginKey = await _context.Configuration.GetValueByKey(ConfigurationKey.JiraTempoAccountFieldId);
@@ -122,7 +122,7 @@ public class JiraIssueService
             // skipped when either the field id or the account is empty.
             if (!string.IsNullOrEmpty(tempoPluginKey) && !string.IsNullOrEmpty(@params.JiraTempoUserId))
             {
-                issue1.CustomFields.AddById(tempoPluginKey, @params.JiraTempoUserId);
+                jiraIssue.CustomFields.AddById(tempoPluginKey, @params.JiraTempoUserId);
             }
 
             if (@params.ComponentIds != null)
@@ -134,27 +134,27 @@ public class JiraIssueService
                     var component = projectComponents.FirstOrDefault(c => c.Id == componentId);
                     if (component != null)
                     {
-                        issue1.Components.Add(component);
+                        jiraIssue.Components.Add(component);
                     }
                 }
             }
 
             // The issue has to be saved first so that it has a key for the remote link and the
             // reporter change.
-            await issue1.SaveChangesAsync();
+            await jiraIssue.SaveChangesAsync();
 
             if (!@params.RemoteLinkIsNullOrEmpty())
             {
-                await issue1.AddRemoteLinkAsync(@params.RemoteLink!, @params.RemoteLinkTitle);
-                await issue1.SaveChangesAsync();
+                await jiraIssue.AddRemoteLinkAsync(@params.RemoteLink!, @params.RemoteLinkTitle);
+                await jiraIssue.SaveChangesAsync();
             }
 
             if (_isCloud && !string.IsNullOrEmpty(@params.ReporterId))
             {
-                await ChangeReporterAsync(issue1.Key!.Value, @params.ReporterId);
+                await ChangeReporterAsync(jiraIssue.Key!.Value, @params.ReporterId);
             }
 
-            return (issue1, assigned, null);
+            return (jiraIssue, assigned, null);
         }
         catch (Exception ex)
         {
