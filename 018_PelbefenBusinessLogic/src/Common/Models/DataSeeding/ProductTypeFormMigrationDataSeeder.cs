@@ -21,14 +21,14 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             FormAttribute? productTypeAttribute = null;
-            var t1 = context.UserLanguage switch
+            var productTypeLabel = context.UserLanguage switch
             {
                 LanguageCode.EN_US => "Product type",
                 LanguageCode.PL_PL => "Typ produktu",
                 LanguageCode.DE_DE => "Produkttyp",
                 _ => "Product type",
             };
-            var t2 = context.UserLanguage switch
+            var formNameFormat = context.UserLanguage switch
             {
                 LanguageCode.EN_US => "Form for {0}",
                 LanguageCode.PL_PL => "Formularz dla {0}",
@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var form = new FormDefinition()
                 {
                     Id = Guid.NewGuid(),
-                    Name = string.Format(t2, pType.Name?.GetText(context.UserLanguage) ?? "unknown")  ,
+                    Name = string.Format(formNameFormat, pType.Name?.GetText(context.UserLanguage) ?? "unknown")  ,
                     Module = 3,
                     BusinessObject = 54,
                     Default = false,
@@ -92,7 +92,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var cond = new FormDefinitionCondition()
                 {
                     Id = Guid.NewGuid(),
-                    Name = t1 + $" ({pType.Name?.GetText(context.UserLanguage) ?? "unknown"})",
+                    Name = productTypeLabel + $" ({pType.Name?.GetText(context.UserLanguage) ?? "unknown"})",
                     LeftOperandValue = "ProductType.Id",
                     Operator = "IN",
                     RightOperandValue = JsonConvert.SerializeObject(new Pelbefen.Domain.Entities.Forms.ArrayData<Guid>(pType.Id)),
