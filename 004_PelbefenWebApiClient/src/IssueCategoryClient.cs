@@ -94,9 +94,7 @@ namespace Pelbefen.Web.ApiClient
         public async Task<IssueCategoryDto?> GetIssueCategoryAsync(Guid issueCategoryId)
         {
             // The id goes into the route path, not the query string.
-            var v = await _client.GetAsync<IssueCategoryDto>($"{_routeUri}/{issueCategoryId}");
-
-            return v;
+            return await _client.GetAsync<IssueCategoryDto>($"{_routeUri}/{issueCategoryId}");
         }
         public async Task<IssueCategoryDto?> GetIssueCategoryByExternalKey(string externalKey)
         {
