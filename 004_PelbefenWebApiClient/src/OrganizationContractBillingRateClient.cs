@@ -134,8 +134,7 @@ namespace Pelbefen.Web.ApiClient
             var routeUri = _routeUri + "/GetFirstForIssue";
             // The result is returned as the ApiResponse gets converted to the DTO, with no status
             // check of its own.
-            var r = await _client.GetAsync<OrganizationContractBillingRateDto>(routeUri.SetQueryParams(new GetOrganizationContractBillingRateFirstForIssueQuery { IssueId = issueId }).ToString());
-            return r;
+            return await _client.GetAsync<OrganizationContractBillingRateDto>(routeUri.SetQueryParams(new GetOrganizationContractBillingRateFirstForIssueQuery { IssueId = issueId }).ToString());
         }
     }
 }
