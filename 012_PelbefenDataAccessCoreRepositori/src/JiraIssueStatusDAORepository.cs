@@ -21,9 +21,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         private IQueryable<JiraIssueStatusEF> CreateBaseQueryForGetAll(DataQuery dataQuery)
         {
-            var q = GetEntityRepository();
-
-            return q;
+            return GetEntityRepository();
         }
         public async Task<DataAccessResult<JiraIssueStatusListDto>> GetAllForListAsync(DataQuery dataQuery)
         {
