@@ -25,9 +25,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public Task<Guid> GetIdByKey(string projectKey) => GetEntityRepository().Where(x => x.Key == projectKey).Select(x => x.Id).FirstOrDefaultAsync();
         private IQueryable<JiraProjectEF> CreateBaseQueryForGetAll(DataQuery dataQuery)
         {
-            var q = GetEntityRepository();
-
-            return q;
+            return GetEntityRepository();
         }
         public async Task<DataAccessResult<JiraProjectListDto>> GetAllForListAsync(DataQuery dataQuery)
         {
