@@ -117,8 +117,7 @@ public class RuleDefinitionsController : NewCRUDController<
 	[HttpGet("GetExistingRuleNameForAction")]
 	public async Task<ActionResult<string>> GetExternalKey([FromQuery] GetExistingRuleNameForActionQuery q)
 	{
-		var r = await _mediator.Send(q);
-		return r;
+		return await _mediator.Send(q);
 	}
 
 	/// <summary>
