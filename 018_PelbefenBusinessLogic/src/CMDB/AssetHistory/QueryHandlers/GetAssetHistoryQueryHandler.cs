@@ -34,8 +34,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetHistory.QueryHandlers
             {
                 // A missing AssetId is reported with InternalServerError status and a message
                 // naming the parameter.
-                var o = new CommandResult(ResultStatus.InternalServerError, "Parameter AssetId is required.");
-                return o;
+                return new CommandResult(ResultStatus.InternalServerError, "Parameter AssetId is required.");
             }
         }
     }
