@@ -64,14 +64,14 @@ public static class IPv4AddressExtesions
 
     public static int ToBits(this IPAddress address)
     {
-        var dd = 0;
-        foreach (var temp in address.GetAddressBytes())
+        var setBitCount = 0;
+        foreach (var addressByte in address.GetAddressBytes())
         {
-            var bin = Convert.ToString(temp, 2).Select(x => x.ToString()).ToArray();
-            for (var j = 0; j < bin.Length; j++) dd += Convert.ToByte(bin[j]); //total number of 1's
+            var bin = Convert.ToString(addressByte, 2).Select(x => x.ToString()).ToArray();
+            for (var j = 0; j < bin.Length; j++) setBitCount += Convert.ToByte(bin[j]); //total number of 1's
         }
 
-        return dd;
+        return setBitCount;
     }
 
     public static uint ToInt(this IPAddress address)
