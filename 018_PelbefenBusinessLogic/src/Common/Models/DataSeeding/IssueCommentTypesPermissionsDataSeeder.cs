@@ -18,15 +18,15 @@ public class IssueCommentTypesPermissionsDataSeeder : IDataSeeder
     {
         var parentPermission = (await context.Permissions.GetAll(16)).Data.FirstOrDefault();
 
-        var permission718 = new Permission(718, PermissionCode.FullAccessToIssueCommentType.ToString(), context.DralaDexId)
+        var permission718 = new Permission((int)PermissionCode.FullAccessToIssueCommentType, PermissionCode.FullAccessToIssueCommentType.ToString(), context.DralaDexId)
         {
             ParentId = parentPermission!.Id,
             Children = new()
             {
-                new Permission(686, PermissionCode.AccessToPreviewIssueCommentTypeList.ToString(), context.DralaDexId),
-                new Permission(687, PermissionCode.PossibilityToAddIssueCommentType.ToString(), context.DralaDexId),
-                new Permission(688, PermissionCode.PossibilityToEditIssueCommentType.ToString(), context.DralaDexId),
-                new Permission(689, PermissionCode.PossibilityToRemoveIssueCommentType.ToString(), context.DralaDexId)
+                new Permission((int)PermissionCode.AccessToPreviewIssueCommentTypeList, PermissionCode.AccessToPreviewIssueCommentTypeList.ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.PossibilityToAddIssueCommentType, PermissionCode.PossibilityToAddIssueCommentType.ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.PossibilityToEditIssueCommentType, PermissionCode.PossibilityToEditIssueCommentType.ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.PossibilityToRemoveIssueCommentType, PermissionCode.PossibilityToRemoveIssueCommentType.ToString(), context.DralaDexId)
             }
         };
 
