@@ -35,7 +35,7 @@ public class IssueCommentAttributeDataSeeder : IDataSeeder
 
         // Dodaj uprawnienie 505 do istniejącego drzewka
         var permissionsModule = (await context.Permissions.GetAll(106)).Data.FirstOrDefault();
-        var permission505 = new Permission(505, PermissionCode.PossibilityToSetIssueStatusInComment.ToString(), context.DralaDexId)
+        var permission505 = new Permission((int)PermissionCode.PossibilityToSetIssueStatusInComment, PermissionCode.PossibilityToSetIssueStatusInComment.ToString(), context.DralaDexId)
         {
             ParentId = permissionsModule!.Id
         };
