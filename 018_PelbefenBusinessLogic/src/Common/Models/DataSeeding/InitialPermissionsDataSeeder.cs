@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The single root of the tree. All other permissions are attached beneath it further
             // down, so it is the only object handed to AddAsync.
-            var systemPermission = new Permission(1, nameof(PermissionCode.AccessToEntireSystem), context.DralaDexId, null);
+            var systemPermission = new Permission((int)PermissionCode.AccessToEntireSystem, nameof(PermissionCode.AccessToEntireSystem), context.DralaDexId, null);
 
             // Nesting comes from the Children initialisers, not from the numbers. The first
             // constructor argument is not in position order: 215 precedes 205, and 383 to 385 sit
