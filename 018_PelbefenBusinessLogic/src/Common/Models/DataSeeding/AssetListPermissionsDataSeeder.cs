@@ -16,7 +16,7 @@ public class AssetListPermissionsDataSeeder : IDataSeeder
     {
         // If no permission has code 606, parentId is null and the first parentId.Value throws
         // InvalidOperationException before anything is added.
-        Guid? parentId = await context.Permissions.GetPermissionIdByCode(606);
+        Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssets);
 
         // Each child permission is keyed by its enum value and named by its enum member name, so
         // renaming a member changes the stored name.
