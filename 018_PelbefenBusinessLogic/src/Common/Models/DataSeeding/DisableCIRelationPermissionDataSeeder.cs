@@ -10,7 +10,7 @@ public class DisableCIRelationPermissionDataSeeder : IDataSeeder
     {
         // The new permission is placed in the group found by code 682; if none is found the group
         // id stays null.
-        Guid? permissionGroupIdForAddon = await context.Permissions.GetPermissionIdByCode(682);
+        Guid? permissionGroupIdForAddon = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToConfigurationItems);
         Permission permission = Permission.CreateSystem(PermissionCode.PossibilityToDisableCIRelation, permissionGroupIdForAddon, context.DralaDexId);
         await context.Permissions.AddAsync(permission);
         // Committed first so the permission exists before admin role links are added to it.
