@@ -16,7 +16,7 @@ public class HelpdeskDataFileImportPermissionDataSeeder : IDataSeeder
     {
         //HELPDESK
 
-        var groupHelpdesk = await context.Permissions.GetPermissionIdByCode(16);
+        var groupHelpdesk = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToHelpDesk);
         // Assumes permission 16 exists; if it is missing, the null-forgiving Value throws
         // InvalidOperationException before anything is added.
         await context.Permissions.AddAsync(PermissionInstance(PermissionCode.FullAccessToHelpdeskDataFileImport, groupHelpdesk!.Value));
