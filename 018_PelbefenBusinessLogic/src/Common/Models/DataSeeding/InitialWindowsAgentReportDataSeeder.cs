@@ -20,7 +20,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The parent permission is looked up by code and may be null, in which case the new
             // permission is created without a parent.
-            Guid? reportParentId = await context.Permissions.GetPermissionIdByCode(808);
+            Guid? reportParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToDesktopAgentsManagement);
             Permission permissionWindowsAgentReport = Permission.CreateSystem(PermissionCode.AccessToPreviewReportsList, reportParentId, context.DralaDexId);
             await context.Permissions.AddAsync(permissionWindowsAgentReport);
 
