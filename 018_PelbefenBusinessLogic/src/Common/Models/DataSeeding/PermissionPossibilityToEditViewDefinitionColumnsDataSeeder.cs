@@ -15,7 +15,7 @@ public class PermissionPossibilityToEditViewDefinitionColumnsDataSeeder : IDataS
 
         // The parent must already exist; if the lookup returns null, the null-forgiving Value
         // access throws before anything is added.
-        var parentId = await context.Permissions.GetPermissionIdByCode(16);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToHelpDesk);
         await context.Permissions.AddAsync(Create(permissiongCode, parentId!.Value, context));
         // Committed before granting, so the role service can find the new permission row by its
         // code.
