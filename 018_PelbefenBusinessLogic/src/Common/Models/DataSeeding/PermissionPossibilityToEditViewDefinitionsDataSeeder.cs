@@ -14,7 +14,7 @@ public class PermissionPossibilityToEditViewDefinitionsDataSeeder : IDataSeeder
         const PermissionCode permissiongCode = PermissionCode.PossibilityToEditViewDefinitions;
 
         // Throws if no permission with code 16 exists, because Value is read from a null result.
-        var parentId = await context.Permissions.GetPermissionIdByCode(16);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToHelpDesk);
         await context.Permissions.AddAsync(Create(permissiongCode, parentId!.Value, context));
         // The permission must be saved before the agent-role grant can refer to its code.
         await context.CommitAsync();
