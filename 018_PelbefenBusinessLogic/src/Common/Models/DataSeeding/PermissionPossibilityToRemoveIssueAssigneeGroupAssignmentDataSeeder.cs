@@ -15,7 +15,7 @@ public class PermissionPossibilityToRemoveIssueAssigneeGroupAssignmentDataSeeder
         const PermissionCode permissiongCode = PermissionCode.PossibilityToRemoveIssueAssigneeGroupAssignment;
 
         // The parent must exist; a null lookup result makes the Value access throw.
-        var parentId = await context.Permissions.GetPermissionIdByCode(106);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToIssues);
         await context.Permissions.AddAsync(Create(permissiongCode, parentId!.Value, context));
         // Saved first so the admin grant that follows can resolve the new permission.
         await context.CommitAsync();
