@@ -14,7 +14,7 @@ public class PermissionPossibilityToRemoveIssueObserverGroupAssignmentDataSeeder
     {
         const PermissionCode permissiongCode = PermissionCode.PossibilityToRemoveIssueObserverGroupAssignment;
 
-        var parentId = await context.Permissions.GetPermissionIdByCode(106);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToIssues);
         await context.Permissions.AddAsync(Permission.CreateSystem(permissiongCode, parentId!.Value, context.DralaDexId));
         // CommitAsync returns the number of saved rows; zero skips the role grant.
         var commitCount = await context.CommitAsync();
