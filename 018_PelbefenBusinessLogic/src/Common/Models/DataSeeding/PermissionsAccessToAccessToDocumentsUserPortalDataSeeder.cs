@@ -14,7 +14,7 @@ public class PermissionsAccessToAccessToDocumentsUserPortalDataSeeder : IDataSee
         const PermissionCode permissiongCode = PermissionCode.FullAccessToUserPortal;
 
         // Throws if the parent with code 554 is missing, since Value is read from a null result.
-        var parentId = await context.Permissions.GetPermissionIdByCode(554);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToUserPortal);
         await context.Permissions.AddAsync(Create(permissiongCode, parentId!.Value, context));
         await context.CommitAsync();
     }
