@@ -14,7 +14,7 @@ public class PermissionsAccessToPreviewPersonRelatedItemListDataSeeder : IDataSe
     {
         // One parent lookup is shared by all six children; a null result throws on the first Value
         // access.
-        var category = await context.Permissions.GetPermissionIdByCode(258);
+        var category = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersons);
 
         await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewPersonAbsenceList, category!.Value, context));
         await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewPersonRelatedAssetInUseList, category!.Value, context));
