@@ -14,7 +14,7 @@ public class PermissionsAddNewCIDataSeeder : IDataSeeder
     {
         const PermissionCode dataCategoryCode = PermissionCode.FullAccessToConfigurationItems;
 
-        var category = await context.Permissions.GetPermissionIdByCode(11);
+        var category = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDB);
         await context.Permissions.AddAsync(Create(dataCategoryCode, category!.Value, context));
 
         // This commit is required because the next lookup reads AddNewCI back from the database to
