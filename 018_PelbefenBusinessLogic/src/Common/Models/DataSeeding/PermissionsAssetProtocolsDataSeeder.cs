@@ -13,7 +13,7 @@ public class PermissionsAssetProtocolsDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         // Both children share this parent; a missing parent throws on the Value access.
-        var category = await context.Permissions.GetPermissionIdByCode(606);
+        var category = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssets);
 
         await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewAssetRelatedProtocolsList, category!.Value, context));
         await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewAssetRelatedProtocolsList, category!.Value, context));
