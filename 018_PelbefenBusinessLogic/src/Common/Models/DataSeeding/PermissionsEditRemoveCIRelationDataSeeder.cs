@@ -18,7 +18,7 @@ public class PermissionsEditRemoveCIRelationDataSeeder : IDataSeeder
 
 
         // If code 682 is missing, the Value access throws and nothing is added.
-        var addnewCategory = await context.Permissions.GetPermissionIdByCode(682); // CMDB Add New CI category
+        var addnewCategory = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToConfigurationItems); // CMDB Add New CI category
 
         await context.Permissions.AddAsync(Create(edit, addnewCategory!.Value, context));
         await context.Permissions.AddAsync(Create(remove, addnewCategory!.Value, context));
