@@ -72,11 +72,11 @@ public class NetworkDefinitionsController : BaseHorizonController
             var command = mapper.Map<CreateNetworkDefinitionCommand>(model);
             if (model.IsEntireSubnet)
             {
-                command.Ipv4Address2 = (string?)null;
+                command.Ipv4Address2 = null;
             }
             else
             {
-                command.SubnetMask = (string?)null;
+                command.SubnetMask = null;
             }
             await _networkDefinitionClient.CreateAsync(command);
         }
@@ -126,11 +126,11 @@ public class NetworkDefinitionsController : BaseHorizonController
             var command = mapper.Map<UpdateNetworkDefinitionCommand>(model);
             if (model.IsEntireSubnet)
             {
-                command.Ipv4Address2 = (string?)null;
+                command.Ipv4Address2 = null;
             }
             else
             {
-                command.SubnetMask = (string?)null;
+                command.SubnetMask = null;
             }
             await _networkDefinitionClient.UpdateAsync(command, model.Id.Value);
         }
