@@ -191,7 +191,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var command = new CreateOrganizationContractBillingRateCommand()
                 {
                     OrganizationIds = model.OrganizationIds,
-                    Id = (Guid)model.ContractBillingRate.Id,
+                    Id = model.ContractBillingRate.Id,
                     Name = model.ContractBillingRate.Name,
                     BillingKind = model.ContractBillingRate.BillingKind,
                     BillingPeriod = model.ContractBillingRate.BillingPeriod,
@@ -263,7 +263,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var command = new UpdateOrganizationContractBillingRateCommand()
                 {
-                    Id = (Guid)model.ContractBillingRate.Id,
+                    Id = model.ContractBillingRate.Id,
                     Name = model.ContractBillingRate.Name,
                     BillingKind = model.ContractBillingRate.BillingKind,
                     BillingPeriod = model.ContractBillingRate.BillingPeriod,
