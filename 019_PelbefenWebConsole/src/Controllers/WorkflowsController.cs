@@ -73,7 +73,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new DataSourceResult
             {
                 Data = result,
-                Total = (int)items.Metadata.Paging.Total
+                Total = items.Metadata.Paging.Total
             });
         }
 
@@ -117,7 +117,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new DataSourceResult
             {
                 Data = result,
-                Total = (int)items.Metadata.Paging.Total
+                Total = items.Metadata.Paging.Total
             });
         }
 
