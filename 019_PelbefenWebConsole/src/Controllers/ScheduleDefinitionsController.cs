@@ -36,8 +36,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            var resulta = await apiContext.ScheduleDefinition.GetAllAsync();
-            var all = resulta;
+            var all = await apiContext.ScheduleDefinition.GetAllAsync();
 
             var viewModel = mapper.Map<List<ScheduleDefinitionVM>>(all);
             return Json(all.ToDataSourceResult(request));
@@ -46,8 +45,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured]
         public async Task<List<ScheduleDefinitionVM>> GetAll()
         {
-            var resulta = await apiContext.ScheduleDefinition.GetAllAsync();
-            var all = resulta;
+            var all = await apiContext.ScheduleDefinition.GetAllAsync();
             return mapper.Map<List<ScheduleDefinitionVM>>(all);
         }
 
@@ -103,8 +101,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> Edit(Guid id)
         {
             var task =  apiContext.ScheduleDefinition.WithExcludedDates();
-            var resulta = await task.GetAsync(id);
-            var taskResult = resulta;
+            var taskResult = await task.GetAsync(id);
             var taskForView = mapper.Map<ScheduleDefinitionVM>(taskResult);
             var model = new ScheduleDefinitionFormVM() { ScheduleDefinition = taskForView };
             model.InitializeSelectList(taskSchedulerLocalizer);
