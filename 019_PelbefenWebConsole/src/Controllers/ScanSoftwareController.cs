@@ -77,8 +77,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> AllLastScanFiles([DataSourceRequest] DataSourceRequest request, List<Guid> filterOrganizationStructureIds = null)
         {  
-            var apiResponse = await apiContext.ScanFile.GetAllLast(Request, filterOrganizationStructureIds);
-            var response = apiResponse;
+            var response = await apiContext.ScanFile.GetAllLast(Request, filterOrganizationStructureIds);
             var vm = mapper.Map<List<ScanFileVM>>(response.Content);
 
             var result = new DataSourceResult()
@@ -92,8 +91,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> GetMobileAgentSoftwareScan([DataSourceRequest] DataSourceRequest request, Guid scanId, Guid? agentId, string searchPhrase)
         {
-            var apiResponse = await apiContext.ScanSoftware.GetMobileAgentAppScan(scanId, agentId, searchPhrase);
-            var response = apiResponse;
+            var response = await apiContext.ScanSoftware.GetMobileAgentAppScan(scanId, agentId, searchPhrase);
             var applications = response.Content.FirstOrDefault();
 
             var vm = new List<MobileDeviceAppVM>();
