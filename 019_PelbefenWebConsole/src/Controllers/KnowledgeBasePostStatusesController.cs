@@ -48,8 +48,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            var response = await apiContext.KnowledgeBasePostStatuses.GetAllAsync();
-            var statuses = response;
+            var statuses = await apiContext.KnowledgeBasePostStatuses.GetAllAsync();
             var list = _mapper.Map<List<KnowledgeBastPostStatusInlineVM>>(statuses);
             return Json(list);
         }
@@ -57,8 +56,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<JsonResult> GetAllForList([DataSourceRequest] DataSourceRequest request)
         {
-            var response = await apiContext.KnowledgeBasePostStatuses.GetAllAsync();
-            var statuses = response;
+            var statuses = await apiContext.KnowledgeBasePostStatuses.GetAllAsync();
             var list = _mapper.Map<List<KnowledgeBastPostStatusInlineVM>>(statuses);
 
             // The flat list is shaped for a tree widget, with Id as the key of each node.
