@@ -469,9 +469,9 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
             // The organization code title joins the asset organization label with the organization
             // code label from the location settings attributes; if that attribute is not found,
             // the fixed text "Organization code" is used instead.
-            var ocode = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Structures, BusinessObjectType.Location, false);
-            var originalcodeAttribute = ocode.FirstOrDefault(x => x.SystemAttributeCode == SystemAttributeCode.OrganizationCode);
-            columns.Add(new GridDataColumn("OrganizationCode").Titled(att.LabelTranslated + " - " + (originalcodeAttribute?.LabelTranslated ?? "Organization code")).Hide());
+            var locationAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Structures, BusinessObjectType.Location, false);
+            var organizationCodeAttribute = locationAttributes.FirstOrDefault(x => x.SystemAttributeCode == SystemAttributeCode.OrganizationCode);
+            columns.Add(new GridDataColumn("OrganizationCode").Titled(att.LabelTranslated + " - " + (organizationCodeAttribute?.LabelTranslated ?? "Organization code")).Hide());
         }
 
         columns.Add(new GridDataColumn("OrganizationalStructuresFormatted").AddOperator(FilterOperator.Contains).AddOperator(FilterOperator.IsEqualTo).ConfigureFromSystemAttribute(uniqueSysyemAttributes, SystemAttributeCode.AssetOrganizationalStructure).Hide().Template("ciOrganizationalStructureTemplate"));
