@@ -119,8 +119,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<JsonResult> AllWithLastPost([DataSourceRequest] DataSourceRequest request)
         {
-            var postsavail = await _apiContext.KnowledgeBasePostClient.GetLatestPostsInBasesAsync();
-            var knowledgeBasePostsDTOs = postsavail.Content.AsQueryable();
+            var latestPosts = await _apiContext.KnowledgeBasePostClient.GetLatestPostsInBasesAsync();
+            var knowledgeBasePostsDTOs = latestPosts.Content.AsQueryable();
 
             var bases = await _apiContext.KnowledgeBaseClient.GetAllAsync();
 
