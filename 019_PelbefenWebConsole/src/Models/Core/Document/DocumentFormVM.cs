@@ -51,7 +51,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 			this.Attributes = new();
 			foreach (FormAttributeDto attribute in attributeList)
 			{
-				FormAttributeValueVM val = mapper.Map<FormAttributeValueVM>((object)attribute);
+				FormAttributeValueVM val = mapper.Map<FormAttributeValueVM>(attribute);
 				val.AttributeIndex = this.Attributes.Count;
 
 				if (attribute.DefaultValue.HasValue())
@@ -161,7 +161,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 
 			foreach (FormAttributeDto attribute in attributesToAddFormAttributes)
 			{
-				FormAttributeValueVM val = mapper.Map<FormAttributeValueVM>((object)attribute);
+				FormAttributeValueVM val = mapper.Map<FormAttributeValueVM>(attribute);
 				if (attribute.DefaultValue.HasValue())
 				{
 					// Unlike the constructors, defaults here are taken as deserialized with no
@@ -198,7 +198,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 			// Starts from the configured field; the branches below fill the value from the
 			// matching document column, and any field that is not a system attribute falls through
 			// to the document's custom attribute values.
-			FormAttributeValueVM formAttributeValueVM = mapper.Map<FormAttributeValueVM>((object)a);
+			FormAttributeValueVM formAttributeValueVM = mapper.Map<FormAttributeValueVM>(a);
 			if (a.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentType)
 			{
 				// The document type id is taken from the document itself, so it is filled even
