@@ -186,18 +186,18 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
 
 			else if (a.Attribute.SystemAttributeCode == SystemAttributeCode.AssetPurchaseNetValue)
 			{
-				fav.NumericValue = (double?)asset.PurchaseNetValue;
+				fav.NumericValue = asset.PurchaseNetValue;
 				fav.StringValue = asset.PurchaseNetValue?.ToString();
 			}
 			else if (a.Attribute.SystemAttributeCode == SystemAttributeCode.AssetPurchaseVAT)
 			{
-				fav.NumericValue = (double?)asset.PurchaseVAT;
+				fav.NumericValue = asset.PurchaseVAT;
 				fav.StringValue = asset.PurchaseVAT?.ToString();
 			}
 
 			else if (a.Attribute.SystemAttributeCode == SystemAttributeCode.AssetPurchaseGrossValue)
 			{
-				fav.NumericValue = (double?)asset.PurchaseGrossValue;
+				fav.NumericValue = asset.PurchaseGrossValue;
 				fav.StringValue = asset.PurchaseGrossValue?.ToString();
 			}
 			else if (a.Attribute.SystemAttributeCode == SystemAttributeCode.AssetIMEINo)
@@ -350,7 +350,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
 				fav.BitValue = av?.BitValue;
 				fav.DictionaryValueId = av?.DictionaryValueId;
 				fav.DictionaryValueIds = av?.DictionaryValueIds;
-				fav.NumericValue = (double?)av?.NumericValue;
+				fav.NumericValue = av?.NumericValue;
 				fav.StringValue = av?.StringValue;
 				fav.StringValueList = av?.StringValueList;
 				fav.DecimalValue = av?.DecimalValue;
