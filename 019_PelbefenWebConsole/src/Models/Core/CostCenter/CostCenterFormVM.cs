@@ -52,7 +52,7 @@ public class CostCenterFormVM : ModalAttributeContentVM
 	public override void MapBaseData(BaseDto dto)
 	{
 		var costCenter = (CostCenterDto)dto;
-		CostCenterId = ((CostCenterDto)costCenter).Id;
+		CostCenterId = costCenter.Id;
 	}
 
 	/// <summary>
