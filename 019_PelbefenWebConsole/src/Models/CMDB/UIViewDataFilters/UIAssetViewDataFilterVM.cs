@@ -52,7 +52,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters
         /// The text comes from the wrapped model, so it reflects any property changes made through
         /// this object.
         /// </summary>
-        public override string GetFilterString() => ((DataFilter)model).GetFormattedString();
+        public override string GetFilterString() => model.GetFormattedString();
 
         public override DataFilter GetModel() => model;
     }
