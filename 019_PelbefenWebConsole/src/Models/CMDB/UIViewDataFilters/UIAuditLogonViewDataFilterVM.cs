@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters
             model = AuditLogonFilter.FromFilter(value)
         };
 
-        public override string GetFilterString() => ((DataFilter)model).GetFormattedString();
+        public override string GetFilterString() => model.GetFormattedString();
 
         public override DataFilter GetModel() => model;
     }
