@@ -42,7 +42,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters
             model = CIDataFilter.FromFilter(value)
         };
 
-        public override string GetFilterString() => ((DataFilter)model).GetFormattedString();
+        public override string GetFilterString() => model.GetFormattedString();
 
         public override DataFilter GetModel() => model;
     }
