@@ -77,7 +77,7 @@ namespace Pelbefen.Web.Console.Controllers
             var result = new Kendo.Mvc.UI.DataSourceResult
             {
                 Data = mapped,
-                Total = ((ApiResponse)response).Metadata.Paging.Total
+                Total = response.Metadata.Paging.Total
             };
             return Json(result);
         }
