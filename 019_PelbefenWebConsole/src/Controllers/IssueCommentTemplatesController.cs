@@ -115,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
                     InlineImageReplacingService imageReplacing = new InlineImageReplacingService(
                         apiContext: apiContext,
                         dralaDexId: User.GetDralaDexId().Value,
-                        helpDeskSharedLocalizer as IStringLocalizer
+                        helpDeskSharedLocalizer
                         );
 
                     CreateIssueCommentTemplateCommand creationCommand = mapper.Map<CreateIssueCommentTemplateCommand>(model);
@@ -189,7 +189,7 @@ namespace Pelbefen.Web.Console.Controllers
                     InlineImageReplacingService imageReplacing = new InlineImageReplacingService(
                         apiContext: apiContext,
                         dralaDexId: User.GetDralaDexId().Value,
-                        sharedLocalizer as IStringLocalizer
+                        sharedLocalizer
                         );
 
                     UpdateIssueCommentTemplateCommand updateCommand = mapper.Map<UpdateIssueCommentTemplateCommand>(model);
