@@ -93,11 +93,11 @@ namespace Pelbefen.Web.Console.Helpers
                 return await JsonNotSucceedPartial(viewName ?? "Clone", model);
             }
 
-            // The cast assumes a successful clone's content is the new object's Guid.
+            // A successful clone's content is the new object's Guid.
             return Json(new
             {
                 Succeed = true,
-                Id = (Guid)result.Content!
+                Id = result.Content!
             });
         }
 
