@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
                     var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     var dataOption = dict;
                     var dictionaryList = new SelectList(dataOption.Values, nameof(Pelbefen.Web.DTO.Settings.Dictionary.DictionaryValueDto.Id), nameof(Pelbefen.Web.DTO.Settings.Dictionary.DictionaryValueDto.Value));
-                    column = (GridDataColumn) new GridAttributeValueForeignColumn(attr, dictionaryList);
+                    column = new GridAttributeValueForeignColumn(attr, dictionaryList);
                 }
                 this.attributeValueColumns.Add(column);
             }
