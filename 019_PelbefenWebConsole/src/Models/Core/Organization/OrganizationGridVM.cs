@@ -76,8 +76,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
                 // value ids to display text.
                 if (attr.DictionaryDefinitionId.HasValue && attr.DataType == AttributeDataType.DictionaryValue)
                 {
-                    var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
-                    var dataOption = dict;
+                    var dataOption = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     var dictionaryList = new SelectList(dataOption.Values, nameof(Pelbefen.Web.DTO.Settings.Dictionary.DictionaryValueDto.Id), nameof(Pelbefen.Web.DTO.Settings.Dictionary.DictionaryValueDto.Value));
                     column = new GridAttributeValueForeignColumn(attr, dictionaryList);
                 }
