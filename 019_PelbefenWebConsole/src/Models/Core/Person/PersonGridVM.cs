@@ -72,8 +72,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
                 {
                     // The dictionary definition's Values become the foreign-key options, with Id
                     // as value and Value as text.
-                    var entity = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
-                    var dict = entity;
+                    var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     var dictVal = new SelectList(dict.Values, "Id", "Value");
                     col = new GridAttributeValueForeignColumn(attr, dictVal);
                 }
