@@ -75,8 +75,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
                 // option value. Both conditions must hold; a dictionary id on any other data type
                 // keeps a plain column.
                 if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.DictionaryValue) {
-                    var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
-                    var dictionary = dict;
+                    var dictionary = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     var translatedValues = new List<SelectListItem>();
                     foreach (var dictoinaryValue in dictionary.Values) {
                         var translatedValue = await translationService.Translate(dictoinaryValue.Value);
