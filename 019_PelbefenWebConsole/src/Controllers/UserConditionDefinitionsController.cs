@@ -459,10 +459,8 @@ namespace Pelbefen.Web.Console.Controllers
                 // The form attributes for organisations are loaded with their attribute details,
                 // so that the stored AttributeDefinitionId can be resolved to its data type and
                 // dictionary.
-                var formAttributeResult = await apiContext.FormAttributeClient.WithAttributes()
+                var allAttributeDefinitions = await apiContext.FormAttributeClient.WithAttributes()
                     .GetAllAsync(MHModule.Structures);
-
-                var allAttributeDefinitions = formAttributeResult;
 
                 // The attribute is searched among the form attributes of the organisation module,
                 // matched by the id kept on the condition.
@@ -475,9 +473,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     // The dictionary is read through the cached client. DictionaryDefinitionId
                     // must be set for a Dictionary attribute, or Value throws.
-                    var dictionaryResult = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId!.Value);
-
-                    var dictionary = dictionaryResult;
+                    var dictionary = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId!.Value);
 
                     // Each stored value is replaced by the id of the dictionary entry whose Value
                     // or id equals it (the editor stores ids, which the condition reads). Values
