@@ -195,8 +195,7 @@ namespace Pelbefen.Web.Console.Controllers
                     var createRelationCommand = model.GetCreateCIRelationCommand();
                     createRelationCommand.ParentCIId = selectedId;
                     createRelationCommand.AttributeValues = model.MappAttributes(mapper);
-                    var result = await _apiContext.CIRelations.CreateRelationsAsync(createRelationCommand);
-                    var response = result;
+                    var response = await _apiContext.CIRelations.CreateRelationsAsync(createRelationCommand);
                     var content = response != null ? response.Content.Select(x => x).ToList() : null;
                     if (content.Any())
                     {
