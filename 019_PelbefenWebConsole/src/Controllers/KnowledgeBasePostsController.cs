@@ -449,8 +449,7 @@ public class KnowledgeBasePostsController : FileUploadController
             var post  = await _apiContext.KnowledgeBasePostClient.GetAsync(id);
             var cmd   = mapper.Map<ArchiveKnowledgeBasePostCommand>(post);
             var res   = await _apiContext.KnowledgeBasePostClient.ArchiveAsync(cmd);
-            var model = res;
-            ApplyModelErrors(model);
+            ApplyModelErrors(res);
 
             if (!ModelState.IsValid)
             {
