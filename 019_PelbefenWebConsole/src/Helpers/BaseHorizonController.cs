@@ -591,9 +591,7 @@ namespace Pelbefen.Web.Console.Helpers
 
             await progressReport(0);
 
-            var (items, count) = await getDataFromPageAsync(1);
-            var coll = items;
-            var recordsCount = count;
+            var (coll, recordsCount) = await getDataFromPageAsync(1);
             // Property lookup uses the first item's type, so every page is assumed to share it; an
             // empty first page leaves the list empty.
             var dataType = coll?.Cast<object>().FirstOrDefault()?.GetType();
