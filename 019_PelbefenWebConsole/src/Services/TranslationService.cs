@@ -67,13 +67,13 @@ namespace Pelbefen.Web.Console.Services
             // the loop even when a replacement text contains a marker again.
             for (int i = 0; i < MaxReplacements; i++)
             { 
-                var markers = input.IndexOf("#{");
-                var markere = input.IndexOf("}");
+                var markerStart = input.IndexOf("#{");
+                var markerEnd = input.IndexOf("}");
                 // Only the first "#{" and the first "}" are used. If a stray "}" comes before
                 // "#{", the method stops and leaves any later markers in place.
-                if (markers == -1 || markere == -1 || markere <= markers)
+                if (markerStart == -1 || markerEnd == -1 || markerEnd <= markerStart)
                     return input;
-                var markerContent = input.Substring(markers, markere - markers + 1);
+                var markerContent = input.Substring(markerStart, markerEnd - markerStart + 1);
                 // Example: for "#{Title}" the lookup key is "Title".
                 var markerName = markerContent.Replace("#{", "").Replace("}", "");
                 // The "Translations" entry holds one list per tenant, so each tenant gets its own
