@@ -164,10 +164,10 @@ namespace Pelbefen.Web.Console.Controllers
 
             try
             {
-                var resulty = await _apiContext.KnowledgeBaseCategoryClient.CreateAsync(mapper.Map<CreateKnowledgeBaseCategoryCommand>(model));
+                var result = await _apiContext.KnowledgeBaseCategoryClient.CreateAsync(mapper.Map<CreateKnowledgeBaseCategoryCommand>(model));
                 // Errors returned by the API are copied into ModelState, so the IsValid check that
                 // follows catches server-side validation as well as binding errors.
-                ApplyModelErrors(resulty);
+                ApplyModelErrors(result);
 
                 if (!ModelState.IsValid)
                 {
