@@ -47,20 +47,20 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             // GRID with context
-            var userCandlg = await apiContext.UserIdentities
+            var identity = await apiContext.UserIdentities
                 .WithUserLogin()
                 .WithPerson()
                 .GetAsync(userIdentity.Value);
             // Logins with an empty username are dropped, so a user whose logins all lack names is
             // labelled by Name, or by the raw identity id when Name is null too.
-            var logins = userCandlg?.UserLogin?.Where(x => !string.IsNullOrEmpty(x.Username));
+            var logins = identity?.UserLogin?.Where(x => !string.IsNullOrEmpty(x.Username));
             // With logins "anna" and "a.smith" the grid subject becomes "anna, a.smith".
             var subject = logins != null && logins.Any()
                 ? string.Join(", ", logins.Select(x => x.Username).Where(x => !string.IsNullOrEmpty(x)))
-                : userCandlg?.Name ?? userIdentity.Value.ToString();
+                : identity?.Name ?? userIdentity.Value.ToString();
 
             return await GridResult(
-                new UserConditionalDataAccessGroupGridVM(userIdentity.Value, subject, userCandlg?.Person?.FullName),
+                new UserConditionalDataAccessGroupGridVM(userIdentity.Value, subject, identity?.Person?.FullName),
                 viewDefinitionId);
         }
 
