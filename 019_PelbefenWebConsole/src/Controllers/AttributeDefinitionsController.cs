@@ -456,11 +456,11 @@ namespace Pelbefen.Web.Console.Controllers
         }
         public virtual async Task<IActionResult> RemoveAttribute(Guid formAttributeId) 
         {
-            var statuCode = await _apiContext.FormDefinition.RemoveAttribute(formAttributeId);
+            var statusCode = await _apiContext.FormDefinition.RemoveAttribute(formAttributeId);
 
             // NotFound counts as success, so removing a form attribute that is already gone still
             // returns 204 and repeat calls do no harm.
-            switch (statuCode)
+            switch (statusCode)
             {
                 case System.Net.HttpStatusCode.NoContent:
                 case System.Net.HttpStatusCode.NotFound:
