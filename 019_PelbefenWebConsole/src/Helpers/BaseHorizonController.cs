@@ -609,7 +609,7 @@ namespace Pelbefen.Web.Console.Helpers
 
             while (true)
             {
-                var hastData = false;
+                var hasData = false;
                 foreach (var o in coll)
                 {
                     // Pre-increment: data starts on the row after the header, and rowIndex ends on
@@ -644,12 +644,12 @@ namespace Pelbefen.Web.Console.Helpers
                             /* Ignore */
                         }
                     }
-                    hastData = true;
+                    hasData = true;
                 }
 
                 // Only send progress report if some record has been updated and if the report has taken 5 seconds and some more since last time it was run.
                 // Sending a signal each record could cause timeout issues to clients.
-                if (hastData && watch.Elapsed > TimeSpan.FromSeconds(5)) // We have done some parsing and it has taken over 5 seconds.
+                if (hasData && watch.Elapsed > TimeSpan.FromSeconds(5)) // We have done some parsing and it has taken over 5 seconds.
                 {
                     // Restart timer
                     watch.Restart();
@@ -657,13 +657,13 @@ namespace Pelbefen.Web.Console.Helpers
                     // rowIndex counts rows written, with metadata it runs one higher.
                     await progressReport((int)((rowIndex / (double)recordsCount) * 100));
                 }
-                else if (!hastData) // We are done with the parsing
+                else if (!hasData) // We are done with the parsing
                 {
                     // Report 100%
                     await progressReport(100);
                 }
 
-                if (!hastData)
+                if (!hasData)
                     break;
 
                 // The page index is bumped before fetching, so pages 2, 3 and on follow the first.
