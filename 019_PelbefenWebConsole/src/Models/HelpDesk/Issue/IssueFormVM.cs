@@ -130,7 +130,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
             // The configuration items field falls back to its default only when the ticket has no
             // item selected, so a stored selection is never overwritten.
             if (
-                attribute.Attribute.SystemAttributeCode == (Guid)SystemAttributeCode.IssueConfigurationItems &&
+                attribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueConfigurationItems &&
                 attribute.DefaultValue.HasValue() &&
                 frmAttr.IdValueList?.Any() != true)
             {
