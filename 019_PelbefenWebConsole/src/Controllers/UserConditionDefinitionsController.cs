@@ -406,7 +406,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // The parsed object is dynamic, so a missing or mistyped property only fails at
                 // run time, during the assignments below.
-                dynamic parsedObject = JsonConvert.DeserializeObject(model) as dynamic;
+                dynamic parsedObject = JsonConvert.DeserializeObject(model);
                 conditionType = parsedObject.ConditionType;
                 // LeftOperandValue is set to an empty string so that every Contains check below
                 // fails. The type is then chosen only by conditionType. The whole JSON is passed
