@@ -31,7 +31,7 @@ public static class HttpRequestExtensions
     {
         // ViewBag.Theme takes precedence over the user's theme claim, and "PelbefenDefaultTheme"
         // is used when neither is set.
-        string themeName = (dynamic)viewContext.ViewBag.Theme ?? (request.HttpContext.User.GetThemeName() ?? "PelbefenDefaultTheme");
+        string themeName = viewContext.ViewBag.Theme ?? (request.HttpContext.User.GetThemeName() ?? "PelbefenDefaultTheme");
 
         // The dark-mode cookie only applies to the two default themes; any other theme ignores it.
         return request.IsDarkModeRequested() && (themeName == "PelbefenDefaultTheme" || themeName == "PelbefenDefaultThemeDark");
