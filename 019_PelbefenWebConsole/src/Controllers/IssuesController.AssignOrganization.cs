@@ -13,9 +13,9 @@ namespace Pelbefen.Web.Console.Controllers;
 
 public partial class IssuesController : FileUploadController
 {
-    // Approve: the copy that builds stands in Issue.IssuesController.cs
+    // Approve: the copy that builds stands in IssuesController.StatusActionsAndApprovals.cs
 
-    // ApproveAll: the copy that builds stands in Issue.IssuesController.cs
+    // ApproveAll: the copy that builds stands in IssuesController.StatusActionsAndApprovals.cs
 
     [HttpPost]
     public async Task<IActionResult> AssignOrganization(SelectIssueChildOrganizationVM model)
@@ -89,5 +89,5 @@ public partial class IssuesController : FileUploadController
         });
     }
 
-    // Cancel: the copy that builds (with its permission check) stands in Issue.IssuesController.cs
+    // Cancel: the copy that builds (with its permission check) stands in IssuesController.StatusActionsAndApprovals.cs
 }

@@ -40,10 +40,10 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        // Reject: the copy that builds stands in Issue.IssuesController.cs
+        // Reject: the copy that builds stands in IssuesController.StatusActionsAndApprovals.cs
 
-        // Resume: the copy that builds (with its permission check) stands in Issue.IssuesController.cs
+        // Resume: the copy that builds (with its permission check) stands in IssuesController.StatusActionsAndApprovals.cs
 
-        // Restore: the copy that builds (with its permission check) stands in Issue.IssuesController.cs
+        // Restore: the copy that builds (with its permission check) stands in IssuesController.StatusActionsAndApprovals.cs
     }
 }
