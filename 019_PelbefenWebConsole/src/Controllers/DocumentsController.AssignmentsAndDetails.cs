@@ -315,10 +315,10 @@ namespace Pelbefen.Web.Console.Controllers
                 // Refused access is split into two outcomes: a 404 status from this lookup yields
                 // NotFound, and any other status yields a notification plus Forbid. The lookup
                 // goes through the Issues client with the document id.
-                var ddd = await apiContext.Issues.GetWithResponseAsync(id);
+                var lookupResponse = await apiContext.Issues.GetWithResponseAsync(id);
 
 
-                if (ddd.StatusCode == System.Net.HttpStatusCode.NotFound)
+                if (lookupResponse.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
                     // A missing record is reported as 404 rather than 403, so the caller can tell
                     // a wrong id from a denied one.
