@@ -36,7 +36,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		/// Returns null when the issue is missing, has no priority, or has no name entry in the
 		/// user's language.
 		/// </summary>
-		public async Task<string> GetIssueTitleAsync(Guid issueId, LanguageCode userLanguage)
+		public async Task<string> GetIssuePriorityNameAsync(Guid issueId, LanguageCode userLanguage)
 		{
 			return await GetEntityRepository()
 			.Where(x => x.Id == issueId && x.IssuePriorityId.HasValue)
