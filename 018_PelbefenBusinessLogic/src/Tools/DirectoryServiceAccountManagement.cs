@@ -66,7 +66,7 @@ namespace Pelbefen.BusinessLogic.Tools
         {
             using (var ctx = new PrincipalContext(ContextType.Domain, domainName, domainUser.Container, userName, password))
             {
-                UserPrincipalEx user = new UserPrincipalEx(ctx, domainUser.Login, password, false);
+                UserPrincipalEx user = new UserPrincipalEx(ctx, domainUser.Login, domainUser.Password, false);
                 user.GivenName = domainUser.GivenName;
                 user.Surname = domainUser.SurName;
                 user.DisplayName = domainUser.DisplayName;
@@ -76,7 +76,7 @@ namespace Pelbefen.BusinessLogic.Tools
                 if (!string.IsNullOrEmpty(domainUser.Location)) user.PhysicalDeliveryOfficeName = domainUser.Location;
                 if (!string.IsNullOrEmpty(domainUser.Email)) user.EmailAddress = domainUser.Email;
 
-                user.SetPassword(password);
+                user.SetPassword(domainUser.Password);
                 user.Save();
 
                 if (mappings != null && mappings.Count > 0)
