@@ -102,7 +102,11 @@ namespace Pelbefen.Web.API.Helpers {
 				}
 			}
 			else if(httpContextAccessor.HttpContext!.Request.Headers.TryGetValue("ClientId", out var clientIdHeader)) {
-				if(Guid.TryParse(clientIdHeader.FirstOrDefault(), out var parsedClientId)) {
+				// The header names the caller's agent only when that agent was last seen at the
+				// caller's address, the same address the lookup below goes by.
+				if(Guid.TryParse(clientIdHeader.FirstOrDefault(), out var parsedClientId)
+					&& await context.AgentRepository.GetAgentLastIP(parsedClientId) is string lastIp
+					&& lastIp == httpContextAccessor.HttpContext!.Connection.RemoteIpAddress?.ToString()) {
 					agentId = parsedClientId;
 				}
 			}
