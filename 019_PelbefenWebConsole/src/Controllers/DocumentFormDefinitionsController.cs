@@ -131,7 +131,7 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		}
 		return Json(new { success = true });
 	}
-	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
+	[AuthorizePolice(PermissionCode.FullAccessToDocumentFormDefinitions)]
 	public async Task<IActionResult> Remove(Guid id)
 	{
 		var item = await apiContext.FormDefinition.GetAsync(id);
