@@ -129,6 +129,27 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task OrganizationPersonAttribute_IsKeptFromALoginThatMayOnlyViewAttributes_AndRemovedByTheAdmin()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+        var form = Fields(await Page(browser, "/OrganizationPersonAttributes/Create"));
+        form["Attribute.Name"] = "GRank" + suffix;
+        form["Attribute.DataTypeId"] = "3";
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = "Rank";
+        await AssertPostSucceedsAsync(browser, "/OrganizationPersonAttributes/Create", form);
+        var id = (await GridAsync(browser, "/OrganizationPersonAttributes/All")).Single(x => x.GetProperty("Name").GetString() == "GRank" + suffix).GetProperty("Id").GetString();
+
+        using (var viewer = await SignInHoldingOnlyAsync(browser, "fk.attributes" + suffix, PermissionCode.AccessToPreviewAttributeList))
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/OrganizationPersonAttributes/Remove?id={id}")).Headers.Location?.OriginalString);
+        Assert.Contains(await GridAsync(browser, "/OrganizationPersonAttributes/All"), x => x.GetProperty("Id").GetString() == id);
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/OrganizationPersonAttributes/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await GridAsync(browser, "/OrganizationPersonAttributes/All"), x => x.GetProperty("Id").GetString() == id);
+    }
+
+    [Fact]
     public async Task FormTab_CreatedOnAForm_ShowsOnTheFormDesigner_AndAConditionTypeIsChosen()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
+        [AuthorizePolice(PermissionCode.FullAccessToAttributes)]
         public override Task<IActionResult> Remove(Guid id)
         {
             return base.Remove(id);
