@@ -608,6 +608,26 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task NetworkDefinition_RemovedByALoginWithoutDataAccessToIt_IsKept()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var name = "Kept " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(admin, "/NetworkDefinitions/Create", new() { ["Name"] = name, ["Ipv4Address1"] = "127.0.0.1", ["Ipv4Address2"] = "127.0.0.1", ["IsEntireSubnet"] = "false" })).Succeeded());
+        var networkId = (await DashboardsReportsConsoleTests.GetJsonAsync(admin, "/NetworkDefinitions/AllForList"))["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Id");
+        // A role holding every permission its page offers, but no data access level for network definitions (the seeded one is the administrators').
+        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, "FK network remover role");
+        var offered = Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\"");
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", UsersAccessConsoleTests.Form(offered.Select(x => ("grantedPermissions", x.Groups[1].Value)).Prepend(("roleId", role)).ToArray()))).StatusCode);
+        await UsersAccessConsoleTests.CreateLoginAsync(admin, "fk.netremover", role);
+        using var user = console.CreateBrowser();
+        var (_, signIn) = await WebConsoleTests.FollowAsync(user, await user.GetAsync("/Accounts/Login"));
+        Assert.Equal(HttpStatusCode.Redirect, (await WebConsoleTests.SignInAsync(user, signIn, "fk.netremover", UsersAccessConsoleTests.Password)).StatusCode);
+
+        Assert.Equal(HttpStatusCode.BadRequest, (await user.PostAsync($"/NetworkDefinitions/Remove?id={networkId}", null)).StatusCode);
+        Assert.Contains(name, (await DashboardsReportsConsoleTests.GetJsonAsync(admin, "/NetworkDefinitions/AllForList")).ToString());
+    }
+
+    [Fact]
     public async Task ActionDefinition_CreatedEditedAndRemoved_InTheConsole()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
