@@ -603,6 +603,35 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task DirectorySynchronization_AskedByALoginThatOnlyReadsTheOrganization_DoesNotRun()
+    {
+        using var ldap = LdapServer.Start();
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var (_, organization, configuration) = await CreateGroupSynchronizationAsync(admin, ldap, "FK read-only sync");
+        // A login whose role holds every permission its page offers, and read access to every organization through a conditional group of that role.
+        var role = await CreateRoleAsync(admin, "FK sync reader role");
+        var offered = Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\"");
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", Form(offered.Select(x => ("grantedPermissions", x.Groups[1].Value)).Prepend(("roleId", role)).ToArray()))).StatusCode);
+        var condition = await PostJsonAsync(admin, "/UserConditionDefinitions/CreateWithNoSave",
+            ("Type", "Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions.UserHasRoleConditionParamsVM"), ("Name", "FK has sync reader role"), ("Operator", "IN"), ("RoleIds", role));
+        Assert.True((await PostJsonAsync(admin, "/UserConditionalGroups/Create", ("Name", "FK sync readers"), ("CheckMode", "0"), ("Module", "0"),
+            ("ConditionDefinitionForManipulationList[0].Name", "FK has sync reader role"), ("ConditionDefinitionForManipulationList[0].SerializedObject", condition.GetProperty("model").GetRawText()))).GetProperty("success").GetBoolean());
+        var group = (await RowsAsync(admin, "/UserConditionalGroups/All")).Single(x => x.GetProperty("Name").GetString() == "FK sync readers").GetProperty("Id").GetString()!;
+        await PostJsonAsync(admin, "/UserConditionalDataAccessGroups/Create", ("Name", "FK organizations read"), ("AccessLevel", "3"), ("UserConditionalGroupId", group));
+        var dataAccess = (await RowsAsync(admin, "/UserConditionalDataAccessGroups/All")).Single(x => x.GetProperty("Name").GetString() == "FK organizations read").GetProperty("Id").GetString()!;
+        Assert.True((await PostJsonAsync(admin, "/UserConditionalDataAccessLevels/Create", ("Type", "Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel.OrganizationWithTypeDataAccessLevelParamsVM"),
+            ("UserConditionalDataAccessGroupId", dataAccess), ("Name", "FK every organization"), ("AccessLevel", "3"), ("Params.AnyType", "true"))).GetProperty("success").GetBoolean());
+        await CreateLoginAsync(admin, "fk.syncreader", role);
+        using var reader = console.CreateBrowser();
+        var (_, signIn) = await WebConsoleTests.FollowAsync(reader, await reader.GetAsync("/Accounts/Login"));
+        Assert.Equal(HttpStatusCode.Redirect, (await WebConsoleTests.SignInAsync(reader, signIn, "fk.syncreader", Password)).StatusCode);
+
+        // Synchronizing changes the organization's persons, which its read access does not allow: no run is made.
+        await PostJsonAsync(reader, $"/Organizations/SynchronizeUsers?adSynchronizationConfigurationId={configuration}&organizationUnitId={organization}");
+        Assert.DoesNotContain(await RowsAsync(admin, "/DirectoryServiceSynchronizationLogs/All"), x => x.GetProperty("DirectoryServiceSynchronizationConfigurationName").GetString() == "FK read-only sync");
+    }
+
+    [Fact]
     public async Task DirectorySynchronization_WithTheITMSwitchesTickedOnItsForm_DeliversItsQueuedItemsToTheITMServer_AndRefusesAFormWithoutOU()
     {
         using var ldap = LdapServer.Start();

@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
             var hasOrganizationAccess = await dataPermissionService.IsAccessibleAsync(
                 BusinessObjectType.Organization,
                 request.OrganizationUnitId,
-                AccessLevel.Read);
+                AccessLevel.Write);
 
             if (!hasOrganizationAccess)
             {
