@@ -102,13 +102,13 @@ public class NotificationQueueService(
             CreationDate = DateTime.Now
         };
 
-        // Sanitizing failures are swallowed, so the unsanitized message is stored and the enqueue
-        // still succeeds.
+        // If sanitizing fails, the message is stored HTML-encoded, so raw markup is never stored and
+        // the enqueue still succeeds.
         try
         {
             notification.Message = HtmlSanitizer.SanitizeHtmlMail(notification.Message);
         }
-        catch { }
+        catch { notification.Message = System.Net.WebUtility.HtmlEncode(notification.Message); }
 
         notification.ChangeStatus(NotificationStatus.Pending);
         await context.NotificationQueue.AddAsync(notification);
@@ -132,7 +132,7 @@ public class NotificationQueueService(
         {
             notification.Message = HtmlSanitizer.SanitizeHtmlMail(notification.Message);
         }
-        catch { }
+        catch { notification.Message = System.Net.WebUtility.HtmlEncode(notification.Message); }
 
         notification.ChangeStatus(NotificationStatus.Pending);
         await context.NotificationQueue.AddAsync(notification);
