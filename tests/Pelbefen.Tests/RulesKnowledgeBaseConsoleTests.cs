@@ -129,6 +129,18 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task AReaderWithTheClientRole_IsOfferedNoCategoryToFileAPostIn()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (kb, _) = await CreateBaseAndCategoryAsync(browser, "KB writable " + Guid.NewGuid().ToString("N")[..6]);
+
+        using var reader = console.CreateBrowser();
+        var (_, page) = await WebConsoleTests.FollowAsync(reader, await reader.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(reader, await WebConsoleTests.SignInAsync(reader, page, "user", "user"));
+        Assert.Empty(JArray.Parse(await reader.GetStringAsync($"/KnowledgeBaseCategories/GetWritableForPost?baseId={kb}")));
+    }
+
+    [Fact]
     public async Task KnowledgeBasePostStatus_NamedLikeAWorkLogType_IsAdded_AndASecondOfItsNameIsRefused()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -74,12 +74,11 @@ namespace Pelbefen.Web.Console.Controllers
 
             foreach (var category in allCategoriesMapped)
             {
-                // Despite the name, this checks Read access on each category. One remote access
-                // call is made per category, in sequence, so the cost grows with the number of
-                // categories.
+                // Write access is checked on each category. One remote access call is made per
+                // category, in sequence, so the cost grows with the number of categories.
                 bool canWrite =
                         category.Id.HasValue &&
-                        await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBaseCategory, category.Id.Value, AccessLevel.Read);
+                        await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBaseCategory, category.Id.Value, AccessLevel.Write);
 
                 if (canWrite)
                     result.Add(new
