@@ -629,6 +629,27 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task ProcessingRecords_AreListed_ButNeitherAddedNorRemoved_ByALoginThatMayOnlyViewThem()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        using var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, admin, Pelbefen.Shared.PermissionCode.AccessToPreviewIssueViewList);
+        var number = "PA-" + Guid.NewGuid().ToString("N")[..6];
+        async Task<string?> FindAsync(HttpClient browser, string text) => (await PostAsync(browser, "/ProcessingActivitiesRecords/All", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement
+            .GetProperty("Data").EnumerateArray().Where(r => r.GetProperty("Number").GetString() == text).Select(r => r.GetProperty("Id").GetString()).FirstOrDefault();
+
+        await viewer.PostAsync("/ProcessingActivitiesRecords/Create", new FormUrlEncodedContent(new Dictionary<string, string> { ["Number"] = number + "v", ["Name"] = "Payroll" }));
+        Assert.Null(await FindAsync(viewer, number + "v"));
+
+        Assert.True((await PostAsync(admin, "/ProcessingActivitiesRecords/Create", new() { ["Number"] = number, ["Name"] = "Payroll" })).RootElement.GetProperty("ok").GetBoolean());
+        var id = await FindAsync(viewer, number);
+        Assert.NotNull(id);
+        await viewer.GetAsync($"/ProcessingActivitiesRecords/Remove?id={id}");
+        Assert.Equal(id, await FindAsync(admin, number));
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/ProcessingActivitiesRecords/Remove?id={id}")).StatusCode);
+        Assert.Null(await FindAsync(admin, number));
+    }
+
+    [Fact]
     public async Task IssueCategory_IsAddedEditedAndRemoved_AndARemovedOneLeavesTheList()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

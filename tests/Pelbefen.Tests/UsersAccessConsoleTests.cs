@@ -1,6 +1,7 @@
 using System.Net;
 using System.Text.Json;
 using System.Text.RegularExpressions;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Pelbefen.Tests;
@@ -358,6 +359,24 @@ public class UsersAccessConsoleTests
             ("Login.ProviderName", "Database"), ("Login.Roles", role), ("DefaultUserIdentity.Name", "#Default"), ("DefaultUserIdentity.PersonId", person));
         Assert.True(created.GetProperty("Succeed").GetBoolean(), created.GetRawText());
         return created.GetProperty("Data").GetGuid();
+    }
+
+    /// <summary>A browser in which a new login signs in whose only role holds just the given permission.</summary>
+    internal static async Task<HttpClient> SignInWithOnlyAsync(WebConsoleFixture console, HttpClient admin, Pelbefen.Shared.PermissionCode permission)
+    {
+        var name = "fk." + Guid.NewGuid().ToString("N")[..8];
+        var role = await CreateRoleAsync(admin, name + " role");
+        using (var scope = console.Api.Services.CreateScope())
+        using (var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            var grant = (await data.Permissions.GetPermissionIdByCode((int)permission))!.Value.ToString();
+            Assert.Equal(HttpStatusCode.NoContent, (await admin.PostAsync("/Roles/AssignPermissions", Form(("roleId", role), ("grantedPermissions", grant), ("skipApiPermissions", "true")))).StatusCode);
+        }
+        await CreateLoginAsync(admin, name, role);
+        var browser = console.CreateBrowser();
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+        Assert.Equal(HttpStatusCode.Redirect, (await WebConsoleTests.SignInAsync(browser, page, name, Password)).StatusCode);
+        return browser;
     }
 
     private async Task<HttpClient> SignInAsync(string userName, string password)

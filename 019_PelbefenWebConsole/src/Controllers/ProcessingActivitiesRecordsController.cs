@@ -17,8 +17,8 @@ using Pelbefen.Web.Console.Models.Settings;
 namespace Pelbefen.Web.Console.Controllers
 {
     /// <summary>
-    /// The view permission applies to every action here, including create, edit and remove; no
-    /// action asks for a separate manage permission.
+    /// The view permission applies to every action here; create, edit and remove also ask for the
+    /// document management permission.
     /// </summary>
     [Authorize]
     [AuthorizePolice(PermissionCode.AccessToPreviewIssueViewList)]
@@ -63,10 +63,12 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(grid.Content);
         }
 
+        [AuthorizePolice(PermissionCode.FullAccessToManageDocument)]
         public IActionResult Create()
             => PartialView(new ProcessingActivitiesRecordVM());
 
         [HttpPost]
+        [AuthorizePolice(PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Create(ProcessingActivitiesRecordVM model)
         {
             if (!ModelState.IsValid)
@@ -96,6 +98,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
+        [AuthorizePolice(PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var dto = await apiContext.ProcessingActivitiesRecordClient.GetAsync(id);
@@ -104,6 +107,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
+        [AuthorizePolice(PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Edit(ProcessingActivitiesRecordVM model)
         {
             if (!ModelState.IsValid)
@@ -167,6 +171,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { ok = true, selected = model.SelectedItems });
         }
 
+        [AuthorizePolice(PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var res = await apiContext.ProcessingActivitiesRecordClient.RemoveAsync(id);
