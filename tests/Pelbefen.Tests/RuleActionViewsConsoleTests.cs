@@ -137,6 +137,32 @@ public class RuleActionViewsConsoleTests
     }
 
     [Fact]
+    public async Task ALoginWithOnlyTheCmdbRuleActionPermission_SavesNoServiceDeskAction_WhileTheAdminSavesActionsOfBothModules()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        Task<Guid> CreateAsync(string name, int module) => console.CallAsync<IssuesController, Guid>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().RuleActionDefinitions.CreateAsync(
+            new Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Commands.CreateRuleActionDefinitionCommand
+            {
+                ActionCode = (int)RuleActionTypeEnum.ArchiveIssue, Name = name, Parameters = "{}", Module = module, BusinessObject = 0,
+            })).Content!.Id);
+        Task<string> NameAsync(Guid id) => console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().RuleActionDefinitions.GetAsync(id)).Name);
+        var serviceDesk = await CreateAsync("Service desk archive RA", 0);
+        var cmdb = await CreateAsync("CMDB archive RA", 1);
+
+        using var cmdbOnly = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.FullAccessToCMDBRuleActionDefinitions);
+        var refused = await RulesKnowledgeBaseConsoleTests.SubmitAsync(cmdbOnly, $"/RuleActionDefinitions/Edit?id={serviceDesk}&module=1&businessObject=0", "/RuleActionDefinitions/Edit", new() { ["Name"] = "Overwritten RA" });
+        Assert.NotEqual(true, refused["Succeed"]?.Value<bool>());
+        Assert.Equal("Service desk archive RA", await NameAsync(serviceDesk));
+
+        foreach (var (id, module) in new[] { (serviceDesk, 0), (cmdb, 1) })
+        {
+            var saved = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Edit?id={id}&module={module}&businessObject=0", "/RuleActionDefinitions/Edit", new() { ["Name"] = $"Renamed {module} RA" });
+            Assert.Equal(true, saved["Succeed"]?.Value<bool>());
+            Assert.Equal($"Renamed {module} RA", await NameAsync(id));
+        }
+    }
+
+    [Fact]
     public async Task AssignAssigneeGroupAction_StoredWithOnlyAMask_OpensOnTheMaskInItsEditor()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -1484,6 +1484,7 @@ namespace Pelbefen.Web.Console.Controllers
             vm.Translate(helpDeskSharedLocalizer, apiContext);
             vm.Id = id;
             vm.Name = action.Name;
+            vm.Module = (int)module;
             vm.BusinessObject = businessObject;
 
             ModelState.Clear();
@@ -1495,13 +1496,19 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Edit(BaseRuleActionParamsVM model)
         {
-            if (!(User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleActionDefinition)
-                || User.HasPermission(PermissionCode.FullAccessToAssetRuleActions)
-                || User.HasPermission(PermissionCode.FullAccessToKnowledgeBases)
-                || User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions)
-                || User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions)
-                || User.HasPermission(PermissionCode.PossibilityToEditManagementRuleActionDefinition)
-                || User.HasPermission(PermissionCode.FullAccessToWorkflows)))
+            if (!((model.Module == (int)MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleActionDefinition))
+                || (model.Module == (int)MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (model.Module == (int)MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (model.Module == (int)MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (model.Module == (int)MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (model.Module == (int)MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToEditManagementRuleActionDefinition))
+                || (model.Module == (int)MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
+            {
+                return Forbid();
+            }
+
+            var moduleActions = await apiContext.RuleActionDefinitions.GetAllForModule((MHModule)model.Module, null);
+            if (!moduleActions.Any(x => x.Id == model.Id))
             {
                 return Forbid();
             }
