@@ -141,7 +141,7 @@ public class FormsDocumentsConsoleTests
         await AssertPostSucceedsAsync(browser, "/OrganizationPersonAttributes/Create", form);
         var id = (await GridAsync(browser, "/OrganizationPersonAttributes/All")).Single(x => x.GetProperty("Name").GetString() == "GRank" + suffix).GetProperty("Id").GetString();
 
-        using (var viewer = await SignInHoldingOnlyAsync(browser, "fk.attributes" + suffix, PermissionCode.AccessToPreviewAttributeList))
+        using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewAttributeList))
             Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/OrganizationPersonAttributes/Remove?id={id}")).Headers.Location?.OriginalString);
         Assert.Contains(await GridAsync(browser, "/OrganizationPersonAttributes/All"), x => x.GetProperty("Id").GetString() == id);
 
@@ -564,7 +564,7 @@ public class FormsDocumentsConsoleTests
         Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Name").GetString()!.StartsWith("GFormEdited" + suffix + " ("));
 
         // A login that may only view the document forms is refused the remove; the form stays.
-        using (var viewer = await SignInHoldingOnlyAsync(browser, "fk.docforms" + suffix, PermissionCode.AccessToPreviewDocumentFormDefinitionList))
+        using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewDocumentFormDefinitionList))
             Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/DocumentFormDefinitions/Remove?id={formId}")).Headers.Location?.OriginalString);
         Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Id").GetString() == formId);
 
@@ -792,25 +792,6 @@ public class FormsDocumentsConsoleTests
             return (Task<JsonResult>)action.Invoke(c, arguments)!;
         });
         return JsonDocument.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(rows.Value)).RootElement.GetProperty("Data").EnumerateArray().ToList();
-    }
-
-    /// <summary>A browser signed in as a new login whose role holds only the given permission.</summary>
-    private async Task<HttpClient> SignInHoldingOnlyAsync(HttpClient admin, string userName, PermissionCode permission)
-    {
-        var role = await UsersAccessConsoleTests.CreateRoleAsync(admin, "FK role of " + userName);
-        object? permissionId;
-        await using (var connection = new Npgsql.NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}"))
-        {
-            await connection.OpenAsync();
-            permissionId = await new Npgsql.NpgsqlCommand("SELECT \"Id\" FROM \"Permission\" WHERE \"Code\" = @code", connection) { Parameters = { new("code", (int)permission) } }.ExecuteScalarAsync();
-        }
-        var grant = await admin.PostAsync("/Roles/AssignPermissions", UsersAccessConsoleTests.Form(("roleId", role), ("grantedPermissions", permissionId!.ToString()!), ("skipApiPermissions", "true")));
-        Assert.Equal(HttpStatusCode.NoContent, grant.StatusCode);
-        await UsersAccessConsoleTests.CreateLoginAsync(admin, userName, role);
-        var browser = console.CreateBrowser();
-        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
-        Assert.Equal(HttpStatusCode.Redirect, (await WebConsoleTests.SignInAsync(browser, page, userName, UsersAccessConsoleTests.Password)).StatusCode);
-        return browser;
     }
 
     private static async Task<string> Page(HttpClient browser, string url)
