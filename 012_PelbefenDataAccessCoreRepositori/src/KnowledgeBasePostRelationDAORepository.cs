@@ -53,10 +53,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                                                         ))
                 .OrderByDescending(item => item.KnowledgeBasePost.UpdatedDate);
 
-            // With a null or empty group list, no group filter is applied. Otherwise a post with
-            // no eligible groups is open to everyone, and a post with groups needs at least one
-            // match.
-            if (userGroupIds is not null && userGroupIds.Any())
+            // With a null group list, no group filter is applied. Otherwise a post with no
+            // eligible groups is open to everyone, and a post with groups needs at least one match.
+            if (userGroupIds is not null)
             {
                 query = query.Where(x => !x.KnowledgeBasePost.EligibleUserConditionalGroups.Any() || x.KnowledgeBasePost.EligibleUserConditionalGroups.Any(y => userGroupIds.Contains(y.UserConditionalGroupId)));
             }

@@ -44,7 +44,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                                 ))
                 .OrderByDescending(item => item.KnowledgeBasePost.UpdatedDate);
 
-            if (userGroupIds is not null && userGroupIds.Any())
+            if (userGroupIds is not null)
             {
                 query = query.Where(x => !x.KnowledgeBasePost.EligibleUserConditionalGroups.Any() || x.KnowledgeBasePost.EligibleUserConditionalGroups.Any(y => userGroupIds.Contains(y.UserConditionalGroupId)));
             }

@@ -5,9 +5,12 @@ using Npgsql;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Contexts;
 using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AccessLevels;
+using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.PersonAbsences;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.Person.Queries;
 using Pelbefen.Web.DTO.Core.Person.Queries;
 using Xunit;
@@ -145,6 +148,36 @@ public class DataAccessTests
 
                 Assert.Equal(2, page.Data.Count);
                 Assert.Equal(3, page.GetTotalCount());
+            }
+        });
+    }
+
+    [Fact]
+    public async Task PostsOfAKnowledgeBase_ForAUserInNoGroup_LeaveOutThePostsKeptToAGroup()
+    {
+        await WithDatabase(async (factory, tenant) =>
+        {
+            var kb = new KnowledgeBase { Id = Guid.NewGuid(), DralaDexId = tenant, NameOld = "KB" };
+            var group = new UserConditionalGroup { Id = Guid.NewGuid(), DralaDexId = tenant, Name = "Group" };
+            var open = new KnowledgeBasePost { Id = Guid.NewGuid(), DralaDexId = tenant, Number = "1", Status = EKnowledgeBasePostStatus.Published };
+            var kept = new KnowledgeBasePost { Id = Guid.NewGuid(), DralaDexId = tenant, Number = "2", Status = EKnowledgeBasePostStatus.Published };
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                await context.KnowledgeBaseRepository.AddAsync(kb);
+                await context.UserConditionalGroupRepository.AddAsync(group);
+                await context.KnowledgeBasePostRepository.AddAsync(open);
+                await context.KnowledgeBasePostRepository.AddAsync(kept);
+                await context.KnowledgeBasePostUserConditionalGroupRepository.AddAsync(new KnowledgeBasePostUserConditionalGroup { Id = Guid.NewGuid(), DralaDexId = tenant, KnowledgeBasePostId = kept.Id, UserConditionalGroupId = group.Id });
+                foreach (var post in new[] { open, kept })
+                    await context.KnowledgeBasePostRelationRepository.AddAsync(new KnowledgeBasePostRelation { Id = Guid.NewGuid(), DralaDexId = tenant, KnowledgeBaseId = kb.Id, KnowledgeBasePostId = post.Id });
+                await context.CommitAsync();
+            }
+
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                var posts = await context.KnowledgeBasePostRelationRepository.GetAllForKnowledgeBaseAsync(kb.Id, null!, Guid.NewGuid(), [], new DataQuery());
+
+                Assert.Equal(new Guid?[] { open.Id }, posts.Data.Select(x => x.KnowledgeBasePostId));
             }
         });
     }
