@@ -340,6 +340,33 @@ public class WebApiTests
         };
     }
 
+    /// <summary>
+    /// As <see cref="SignInWithApiPermissionsAsync"/>, with the data-access levels that the login's
+    /// groups gave it at its sign-in taken away; answers the call and the database.
+    /// </summary>
+    private async Task<(Func<HttpMethod, string, object?, Task<(HttpStatusCode Status, JObject Body)>> Call, NpgsqlConnection Db)> SignInWithoutDataAccessAsync(string login)
+    {
+        var call = await SignInWithApiPermissionsAsync(login);
+        var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}");
+        await db.OpenAsync();
+        await using var revoke = new NpgsqlCommand("DELETE FROM \"UserConcreteDataAccessLevel\" WHERE \"UserIdentityId\" = (SELECT \"DefaultUserIdentityId\" FROM \"UserLogin\" WHERE \"Username\" = @login)", db);
+        revoke.Parameters.AddWithValue("login", login);
+        Assert.NotEqual(0, await revoke.ExecuteNonQueryAsync());
+        return (call, db);
+    }
+
+    [Fact]
+    public async Task ApiClient_WithoutDataAccess_IsRefusedAConfigurationItemByItsId_ThatItsListLeavesOut()
+    {
+        var (call, db) = await SignInWithoutDataAccessAsync("api.noci");
+        await using var _ = db;
+        await using var sql = new NpgsqlCommand("SELECT min(\"Id\"::text) FROM \"ConfigurationItem\"", db);
+        var ci = (string)(await sql.ExecuteScalarAsync())!;
+
+        Assert.Empty((await call(HttpMethod.Get, "/api/cmdb/ConfigurationItems", null)).Body["_data"]!);
+        Assert.Equal(HttpStatusCode.Forbidden, (await call(HttpMethod.Get, $"/api/cmdb/ConfigurationItems/{ci}", null)).Status);
+    }
+
     [Fact]
     public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
     {

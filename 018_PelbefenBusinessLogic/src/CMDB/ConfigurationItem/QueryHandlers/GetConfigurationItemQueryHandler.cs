@@ -17,6 +17,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelbefen.Domain.Entities.Dictionaries;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Specifications.ConfigurationItems;
 
 namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
 {
@@ -33,6 +35,10 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
             var commandResult = new CommandResult(await _context.ConfigurationItemRepository.GetAsync(request.Id, request));
 
             var resultData = commandResult.Data as List<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>;
+            // An item that the caller's data access levels keep out of the list is refused here too.
+            List<ConfigurationItemDataAccessLevel> dataAccessLevel = await conditionalService.GetConfigurationItemDataAccessLevel(false);
+            if (resultData.Any() && !await _context.ConfigurationItemRepository.Any(request.Id, new ConfigurationItemAccessibleSpecification(dataAccessLevel)))
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
             var dictionaryDefinitions = _context.DictionaryDefinitionRepository.GetAllAsync(new DataQuery().AddWith("Values")).Result.Data;
             foreach (var conf in resultData)
             {
