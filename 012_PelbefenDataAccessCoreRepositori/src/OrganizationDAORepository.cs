@@ -126,9 +126,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return GetAllAsync(_context.Organization.Where(x => _context.AssetRelation.Any(y => y.OrganizationId == x.Id && y.AssetId == assetId && y.AssetRelationContext.SystemCode == context)), dataQuery);
         }
 
-        public Task<DataAccessResult<Organization>> GetAllAssociatedWithCostCenter(Guid costCenterId, DataQuery dataQuery)
+        public Task<DataAccessResult<Organization>> GetAllAssociatedWithCostCenter(Guid costCenterId, List<OrganizationDataAccessLevel> accessLevels, DataQuery dataQuery)
         {
-            return GetAllAsync(_context.Organization.Where(x => x.OrganizationRelationOrganization.Any(c => c.CostCenterId == costCenterId)), dataQuery);
+            return GetAllAsync(_context.Organization.Where(x => x.OrganizationRelationOrganization.Any(c => c.CostCenterId == costCenterId)).Where(new OrganizationAccessibleSpecification(accessLevels).ToExpression()), dataQuery);
         }
 
         public async Task<DataAccessResult<OrganizationListDto>> GetAllWithOrganizationalStructure(DataQuery dataQuery, List<OrganizationDataAccessLevel> accessLevels)

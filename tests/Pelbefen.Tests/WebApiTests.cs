@@ -368,6 +368,28 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task ApiClient_WithoutDataAccess_ListsNoOrganizationOfACostCenter()
+    {
+        var (call, db) = await SignInWithoutDataAccessAsync("api.noorg");
+        await using var _ = db;
+        Guid organization = Guid.NewGuid(), costCenter = Guid.NewGuid();
+        await using var insert = new NpgsqlCommand(
+            "INSERT INTO \"Organization\" (\"Id\", \"Name\", \"OrganizationTypeId\", \"Disabled\", \"DralaDexId\") SELECT @organization, 'Org 150', min(\"Id\"::text)::uuid, false, @tenant FROM \"OrganizationType\";" +
+            "INSERT INTO \"CostCenter\" (\"Id\", \"LastAutoNumber\", \"DralaDexId\") VALUES (@costCenter, 0, @tenant);" +
+            "INSERT INTO \"OrganizationRelation\" (\"Id\", \"OrganizationId\", \"CostCenterId\", \"DralaDexId\") VALUES (@relation, @organization, @costCenter, @tenant)", db);
+        insert.Parameters.AddWithValue("organization", organization);
+        insert.Parameters.AddWithValue("costCenter", costCenter);
+        insert.Parameters.AddWithValue("relation", Guid.NewGuid());
+        insert.Parameters.AddWithValue("tenant", await api.GetDefaultTenantIdAsync());
+        await insert.ExecuteNonQueryAsync();
+
+        var (status, body) = await call(HttpMethod.Get, $"/api/core/organizations/GetAllForList?CostCenterId={costCenter}", null);
+
+        Assert.True(status == HttpStatusCode.OK, body.ToString());
+        Assert.Empty(body["_data"]!);
+    }
+
+    [Fact]
     public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
     {
         // A login holding the API permissions, keyed as a users import keys it.

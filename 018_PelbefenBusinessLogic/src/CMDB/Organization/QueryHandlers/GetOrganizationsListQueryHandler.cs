@@ -87,8 +87,9 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
             }
             else if (request.CostCenterId != null)
             {
+                var conditions = await conditionalGroupService.GetOrganizationDataAccessLevel();
                 organizations = await _context.OrganizationsRepository
-                    .GetAllAssociatedWithCostCenter(request.CostCenterId.Value, request);
+                    .GetAllAssociatedWithCostCenter(request.CostCenterId.Value, conditions, request);
             }
             else if (request.AssignedToAssetId != null)
             {

@@ -46,8 +46,8 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
             }
             else if (request.CostCenterId != null)
             {
-                // This branch applies no user access levels, unlike the other two.
-                queryResult = await _context.OrganizationsRepository.GetAllAssociatedWithCostCenter((Guid)request.CostCenterId, request);
+                var accessLevels = await conditionalGroupService.GetOrganizationDataAccessLevel();
+                queryResult = await _context.OrganizationsRepository.GetAllAssociatedWithCostCenter((Guid)request.CostCenterId, accessLevels, request);
             }
 
             // When neither SystemCode nor CostCenterId is set, all organizations visible to the
