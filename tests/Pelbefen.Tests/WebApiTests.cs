@@ -390,6 +390,20 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task ApiClient_WithoutDataAccess_IsRefusedAnAnnouncementByItsId()
+    {
+        var (call, db) = await SignInWithoutDataAccessAsync("api.noannouncement");
+        await using var _ = db;
+        var announcement = Guid.NewGuid();
+        await using var insert = new NpgsqlCommand("INSERT INTO \"Announcement\" (\"Id\", \"TitleOld\", \"ConfirmationRequired\", \"DralaDexId\") VALUES (@id, 'Announcement 150', false, @tenant)", db);
+        insert.Parameters.AddWithValue("id", announcement);
+        insert.Parameters.AddWithValue("tenant", await api.GetDefaultTenantIdAsync());
+        await insert.ExecuteNonQueryAsync();
+
+        Assert.Equal(HttpStatusCode.Forbidden, (await call(HttpMethod.Get, $"/api/HelpDesk/Announcements/{announcement}", null)).Status);
+    }
+
+    [Fact]
     public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
     {
         // A login holding the API permissions, keyed as a users import keys it.

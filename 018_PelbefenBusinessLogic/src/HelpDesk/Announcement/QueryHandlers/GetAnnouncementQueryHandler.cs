@@ -2,8 +2,10 @@ using AutoMapper;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Announcement;
+using Pelbefen.Domain.Specifications.ConfigurationItems;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Announcement;
 using Pelbefen.Web.DTO.HelpDesk.Announcement.Queries;
@@ -15,8 +17,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Announcement.QueryHandlers
     /// </summary>
     public class GetAnnouncementQueryHandler : GetQueryHandler<GetAnnouncementQuery, AnnouncementDO>
     {
-        public GetAnnouncementQueryHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+        private readonly UserConditionalGroupService conditionalGroupService;
+
+        public GetAnnouncementQueryHandler(DAOContext context, IMapper mapper, UserConditionalGroupService conditionalGroupService) : base(context, mapper)
         {
+            this.conditionalGroupService = conditionalGroupService;
         }
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<AnnouncementDO> GetReadDAORepository()
@@ -30,9 +35,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Announcement.QueryHandlers
             // choose from.
             request.AddWith("Title.Entries");
             request.AddWith("Content.Entries");
-            // No access-level or membership filter is applied here; only the id and the request
-            // options are used.
             var result = await GetReadDAORepository().GetAsync(request.Id, request);
+            // Data access levels decide, as in the list, whether this announcement may be returned.
+            var conditionalGroups = await conditionalGroupService.GetAnnouncementDataAccessLevels();
+            if (result.Data.Any() && !await _context.AnnouncementRepository.Any(request.Id, new AnnouncementAccessibleSpecification(conditionalGroups)))
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
             return new CommandResult(result.Convert(a =>
             {
                 var model = mapper.Map<AnnouncementDto>(a);
