@@ -404,6 +404,20 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task ApiClient_WithoutDataAccess_IsRefusedThePersonsOfAKnowledgeBasePost()
+    {
+        var (call, db) = await SignInWithoutDataAccessAsync("api.nopost");
+        await using var _ = db;
+        var post = Guid.NewGuid();
+        await using var insert = new NpgsqlCommand("INSERT INTO \"KnowledgeBasePost\" (\"Id\", \"System\", \"Number\", \"Type\", \"SolutionCount\", \"RatingAverage\", \"RatingCount\", \"ViewsCount\", \"LikeCount\", \"DislikeCount\", \"DralaDexId\") VALUES (@id, false, '150', 0, 0, 0, 0, 0, 0, 0, @tenant)", db);
+        insert.Parameters.AddWithValue("id", post);
+        insert.Parameters.AddWithValue("tenant", await api.GetDefaultTenantIdAsync());
+        await insert.ExecuteNonQueryAsync();
+
+        Assert.Equal(HttpStatusCode.Forbidden, (await call(HttpMethod.Get, $"/api/HelpDesk/KnowledgeBasePosts/GetAllRelatedPersonToPost?PostId={post}", null)).Status);
+    }
+
+    [Fact]
     public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
     {
         // A login holding the API permissions, keyed as a users import keys it.

@@ -3,6 +3,7 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;
 using System.Threading;
@@ -22,6 +23,10 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.QueryHandlers
 
         public async Task<ICommandResult> Handle(GetRelatedPersonsToKnowledgeBasePostListQuery request, CancellationToken cancellationToken)
         {
+            // Only the persons of a post that the caller may read are listed.
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.KnowledgeBasePost, request.PostId, AccessLevel.Read))
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
+
             return new CommandResult(await context.KnowledgeBasePostRelationRepository.GetAllRelatedPersonForListAsync(request, request.PostId, request.ContextSystemCode));
         }
     }
