@@ -902,7 +902,7 @@ public class CmdbAssetsConsoleTests
     private async Task<Guid> AdminPersonIdAsync()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
-        var persons = await browser.PostAsync("/Persons/All", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "50" }));
+        var persons = await browser.PostAsync("/Persons/All", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "500" }));
         return Guid.Parse((string)JToken.Parse(await persons.Content.ReadAsStringAsync())["Data"]!.First(x => (string)x["FirstName"]! == "Admin")["Id"]!);
     }
 
