@@ -1001,6 +1001,32 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task IssueDetails_OfAnIssueWhoseNumberHoldsAQuote_GiveItsEditScriptTheNumberAsOneString()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        string? mask = null;
+        Task SetMaskAsync(string? value) => console.CallAsync<ConfigurationsController, IActionResult>(async c =>
+        {
+            var settings = await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Configuration.GetIssueGeneralConfiguration();
+            mask ??= settings.IssueNumberMask;
+            settings.IssueNumberMask = value ?? mask;
+            return await c.IssueGeneral(settings);
+        });
+        // The service desk settings' number mask puts a quote into the new issue's number.
+        await SetMaskAsync("O'Neil-%Auto%");
+        try
+        {
+            var (id, _, _) = await CreateIssueAsync(browser);
+            var page = await browser.GetStringAsync($"/Issues/Details/{id}");
+            Assert.Matches(@"function editIssue\(\) \{\s*_page\.editModal\('[^']*', 'O\\u0027Neil-[^']*', null\);", page);
+        }
+        finally
+        {
+            await SetMaskAsync(null);
+        }
+    }
+
+    [Fact]
     public async Task ARequesterWithTheClientRole_CreatesAnIssue_OpensItsDetails_AndTheClientDashboardsWidgetsRender()
     {
         // The seeded "user" login holds only the client role.
