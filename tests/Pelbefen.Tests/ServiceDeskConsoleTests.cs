@@ -1019,6 +1019,7 @@ public class ServiceDeskConsoleTests
             var (id, _, _) = await CreateIssueAsync(browser);
             var page = await browser.GetStringAsync($"/Issues/Details/{id}");
             Assert.Matches(@"function editIssue\(\) \{\s*_page\.editModal\('[^']*', 'O\\u0027Neil-[^']*', null\);", page);
+            Assert.Matches(@"function editIssueWorkflowForm\(issueWorkflowFormId\) \{\s*_page\.editModal\('[^']*', 'O\\u0027Neil-[^']*', issueWorkflowFormId\);", page);
         }
         finally
         {

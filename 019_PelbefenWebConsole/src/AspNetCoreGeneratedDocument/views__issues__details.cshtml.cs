@@ -716,7 +716,7 @@ WriteAttributeValue("", 2705, isJiraTransferred.ToString(), 2705, 29, false);
             WriteLiteral("\', \'");
 #nullable restore
 #line 233 "C:\projects\Pelbefen.Mandalorian\src\Pelbefen.Web.Console\Views\Issues\Details.cshtml"
-                                       Write(Html.Raw(issueNumber));
+                                       Write(Html.Raw(global::System.Text.Encodings.Web.JavaScriptEncoder.Default.Encode(issueNumber)));
 
 #line default
 #line hidden
