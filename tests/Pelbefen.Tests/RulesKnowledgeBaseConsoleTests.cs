@@ -1080,6 +1080,41 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task IssueFormSubForm_OfAStageActionOfTheRequestersIssue_OpensThatIssue_AndIsRefusedForAnotherIssue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var name = "Workflow sub form " + tag;
+        await SubmitAsync(browser, "/Workflows/Create", "/Workflows/Create", new() { ["Name"] = name, ["IsActive"] = "true" });
+        var workflow = (await RowsAsync(browser, "/Workflows/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+        await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=Stage&x=10&y=10", "/Workflows/CreateNode",
+            new() { ["Name.Entries[0].Text"] = "Stage " + tag, ["Name.Entries[1].Text"] = "Stage " + tag });
+        var stage = (await RowsAsync(browser, $"/WorkflowDiagram/AllNodes?workflowId={workflow}")).Single(n => (string?)n["Name"] == "Stage " + tag)["Id"]!.ToString();
+        var form = Regex.Match(await browser.GetStringAsync("/Issues/CreateForm"), "name=\"FormId\"[^>]*value=\"([^\"]+)\"").Groups[1].Value;
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=StageAction&parentNodeId={stage}&x=300&y=200", "/Workflows/CreateNode",
+            new() { ["Name.Entries[0].Text"] = "Handle " + tag, ["Name.Entries[1].Text"] = "Handle " + tag, ["PersonParameters.IssueAuthor"] = "true", ["FormId"] = form }))["success"]?.Value<bool>());
+        var phrase = "sub form " + tag;
+        Assert.Equal(true, (await SubmitAsync(browser, $"/Workflows/CreateCondition?conditionTypeId=5&workflowId={workflow}", "/Workflows/CreateCondition",
+            new() { ["Name"] = "Subject BL", ["Operator"] = "CONTAINS", ["SearchedPhrase"] = phrase }))["success"]?.Value<bool>());
+
+        // The seeded "user" login, holding only the client role, is the author of one issue and handles its action; another issue is the admin's.
+        using var requester = console.CreateBrowser();
+        var (_, login) = await WebConsoleTests.FollowAsync(requester, await requester.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(requester, await WebConsoleTests.SignInAsync(requester, login, "user", "user"));
+        var category = await CreateIssueCategoryAsync(browser, "Workflow sub form");
+        var own = await CreateIssueAsync(requester, category, "Please " + phrase);
+        var other = await CreateIssueAsync(browser, category, "Not for the requester " + tag);
+        var action = await console.CallAsync<IssuesController, Guid>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
+            .WorkflowClient.AllActionsWidgetData(Guid.Parse(own), null)).Content!.Single(x => x.WorkflowStageActionName == "Handle " + tag).Id);
+
+        var opened = await requester.GetAsync($"/Issues/IssueFormSubForm?id={own}&issueWorkflowStageActionId={action}");
+        Assert.Equal(HttpStatusCode.OK, opened.StatusCode);
+        Assert.Contains("Please " + phrase, await opened.Content.ReadAsStringAsync());
+        var refused = await requester.GetAsync($"/Issues/IssueFormSubForm?id={other}&issueWorkflowStageActionId={action}");
+        Assert.Contains("/Accounts/AccessDenied", refused.Headers.Location?.OriginalString);
+    }
+
+    [Fact]
     public async Task Workflow_WhoseDefaultActionLeadsThroughARuleActionNode_RunsTheActionAndTakesTheIssueToTheNextStage()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -45,11 +45,12 @@ namespace Pelbefen.Web.Console.Controllers
             }
             if (issueWorkflowStageActionId.HasValue)
             {
-                // Check if the user is assigned to this specific action
+                // Check if the user is assigned to this specific action of this issue
                 var issueWorkflowStageActionPersonId = User.GetPersonId();
                 if (issueWorkflowStageActionPersonId != null)
                 {
-                    isAssignedViaWorkflowContext = await apiContext.WorkflowClient.IsIssueWorkflowStageActionAssignedToPerson(
+                    isAssignedViaWorkflowContext = (await apiContext.WorkflowClient.AllActionsWidgetData(id, null)).Content?.Any(x => x.Id == issueWorkflowStageActionId) == true
+                        && await apiContext.WorkflowClient.IsIssueWorkflowStageActionAssignedToPerson(
                         issueWorkflowStageActionId.Value,
                         issueWorkflowStageActionPersonId.Value);
                 }
