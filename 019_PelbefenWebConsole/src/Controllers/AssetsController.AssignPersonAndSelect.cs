@@ -175,7 +175,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="name">The name of the file.</param>
         /// <param name="inline">Optional parameter indicating if the file should be displayed inline. Default is true.</param>
         /// <returns>An ActionResult that represents the result of the file download operation.</returns>
-        [MarkedAsNotSecured("This action is not secured.")]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAssetRelatedFileAttachmentsList)]
         public async Task<ActionResult> DownloadFile(Guid id, string name, bool inline = true)
         {
             var file = await apiContext.FileResources.GetAsync(id);
