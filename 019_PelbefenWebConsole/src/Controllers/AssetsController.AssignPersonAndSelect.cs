@@ -393,6 +393,15 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 return JsonNotSucced();
             }
+            foreach (var assetId in assets)
+            {
+                var reslult = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+                if (!reslult)
+                {
+                    await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ApiClient.Client.ResultMessageLevel.Error);
+                    return Forbid();
+                }
+            }
 
             foreach (var assetId in assets)
             {
