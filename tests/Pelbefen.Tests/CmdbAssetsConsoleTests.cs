@@ -100,6 +100,20 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
+    public async Task CIRelationPermit_IsNotAdded_ByALoginThatMayOnlyManageRelations()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        using var browser = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, admin, PermissionCode.FullAccessToCIRelations);
+        var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
+        var tag = Guid.NewGuid().ToString("N")[..6];
+        var relationTypeId = await CreateRelationTypeAsync("Permits " + tag, "Permitted by " + tag);
+
+        await browser.PostAsync("/CIRelationPermits/Create", new FormUrlEncodedContent(new Dictionary<string, string> { ["CIRelationPermit.ParentCITypeId"] = ciTypeId.ToString(), ["CIRelationPermit.CIRelationTypeId"] = relationTypeId.ToString(), ["CIRelationPermit.ChildCITypeIds"] = ciTypeId.ToString() }));
+
+        Assert.DoesNotContain(relationTypeId.ToString(), Json(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.AllRelationPermits(new DataSourceRequest { Page = 1, PageSize = 500 }, ciTypeId))).ToString());
+    }
+
+    [Fact]
     public async Task Asset_CreatedFromItsTypeForm_ShowsItsNameInDetails_AndGetsAHandoverProtocolNamingItAndItsPerson()
     {
         var name = "Asset " + Guid.NewGuid().ToString("N")[..8];

@@ -21,6 +21,7 @@ public class CIRelationPermitsController : BaseHorizonController {
     _apiContext = apiContext;
   }
 
+  [AuthorizePolice(Pelbefen.Shared.PermissionCode.FullAccessToCIRelationTypes)]
   public async Task<IActionResult> Create(Guid parentId) {
     var ciTypes = await this._apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.ConfigurationItem);
     var allRelationTypes = await this._apiContext.CIRelationTypes.GetAllAsync();
@@ -34,6 +35,7 @@ public class CIRelationPermitsController : BaseHorizonController {
   }
 
   [HttpPost]
+  [AuthorizePolice(Pelbefen.Shared.PermissionCode.FullAccessToCIRelationTypes)]
   public async Task<IActionResult> Create(CIRelationPermitFormVM model) {
     var ciTypes = await this._apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.ConfigurationItem);
     var allRelationTypes = await this._apiContext.CIRelationTypes.GetAllAsync();
