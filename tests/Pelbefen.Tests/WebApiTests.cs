@@ -418,6 +418,27 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task ApiClient_IsRefusedANoteOfOneConfigurationItem_AskedForUnderAnother()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.cinote");
+        await using var db = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={api.DatabaseName}");
+        await db.OpenAsync();
+        Guid first = Guid.NewGuid(), second = Guid.NewGuid(), note = Guid.NewGuid();
+        await using var insert = new NpgsqlCommand(
+            "INSERT INTO \"ConfigurationItem\" (\"Id\", \"Name\", \"CITypeId\", \"Disabled\", \"Fixed\", \"PositionX\", \"PositionY\", \"DralaDexId\") SELECT x, 'CI 29', (SELECT \"Id\" FROM \"AssetCIType\" WHERE \"SystemTypeCode\" = @type), false, false, 0, 0, @tenant FROM unnest(ARRAY[@first, @second]) x;" +
+            "INSERT INTO \"ConfigurationItemNotes\" (\"Id\", \"Content\", \"OrderIndex\", \"ConfigurationItemId\", \"CreatedDate\", \"UpdatedDate\", \"DralaDexId\") VALUES (@note, 'Note 29', 0, @first, now(), now(), @tenant)", db);
+        insert.Parameters.AddWithValue("first", first);
+        insert.Parameters.AddWithValue("second", second);
+        insert.Parameters.AddWithValue("note", note);
+        insert.Parameters.AddWithValue("type", Pelbefen.Shared.AssetManagement.SystemAssetCITypeCode.ITSystem);
+        insert.Parameters.AddWithValue("tenant", await api.GetDefaultTenantIdAsync());
+        await insert.ExecuteNonQueryAsync();
+
+        Assert.Equal(HttpStatusCode.OK, (await call(HttpMethod.Get, $"/api/CMDB/ConfigurationItemNotes/{note}?ConfigurationItemId={first}", null)).Status);
+        Assert.Equal(HttpStatusCode.Forbidden, (await call(HttpMethod.Get, $"/api/CMDB/ConfigurationItemNotes/{note}?ConfigurationItemId={second}", null)).Status);
+    }
+
+    [Fact]
     public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
     {
         // A login holding the API permissions, keyed as a users import keys it.

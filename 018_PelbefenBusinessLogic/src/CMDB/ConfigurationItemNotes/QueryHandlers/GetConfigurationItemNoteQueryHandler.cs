@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
+using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItemNote.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 
@@ -29,6 +30,12 @@ public class GetConfigurationItemNoteQueryHandler : GetQueryHandler<GetConfigura
 	public override async Task<ICommandResult> Handle(GetConfigurationItemNoteQuery request, CancellationToken cancellationToken)
 	{
 		if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.ConfigurationItem, request.ConfigurationItemId, AccessLevel.Read))
+			return new CommandResult(ResultStatus.Forbidden);
+
+		var result = await GetReadDAORepository().GetAsync(request.Id, new DataQuery());
+		var ciNote = result.Data.FirstOrDefault();
+
+		if (ciNote != null && ciNote.ConfigurationItemId != request.ConfigurationItemId)
 			return new CommandResult(ResultStatus.Forbidden);
 
 		return await base.Handle(request, cancellationToken);
