@@ -587,6 +587,17 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task SnmpCredentialList_ForALoginWithNeitherCredentialNorNetworkRights_IsRefused()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        using (var other = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, Pelbefen.Shared.PermissionCode.AccessToPreviewAttributeList))
+            Assert.Equal(HttpStatusCode.Forbidden, (await other.GetAsync("/CredentialsSNMP/AllForList")).StatusCode);
+        // The network hosts' assign dialog still lists them for a network viewer.
+        using (var networks = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, Pelbefen.Shared.PermissionCode.AccessToPreviewNetworkDefinitionsList))
+            Assert.Equal(HttpStatusCode.OK, (await networks.GetAsync("/CredentialsSNMP/AllForList")).StatusCode);
+    }
+
+    [Fact]
     public async Task NetworkDefinition_MadeAndEditedThroughItsForm_KeepsItsSnmpCredential()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

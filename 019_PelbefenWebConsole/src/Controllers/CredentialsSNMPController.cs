@@ -47,8 +47,15 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<JsonResult> AllForList([DataSourceRequest] DataSourceRequest request)
         {
+            if (!User.HasPermission(PermissionCode.AccessToPreviewCredentialsSNMPList)
+                && !User.HasPermission(PermissionCode.FullAccessToCredentialsSNMP)
+                && !User.HasPermission(PermissionCode.AccessToPreviewNetworkDefinitionsList))
+            {
+                return new JsonResult(null) { StatusCode = (int)System.Net.HttpStatusCode.Forbidden };
+            }
             var credential = await _apiContext.CredentialSNMP.GetAllAsync();
             var credentialVM = mapper.Map<List<CredentialSnmpListInlineVM>>(credential);
             var result = await credentialVM.ToDataSourceResultAsync(request);
