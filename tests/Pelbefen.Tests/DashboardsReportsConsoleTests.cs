@@ -329,6 +329,9 @@ public class DashboardsReportsConsoleTests
         var import = await PostFormAsync(browser, "/DataFileImport/Create", new() { ["Import.Module"] = "10", ["Import.BusinessObject"] = "117", ["Import.ImportFileId"] = fileId! });
         Assert.True(import.Value<bool>("Succeed"), import.ToString());
         var importId = import.Value<string>("DataFileImportId");
+        // A login without import rights is refused the run.
+        using (var other = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, Pelbefen.Shared.PermissionCode.AccessToPreviewAttributeList))
+            Assert.Contains("/Accounts/AccessDenied", (await other.GetAsync($"/DataFileImport/DoImport?importId={importId}&modelId={Guid.Empty}")).Headers.Location?.OriginalString);
         Assert.Equal("true", await browser.GetStringAsync($"/DataFileImport/DoImport?importId={importId}&modelId={Guid.Empty}"));
 
         var imports = await PostFormAsync(browser, "/DataFileImport/All?module=10&businessObjects=117", new() { ["page"] = "1", ["pageSize"] = "50" });

@@ -82,9 +82,15 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
-        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
+        [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> DoImport(Guid importId, Guid modelId)
         {
+            if (!this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport) && 
+                !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
+            {
+                return Forbid();
+            }
+
             await Notify("Import started.");
             try
             {
