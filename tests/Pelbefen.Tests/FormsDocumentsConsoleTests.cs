@@ -192,6 +192,10 @@ public class FormsDocumentsConsoleTests
         condition["DocumentTypeIds"] = (await JsonAsync(browser, "/DocumentTypes/GetAll"))[0].GetProperty("Id").GetString()!;
         await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Create", condition);
         var conditionId = (await GridAsync(browser, $"/FormAttributeConditions/All?formAttributeId={formAttributeId}")).Single(x => x.GetProperty("Name").GetString() == "Contracts only").GetProperty("Id").GetString();
+        // A login that may add conditions but not edit them is refused the remove; the condition stays.
+        using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewAttributeList))
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/FormAttributeConditions/Remove?id={conditionId}")).Headers.Location?.OriginalString);
+        Assert.Contains(await GridAsync(browser, $"/FormAttributeConditions/All?formAttributeId={formAttributeId}"), x => x.GetProperty("Id").GetString() == conditionId);
         Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/FormAttributeConditions/Remove?id={conditionId}")).StatusCode);
         Assert.Empty(await GridAsync(browser, $"/FormAttributeConditions/All?formAttributeId={formAttributeId}"));
 

@@ -1300,6 +1300,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, selectedTypeId = model.SelectedConditionTypeId });
         }
 
+        [AuthorizePolice(PermissionCode.FullAccessToAttributes)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.FormAttributeConditionClient.RemoveAsync(id);
