@@ -567,10 +567,14 @@ public class FormsDocumentsConsoleTests
         await AssertPostSucceedsAsync(browser, $"/DocumentFormDefinitions/Clone?objectType=Formdefinition&id={formId}", new());
         Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Name").GetString()!.StartsWith("GFormEdited" + suffix + " ("));
 
-        // A login that may only view the document forms is refused the remove; the form stays.
+        // A login that may only view the document forms is refused the edit and the remove; the form stays as it was.
         using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewDocumentFormDefinitionList))
+        {
+            form["FormDefinition.Name"] = "GFormViewed" + suffix;
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/DocumentFormDefinitions/Edit", new FormUrlEncodedContent(form))).Headers.Location?.OriginalString);
             Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/DocumentFormDefinitions/Remove?id={formId}")).Headers.Location?.OriginalString);
-        Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Id").GetString() == formId);
+        }
+        Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Id").GetString() == formId && x.GetProperty("Name").GetString() == "GFormEdited" + suffix);
 
         Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/DocumentFormDefinitions/Remove?id={formId}")).StatusCode);
         Assert.DoesNotContain(await GridAsync(browser, DocumentForms), x => x.GetProperty("Id").GetString() == formId);

@@ -104,7 +104,7 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		return PartialView(model);
 	}
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
+	[AuthorizePolice(PermissionCode.FullAccessToDocumentFormDefinitions)]
 	public async Task<IActionResult> Edit(DocumentFormDefinitionVM model)
 	{
 		if (!ModelState.IsValid)
