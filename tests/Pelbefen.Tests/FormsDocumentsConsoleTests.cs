@@ -142,8 +142,13 @@ public class FormsDocumentsConsoleTests
         var id = (await GridAsync(browser, "/OrganizationPersonAttributes/All")).Single(x => x.GetProperty("Name").GetString() == "GRank" + suffix).GetProperty("Id").GetString();
 
         using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewAttributeList))
+        {
+            form["Attribute.Name"] = "GRankViewed" + suffix;
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/OrganizationPersonAttributes/Create", new FormUrlEncodedContent(form))).Headers.Location?.OriginalString);
             Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/OrganizationPersonAttributes/Remove?id={id}")).Headers.Location?.OriginalString);
+        }
         Assert.Contains(await GridAsync(browser, "/OrganizationPersonAttributes/All"), x => x.GetProperty("Id").GetString() == id);
+        Assert.DoesNotContain(await GridAsync(browser, "/OrganizationPersonAttributes/All"), x => x.GetProperty("Name").GetString() == "GRankViewed" + suffix);
 
         Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/OrganizationPersonAttributes/Remove?id={id}")).StatusCode);
         Assert.DoesNotContain(await GridAsync(browser, "/OrganizationPersonAttributes/All"), x => x.GetProperty("Id").GetString() == id);

@@ -43,7 +43,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
+        [AuthorizePolice(PermissionCode.FullAccessToAttributes)]
         public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
         {
             return base.Create(model);
