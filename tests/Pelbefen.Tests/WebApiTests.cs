@@ -439,6 +439,25 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task ApiClient_WithoutDataAccess_IsRefusedAssigningPersonsToAKnowledgeBasePost()
+    {
+        var (call, db) = await SignInWithoutDataAccessAsync("api.noassign");
+        await using var _ = db;
+        var post = Guid.NewGuid();
+        await using var insert = new NpgsqlCommand("INSERT INTO \"KnowledgeBasePost\" (\"Id\", \"System\", \"Number\", \"Type\", \"SolutionCount\", \"RatingAverage\", \"RatingCount\", \"ViewsCount\", \"LikeCount\", \"DislikeCount\", \"DralaDexId\") VALUES (@id, false, '152', 0, 0, 0, 0, 0, 0, 0, @tenant)", db);
+        insert.Parameters.AddWithValue("id", post);
+        insert.Parameters.AddWithValue("tenant", await api.GetDefaultTenantIdAsync());
+        await insert.ExecuteNonQueryAsync();
+        await using var ids = new NpgsqlCommand("SELECT (SELECT min(\"Id\"::text) FROM \"KnowledgeBasePostRelationContext\"), (SELECT min(\"Id\"::text) FROM \"Person\")", db);
+        await using var row = await ids.ExecuteReaderAsync();
+        await row.ReadAsync();
+        var command = new { KnowledgeBasePostId = post, RelationContextId = row.GetString(0), PersonIds = new[] { row.GetString(1) } };
+        await row.CloseAsync();
+
+        Assert.Equal(HttpStatusCode.Forbidden, (await call(HttpMethod.Post, "/api/HelpDesk/KnowledgeBasePosts/AssignPersons", command)).Status);
+    }
+
+    [Fact]
     public async Task Login_FoundByItsExternalKey_GetsThePasswordGiven_ThroughTheApi()
     {
         // A login holding the API permissions, keyed as a users import keys it.

@@ -9,6 +9,7 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelation.Commands;
 
@@ -34,6 +35,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostRelation.CommandHandl
 
         public async override Task<ICommandResult> Handle(AssignPersonsToKnowledgeBasePostCommand request, CancellationToken cancellationToken)
         {
+            // Caller must be able to write to the parent post.
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.KnowledgeBasePost,
+                    request.KnowledgeBasePostId, AccessLevel.Write))
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
+
             // The result always carries the post id. People who are already linked are added to it
             // as info messages, not as errors.
             var result = new CommandResult(request.KnowledgeBasePostId);
