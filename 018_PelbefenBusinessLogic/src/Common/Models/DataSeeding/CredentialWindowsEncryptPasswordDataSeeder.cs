@@ -1,5 +1,5 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Web.Console.Helpers;
+using Pelbefen.Shared.Cryptography;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // was encrypted before, so a second run encrypts it again.
                 if (model.Password != null)
                 {
-                    model.Password = TripleDESCryptography.Encrypt(model.Password);
+                    model.Password = SecretCryptography.Encrypt(model.Password);
                     await context.CredentialWindowsRepository.EditAsync(model);
                 }
             }
