@@ -946,7 +946,7 @@ public class OrganizationsPeopleConsoleTests
         Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync($"/{screen}/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
     }
 
-    private static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city, Dictionary<string, string>? values = null)
+    internal static async Task<string> CreateOrganizationAsync(HttpClient browser, string name, string city, Dictionary<string, string>? values = null)
     {
         var form = await browser.GetStringAsync("/Organizations/Create");
         string nip;
@@ -1035,7 +1035,7 @@ public class OrganizationsPeopleConsoleTests
     }
 
     /// <summary>The data action that a grid of the page reads, as its data-source options name it.</summary>
-    private static string GridRead(string page, string grid)
+    internal static string GridRead(string page, string grid)
         => JsonDocument.Parse(WebUtility.HtmlDecode(Regex.Match(page, $"data-options=\"([^\"]*)\" data-role=\"grid\" id=\"{grid}\"").Groups[1].Value)).RootElement
             .GetProperty("dataSource").GetProperty("read").GetProperty("url").GetString()!;
 

@@ -102,12 +102,17 @@ public class SettingsConsoleTests
     public async Task AgentConfigurationAssignments_Open_AndTheirPersonGridListsThePersons()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
-        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Configurations/AgentDesktopConfigurationAssignments"));
+        // The screen shows the persons of one organization (with none asked, the first of our organizations): here one made with its person.
+        var name = "Assigned" + Guid.NewGuid().ToString("N")[..6];
+        var person = (await OrganizationsPeopleConsoleTests.PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Agent", ["LastName"] = name })).GetProperty("id").GetString()!;
+        var organization = await OrganizationsPeopleConsoleTests.CreateOrganizationAsync(browser, name + " org", name + " City");
+        await OrganizationsPeopleConsoleTests.PostFormAsync(browser, $"/OrganizationPersons/Create?personId={person}", "/OrganizationPersons/Create", new() { ["OrganizationId"] = organization });
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Configurations/AgentDesktopConfigurationAssignments?organizationId={organization}"));
         Assert.Equal(HttpStatusCode.OK, status);
 
-        // The person grid's data action, as its options (JSON in an attribute) carry it.
-        var read = Regex.Unescape(Regex.Match(page, "/Persons/AllForGrid[^&\"]*").Value);
-        Assert.Contains(await GetGridAsync(browser, read), x => x.GetProperty("FullName").GetString() == "Admin Admin");
+        // The person grid's data action, as its options carry it.
+        var read = OrganizationsPeopleConsoleTests.GridRead(page, "PersonAssignedConfGroupGrid");
+        Assert.Contains(await GetGridAsync(browser, read), x => x.GetProperty("FullName").GetString() == "Agent " + name);
     }
 
     [Fact]
