@@ -28,9 +28,9 @@ namespace Pelbefen.DevicesDiscovery.WMI
         public ushort YearOfManufacture => Property<ushort>();
 
         /// <summary>
-        /// Declared as a single ushort, so the cast fails if the CIM value is an array.
+        /// Also an array of character codes, like the other name fields.
         /// </summary>
-        public ushort UserFriendlyName => Property<ushort>();
+        public ushort[] UserFriendlyName => Property<ushort[]>();
         public ushort UserFriendlyNameLength => Property<ushort>();
     }
 }

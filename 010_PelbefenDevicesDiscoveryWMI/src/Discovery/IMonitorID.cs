@@ -17,8 +17,8 @@ public interface IMonitorID
     public byte WeekOfManufacture { get; }
     public UInt16 YearOfManufacture { get; }
     /// <summary>
-    /// UserFriendlyName is a single UInt16, while the other names here are arrays.
+    /// UserFriendlyName is an array of UInt16 character codes, like the other names here.
     /// </summary>
-    public UInt16 UserFriendlyName { get; }
+    public UInt16[] UserFriendlyName { get; }
     public UInt16 UserFriendlyNameLength { get; }
 }
