@@ -572,14 +572,18 @@ public class FormsDocumentsConsoleTests
         await AssertPostSucceedsAsync(browser, $"/DocumentFormDefinitions/Clone?objectType=Formdefinition&id={formId}", new());
         Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Name").GetString()!.StartsWith("GFormEdited" + suffix + " ("));
 
-        // A login that may only view the document forms is refused the edit and the remove; the form stays as it was.
+        // A login that may only view the document forms is refused the create, the edit and the remove; the form stays as it was.
+        var create = Fields(await Page(browser, "/DocumentFormDefinitions/Create"));
+        create["DocumentTypeIds"] = await CreateDocumentTypeAsync(browser, "GTypeViewed" + suffix);
         using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewDocumentFormDefinitionList))
         {
-            form["FormDefinition.Name"] = "GFormViewed" + suffix;
+            create["FormDefinition.Name"] = form["FormDefinition.Name"] = "GFormViewed" + suffix;
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/DocumentFormDefinitions/Create", new FormUrlEncodedContent(create))).Headers.Location?.OriginalString);
             Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/DocumentFormDefinitions/Edit", new FormUrlEncodedContent(form))).Headers.Location?.OriginalString);
             Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/DocumentFormDefinitions/Remove?id={formId}")).Headers.Location?.OriginalString);
         }
         Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Id").GetString() == formId && x.GetProperty("Name").GetString() == "GFormEdited" + suffix);
+        Assert.DoesNotContain(await GridAsync(browser, DocumentForms), x => x.GetProperty("Name").GetString() == "GFormViewed" + suffix);
 
         Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/DocumentFormDefinitions/Remove?id={formId}")).StatusCode);
         Assert.DoesNotContain(await GridAsync(browser, DocumentForms), x => x.GetProperty("Id").GetString() == formId);

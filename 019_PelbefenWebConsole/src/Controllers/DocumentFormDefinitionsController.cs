@@ -58,7 +58,7 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		return PartialView(model);
 	}
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
+	[AuthorizePolice(PermissionCode.FullAccessToDocumentFormDefinitions)]
 	public async Task<IActionResult> Create(DocumentFormDefinitionVM model)
 	{
 		if (!ModelState.IsValid)
