@@ -140,11 +140,13 @@ public class FormsDocumentsConsoleTests
             form[text] = "Rank";
         await AssertPostSucceedsAsync(browser, "/OrganizationPersonAttributes/Create", form);
         var id = (await GridAsync(browser, "/OrganizationPersonAttributes/All")).Single(x => x.GetProperty("Name").GetString() == "GRank" + suffix).GetProperty("Id").GetString();
+        var edit = Fields(await Page(browser, $"/OrganizationPersonAttributes/Edit?id={id}"));
 
         using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewAttributeList))
         {
-            form["Attribute.Name"] = "GRankViewed" + suffix;
+            form["Attribute.Name"] = edit["Attribute.Name"] = "GRankViewed" + suffix;
             Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/OrganizationPersonAttributes/Create", new FormUrlEncodedContent(form))).Headers.Location?.OriginalString);
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/OrganizationPersonAttributes/Edit", new FormUrlEncodedContent(edit))).Headers.Location?.OriginalString);
             Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/OrganizationPersonAttributes/Remove?id={id}")).Headers.Location?.OriginalString);
         }
         Assert.Contains(await GridAsync(browser, "/OrganizationPersonAttributes/All"), x => x.GetProperty("Id").GetString() == id);

@@ -57,7 +57,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
+        [AuthorizePolice(PermissionCode.FullAccessToAttributes)]
         public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
         {
             return base.Edit(model);
