@@ -157,6 +157,27 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task DocumentAttribute_IsKeptFromALoginThatMayOnlyViewDocumentAttributes_AndRemovedByTheAdmin()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+        var form = Fields(await Page(browser, "/DocumentAttributes/Create"));
+        form["Attribute.Name"] = "GShelf" + suffix;
+        form["Attribute.DataTypeId"] = "3";
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = "Shelf";
+        await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
+        var id = (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == "GShelf" + suffix).GetProperty("Id").GetString();
+
+        using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewDocumentAttributeList))
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/DocumentAttributes/Remove?id={id}")).Headers.Location?.OriginalString);
+        Assert.Contains(await GridAsync(browser, "/DocumentAttributes/All"), x => x.GetProperty("Id").GetString() == id);
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/DocumentAttributes/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await GridAsync(browser, "/DocumentAttributes/All"), x => x.GetProperty("Id").GetString() == id);
+    }
+
+    [Fact]
     public async Task FormTab_CreatedOnAForm_ShowsOnTheFormDesigner_AndAConditionTypeIsChosen()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

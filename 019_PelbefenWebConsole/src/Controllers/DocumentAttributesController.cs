@@ -93,7 +93,7 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> Remove(Guid id)
     {
         return base.Remove(id);
