@@ -168,10 +168,17 @@ public class FormsDocumentsConsoleTests
             form[text] = "Shelf";
         await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
         var id = (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == "GShelf" + suffix).GetProperty("Id").GetString();
+        var edit = Fields(await Page(browser, $"/DocumentAttributes/Edit?id={id}"));
 
         using (var viewer = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, PermissionCode.AccessToPreviewDocumentAttributeList))
+        {
+            form["Attribute.Name"] = edit["Attribute.Name"] = "GShelfViewed" + suffix;
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/DocumentAttributes/Create", new FormUrlEncodedContent(form))).Headers.Location?.OriginalString);
+            Assert.Contains("/Accounts/AccessDenied", (await viewer.PostAsync("/DocumentAttributes/Edit", new FormUrlEncodedContent(edit))).Headers.Location?.OriginalString);
             Assert.Contains("/Accounts/AccessDenied", (await viewer.GetAsync($"/DocumentAttributes/Remove?id={id}")).Headers.Location?.OriginalString);
+        }
         Assert.Contains(await GridAsync(browser, "/DocumentAttributes/All"), x => x.GetProperty("Id").GetString() == id);
+        Assert.DoesNotContain(await GridAsync(browser, "/DocumentAttributes/All"), x => x.GetProperty("Name").GetString() == "GShelfViewed" + suffix);
 
         Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/DocumentAttributes/Remove?id={id}")).StatusCode);
         Assert.DoesNotContain(await GridAsync(browser, "/DocumentAttributes/All"), x => x.GetProperty("Id").GetString() == id);

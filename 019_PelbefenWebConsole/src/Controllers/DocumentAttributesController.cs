@@ -72,7 +72,7 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
     {
         return base.Create(model);
@@ -86,7 +86,7 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
     {
         return base.Edit(model);
