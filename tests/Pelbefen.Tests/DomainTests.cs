@@ -5,6 +5,7 @@ using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
+using Pelbefen.Domain.Specifications.Absences;
 using Pelbefen.Domain.Specifications.DomainControllers;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
@@ -39,6 +40,17 @@ public class DomainTests
         var nothingGranted = new DomainControllerAccessibleSpecification([new DomainControllerDataAccessLevel(Guid.NewGuid())]).ToExpression().Compile();
         Assert.DoesNotContain(rows, row => nothingGranted(row));
         Assert.Null(DataAccessLevelParameters.FromDataAccessLevel(new UserConcreteDataAccessLevel { AccessLevelType = DataAccessLevelType.DomainControllerDataAccessLevel }));
+    }
+
+    [Fact]
+    public void AbsenceDataAccessLevel_WithOnlyAllowedPersonIds_ShowsTheirAbsences()
+    {
+        Guid allowed = Guid.NewGuid();
+        var level = new AbsenceDataAccessLevel(Guid.NewGuid()) { AbsenceAccessLevel = new AbsenceDataAccessLevelParams { AllowedPersonIds = [allowed] } };
+        var rows = new List<PersonAbsenceEF> { new() { PersonId = allowed }, new() { PersonId = Guid.NewGuid() } };
+
+        var visible = rows.Where(new AbsenceAccessibleSpecification([level]).ToExpression().Compile()).ToList();
+        Assert.Equal(allowed, Assert.Single(visible).PersonId);
     }
 
     [Fact]

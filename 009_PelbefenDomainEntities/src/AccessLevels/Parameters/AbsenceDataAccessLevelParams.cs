@@ -14,11 +14,10 @@ public class AbsenceDataAccessLevelParams : DataAccessLevelParameters
     public List<Guid> AllowedPersonIds { get; set; } = new();
 
     /// <summary>
-    /// Only the three flags are checked, so a rule with listed person ids but no flags still counts
-    /// as empty.
+    /// Empty only when no flag is set and no person id is listed.
     /// </summary>
     public bool IsEmpty()
     {
-        return !AnyAbsence && !MyAbsences && !MySubordinateAbsences;
+        return !AnyAbsence && !MyAbsences && !MySubordinateAbsences && (this.AllowedPersonIds is null || !this.AllowedPersonIds.Any());
     }
 }
