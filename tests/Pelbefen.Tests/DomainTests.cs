@@ -3,6 +3,8 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
+using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
 using Pelbefen.Domain.Specifications.Absences;
@@ -51,6 +53,18 @@ public class DomainTests
 
         var visible = rows.Where(new AbsenceAccessibleSpecification([level]).ToExpression().Compile()).ToList();
         Assert.Equal(allowed, Assert.Single(visible).PersonId);
+    }
+
+    [Fact]
+    public void ConfigurationItemHistory_FromUpdate_LeavesCreatedAndRemovedDatesNull()
+    {
+        var change = new AttributeChange { AttributeDefinitionId = Guid.NewGuid(), ChangeType = AttributeChangeType.Update, ValueText = "new" };
+
+        var history = ConfigurationItemHistory.FromConfigurationItemHistoryAttributeChange(new ConfigurationItemToEdit { Id = Guid.NewGuid() }, change, Guid.NewGuid(), []);
+
+        Assert.NotNull(history.ModifiedAt);
+        Assert.Null(history.CreatedDate);
+        Assert.Null(history.RemovedDate);
     }
 
     [Fact]

@@ -147,9 +147,9 @@ public class ConfigurationItemHistory : BaseModel
             NewValueText = change.ValueText,
             NewValueId = change.ValueId,
 
-            CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.UtcNow : default,
-            RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.UtcNow : default,
-            ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.UtcNow : default,
+            CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.UtcNow : default(DateTime?),
+            RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.UtcNow : default(DateTime?),
+            ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.UtcNow : default(DateTime?),
 
             CreatedById = change.ChangeType == AttributeChangeType.Create ? changeAuthorIdentityId : default(Guid?),
             RemovedById = change.ChangeType == AttributeChangeType.Delete ? changeAuthorIdentityId : default(Guid?),
