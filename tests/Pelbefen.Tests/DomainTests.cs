@@ -5,6 +5,7 @@ using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
+using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
 using Pelbefen.Domain.Specifications.Absences;
@@ -61,6 +62,18 @@ public class DomainTests
         var change = new AttributeChange { AttributeDefinitionId = Guid.NewGuid(), ChangeType = AttributeChangeType.Update, ValueText = "new" };
 
         var history = ConfigurationItemHistory.FromConfigurationItemHistoryAttributeChange(new ConfigurationItemToEdit { Id = Guid.NewGuid() }, change, Guid.NewGuid(), []);
+
+        Assert.NotNull(history.ModifiedAt);
+        Assert.Null(history.CreatedDate);
+        Assert.Null(history.RemovedDate);
+    }
+
+    [Fact]
+    public void CIRelationHistory_FromUpdate_LeavesCreatedAndRemovedDatesNull()
+    {
+        var change = new AttributeChange { AttributeDefinitionId = Guid.NewGuid(), ChangeType = AttributeChangeType.Update, ValueText = "new" };
+
+        var history = CIRelationHistory.FromConfigurationItemHistoryAttributeChange(new CIRelation { Id = Guid.NewGuid() }, change, Guid.NewGuid(), []);
 
         Assert.NotNull(history.ModifiedAt);
         Assert.Null(history.CreatedDate);
