@@ -6,6 +6,7 @@ using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
+using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
 using Pelbefen.Domain.Specifications.Absences;
@@ -74,6 +75,18 @@ public class DomainTests
         var change = new AttributeChange { AttributeDefinitionId = Guid.NewGuid(), ChangeType = AttributeChangeType.Update, ValueText = "new" };
 
         var history = CIRelationHistory.FromConfigurationItemHistoryAttributeChange(new CIRelation { Id = Guid.NewGuid() }, change, Guid.NewGuid(), []);
+
+        Assert.NotNull(history.ModifiedAt);
+        Assert.Null(history.CreatedDate);
+        Assert.Null(history.RemovedDate);
+    }
+
+    [Fact]
+    public void DocumentHistory_FromUpdate_LeavesCreatedAndRemovedDatesNull()
+    {
+        var change = new AttributeChange { AttributeDefinitionId = Guid.NewGuid(), ChangeType = AttributeChangeType.Update, ValueText = "new" };
+
+        var history = DocumentHistory.FromDocumentHistoryAttributeChange(new Document { Id = Guid.NewGuid() }, change, Guid.NewGuid(), []);
 
         Assert.NotNull(history.ModifiedAt);
         Assert.Null(history.CreatedDate);

@@ -56,9 +56,9 @@ namespace Pelbefen.Domain.Entities.Core.Documents
                 OldValueId = change.PreviousValueId,
                 NewValueText = change.ValueText,
                 NewValueId = change.ValueId,
-                CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.Now : default,
-                RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.Now : default,
-                ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.Now : default,
+                CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.Now : null,
+                RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.Now : null,
+                ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.Now : null,
                 CreatedById = change.ChangeType == AttributeChangeType.Create ? changeAuthorIdentityId : null,
                 RemovedById = change.ChangeType == AttributeChangeType.Delete ? changeAuthorIdentityId : null,
                 ModifiedById = change.ChangeType == AttributeChangeType.Update ? changeAuthorIdentityId : null
