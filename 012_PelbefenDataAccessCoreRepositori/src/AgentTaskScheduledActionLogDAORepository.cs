@@ -17,7 +17,7 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 /// <summary>
 /// DAO for CRUD-action with <see cref="AgentTaskScheduledActionLogEF"/>
 /// </summary>
-public class AgentTaskScheduledActionLogDAORepository(EntityContext context, IMapper mapper) : CRUDDAORepository<AgentTaskScheduledLog, AgentTaskScheduledActionLogEF>(context, mapper)
+public class AgentTaskScheduledActionLogDAORepository(EntityContext context, IMapper mapper) : CRUDDAORepository<AgentTaskScheduledActionLog, AgentTaskScheduledActionLogEF>(context, mapper)
 {
     #region Methods
 

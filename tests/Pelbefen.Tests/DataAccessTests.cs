@@ -5,7 +5,9 @@ using Npgsql;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Contexts;
 using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
 using Pelbefen.Domain.Entities.AccessLevels;
+using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.PersonAbsences;
 using Pelbefen.Domain.Entities.Users;
@@ -179,6 +181,20 @@ public class DataAccessTests
 
                 Assert.Equal(new Guid?[] { open.Id }, posts.Data.Select(x => x.KnowledgeBasePostId));
             }
+        });
+    }
+
+    [Fact]
+    public async Task ActionLogRow_ReadThroughTheInheritedCalls_ComesBackAsAnActionLogWithItsOutput()
+    {
+        await WithDatabase(async (factory, tenant) =>
+        {
+            using var context = factory.CreateContextForHorizon(tenant);
+            var row = new AgentTaskScheduledActionLogEF { Id = Guid.NewGuid(), DralaDexId = tenant, ExitCode = 3, StandardOutput = "run-output" };
+
+            var log = Assert.IsType<AgentTaskScheduledActionLog>(context.AgentTaskScheduledActionLogRepository.MapEntity(row));
+
+            Assert.Equal((3, "run-output"), (log.ExitCode, log.StandardOutput));
         });
     }
 

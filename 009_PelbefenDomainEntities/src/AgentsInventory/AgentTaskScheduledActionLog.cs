@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Shared.AgentsInventory;
 
 namespace Pelbefen.Domain.Entities.AgentsInventory
@@ -8,7 +8,7 @@ namespace Pelbefen.Domain.Entities.AgentsInventory
     /// <summary>
     /// Output of one action in a scheduled run, with exit code, streams and the account it ran as.
     /// </summary>
-    public class AgentTaskScheduledActionLog : HorizonEntityBase
+    public class AgentTaskScheduledActionLog : BaseModel
     {
         public AgentTaskScheduledLog AgentTaskScheduledLog { get; set; }
         public Guid AgentTaskScheduledLogId { get; set; }
