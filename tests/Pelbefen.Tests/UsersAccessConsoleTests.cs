@@ -124,6 +124,20 @@ public class UsersAccessConsoleTests
     }
 
     [Fact]
+    public async Task LoginsGridAndList_ForALoginWithoutLoginRights_AreRefused_AndTheSelectDialogsListServesALoginEditor()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        using (var other = await SignInWithOnlyAsync(console, admin, Pelbefen.Shared.PermissionCode.AccessToPreviewAttributeList))
+        {
+            Assert.Contains("/Accounts/AccessDenied", (await other.PostAsync("/UserLogins/AllForGrid", Form())).Headers.Location?.OriginalString);
+            Assert.Equal(HttpStatusCode.Forbidden, (await other.PostAsync("/UserLogins/AllForList", Form())).StatusCode);
+        }
+        // The select-login dialog, open to a login editor, still lists the logins.
+        using (var editor = await SignInWithOnlyAsync(console, admin, Pelbefen.Shared.PermissionCode.PossibilityToEditUserLogin))
+            Assert.Contains(await RowsAsync(editor, "/UserLogins/AllForList"), x => x.GetProperty("Username").GetString() == "admin");
+    }
+
+    [Fact]
     public async Task SignInPage_ReachedFromAnExpiredSessionLink_SaysSo()
     {
         using var browser = console.CreateBrowser();

@@ -55,6 +55,7 @@ public class UserLoginsController : BaseHorizonController
 		return Json(result.ToDataSourceResult(request));
 	}
 
+	[AuthorizePolice(PermissionCode.AccessToPreviewUserLoginList)]
 	public async Task<JsonResult> AllForGrid([DataSourceRequest] DataSourceRequest request)
 	{
 		var response = await loginClient.GetAllForGrid(Request);
@@ -66,8 +67,14 @@ public class UserLoginsController : BaseHorizonController
 		return Json(result);
 	}
 
+	[MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
 	public async Task<JsonResult> AllForList([DataSourceRequest] DataSourceRequest request, Guid? personId = null)
 	{
+		if (!User.HasPermission(PermissionCode.AccessToPreviewUserLoginList)
+			&& !User.HasPermission(PermissionCode.PossibilityToEditUserLogin))
+		{
+			return new JsonResult(null) { StatusCode = (int)System.Net.HttpStatusCode.Forbidden };
+		}
 		var response = await loginClient.GetAllForList(Request, personId);
 
 		var result = response.ToDataSourceResult(dto =>
