@@ -293,6 +293,28 @@ public class UsersAccessConsoleTests
     }
 
     [Fact]
+    public async Task ConditionDefinition_IsRemovedByALoginHoldingTheRemovalRight_AndNotByOneHoldingOnlyFullAccess()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var name = "FK removal group " + Guid.NewGuid().ToString("N")[..6];
+        var condition = await PostJsonAsync(admin, "/UserConditionDefinitions/CreateWithNoSave", ("Type", "Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions.UserHasRoleConditionParamsVM"),
+            ("Name", "FK has role"), ("Operator", "IN"), ("RoleIds", await CreateRoleAsync(admin, name + " role")));
+        Assert.True((await PostJsonAsync(admin, "/UserConditionalGroups/Create", ("Name", name), ("CheckMode", "0"), ("Module", "0"),
+            ("ConditionDefinitionForManipulationList[0].Name", "FK has role"), ("ConditionDefinitionForManipulationList[0].SerializedObject", condition.GetProperty("model").GetRawText()))).GetProperty("success").GetBoolean());
+        var group = (await RowsAsync(admin, "/UserConditionalGroups/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+        var id = Assert.Single(await RowsAsync(admin, $"/UserConditionDefinitions/All?conditionalGroupId={group}")).GetProperty("Id").GetString();
+
+        using (var full = await SignInWithOnlyAsync(console, admin, Pelbefen.Shared.PermissionCode.FullAccessToSLAConditions))
+            Assert.Contains("/Accounts/AccessDenied", (await full.GetAsync($"/UserConditionDefinitions/Remove/{id}")).Headers.Location?.OriginalString);
+        using (var remover = await SignInWithOnlyAsync(console, admin, Pelbefen.Shared.PermissionCode.PossibilityToRemoveSLACondition))
+        {
+            Assert.Single(await RowsAsync(remover, $"/UserConditionDefinitions/All?conditionalGroupId={group}"));
+            Assert.Equal(HttpStatusCode.NoContent, (await remover.GetAsync($"/UserConditionDefinitions/Remove/{id}")).StatusCode);
+        }
+        Assert.Empty(await RowsAsync(admin, $"/UserConditionDefinitions/All?conditionalGroupId={group}"));
+    }
+
+    [Fact]
     public async Task AuditOfLogons_ListsTheAdminsSignIn()
     {
         using var admin = await console.CreateSignedInBrowserAsync();

@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Controllers
             // other read endpoints accept only list or creation.
             if (!User.HasPermission(PermissionCode.AccessToPreviewSLAConditionList) &&
                 !User.HasPermission(PermissionCode.FullAccessToSLAConditions) &&
-                !User.HasPermission(PermissionCode.FullAccessToSLAConditions))
+                !User.HasPermission(PermissionCode.PossibilityToRemoveSLACondition))
                 return Forbid();
 
             // conditionalGroupId is required despite being nullable. A missing value throws
@@ -781,7 +781,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id">Entity id</param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.FullAccessToSLAConditions)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveSLACondition)]
         public async Task<IActionResult> Remove(Guid id)
         {
             // The client's result is cast to HttpStatusCode, and only 204 NoContent counts as a
