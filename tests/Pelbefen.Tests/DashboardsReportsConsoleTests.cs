@@ -341,6 +341,17 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task AssetImport_PostedByALoginHoldingOnlyTheCmdbImportRight_IsRefused_AsItsFormIs()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var fileId = await UploadSpreadsheetAsync(browser, ["Name", "Asset type - full path"], ["Refused " + Guid.NewGuid().ToString("N")[..6], "Workstation"]);
+        var form = FormFields(await browser.GetStringAsync($"/DataFileImport/Create?dataFileId={fileId}&module=3&businessObject=1"));
+        using var other = await UsersAccessConsoleTests.SignInWithOnlyAsync(console, browser, Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport);
+        Assert.Contains("/Accounts/AccessDenied", (await other.GetAsync($"/DataFileImport/Create?dataFileId={fileId}&module=3&businessObject=1")).Headers.Location?.OriginalString);
+        Assert.Contains("/Accounts/AccessDenied", (await other.PostAsync("/DataFileImport/Create", new FormUrlEncodedContent(form))).Headers.Location?.OriginalString);
+    }
+
+    [Fact]
     public async Task UserGroupSpreadsheet_ImportedWithItsFieldMappings_StoresTheGroup()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -817,6 +817,16 @@ namespace Pelbefen.Web.Console.Controllers
                 return Forbid();
             }
 
+            if (model.Import.Module == (int)MHModule.CMDB && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport))
+            {
+                return Forbid();
+            }
+
+            if (model.Import.Module == (int)MHModule.AssetManagement && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
+            {
+                return Forbid();
+            }
+
             if (!ModelState.IsValid)
             {
                 return await JsonNotSucceedCreatePartial(model);
