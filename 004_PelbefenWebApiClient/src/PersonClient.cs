@@ -339,16 +339,14 @@ public virtual async Task<ApiResponse<List<AssignablePersonDto>>> GetAllWithAbse
     PermissionCode? personPermissionCode
 )
 {
-    // Assigning back to _routeUri changes the route held by this instance, so the data-source
-    // parameters stay on it for every later call made through the same client. Calling this twice
-    // on one instance sends the first request's paging, sorting and filtering again.
-    _routeUri = _routeUri.SetQueryParams(request.GetDataSourceRequestAsQueryParams());
+    // The data-source parameters go on a local copy of the route, for this call only.
+    var routeUri = _routeUri.SetQueryParams(request.GetDataSourceRequestAsQueryParams());
 
     if (request.Query.ContainsKey("customFilters"))
     {
         // Only this call and its sibling carry customFilters into the sent request, because the
-        // AllWithAbsences segment is appended to _routeUri after the parameter has been set on it.
-        _routeUri = _routeUri.SetQueryParam(
+        // AllWithAbsences segment is appended to routeUri after the parameter has been set on it.
+        routeUri = routeUri.SetQueryParam(
             "customFilters",
             request.Query["customFilters"].ToList(),
             NullValueHandling.Remove
@@ -358,7 +356,7 @@ public virtual async Task<ApiResponse<List<AssignablePersonDto>>> GetAllWithAbse
     // Appending a path segment to a Url that already has query parameters keeps those parameters,
     // so the data-source and customFilters values end up after the AllWithAbsences segment.
     return await _client.GetAsync<List<AssignablePersonDto>>(
-        _routeUri
+        routeUri
             .AppendPathSegment("AllWithAbsences")
             .SetQueryParams(new GetPersonsWithAbsencesListQuery
             {
@@ -392,13 +390,12 @@ public virtual async Task<ApiResponse<List<PersonWithAbsenceInlineDto>>> GetAllW
     PermissionCode? personPermissionCode
 )
 {
-    // As in GetAllWithAbsences, this writes the data-source parameters into _routeUri itself, so
-    // they stay on it for later calls made through this instance.
-    _routeUri = _routeUri.SetQueryParams(request.GetDataSourceRequestAsQueryParams());
+    // As in GetAllWithAbsences, the data-source parameters go on a local copy of the route.
+    var routeUri = _routeUri.SetQueryParams(request.GetDataSourceRequestAsQueryParams());
     
     if (request.Query.ContainsKey("customFilters"))
     {
-        _routeUri = _routeUri.SetQueryParam(
+        routeUri = routeUri.SetQueryParam(
             "customFilters",
             request.Query["customFilters"].ToList(),
             NullValueHandling.Remove
@@ -406,7 +403,7 @@ public virtual async Task<ApiResponse<List<PersonWithAbsenceInlineDto>>> GetAllW
     }
 
     return await _client.GetAsync<List<PersonWithAbsenceInlineDto>>(
-        _routeUri
+        routeUri
             .AppendPathSegment("AllWithAbsencesForList")
             .SetQueryParams(new GetPersonsWithAbsencesListInlineListQuery
             {

@@ -232,6 +232,20 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task PersonsWithAbsences_ListedByPage_LeaveThePersonsClientToReadAPersonAfterwards()
+    {
+        var (listed, read) = await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.PersonsController, (Guid, Guid?)>(async c =>
+        {
+            var persons = c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Persons;
+            c.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?page=1&pageSize=1");
+            var id = (await persons.GetAllWithAbsences(c.Request, null, null, DateTime.Now, DateTime.Now, null)).Content.First().Person.Id;
+            return (id, (await persons.GetWithResponseAsync(id)).Content?.Id);
+        });
+
+        Assert.Equal(listed, read);
+    }
+
+    [Fact]
     public async Task TemporaryDeputy_LeftFromAnEarlierAbsence_IsRemovedByTheAbsenceMarking_WhileInheritingPermissionsIsOff()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
