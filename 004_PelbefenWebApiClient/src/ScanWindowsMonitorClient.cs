@@ -27,12 +27,10 @@ namespace Pelbefen.Web.ApiClient
             return base.GetAllAsync();
         }
 
-        /// <summary>
-        /// The organization structure ids are accepted but not applied to the query.
-        /// </summary>
         public Task<ApiResponse<List<ScanWindowsMonitorDto>>>
             GetAllAsync(HttpRequest request, List<Guid>organizationStructureIds)
         {
+            this._queryDto.FilterOrganizationalStructures = organizationStructureIds;
             return base.GetAllAsync(request);
         }
 

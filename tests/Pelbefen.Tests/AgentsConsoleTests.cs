@@ -9,6 +9,7 @@ using Pelbefen.Web.API.Services;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 using Pelbefen.Utilities;
 using Xunit;
 
@@ -161,6 +162,27 @@ public class AgentsConsoleTests
         Assert.Equal(9, Regex.Matches(summary, "<select name=\"viewDefinition").Count);
         var processors = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanHardware/AllLastScanProcessors", new() { ["page"] = "1", ["pageSize"] = "500" });
         Assert.Contains("Loopback CPU " + tag, processors.ToString());
+    }
+
+    [Fact]
+    public async Task LastScanMonitors_FilteredByAnOrganizationalStructure_LeaveOutTheMonitorOfAnAgentOutsideIt()
+    {
+        var tenantId = await console.Api.GetDefaultTenantIdAsync();
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var agentId = await AddPendingAgentAsync(tenantId, tag);
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(tenantId))
+        {
+            var scan = new ScanHardware { AgentId = agentId, DralaDexId = tenantId, ScanDate = DateTime.UtcNow };
+            await context.ScanHardware.AddAsync(scan);
+            await context.ScanWindowsMonitorRepository.AddAsync(new ScanWindowsMonitor { ScanWindowsId = scan.Id, DralaDexId = tenantId, Name = "Monitor " + tag });
+            await context.CommitAsync();
+        }
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var page = new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "500" };
+
+        Assert.Contains("Monitor " + tag, (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanHardware/AllLastScanMonitors", page)).ToString());
+        Assert.DoesNotContain("Monitor " + tag, (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/ScanHardware/AllLastScanMonitors?filterOrganizationStructureIds={Guid.NewGuid()}", page)).ToString());
     }
 
     [Fact]
