@@ -43,6 +43,7 @@ namespace Pelbefen.Web.ApiClient
         /// </summary>
         public Task<ApiResponse<List<UniqueArpDto>>> GetUniqueArps(HttpRequest request)
         {
+            string routeUri = this._routeUri;
             if (request.HasFormContentType)
             {
                 // Only the first value of each form field is sent; a missing field stays null and
@@ -53,9 +54,8 @@ namespace Pelbefen.Web.ApiClient
                 var sort = request.Form.TryGetValue("sort", out var s) ? s.First() : null;
                 var filter = request.Form.TryGetValue("filter", out var f) ? f.First() : null;
 
-                // The route is reassigned on the instance, so a second call on the same client
-                // appends "/GetUniqueArps" again and keeps the earlier query values.
-                this._routeUri = (this._routeUri + "/GetUniqueArps")
+                // These values go on a local copy of the route, for this call only.
+                routeUri = (this._routeUri + "/GetUniqueArps")
                      .SetQueryParams(new
                      {
                          group,
@@ -68,21 +68,19 @@ namespace Pelbefen.Web.ApiClient
 
             // Query DTO values are added after the form values, and null members of either are
             // omitted.
-            return _client.GetAsync<List<UniqueArpDto>>(this._routeUri.SetQueryParams(this._queryDto, Flurl.NullValueHandling.Ignore));
+            return _client.GetAsync<List<UniqueArpDto>>(routeUri.SetQueryParams(this._queryDto, Flurl.NullValueHandling.Ignore));
         }
 
         public async Task<List<UniqueArpDto>?> GetUniqueArps(int? page = null, int? pageSize = null)
         {
-            // Reassigns the instance route, so repeated calls on one client stack the path segment
-            // and earlier page values.
-            this._routeUri = (this._routeUri + "/GetUniqueArps")
+            var uri = (this._routeUri + "/GetUniqueArps")
                 .SetQueryParams(new
                 {
                     page,
                     pageSize
                 }, Flurl.NullValueHandling.Ignore);
 
-            var response = await _client.GetAsync<List<UniqueArpDto>>(this._routeUri.SetQueryParams(this._queryDto, Flurl.NullValueHandling.Ignore));
+            var response = await _client.GetAsync<List<UniqueArpDto>>(uri.SetQueryParams(this._queryDto, Flurl.NullValueHandling.Ignore));
             // Only the content is returned, so a failed call and an empty result are not told
             // apart here.
             return response.Content;

@@ -1,3 +1,5 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Net.Http.Json;
 using System.Net.WebSockets;
@@ -183,6 +185,22 @@ public class AgentsConsoleTests
 
         Assert.Contains("Monitor " + tag, (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanHardware/AllLastScanMonitors", page)).ToString());
         Assert.DoesNotContain("Monitor " + tag, (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/ScanHardware/AllLastScanMonitors?filterOrganizationStructureIds={Guid.NewGuid()}", page)).ToString());
+    }
+
+    [Fact]
+    public async Task UniqueArps_ReadTwiceThroughOneClient_AreAnsweredBothTimes()
+    {
+        var answered = await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.ScanSoftwareController, bool[]>(async c =>
+        {
+            var scanSoftware = c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().ScanSoftware;
+            c.Request.Form = new Microsoft.AspNetCore.Http.FormCollection(new() { ["page"] = "1", ["pageSize"] = "10" });
+            var first = (await scanSoftware.GetUniqueArps(c.Request)).IsSuccess;
+            // A later read of a grid that posts no paging.
+            c.Request.Form = new Microsoft.AspNetCore.Http.FormCollection([]);
+            return [first, (await scanSoftware.GetUniqueArps(c.Request)).IsSuccess];
+        });
+
+        Assert.Equal(new[] { true, true }, answered);
     }
 
     [Fact]
