@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Storage;
 using Npgsql;
 using Pelbefen.DataAccess.Entities.Models;
@@ -43,6 +44,38 @@ public class MigrationTests
             using var reader = Context(connectionString);
             var read = await reader.LooseData.SingleAsync(x => x.Id == entry.Id);
             Assert.Equal((entry.DralaDexId, entry.OwnerId, "key", "value"), (read.DralaDexId, read.OwnerId, read.Key, read.Value));
+        }
+        finally
+        {
+            context.Database.EnsureDeleted();
+        }
+    }
+
+    [Fact]
+    public async Task AgentOfTheTaskQueue_AddedOverQueuedRows_Migrates()
+    {
+        var connectionString = new NpgsqlConnectionStringBuilder("Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen")
+        {
+            Database = "pelbefen_migrations_" + Guid.NewGuid().ToString("N")
+        }.ConnectionString;
+        using var context = Context(connectionString);
+        try
+        {
+            context.GetService<IRelationalDatabaseCreator>().Create();
+            var squashes = System.IO.Path.Combine(AppContext.BaseDirectory, "Migrations", "PostgreSqlMigrations", "Squashes");
+            foreach (var squash in new[] { "squash1.sql", "squash2.sql" })
+                context.Database.ExecuteSqlRaw(File.ReadAllText(System.IO.Path.Combine(squashes, squash)));
+            // A task queued before the queue rows named their agent.
+            context.GetService<IMigrator>().Migrate("20260320115220_DirectoryServiceWorkstation_DisabledDate");
+            var (dralaDex, path) = (Guid.NewGuid(), Guid.NewGuid());
+            context.Database.ExecuteSql($"INSERT INTO \"DralaDex\" (\"Id\", \"IsEnabled\") VALUES ({dralaDex}, true)");
+            context.Database.ExecuteSql($"INSERT INTO \"AgentTaskPath\" (\"Id\", \"DralaDexId\") VALUES ({path}, {dralaDex})");
+            context.Database.ExecuteSql($"INSERT INTO \"AgentTaskQueue\" (\"Id\", \"AgentTaskPathId\", \"Status\", \"CreatedAt\", \"DralaDexId\") VALUES ({Guid.NewGuid()}, {path}, 0, {new DateTime(2026, 3, 20)}, {dralaDex})");
+
+            context.Database.Migrate();
+
+            Assert.Empty(context.Database.GetPendingMigrations());
+            Assert.False(await context.AgentTaskQueue.AnyAsync());
         }
         finally
         {

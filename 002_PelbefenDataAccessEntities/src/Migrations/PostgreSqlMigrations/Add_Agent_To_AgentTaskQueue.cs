@@ -15,8 +15,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // Existing rows take the default value so the column can be required; the foreign key
-            // added below then needs every such value to match an Agent row.
+            // Rows queued before this column name no agent, so no agent can take them, and the
+            // empty id they would get fails the foreign key below; they are deleted first. Down
+            // does not bring them back.
+            migrationBuilder.Sql(@"DELETE FROM ""AgentTaskQueue"";");
+
             migrationBuilder.AddColumn<Guid>(
                 name: "AgentId",
                 table: "AgentTaskQueue",

@@ -17,6 +17,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
+            // Rows queued before this column name no agent, so no agent can take them, and the
+            // empty id they would get fails the foreign key below; they are deleted first. Down
+            // does not bring them back.
+            migrationBuilder.Sql("DELETE FROM [AgentTaskQueue];");
+
             migrationBuilder.AddColumn<Guid>(
                 name: "AgentId",
                 table: "AgentTaskQueue",
