@@ -1,6 +1,7 @@
 using AutoMapper;
 using Kendo.Mvc;
 using Kendo.Mvc.UI;
+using Microsoft.EntityFrameworkCore;
 using Npgsql;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Contexts;
@@ -196,6 +197,49 @@ public class DataAccessTests
 
             Assert.Equal((3, "run-output"), (log.ExitCode, log.StandardOutput));
         });
+    }
+
+    [Fact]
+    public async Task CommentsOnTwoIssues_SavedTogether_RenewBothIssuesStamps()
+    {
+        var database = "pelbefen_dao_" + Guid.NewGuid().ToString("N");
+        var connectionString = $"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={database}";
+        var mapper = new MapperConfiguration(cfg => cfg.AddProfile<DataAccess.Core.Helpers.AutoMapProfile>()).CreateMapper();
+        var entities = new EntityContextFactory(Guid.NewGuid(), connectionString, "PostgreSQL", DatabaseTenancyMode.MultiTenant_SingleDatabase, null);
+        var tenant = Pelbefen.Domain.Entities.DralaDex.CreateDefault();
+        try
+        {
+            using (var context = new DAOContextFactory(entities, mapper).CreateContextForHorizon(tenant.Id))
+            {
+                await context.InitializeDatastore();
+                await context.DralaDexRepository.AddAsync(tenant);
+                await context.CommitAsync();
+            }
+            var issues = new[] { new IssueEF { Id = Guid.NewGuid(), DralaDexId = tenant.Id }, new IssueEF { Id = Guid.NewGuid(), DralaDexId = tenant.Id } };
+            using (var context = entities.CreateContext(tenant.Id, null, default))
+            {
+                context.AddRange(issues);
+                await context.SaveChangesAsync();
+            }
+
+            using (var context = entities.CreateContext(tenant.Id, null, default))
+            {
+                foreach (var issue in issues)
+                    context.Add(new IssueCommentEF { Id = Guid.NewGuid(), DralaDexId = tenant.Id, IssueId = issue.Id, Content = "c", CreatedDate = DateTime.UtcNow });
+                await context.SaveChangesAsync();
+            }
+
+            using (var context = entities.CreateContext(tenant.Id, null, default))
+                Assert.Equal(2, await context.Issue.CountAsync(x => x.Stamp != Guid.Empty));
+        }
+        finally
+        {
+            NpgsqlConnection.ClearAllPools();
+            await using var connection = new NpgsqlConnection("Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database=postgres");
+            await connection.OpenAsync();
+            await using var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{database}\" WITH (FORCE)", connection);
+            await drop.ExecuteNonQueryAsync();
+        }
     }
 
     static async Task WithDatabase(Func<DAOContextFactory, Guid, Task> body)

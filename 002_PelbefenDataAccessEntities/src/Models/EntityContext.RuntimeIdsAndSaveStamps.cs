@@ -79,28 +79,29 @@ public partial class EntityContext : DbContext
 
     private async Task HandleIIssueUpdatingComponent()
     {
-        object? addedEntity = ChangeTracker.Entries().Where(x => (x.Entity is IIssueUpdatingComponent || x.Entity is AttributeValueEF<IssueEF>) && x.State == EntityState.Added).Select(x => x.Entity).FirstOrDefault();
-        // Only the first added and first modified match are looked at. If both exist, the modified
-        // one's issue wins, so at most one issue gets a new stamp per save.
-        object? modifiedEntity = ChangeTracker.Entries().Where(x => (x.Entity is IIssueUpdatingComponent || x.Entity is AttributeValueEF<IssueEF>) && x.State == EntityState.Modified).Select(x => x.Entity).FirstOrDefault();
-        Guid? issueId = null;
-        if (addedEntity != null)
+        var addedEntities = ChangeTracker.Entries().Where(x => (x.Entity is IIssueUpdatingComponent || x.Entity is AttributeValueEF<IssueEF>) && x.State == EntityState.Added).Select(x => x.Entity);
+        // Every added and modified match is looked at, so each issue they belong to gets a new
+        // stamp in this save.
+        var modifiedEntities = ChangeTracker.Entries().Where(x => (x.Entity is IIssueUpdatingComponent || x.Entity is AttributeValueEF<IssueEF>) && x.State == EntityState.Modified).Select(x => x.Entity);
+        var issueIds = new List<Guid?>();
+        foreach (var addedEntity in addedEntities)
         {
             if (addedEntity is IIssueUpdatingComponent)
-                issueId = (addedEntity as IIssueUpdatingComponent).GetIssueId();
+                issueIds.Add((addedEntity as IIssueUpdatingComponent).GetIssueId());
             else if (addedEntity is AttributeValueEF<IssueEF>)
-                issueId = (addedEntity as AttributeValueEF<IssueEF>).ParentId;
+                issueIds.Add((addedEntity as AttributeValueEF<IssueEF>).ParentId);
         }
-        if (modifiedEntity != null)
+        foreach (var modifiedEntity in modifiedEntities)
         {
             if (modifiedEntity is IIssueUpdatingComponent)
-                issueId = (modifiedEntity as IIssueUpdatingComponent).GetIssueId();
+                issueIds.Add((modifiedEntity as IIssueUpdatingComponent).GetIssueId());
             else if (modifiedEntity is AttributeValueEF<IssueEF>)
-                issueId = (modifiedEntity as AttributeValueEF<IssueEF>).ParentId;
+                issueIds.Add((modifiedEntity as AttributeValueEF<IssueEF>).ParentId);
         }
         // An attribute or component with no parent issue yet leaves nothing to stamp.
-        if (issueId is null || issueId == Guid.Empty) return;
-        await this.Issue.Where(x => x.Id == issueId).ExecuteUpdateAsync(x => x.SetProperty(y => y.Stamp, y => Guid.NewGuid()));//We cannot save the issueEF otherwise we would mix up the actual update with modifying the stamp.
+        issueIds.RemoveAll(x => x is null || x == Guid.Empty);
+        if (issueIds.Count == 0) return;
+        await this.Issue.Where(x => issueIds.Contains(x.Id)).ExecuteUpdateAsync(x => x.SetProperty(y => y.Stamp, y => Guid.NewGuid()));//We cannot save the issueEF otherwise we would mix up the actual update with modifying the stamp.
     }
     void HandleKnowledgeBasePostRatingUpdate()
     {
