@@ -501,6 +501,19 @@ public class WebApiTests
     }
 
     [Fact]
+    public async Task AgentTaskDefinition_WithoutAScheduler_IsUpdated()
+    {
+        var call = await SignInWithApiPermissionsAsync("api.taskdefinitions");
+        var path = (string?)(await call(HttpMethod.Post, "/api/AgentsInventory/AgentTaskPath", new { name = "Path " + Guid.NewGuid(), description = "d" })).Body["_data"]![0]!["Id"];
+        var definition = (string?)(await call(HttpMethod.Post, "/api/AgentsInventory/AgentTaskDefinition", new { type = 0, agentTaskPathId = path, scheduledExecutionDate = DateTime.Now })).Body["_data"]![0]!["Id"];
+
+        var updated = await call(HttpMethod.Put, $"/api/AgentsInventory/AgentTaskDefinition/{definition}", new { name = "Renamed", agentTaskPathId = path });
+
+        Assert.True(updated.Status == HttpStatusCode.OK, updated.Body.ToString());
+        Assert.Equal("Renamed", (string?)(await call(HttpMethod.Get, $"/api/AgentsInventory/AgentTaskDefinition/{definition}", null)).Body["_data"]![0]!["name"]);
+    }
+
+    [Fact]
     public async Task ResetViewForAll_OfAViewThatDoesNotExist_Answers400()
     {
         var call = await SignInWithApiPermissionsAsync("api.views");

@@ -10,8 +10,7 @@ public class CreateAgentTaskDefinitionCommand : CreateCommand
     public string Name { get; set; } = default!;
     public Guid AgentTaskPathId { get; set; } = default!;
     /// <summary>
-    /// Nullable here, unlike UpdateAgentTaskDefinitionCommand, so a task definition can be created
-    /// without a scheduler definition.
+    /// Nullable, so a task definition can be created without a scheduler definition.
     /// </summary>
     public Guid? TaskSchedulerDefinitionId { get; set; } = default!;
     public DateTime ScheduledExecutionDate { get; set; } = default!;

@@ -13,5 +13,5 @@ public class UpdateAgentTaskDefinitionCommand : UpdateCommand
 {
     public string Name { get; set; } = default!;
     public Guid AgentTaskPathId { get; set; } = default!;
-    public Guid TaskSchedulerDefinitionId { get; set; } = default!;
+    public Guid? TaskSchedulerDefinitionId { get; set; } = default!;
 }
