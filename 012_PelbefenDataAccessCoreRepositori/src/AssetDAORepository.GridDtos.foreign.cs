@@ -176,7 +176,7 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
         {
             // The UNION collects relations in both directions. Rows where the asset is the source
             // map the related asset into AssetId. Inverse rows swap the columns so that ParentId
-            // is the related asset. Only the second branch filters on Active.
+            // is again the grid asset. Only the second branch filters on Active.
             var rawRelatedAssetsAggregated = await dataAccess.ExecuteStoreQueryAsync(
                 $"SELECT [AssetId] AS [ParentId], [RelatedAssetId] AS [AssetId], dbo.[GetAssetLabel]([RelatedAssetId]) AS [AssetName], dbo.[GetAssetTypeLabel] (RelatedAssetId) AS [AssetTypeName] FROM {DataAccess.DtoReadOnly.RvwCMDB.VwAll_AssetRelations} WHERE [AssetId] in ('{string.Join("', '", agetIds)}') UNION SELECT [RelatedAssetId] AS [ParentId], [AssetId] AS [AssetId], dbo.[GetAssetLabel]([AssetId]) AS [AssetName], dbo.[GetAssetTypeLabel] (AssetId) AS [AssetTypeName] FROM {DataAccess.DtoReadOnly.RvwCMDB.VwAll_AssetRelations} WHERE [RelatedAssetId] IN ('{string.Join("', '", agetIds)}') AND [Active] = 1",
                 (q) => q.Select((row) => new
@@ -190,16 +190,15 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
             var assets = rawRelatedAssetsAggregated.ToList();
             entites.ForEach(x =>
             {
-                // Matches on AssetId == x.Id, so it picks the rows where this asset sits in the
-                // AssetId column and lists the other side's labels, formatted as "[Type] Name" and
-                // joined by ','.
+                // Matches on ParentAssetId == x.Id, so it picks the rows of this asset and lists
+                // the related assets' labels, formatted as "[Type] Name" and joined by ','.
                 x.RelatedAssetsFormatted = String.Join(",",
-                    assets.Where(y => y.AssetId == x.Id).Select(y => $"[{y.AssetTypeName}] {y.AssetName}"));
+                    assets.Where(y => y.ParentAssetId == x.Id).Select(y => $"[{y.AssetTypeName}] {y.AssetName}"));
 
                 // Joined in the same order as RelatedAssetsFormatted, so the n-th id pairs with
                 // the n-th label.
                 x.RelatedAssetsFormattedIds = String.Join(",",
-                    assets.Where(y => y.AssetId == x.Id).Select(y => y.ParentAssetId));
+                    assets.Where(y => y.ParentAssetId == x.Id).Select(y => y.AssetId));
             });
         }
 
