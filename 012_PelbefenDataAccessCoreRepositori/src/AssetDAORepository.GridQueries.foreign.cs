@@ -199,13 +199,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         Method = null
                     }).OrderByDescending(r => r.CreatedAtLocal)
                     .FirstOrDefault()
-                })
-                .ApplyDataQuery(dataQuery);
+                });
 
             // --------------------------
             // 4. EXECUTE
             // --------------------------
-            var allResults = await data.ToListAsync();
+            var allResults = await data.ApplyDataQuery(dataQuery).ToListAsync();
 
             // --------------------------
             // 5. COST CALCULATION
@@ -284,7 +283,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // --------------------------
             // 7. COUNT
             // --------------------------
-            var count = await data.ApplyDataQuery(dataQuery).CountAsync();
+            // The grid filters alone, without paging, so the total covers every match.
+            var count = await data.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
 
             return new DataAccessResult<AssetGridInlineDto>
             {
