@@ -103,9 +103,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         SerialNo = (string)null,
                     });
 
+                // Visible values of this asset and of its model, when it has one.
                 var attributes = await _context
                     .AttributeValue
-                    .Where(x => x.AssetId == x.Asset.ModelId ? x.AssetId == x.Asset.ModelId : (x.AssetId == x.Asset.Id || x.AssetId == x.Asset.ModelId))
+                    .Where(x => x.AssetId == asset.Id || (asset.ModelId != null && x.AssetId == asset.ModelId))
                     .Where(x => x.Definition.ListUIVisible)
                     .Where(x => !string.IsNullOrEmpty(x.Value))
                     .SelectMany(x => new { x.Value, x.Definition.Name, EnumName = x.CodeList.Translations.Select(x => x.CodeListItem).FirstOrDefault() }.AsTupleEnumerable())
