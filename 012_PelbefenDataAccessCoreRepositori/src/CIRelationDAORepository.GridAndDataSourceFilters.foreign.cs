@@ -85,7 +85,7 @@ public partial class CIRelationDAORepository : CRUDDAORepository<CIRelation, Con
         var realTimestamp = QueryGetRealTimeStamp();
 
         // The page size, skip and timestamp are projected into each row so they can be read back
-        // from the single row fetched below. Skip is always 0 because pageIndex is fixed at 0.
+        // from the first row fetched below. Skip is always 0 because pageIndex is fixed at 0.
         var selectQuery = query.Select(x => new { ChildEntity = x.ChildConfigurationItem, Entity = x, RelationType = x.ConfigurationItemRelationType, Count = pageSize, Skip = pageIndex * pageSize, RealTimestamp = realTimestamp });
 
         var childQuery = selectQuery.Select(x => new
@@ -153,13 +153,15 @@ public partial class CIRelationDAORepository : CRUDDAORepository<CIRelation, Con
             }
         });
 
-        var item = await childQuery.FirstOrDefaultAsync();
+        var items = await childQuery.ToListAsync();
+        var item = items.FirstOrDefault();
 
 
-        // Only the first projected row is returned, wrapped in a single grid DTO whose Count is
-        // the full match count. For example, with 12 matching relations the result has PageSize
-        // 12, Skip 0, Count 12 and one relation in Data. With no match, Data is an empty list,
-        // PageSize and Skip are 0 and RealTimestamp is null.
+        // Every projected row is returned, wrapped in a single grid DTO whose Count is the full
+        // match count; the paging values are read from the first row. For example, with 12
+        // matching relations the result has PageSize 12, Skip 0, Count 12 and 12 relations in
+        // Data. With no match, Data is an empty list, PageSize and Skip are 0 and RealTimestamp
+        // is null.
         var allc = new DataAccessResult<CIRelationGridInlineDto>
         {
             PageSize = item?.Parameters.PageSize ?? 0,
@@ -169,10 +171,7 @@ public partial class CIRelationDAORepository : CRUDDAORepository<CIRelation, Con
                 new CIRelationGridInlineDto
                 {
                     Count = count,
-                    Data = new []
-                    {
-                        item.Relation
-                    }
+                    Data = items.Select(i => i.Relation).ToArray()
                 }
             },
             RealTimestamp = item?.Parameters.RealTimestamp
