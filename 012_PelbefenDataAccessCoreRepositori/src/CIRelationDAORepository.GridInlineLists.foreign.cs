@@ -144,10 +144,11 @@ public partial class CIRelationDAORepository : CRUDDAORepository<Domain.Entities
             });
 
         // ==========================================
-        // 4: Virtual Sortering & Parallel Data Execution
+        // 4: Virtual Sortering & Data Execution
         // ==========================================
         Task<int> totalTask;
-        // Both queries are only started in the branches below and awaited afterwards.
+        // The count is awaited in the branches below before the list query starts, as the
+        // context runs one operation at a time.
         Task<List<CIRelation>> dataTask;
 
         // Takes the attribute-sort path only when the sort name is treated as an attribute and
@@ -191,6 +192,7 @@ public partial class CIRelationDAORepository : CRUDDAORepository<Domain.Entities
             // The count runs on the unsorted projection, so ordering by the constant 0 only gives
             // the paging call an ordered source.
             totalTask = virtualCountQuery.CountAsync();
+            await totalTask;
             dataTask = virtualSortedPagedQuery.Select(x => x.Relation).ToListAsync();
         }
         else
@@ -210,6 +212,7 @@ public partial class CIRelationDAORepository : CRUDDAORepository<Domain.Entities
                 .PaginateOffsetLimit((dataQuery.PageOffset * dataQuery.PageSize, dataQuery.PageSize), maxCount);
 
             totalTask = countQuery.CountAsync();
+            await totalTask;
             dataTask = sortedPagedQuery.ToListAsync();
         }
 
