@@ -338,7 +338,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                     })
                                 .ToList()
                             : null,
-                        ChildDocuments = childDocumentsColumnVisible ? p.ChildDocuments!
+                        ChildDocuments = childDocumentsColumnVisible || relatedDocumentsColumnVisible ? p.ChildDocuments!
                                 .Select(x => new RelatedDocumentGridInLineDto
                                 {
                                     Label = x.ParentDocument.Title,
@@ -346,7 +346,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                     RelationType = x.RelationType,
                                 }).ToList() : null,
 
-                        ParentDocuments = parentDocumentsColumnVisible ? p.ParentDocuments!
+                        ParentDocuments = parentDocumentsColumnVisible || relatedDocumentsColumnVisible ? p.ParentDocuments!
                            .Select(x => new RelatedDocumentGridInLineDto
                            {
                                Label = x.ChildDocument.Title,
