@@ -41,12 +41,12 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             distinctPersonIds.AddRange(entities.Where(x => x.JiraTransferredById.HasValue).Select(x => x.JiraTransferredById!.Value));
         }
 
+        Dictionary<Guid?, Guid?> personManagers = [];
         if (visibleColumns.Contains("ReporterMangerName"))
         {
             List<Guid> reporterIds = entities.Where(x => x.ReporterId.HasValue).Select(x => x.ReporterId!.Value).ToList();
-            var personManagers = await _context.OrganizationPerson.Where(x => reporterIds.Contains(x.PersonId!.Value) && x.ManagerId != null).GroupBy(x => x.PersonId).Select(g => new { PersonId = g.Key, ManagerId = g.First().ManagerId }).ToDictionaryAsync(x => x.PersonId, x => x.ManagerId);
+            personManagers = await _context.OrganizationPerson.Where(x => reporterIds.Contains(x.PersonId!.Value) && x.ManagerId != null).GroupBy(x => x.PersonId).Select(g => new { PersonId = g.Key, ManagerId = g.First().ManagerId }).ToDictionaryAsync(x => x.PersonId, x => x.ManagerId);
             distinctPersonIds.AddRange(personManagers.Select(x => x.Value!.Value).ToList());
-            entities.Where(x => x.ReporterId.HasValue).ForEach(x => { x.ReporterMangerName100 = personManagers.TryGetValue(x.ReporterId, out var dictValue) && dictValue.HasValue ? personManagers.TryGetValue(dictValue, out var managerId) && managerId.HasValue ? managerId.Value : null : null; });
         }
 
         if (visibleColumns.Contains("CanceledByName"))
@@ -64,6 +64,10 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
                 {
                     x.ReporterName100 = reporter.FullName;
                     x.ReporterPhotoId = reporter.PhotoId;
+                }
+                if (x.ReporterId != null && personManagers.TryGetValue(x.ReporterId, out var managerId) && personDict.TryGetValue(managerId!.Value, out var manager))
+                {
+                    x.ReporterMangerName100 = manager.FullName;
                 }
                 if (x.AuthorId != null && personDict.TryGetValue(x.AuthorId!.Value, out var author))
                 {
