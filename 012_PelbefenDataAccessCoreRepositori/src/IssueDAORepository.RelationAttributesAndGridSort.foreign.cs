@@ -24,8 +24,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
  
         public async Task<int> GetAverageResolutionTimeForPersonInDate(DataQuery dataQuery, Guid? userId, bool myIssues, List<IssueDataAccessLevel> accessLevels, Guid? personId, DateOnly date)
         {
-            // Without a person there is nothing to filter on, so the result is zero rather than a
-            // total over every assignee.
+            // Without a person there is nothing to filter on, so the result is zero rather than an
+            // average over every assignee.
             if (!personId.HasValue)
             {
                 return 0;
@@ -42,15 +42,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Where(IssueExpressionHelper.IssueClosedAndSLAInResolution())
                 .Select(x => x.Id);
 
-            // Sums the recorded resolution seconds for the person's assigned issues closed on the
-            // given date, so the value is a total, not a mean. For example, two issues closed that
-            // day with 1200 and 1800 elapsed seconds give 3000.
-            return _context.IssueSLA
+            // Averages the recorded resolution seconds for the person's assigned issues closed on
+            // the given date. For example, two issues closed that day with 1200 and 1800 elapsed
+            // seconds give 1500; no such issue gives zero.
+            return (int)(_context.IssueSLA
                 .Where(x => personIssueIds.Contains(x.IssueId)
                          && x.SLADefinition.SLAAction == SLAAction.OptionalResolve
                          && x.SLAStatus != (int)SLAStatus.Unresolved
                          && DateOnly.FromDateTime(x.Issue.ClosedDate.Value) == date)
-                .Sum(x => x.ElapsedTimeInSeconds);
+                .Average(x => (double?)x.ElapsedTimeInSeconds) ?? 0);
         }
 
         public async Task<bool> IsPersonIsMemberOfIssueAssigneeGroup(Guid issueId, Guid personId)
