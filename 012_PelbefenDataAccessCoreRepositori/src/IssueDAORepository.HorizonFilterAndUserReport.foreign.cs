@@ -393,8 +393,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             var queriedData = formattableQuery.Query.ToDataQueryResult(formattableQuery).Result;
 
-            // The returned result wraps the projected query together with the total counted above.
-            return DataAccessResult<UserDefinedServiceDeskReportDataItem>.Create(query, result);
+            // The returned result wraps the formatted, paged data together with the total counted above.
+            return DataAccessResult<UserDefinedServiceDeskReportDataItem>.Create(queriedData, result);
 
         }
         }
