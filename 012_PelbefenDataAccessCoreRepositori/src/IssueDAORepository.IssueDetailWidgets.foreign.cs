@@ -331,10 +331,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             if (isAgent.GetValueOrDefault() || issue.IsConfidential)
             {
-                // Dispatch and gather the results for the retrievl tasks responsible for dictionary form field objects
-                var singleResultTask1 = GetIssueReservationAttributes(issueId);
-                var singleResultTask2 = GetRelatedKnowledgeBasePostAttribute(issueId, formAttributeOrderIndexes);
-                var singleResultTask3 = GetExternalKeyAttrubute(issueId);
+                // Gather the results for the retrievl tasks responsible for dictionary form field objects,
+                // one at a time, as the context runs one operation at a time
+                var singleResultTask1 = Task.FromResult(await GetIssueReservationAttributes(issueId));
+                var singleResultTask2 = Task.FromResult(await GetRelatedKnowledgeBasePostAttribute(issueId, formAttributeOrderIndexes));
+                var singleResultTask3 = Task.FromResult(await GetExternalKeyAttrubute(issueId));
 
                 var reservationAttributes = await singleResultTask1;
 
@@ -403,16 +404,16 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                     concreteOptimizedQuery = concreteOptimizedQuery.Where(x => relationOptimizedIds.Contains(x.Id)).ToList();
 
-                    // Create a list of tasks for asynchronous operations
-                    var issueOrgaStructureLocationTask = GetIssueOrganizationalStructureLocationWidget(concreteOptimizedQuery);
-                    var issueAssetTask = GetIssueAssetWidget(issueId);
-                    var issueAssetLocationTask = GetIssueAssetLocationWidget(concreteOptimizedQuery);
-                    var issuePersonTask = GetIssuePersonWidget(concreteOptimizedQuery, users);
-                    var issueReadWriteAccessTask = GetIssueReadWriteAccessWidget(users.FirstOrDefault());
-                    var issueValueTask = GetIssueValueObtainedFromFormAttributeListWithConditionsWidget(concreteOptimizedQuery.Where(x => x.AppearanceType == AppearanceType.SingleResult).ToList());
-                    var issueRelationAttributeTask = GetOtherAttributeRelation(concreteOptimizedQuery.Where(x => x.AppearanceType != AppearanceType.SingleResult).ToList());
+                    // Run the asynchronous operations one at a time, as the context runs one operation at a time
+                    var issueOrgaStructureLocationTask = Task.FromResult(await GetIssueOrganizationalStructureLocationWidget(concreteOptimizedQuery));
+                    var issueAssetTask = Task.FromResult(await GetIssueAssetWidget(issueId));
+                    var issueAssetLocationTask = Task.FromResult(await GetIssueAssetLocationWidget(concreteOptimizedQuery));
+                    var issuePersonTask = Task.FromResult(await GetIssuePersonWidget(concreteOptimizedQuery, users));
+                    var issueReadWriteAccessTask = Task.FromResult(await GetIssueReadWriteAccessWidget(users.FirstOrDefault()));
+                    var issueValueTask = Task.FromResult(await GetIssueValueObtainedFromFormAttributeListWithConditionsWidget(concreteOptimizedQuery.Where(x => x.AppearanceType == AppearanceType.SingleResult).ToList()));
+                    var issueRelationAttributeTask = Task.FromResult(await GetOtherAttributeRelation(concreteOptimizedQuery.Where(x => x.AppearanceType != AppearanceType.SingleResult).ToList()));
 
-                    // Dispatch the relation tasks and gather their results
+                    // Gather the results of the relation tasks
                     var relationResults = await Task.WhenAll([issueOrgaStructureLocationTask, issueAssetTask, issueAssetLocationTask, issuePersonTask, issueReadWriteAccessTask, issueRelationAttributeTask]);
 
                     // Filter out any null results
