@@ -134,12 +134,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// <returns>List of AttributeProtocollDtos as Attributes can span to multiple levels.</returns>
         async Task<List<AttributeProtocolDto>> QueryGetConfigurationItemAttributeValues(Guid configurationItemId)
         {
-            // Filters on the attribute value link's own Id, not on the configuration item id. Only
-            // the first match is used.
+            // Filters on ConfigurationItemId; only the first match is used.
             var configurationItemAttributes = await _context.ConfigurationItemInOrganization
                 .AsNoTracking()
                 .SelectMany(x => x.AttributeValues)
-                .Where(x => x.Id == configurationItemId)
+                .Where(x => x.ConfigurationItemId == configurationItemId)
                 .Select(x => new
                 {
                     x.Id,
