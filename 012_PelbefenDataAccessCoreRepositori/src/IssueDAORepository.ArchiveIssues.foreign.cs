@@ -20,8 +20,9 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
 
     /// <summary>
-    /// Stamps the current UTC time as UpdatedDate on every issue whose Id is in issueIds, in one
-    /// bulk database update. The comment parameter is not read here.
+    /// Stamps the current UTC time as ArchivedDate and UpdatedDate on every issue whose Id is in
+    /// issueIds, in one bulk database update. The comment parameter is not read here: the issue
+    /// has no field to hold it.
     /// </summary>
     public async Task ArchiveIssues(Guid[] issueIds, string? comment, CancellationToken cancellationToken)
     {
@@ -31,10 +32,10 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         {
             // ExecuteUpdateAsync runs as a single UPDATE statement in the database. It skips the
             // change tracker, so tracked entities already loaded in this context keep their old
-            // UpdatedDate. Ids that match no row are ignored rather than raising an error.
+            // ArchivedDate and UpdatedDate. Ids that match no row are ignored rather than raising an error.
             await GetDbSetQuery()
                 .Where(x => issueIds.Contains(x.Id))
-                .ExecuteUpdateAsync(x => x.SetProperty(i => i.UpdatedDate, DateTime.UtcNow), cancellationToken);
+                .ExecuteUpdateAsync(x => x.SetProperty(i => i.ArchivedDate, DateTime.UtcNow).SetProperty(i => i.UpdatedDate, DateTime.UtcNow), cancellationToken);
         }
     }
 }
