@@ -192,8 +192,9 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 		var query = from userPersonalGrp in this.context.WUserManagerGroupModels.AsNoTracking()
 					join usrGrpLink in this.context.WUserManagerUserGroupLinkModels.AsNoTracking()
 						on userPersonalGrp.Id equals usrGrpLink.WUserManagerGroupId
+					// the auxiliary group's link names the other group by its id
 					join @group in this.context.WUserManagerGroupModels.AsNoTracking()
-						on usrGrpLink.WUserManagerGroupId equals @group.Id
+						on usrGrpLink.UserId equals @group.Id
 					join groupUserLink in this.context.WUserManagerUserGroupLinkModels.AsNoTracking()
 						on @group.Id equals groupUserLink.WUserManagerGroupId
 					where userId == groupUserLink.UserId
