@@ -57,14 +57,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // query is built without them.
             var query = await CreateBaseQueryForGetAll(dataQuery, new List<AttributeDefinitionEF>(), null, null, userId, myIssues, accessLevels, null);
 
-            query = query.Where(c =>
-                c.QueryType == TipQueryType.Base ||
-                c.QueryType == TipQueryType.Search1 ||
-                c.QueryType == TipQueryType.Search2);
-
-            // Narrows the Base/Search1/Search2 rows from the line above; the two conditions
-            // together keep only rows that satisfy both.
-            if (dataQuery.SearchType == SearchType.Number)
+            // A Number search keeps the SearchId rows instead of the Base/Search1/Search2 rows.
+            if (dataQuery.SearchType != SearchType.Number)
+                query = query.Where(c =>
+                    c.QueryType == TipQueryType.Base ||
+                    c.QueryType == TipQueryType.Search1 ||
+                    c.QueryType == TipQueryType.Search2);
+            else
                 query = query.Where(c => c.QueryType == TipQueryType.SearchId);
 
             // An issue passes if one of its person-attribute values names a person found above, or
