@@ -111,7 +111,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 						IsQuestionnaireFill = x.IsQuestionnaireFill,
 						ReporterId = issueReporterPersonAggregate ? x.Reporter.Id : null,
 						ReporterOrganizationId = issueReporterOrganizationAggregate || issueReporterOrganizationAttribute ? x.ReporterOrganizationId : null,
-						CostCenterIds = issueCostCenterAggregate ? x.IssueRelationIssue.Where(x => x.CostCenterId.HasValue && x.CostCenter!=null).Select(x => x.Id).ToList() : null,
+						CostCenterIds = issueCostCenterAggregate ? x.IssueRelationIssue.Where(x => x.CostCenterId.HasValue && x.CostCenter!=null).Select(x => x.CostCenterId.Value).ToList() : null,
 						ConfigurationItemIds = configurationItemsAggregate ? x.IssueRelationIssue.Where(x => x.ConfigurationItemId.HasValue && x.ConfigurationItem!=null).Select(x => x.ConfigurationItemId.Value).ToList() : null,
 						AssetIds = assetsAggregate || issueAssetsAttribute ? x.IssueRelationIssue.Where(x => x.AssetId.HasValue && x.Asset!=null).Select(x => x.AssetId.Value).ToList() : null,
 						AuthorId = issueAuthorAggregate ? x.AuthorId : null,
