@@ -34,9 +34,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
             IQueryable<Pelbefen.DataAccess.Entities.Models.IssueEF> query = dataQueryResponse;
             if (startDate.HasValue && endDate.HasValue)
             {
-                // Both bounds are cut to midnight, so an end date matches only changes planned
-                // exactly at its start; the range applies only when both dates are given.
-                query = query.Where(x => x.PlannedChangeDate >= startDate.Value.Date && x.PlannedChangeDate <= endDate.Value.Date);
+                // Both bounds are cut to midnight and the end day is taken whole, up to the next
+                // midnight; the range applies only when both dates are given.
+                query = query.Where(x => x.PlannedChangeDate >= startDate.Value.Date && x.PlannedChangeDate < endDate.Value.Date.AddDays(1));
             }
 
             if (configurationItemFilter?.Any() == true)
