@@ -66,7 +66,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             // Counts the whole filtered set, not only the page returned.
-            var amountTask = query.CountAsync();
+            var amount = await query.CountAsync();
 
             // Requestor and CreatedBy are both mapped from the Requestor attribute; integer values
             // resolve to an abbreviated user name, nullable ones to the standard requestor text.
@@ -108,9 +108,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 }).ToList()
             }).ToListAsync();
 
-            // The count runs alongside the page query on the same context; both start before
-            // either is awaited.
-            var amount = await amountTask;
             // Page number is SkipIndex / Take + 1, so SkipIndex 40 with Take 20 gives page 3; with
             // no Take set, the divisor falls back to 1 and the page size reported is 0.
             return new DataAccessResult<IssueRelatedIssueDto>(
