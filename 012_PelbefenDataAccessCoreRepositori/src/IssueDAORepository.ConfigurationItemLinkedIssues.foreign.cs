@@ -52,17 +52,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // memory on the loaded graph.
             var relatedIssues = filteredRelations.ToList();
 
-            // When no user is given and none is current, userId stays null and every access row is
+            // When no user is given and none is current, userId stays null and every ticket is
             // kept.
             userId ??= await context.GetCurrentUserIdAsync();
-            // One row per ticket and access entry, so a ticket with several matching entries for
-            // the user appears more than once.
-            var relations = relatedIssues.SelectMany(ci => ci.IssueDataAccess, (ci, cia) => new
+            // One row per ticket; with a user, only tickets with an access entry for that user.
+            var relations = relatedIssues.Select(ci => new
             {
-                Level = cia,
                 Source = ci
             });
-            var credentialedRelations = userId.HasValue ? relations.Where(ac => ac.Level.UserId.Equals(userId.Value)) : relations;
+            var credentialedRelations = userId.HasValue ? relations.Where(ac => ac.Source.IssueDataAccess.Any(cia => cia.UserId.Equals(userId.Value))) : relations;
             // The full filtered count is passed in so that TotalCount reflects all rows, not just
             // the page.
             var issueQuery = credentialedRelations.AsQueryable().ChainedApply(dataQuery, credentialedRelations.Count());
