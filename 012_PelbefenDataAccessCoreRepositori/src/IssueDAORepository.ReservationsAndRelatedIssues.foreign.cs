@@ -137,7 +137,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 // Apply filters
                 if(item.EmployeePermissions?.Any() == true &&
-                    !item.EmployeePermissions.Any(x => x.PermissionType.HasFlag(PermissionType.None)) &&
+                    !item.EmployeePermissions.Any(x => x.PermissionType == PermissionType.None) &&
                     Enum.TryParse<IssueFilters>(item.EmployeeFilterKey, true, out var parseedEnv) &&
                     item.EmployeeFilterValues?.Any() == true)
                 {
