@@ -49,6 +49,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 year = Convert.ToInt32(keyYear.Value);
             }
 
+            // The year row is shared by both ByYear counters, so a new year restarts the other one too.
+            if (year != DateTime.Now.Year)
+                foreach (var other in await _context.Configuration.Where(x => x.Key != key && (x.Key == ConfigurationKey.LastIssueAutoNumberByYear || x.Key == ConfigurationKey.LastIssueChangeAutoNumberByYear)).ToListAsync())
+                    other.Value = "0";
+
             // A missing counter row is created holding "1" and 1 is returned; a stored year row
             // that differs from the clock's year is brought up to date in the same save.
             var item = await _context.Configuration.FirstOrDefaultAsync(x => x.Key == key);

@@ -242,6 +242,50 @@ public class DataAccessTests
         }
     }
 
+    [Fact]
+    public async Task ByYearCounters_FirstNumbersAfterAYearChange_BothRestartAtOne()
+    {
+        var database = "pelbefen_dao_" + Guid.NewGuid().ToString("N");
+        var connectionString = $"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={database}";
+        var mapper = new MapperConfiguration(cfg => cfg.AddProfile<DataAccess.Core.Helpers.AutoMapProfile>()).CreateMapper();
+        var entities = new EntityContextFactory(Guid.NewGuid(), connectionString, "PostgreSQL", DatabaseTenancyMode.MultiTenant_SingleDatabase, null);
+        var tenant = Pelbefen.Domain.Entities.DralaDex.CreateDefault();
+        try
+        {
+            using (var context = new DAOContextFactory(entities, mapper).CreateContextForHorizon(tenant.Id))
+            {
+                await context.InitializeDatastore();
+                await context.DralaDexRepository.AddAsync(tenant);
+                await context.CommitAsync();
+            }
+            using (var context = entities.CreateContext(tenant.Id, null, default))
+            {
+                foreach (var (key, value) in new[] { (ConfigurationKey.CurrentYear, (DateTime.Now.Year - 1).ToString()), (ConfigurationKey.LastIssueAutoNumberByYear, "57"), (ConfigurationKey.LastIssueChangeAutoNumberByYear, "40") })
+                    context.Configuration.Add(new ConfigurationEF { Id = Guid.NewGuid(), DralaDexId = tenant.Id, Key = key, Value = value });
+                await context.SaveChangesAsync();
+            }
+
+            using (var context = entities.CreateContext(tenant.Id, null, default))
+            {
+                Assert.Equal("1", DataAccess.Core.Services.IntelliSequenceService.GenerateSequenceForIssue(null!, null!, null!, "[GlobalAutoByYear]", context));
+                Assert.Equal("1", DataAccess.Core.Services.IntelliSequenceService.GenerateSequenceForIssueChange(Guid.Empty, null, null, null!, "[GlobalAutoByYear]", context));
+            }
+            using (var context = new DAOContextFactory(entities, mapper).CreateContextForHorizon(tenant.Id))
+            {
+                Assert.Equal(1, await context.IssueRepository.GetLastIssueAutoNumberByYearWithIncrement());
+                Assert.Equal(1, await context.IssueRepository.GetLastIssueAutoNumberByYearWithIncrement(ConfigurationKey.LastIssueChangeAutoNumberByYear));
+            }
+        }
+        finally
+        {
+            NpgsqlConnection.ClearAllPools();
+            await using var connection = new NpgsqlConnection("Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database=postgres");
+            await connection.OpenAsync();
+            await using var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{database}\" WITH (FORCE)", connection);
+            await drop.ExecuteNonQueryAsync();
+        }
+    }
+
     static async Task WithDatabase(Func<DAOContextFactory, Guid, Task> body)
     {
         var database = "pelbefen_dao_" + Guid.NewGuid().ToString("N");

@@ -31,7 +31,8 @@ public static class IntelliSequenceService
             if (Value(context, ConfigurationKey.CurrentYear) != year)
             {
                 Set(context, ConfigurationKey.CurrentYear, year);
-                Set(context, key, "0");
+                Set(context, ConfigurationKey.LastIssueAutoNumberByYear, "0");
+                Set(context, ConfigurationKey.LastIssueChangeAutoNumberByYear, "0");
             }
             number = number.Replace("[GlobalAutoByYear]", Next(context, key).ToString());
         }
