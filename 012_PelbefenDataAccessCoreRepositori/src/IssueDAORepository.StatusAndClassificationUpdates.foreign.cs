@@ -34,8 +34,8 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         // list. All dates written below come from the first issue, even when the other issues
         // carry different values.
         IQueryable<Guid> issuesIds = issues.Select(x => x.Id).AsQueryable();
-        // Only the first issue decides whether the second step runs. It runs when that issue has a
-        // parent, not when it has children.
+        // Only the first issue decides whether the second step runs. It runs when that issue has no
+        // parent, that is for a root issue, the kind that can have children.
         bool isChild = issues.FirstOrDefault()?.IssueRelation?.ParentIssueId != null;
         var updatedCount = 0;
 
@@ -48,7 +48,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 
         // This step reaches issues whose relation names one of the listed issues as parent, so it
         // goes one level down only. An issue matched by both steps is counted twice.
-        if (isChild)
+        if (!isChild)
         {
             // 2) If the issue has any children, update those as well
             updatedCount += await GetEntityRepository()
