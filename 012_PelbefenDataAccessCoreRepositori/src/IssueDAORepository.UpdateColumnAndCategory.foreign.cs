@@ -54,7 +54,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // even if saving the history entry later fails.
             int rows = await _context.Issue
                 .Where(x => x.Id == issueId)
-                .ExecuteUpdateAsync(s => s.SetProperty(p => p.Category, newIssueCategoryId));
+                .ExecuteUpdateAsync(s => s.SetProperty(p => p.IssueCategoryId, newIssueCategoryId));
             if (rows > 0)
             {
                 Guid? attributeDefinitionId = await this.QueryAttributeDefinitionId(SystemAttributeCode.IssueCategory);
