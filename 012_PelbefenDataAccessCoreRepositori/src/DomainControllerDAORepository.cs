@@ -1,5 +1,6 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
@@ -78,18 +79,18 @@ public class DomainControllerDAORepository(EntityContext context, IMapper mapper
         q = q.Where(new DomainControllerAccessibleSpecification(accessLevels).ToExpression());
 
         // Projects only Id, Name and DisplayValue in SQL instead of loading and mapping full
-        // entities; the data query is not applied here, so every accessible row is returned.
-        var data = await q.Select(x => new DomainControllerListDto
+        // entities, after the data query's filter, sort and page are applied.
+        var data = await q.ApplyDataQuery(dataQuery).Select(x => new DomainControllerListDto
         {
             Id = x.Id,
             Name = x.Name,
             DisplayValue = x.DisplayValue
         }).ToListAsync();
 
-        // The total count comes from a second query against the same filtered source, so it
-        // matches the returned list unless rows change between the two round trips.
+        // The total count comes from a second query against the same source with the request
+        // filters but no paging, so it counts every matching row, not only the returned page.
         var _result = new DataAccessResult<DomainControllerListDto>(data);
-        _result.SetTotalCount(await q.CountAsync());
+        _result.SetTotalCount(await q.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync());
 
         return _result;
     }

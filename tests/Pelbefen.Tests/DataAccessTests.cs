@@ -8,7 +8,10 @@ using Pelbefen.DataAccess.Entities.Contexts;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
 using Pelbefen.Domain.Entities.AccessLevels;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Domain.Entities.AgentsInventory;
+using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.PersonAbsences;
 using Pelbefen.Domain.Entities.Users;
@@ -150,6 +153,39 @@ public class DataAccessTests
                 var page = await context.PersonDAORepository.GetAllWithAbsencesAsync(query);
 
                 Assert.Equal(2, page.Data.Count);
+                Assert.Equal(3, page.GetTotalCount());
+            }
+        });
+    }
+
+    [Fact]
+    public async Task DomainControllersForList_FilteredSortedAndPaged_CountsAllMatches()
+    {
+        await WithDatabase(async (factory, tenant) =>
+        {
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                foreach (var name in new[] { "DC-A", "DC-B", "DC-C", "Other" })
+                    await context.DomainControllerRepository.AddAsync(new DomainController { Id = Guid.NewGuid(), DralaDexId = tenant, Name = name, DisplayValue = name, DomainControllerAddress = "127.0.0.1", Username = "admin" });
+                await context.CommitAsync();
+            }
+
+            using (var context = factory.CreateContextForHorizon(tenant))
+            {
+                var query = new DataQuery
+                {
+                    DataSourceRequest = new DataSourceRequest
+                    {
+                        Filters = [new FilterDescriptor("Name", FilterOperator.StartsWith, "DC")],
+                        Sorts = [new SortDescriptor("Name", Kendo.Mvc.ListSortDirection.Descending)],
+                        Page = 1,
+                        PageSize = 2,
+                    }
+                };
+                var anyObject = new DomainControllerDataAccessLevel(Guid.NewGuid()) { BasicParameters = new DomainControllerDataAccessLevelParams { AnyObject = true } };
+                var page = await context.DomainControllerRepository.GetAllForListAsync(query, [anyObject]);
+
+                Assert.Equal(new[] { "DC-C", "DC-B" }, page.Data.Select(x => x.Name));
                 Assert.Equal(3, page.GetTotalCount());
             }
         });
